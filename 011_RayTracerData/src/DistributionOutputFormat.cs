@@ -1,0 +1,14 @@
+namespace RayTracerData
+{
+    /// <summary>
+    /// Values run from 0 in listed order. Reordering changes stored numbers.
+    /// </summary>
+    public enum DistributionOutputFormat
+    {
+        doRawText,
+        doGrayScale,
+        do24bitColor,
+        doCGA,
+        doBin
+    }
+}

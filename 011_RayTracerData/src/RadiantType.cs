@@ -1,0 +1,12 @@
+namespace RayTracerData
+{
+    /// <summary>
+    /// Values run from 0 in listed order. Reordering changes stored numbers.
+    /// </summary>
+    public enum RadiantType
+    {
+        HVAngles,
+        SphericalCoordinates,
+        Flux
+    }
+}

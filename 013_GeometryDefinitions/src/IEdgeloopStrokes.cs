@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace GeometryDefinitions
+{
+    public interface IEdgeloopStrokes
+    {
+        List<double[]> EdgeloopStrokes { get; set; }
+    }
+}

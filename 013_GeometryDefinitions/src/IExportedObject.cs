@@ -1,0 +1,7 @@
+namespace GeometryDefinitions
+{
+    public interface IExportedObject
+    {
+        string IdAttribute { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace GeometryDefinitions
+{
+    [Serializable]
+    public class OpticalProperties
+    {
+        private LightSource _lightSource = null;
+        private Detector _detector = null;
+        private int _materialID = -1;
+        private Coating _coating = null;
+        private double _scattering = 100.0;
+
+        public OpticalProperties()
+        {
+
+        }
+
+        public LightSource LightSource { get { return _lightSource; } set { _lightSource = value; } }
+        public Detector Detector { get { return _detector; } set { _detector = value; } }
+        public int MaterialID { get { return _materialID; } set { _materialID = value; } }
+        public Coating Coating { get { return _coating; } set { _coating = value; } }
+        public double Scattering { get { return _scattering; } set { _scattering = value; } }
+    }
+}
