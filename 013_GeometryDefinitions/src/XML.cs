@@ -86,7 +86,7 @@ namespace GeometryDefinitions
         {
             if (assemblyName.Contains("GeometryDefinitions"))
             {
-                assemblyName = Assembly.GetAssembly(typeof(Assembly)).FullName;
+                assemblyName = System.Reflection.Assembly.GetAssembly(typeof(Assembly)).FullName;
             }
             return Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
         }
