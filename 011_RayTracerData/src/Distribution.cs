@@ -136,7 +136,7 @@ namespace RayTracerData
             InitEmptyData();
         }
 
-        public Distribution(PointPropertyContainer ppc, int _pixels, bool transformPoint = false, Window2D window = null,
+        public Distribution(PointPropertyContainer ppc, int _pixels, bool transformPoint = false, Window2D window = Window2D.XY,
             PointPropertyOutputFunctionType _functionType = PointPropertyOutputFunctionType.Ignore)
             : this(ppc, _pixels, transformPoint, new Window2DAffine(window), _functionType)
         { }
@@ -154,7 +154,7 @@ namespace RayTracerData
         }
 
         public Distribution(PointPropertyContainer ppc, int _pixels, Func<Vector, double[], double[], double, double> propertyFunction, double[] coefficients, PointPropertyOutputFunctionType outFunctionType,
-            bool transformPoint = false, Window2D window = null, double sliceMin = -1e20, double sliceMax = 1e20)
+            bool transformPoint = false, Window2D window = Window2D.XY, double sliceMin = -1e20, double sliceMax = 1e20)
             : this(ppc, _pixels, propertyFunction, coefficients, outFunctionType, transformPoint, new Window2DAffine(window), sliceMin, sliceMax)
         { }
         public Distribution(PointPropertyContainer ppc, int _pixels, Func<Vector, double[], double[], double, double> propertyFunction, double[] coefficients, PointPropertyOutputFunctionType outFunctionType,
@@ -677,7 +677,7 @@ namespace RayTracerData
             : base(_pixels, _minExtents, _maxExtents, PointPropertyOutputFunctionType.Sum)
         { }
 
-        public IrradianceDistribution(PointPropertyContainer ppc, int _pixels, bool transformPoint = false, Window2D window = null,
+        public IrradianceDistribution(PointPropertyContainer ppc, int _pixels, bool transformPoint = false, Window2D window = Window2D.XY,
             double sliceMin = -1e20, double sliceMax = 1e20)
             : base(ppc, _pixels, DistributionFunction.Irradiance, null, PointPropertyOutputFunctionType.Sum, transformPoint, window, sliceMin, sliceMax)
         { }
@@ -709,7 +709,7 @@ namespace RayTracerData
             : base(_pixels, _minExtents, _maxExtents, PointPropertyOutputFunctionType.OnlyFirst)
         { }
 
-        public RenderDistribution(PointPropertyContainer ppc, int _pixels, double maxTauScale, bool transformPoint = false, Window2D window = null,
+        public RenderDistribution(PointPropertyContainer ppc, int _pixels, double maxTauScale, bool transformPoint = false, Window2D window = Window2D.XY,
             double sliceMin = -1e20, double sliceMax = 1e20)
             : base(ppc, _pixels, DistributionFunction.ObjectColor, PointProperty.Coefficients(maxTauScale), PointPropertyOutputFunctionType.OnlyFirst, transformPoint, window, sliceMin, sliceMax)
         { }
@@ -747,7 +747,7 @@ namespace RayTracerData
             rType = _rType;
         }
 
-        public RadiantIntensityDistribution(PointPropertyContainer ppc, int _pixels, RadiantType _rType, bool transformPoint = false, Window2D window = null,
+        public RadiantIntensityDistribution(PointPropertyContainer ppc, int _pixels, RadiantType _rType, bool transformPoint = false, Window2D window = Window2D.XY,
             double sliceMin = -1e20, double sliceMax = 1e20)
             : base(ppc, _pixels, transformPoint, window, PointPropertyOutputFunctionType.Sum)
         {

@@ -239,7 +239,7 @@ namespace RayTracerData
                 if (((edgeSegment.LastPoint) - (ePoints[0].Point)).Length < 1e-10)
                     isPolygon.AndE(true);
                 else
-                    ePoints.Add(new EdgePoint(edgeSegment.LastPoint, 0));
+                    ePoints.Add(new EdgePoint(edgeSegment.LastPoint, 0.0));
 
                 maxHits++;
 
@@ -1060,6 +1060,54 @@ namespace RayTracerData
             }
         }
 
+
+        /// <summary>
+        /// Intersection of a ray in the local frame with the flat, aligned edge spline, in Difvar
+        /// values: tau is the distance along the xy-part of the unit direction, tcurve the curve
+        /// parameter. As in the revolve variant, a Bezier segment is not traced this way.
+        /// </summary>
+        public int RayIntersectionTransformed(DifRay transformedRay, ref Difvar[] tau, ref Difvar[] tcurve, ref Difvar[] sol_phi, ref int[] noBezier)
+        {
+            if (isFlat.False)
+                throw new NotImplementedException("Edge must be flat");
+            if (!isAligned)
+                throw new Exception("Edge must be aligned");
+
+            DifVector dir = transformedRay.Direction.Unit, pos = transformedRay.Position;
+            Difvar dl = Difvar.Sqrt(dir.X * dir.X + dir.Y * dir.Y);
+            Difvar ux = dir.X / dl, uy = dir.Y / dl;
+            int cntSols = 0, cntHits = 0, currentEdgePointIndex = 0;
+
+            do
+            {
+                if (IsPolygon.StrictTrue || ePoints[currentEdgePointIndex].ConnectionType == EdgeSegmentType.esLine)
+                {
+                    Vector p0 = ePoints[currentEdgePointIndex].Point, p1 = ePoints[(currentEdgePointIndex + 1) % ePoints.Count].Point;
+                    // the ray turned onto the positive x-axis
+                    DifPoint s0 = new DifPoint(ux * (p0.X - pos.X) + uy * (p0.Y - pos.Y), ux * (p0.Y - pos.Y) - uy * (p0.X - pos.X));
+                    DifPoint s1 = new DifPoint(ux * (p1.X - pos.X) + uy * (p1.Y - pos.Y), ux * (p1.Y - pos.Y) - uy * (p1.X - pos.X));
+                    Difvar tauH = new Difvar(-1);
+                    if (LineBezier2.TraceLine(s0, s1, ref tauH))
+                    {
+                        Difvar t = s0.Y / (s0.Y - s1.Y);
+                        Insert1Solution(tauH, t, (pos + dir * (tauH / dl)).Z, cntSols, cntHits, ref tau, ref tcurve, ref sol_phi, ref noBezier);
+                        cntSols++;
+                    }
+                    currentEdgePointIndex++;
+                }
+                else if (ePoints[currentEdgePointIndex].ConnectionType == EdgeSegmentType.esBezier2)
+                {
+                    throw new Exception("Case not yet implemented");
+                }
+                else
+                    currentEdgePointIndex++;
+
+                cntHits++;
+
+            } while (currentEdgePointIndex < ePoints.Count);
+
+            return cntSols;
+        }
 
         #region Transformation Edge Splines (old)
         /// <summary>

@@ -49,6 +49,11 @@ namespace RayTracerData
         // points of old ray's branch are "resurrected"
         RAY_RESURRECTED = 20,
         // the points we left behind
-        RAY_TOUCHED = 30
+        RAY_TOUCHED = 30,
+        // set through Alive
+        RAY_CONTINUE = 40,
+        RAY_TERMINATED = -40,
+        RAY_ALIVE = RAY_CONTINUE,
+        RAY_DEAD = RAY_TERMINATED
     }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace RayTracerDataModel
+namespace RTMath
 {
     /// <summary>
     /// Transforms, rotates and coordinate systems around a geometry, together with
@@ -11,7 +11,7 @@ namespace RayTracerDataModel
     /// respective methods should be part of the local coordinate system of said
     /// object.
     /// </summary>
-    public class Affine : ITransform
+    public class Affine : Transformation
     {
         /// <summary>
         /// m maps local to global and mi is its inverse. Every operation updates both in mirrored
@@ -55,6 +55,28 @@ namespace RayTracerDataModel
             mi = new Matrix(_mi);
             rotated = true;
             transformed = true;
+        }
+
+        public Affine(Matrix _m, Matrix _mi, bool _rotated, bool _transformed)
+        {
+            m = new Matrix(_m);
+            mi = new Matrix(_mi);
+            rotated = _rotated;
+            transformed = _transformed;
+        }
+
+        public void Set(Affine a)
+        {
+            m = new Matrix(a.m);
+            mi = new Matrix(a.mi);
+            rotated = a.rotated;
+            transformed = a.transformed;
+        }
+
+        public static int SizeOf()
+        {
+            // both matrices and the two flags
+            return 2 * Matrix.SizeOf() + 2;
         }
 
         #region gets & sets
@@ -179,6 +201,21 @@ namespace RayTracerDataModel
         {
             CoordinateSystemTransform(ext);
             Shift(by);
+            CoordinateSystemRestore(ext);
+        }
+
+        /// <summary>
+        /// Moves the local origin to the given place.
+        /// </summary>
+        public void ShiftTo(Vector to)
+        {
+            Shift(to - T);
+        }
+
+        public void ShiftTo(Vector to, Affine ext)
+        {
+            CoordinateSystemTransform(ext);
+            ShiftTo(to);
             CoordinateSystemRestore(ext);
         }
         #endregion
@@ -377,17 +414,17 @@ namespace RayTracerDataModel
         #region Scaling and skewing
         public void Scale(double by)
         {
-            Scale(new Vector(by, by, by, 1));
+            Scale(new Vector(by, by, by));
         }
 
         public void ScaleInverse(double by)
         {
-            ScaleInverse(new Vector(by, by, by, 1));
+            ScaleInverse(new Vector(by, by, by));
         }
 
         public void Scale(double by, Affine ext)
         {
-            Scale(new Vector(by, by, by, 1), ext);
+            Scale(new Vector(by, by, by), ext);
         }
 
         public void Scale(Vector by)
@@ -395,8 +432,8 @@ namespace RayTracerDataModel
             Matrix my = new Matrix();
             Matrix myi = new Matrix();
             my.Diagonal = by;
-            // Each inverse diagonal entry is 1 / by. A zero component gives infinity, and the w
-            // component of 1 keeps w unscaled.
+            // Each inverse diagonal entry is 1 / by. A zero component gives infinity; the
+            // homogeneous entry stays 1.
             myi.Diagonal = 1 / by;
             mi *= myi;
             m = my * m;
@@ -443,6 +480,28 @@ namespace RayTracerDataModel
             rotated = true;
         }
 
+        public void Skew(Vector by, Affine ext)
+        {
+            CoordinateSystemTransform(ext);
+            Skew(by);
+            CoordinateSystemRestore(ext);
+        }
+
+        public void Skew(Vector by, Vector pointAbout)
+        {
+            Affine a = new Affine();
+            a.T = pointAbout;
+            Skew(by, a);
+        }
+
+        /// <summary>
+        /// The skew of a spline swept along sweep_dir from the point sweep_dir_start.
+        /// </summary>
+        public void SkewSpline(Vector sweep_dir, Vector sweep_dir_start)
+        {
+            Skew(sweep_dir, sweep_dir_start);
+        }
+
         public void SkewInverse(Vector by)
         {
             Matrix my = new Matrix();
@@ -459,6 +518,84 @@ namespace RayTracerDataModel
             m *= my;
             transformed = true;
             rotated = true;
+        }
+        #endregion
+
+        #region Alignment
+        /// <summary>
+        /// Sets this transformation to the frame in which the points p1, p2, p3 lie in the given
+        /// plane, with p1 as origin: the forward matrix maps that frame to global coordinates.
+        /// </summary>
+        public void Align_Object(Plane_Specs plane_spec, Vector p1, Vector p2, Vector p3)
+        {
+            Vector n = Vector.Cross(p1 - p2, p3 - p2);
+            n = n.Length < 1e-14 ? Vector.Ez : n.Unit;
+            Vector ex, ey, ez;
+            switch (plane_spec)
+            {
+                case Plane_Specs.XZ:
+                    ey = n;
+                    ez = (p3 - p2).Unit;
+                    ex = Vector.Cross(ey, ez).Unit;
+                    break;
+                case Plane_Specs.YZ:
+                    ex = n;
+                    ey = (p2 - p1).Unit;
+                    ez = Vector.Cross(ex, ey).Unit;
+                    break;
+                default:
+                    ez = n;
+                    ey = (p2 - p1).Unit;
+                    ex = Vector.Cross(ey, ez).Unit;
+                    break;
+            }
+            m = new Matrix(ex, ey, ez, p1);
+            mi = m.Transpose();
+            rotated = true;
+            transformed = true;
+        }
+
+        /// <summary>
+        /// Fills mt with the turn that carries the z-axis onto direction and mti with its inverse
+        /// (which carries direction onto the z-axis).
+        /// </summary>
+        public void SetZAxis(Vector direction, ref Matrix mt, ref Matrix mti)
+        {
+            Vector a = direction.Unit;
+            Vector v = Vector.Cross(a, Vector.Ez);
+            double c = a.Z;
+            mti = new Matrix();
+            if (c < -1 + 1e-14)
+            {
+                // opposite to z: half a turn about x
+                mti.M[1, 1] = -1;
+                mti.M[2, 2] = -1;
+            }
+            else
+            {
+                // Rodrigues: R = I + [v]x + [v]x^2 / (1 + c)
+                double[,] k = { { 0, -v.Z, v.Y }, { v.Z, 0, -v.X }, { -v.Y, v.X, 0 } };
+                for (int i = 0; i < 3; i++)
+                    for (int j = 0; j < 3; j++)
+                    {
+                        double k2 = 0;
+                        for (int l = 0; l < 3; l++) k2 += k[i, l] * k[l, j];
+                        mti.M[i, j] += k[i, j] + k2 / (1 + c);
+                    }
+            }
+            mt = mti.Transpose();
+        }
+
+        /// <summary>
+        /// Fills mt with the turn about the z-axis that carries the x-axis onto the xy-part of
+        /// direction, and mti with its inverse.
+        /// </summary>
+        public void SetXAxis(Vector direction, ref Matrix mt, ref Matrix mti)
+        {
+            double phi = Math.Atan2(direction.Y, direction.X);
+            double sin = Math.Sin(phi), cos = Math.Cos(phi);
+            mt = new Matrix(new double[,] { { cos, -sin, 0, 0 }, { sin, cos, 0, 0 }, { 0, 0, 1, 0 }, { 0, 0, 0, 1 } });
+            mti = mt.Transpose();
         }
         #endregion
 
@@ -489,24 +626,14 @@ namespace RayTracerDataModel
         /// <param name="original">The input vector.</param>
         /// <param name="type">If the vector represents a point or a vector.</param>
         /// <returns>The transformed vector.</returns>
-        public Vector ApplyTransformation(Vector original, VectorType type)
+        public Vector ApplyTransformation(Vector original, bool point)
         {
-            Vector _ret = new Vector(original.S);
-            switch (type)
-            {
-                case VectorType.POINT:
-                    // POINT forces w = 1 so that the translation applies, and VECTOR forces w = 0
-                    // so that it doesn't. UNDEF keeps the w the caller passed in.
-                    _ret.W = 1;
-                    break;
-                case VectorType.VECTOR:
-                    _ret.W = 0;
-                    break;
-                case VectorType.UNDEF:
-                default:
-                    break;
-            }
-            return ApplyTransformation(_ret);
+            // A point moves with the translation; a direction (point = false) is only turned.
+            if (point)
+                return ApplyTransformation(original);
+            if (rotated)
+                return m.MultiplyDirection(original);
+            return new Vector(original);
         }
 
         public Vector ApplyTransformation(Vector original)
@@ -515,31 +642,19 @@ namespace RayTracerDataModel
                 return m * original;
             if (transformed)
             {
-                if (original.W == 0)
-                    return original;
-                // Translation-only fast path: a point moves by T times w, and a direction (w = 0)
-                // is returned unchanged.
-                return original + T * original.W;
+                // Translation-only fast path.
+                return original + T;
             }
-            return original;
+            return new Vector(original);
         }
 
-        public Vector ApplyTransformationInverse(Vector original, VectorType type)
+        public Vector ApplyTransformationInverse(Vector original, bool point)
         {
-            Vector _ret = new Vector(original.S);
-            switch (type)
-            {
-                case VectorType.POINT:
-                    _ret.W = 1;
-                    break;
-                case VectorType.VECTOR:
-                    _ret.W = 0;
-                    break;
-                case VectorType.UNDEF:
-                default:
-                    break;
-            }
-            return ApplyTransformationInverse(_ret);
+            if (point)
+                return ApplyTransformationInverse(original);
+            if (rotated)
+                return mi.MultiplyDirection(original);
+            return new Vector(original);
         }
 
         public Vector ApplyTransformationInverse(Vector original)
@@ -548,29 +663,18 @@ namespace RayTracerDataModel
                 return mi * original;
             if (transformed)
             {
-                if (original.W == 0)
-                    return original;
-                return original + Ti * original.W;
+                return original + Ti;
             }
-            return original;
+            return new Vector(original);
         }
 
-        public DifVector ApplyTransformation(DifVector original, VectorType type)
+        public DifVector ApplyTransformation(DifVector original, bool point)
         {
-            DifVector _ret = new DifVector(original.S);
-            switch (type)
-            {
-                case VectorType.POINT:
-                    _ret.W = 1;
-                    break;
-                case VectorType.VECTOR:
-                    _ret.W = 0;
-                    break;
-                case VectorType.UNDEF:
-                default:
-                    break;
-            }
-            return ApplyTransformation(_ret);
+            if (point)
+                return ApplyTransformation(original);
+            if (rotated)
+                return m * original - new DifVector(T);
+            return new DifVector(original);
         }
 
         public DifVector ApplyTransformation(DifVector original)
@@ -579,29 +683,18 @@ namespace RayTracerDataModel
                 return m * original;
             if (transformed)
             {
-                if (original.W == 0)
-                    return original;
-                return original + T * original.W;
+                return original + new DifVector(T);
             }
-            return original;
+            return new DifVector(original);
         }
 
-        public DifVector ApplyTransformationInverse(DifVector original, VectorType type)
+        public DifVector ApplyTransformationInverse(DifVector original, bool point)
         {
-            DifVector _ret = new DifVector(original.S);
-            switch (type)
-            {
-                case VectorType.POINT:
-                    _ret.W = 1;
-                    break;
-                case VectorType.VECTOR:
-                    _ret.W = 0;
-                    break;
-                case VectorType.UNDEF:
-                default:
-                    break;
-            }
-            return ApplyTransformationInverse(_ret);
+            if (point)
+                return ApplyTransformationInverse(original);
+            if (rotated)
+                return mi * original - new DifVector(Ti);
+            return new DifVector(original);
         }
 
         public DifVector ApplyTransformationInverse(DifVector original)
@@ -610,14 +703,10 @@ namespace RayTracerDataModel
                 return mi * original;
             if (transformed)
             {
-                if (original.W == 0)
-                    return original;
-                return original + Ti * original.W;
+                return original + new DifVector(Ti);
             }
-            return original;
+            return new DifVector(original);
         }
-
-
 
         #endregion
 
@@ -636,9 +725,43 @@ namespace RayTracerDataModel
                 m.M[2, 3].ToString("0.00000E+00", ci), m.M[2, 0].ToString("0.00000E+00", ci), m.M[2, 1].ToString("0.00000E+00", ci), m.M[2, 2].ToString("0.00000E+00", ci))).ToUpper();
         }
 
+        /// <summary>
+        /// Formats take the forward matrix as {0} and the inverse as {1}.
+        /// </summary>
+        public static string GetDefaultFormat()
+        {
+            return "m =\n{0}\nmi =\n{1}";
+        }
+
+        public static string GetPythonFormat()
+        {
+            return "\"m\": {0}, \"mi\": {1}";
+        }
+
+        public static string GetASAPFormat()
+        {
+            return "  MATRIX\n{0}";
+        }
+
+        public string Format(string affineFormat, string matrixFormat)
+        {
+            return string.Format(affineFormat, m.Format(matrixFormat), mi.Format(matrixFormat));
+        }
+
+        public string PythonString(string varname = "")
+        {
+            string s = "{" + Format(GetPythonFormat(), Matrix.GetPythonFormat()) + "}";
+            return (varname == null || varname == "") ? s : varname + " = " + s;
+        }
+
+        public string ASAPString()
+        {
+            return Format(GetASAPFormat(), Matrix.GetASAPFormat());
+        }
+
         public override string ToString()
         {
-            return string.Format("m0 =\n{0}\nmi=\n{1}", m, mi);
+            return Format(GetDefaultFormat(), Matrix.GetDefaultFormat());
         }
     }
 }

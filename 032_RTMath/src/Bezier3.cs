@@ -59,15 +59,15 @@ namespace RTMath
             // derivatives with the factor 3 pulled out, which is why both du and dv multiply by
             // 3.0.
             double T2 = t * t;
-            double dffc = -T2 + 2.0 * t - 1, dggc = 3.0 * T2 * w1 - 4.0 * t * w1 + w1, dhhc = -3.0 * T2 * w2 + 2.0 * t * w2 + T2,
+            double dffc = -T2 + 2.0 * t - 1, dggc = 3.0 * T2 * w1 - 4.0 * t * w1 + w1, dhhc = -3.0 * T2 * w2 + 2.0 * t * w2,
                 ffc = (1 - t) * (1 - t) * (1 - t), ggc = 3 * t * (1 - t) * (1 - t), hhc = 3 * t * t * (1 - t), jjc = t * t * t,
                 special = ffc + w1 * ggc + w2 * hhc + jjc, ucurrent = ffc * u0 + w1 * ggc * u1 + w2 * hhc * u2 + jjc * u3,
                 vcurrent = ffc * v0 + w1 * ggc * v1 + w2 * hhc * v2 + jjc * v3, dSpecial = 3.0 * (
                     3.0 * T2 * w1 - 3.0 * w2 * T2 - 4.0 * t * w1 + 2.0 * t * w2 + 2.0 * t + w1 - 1.0);
             // A zero weight sum, which negative weights can produce, divides by zero and yields
             // infinity or NaN rather than throwing.
-            du = (3.0 * (u0 * dffc + u1 * dggc + u2 * dhhc) * special - ucurrent * dSpecial) / (special * special);
-            dv = (3.0 * (v0 * dffc + v1 * dggc + v2 * dhhc) * special - vcurrent * dSpecial) / (special * special);
+            du = (3.0 * (u0 * dffc + u1 * dggc + u2 * dhhc + u3 * T2) * special - ucurrent * dSpecial) / (special * special);
+            dv = (3.0 * (v0 * dffc + v1 * dggc + v2 * dhhc + v3 * T2) * special - vcurrent * dSpecial) / (special * special);
         }
 
         /// <summary>

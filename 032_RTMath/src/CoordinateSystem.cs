@@ -9,7 +9,8 @@ namespace RTMath
         {
             Physics,
             Mathematics,
-            Geography
+            Geography,
+            sphZDefault = Physics
         }
         /// <summary>
         /// Returns (r, theta, phi) packed into the X, Y, Z fields, in an order that depends on the

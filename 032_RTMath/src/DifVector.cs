@@ -347,7 +347,7 @@ namespace RTMath
 				Difvar th = new Difvar(0),ph = new Difvar(0);
 				if(Difvar.Nv ==0){ th = new Difvar(Math.Asin(sth), true);
 				ph = new Difvar(Math.Asin(sph), true);}
-				else if(Difvar.Nv==2){ th.V = (2.0*cph*sth)/(1.0 + cth);th.Dv[0] = 1.0; ph.V = (2.0*sph*sth)/(1.0 + cth);ph.Dv[1] = 1.0;}
+				else if(Difvar.Nv==2){ th.V = Math.Asin(sth);th.Dv[0] = 1.0; ph.V = Math.Asin(sph);ph.Dv[1] = 1.0;}
 				Difvar costh = Difvar.Cos(th);
 				Difvar sinth = Difvar.Sin(th);
 				Difvar cosph = Difvar.Cos(ph);

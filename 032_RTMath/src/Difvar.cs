@@ -20,6 +20,7 @@ namespace RTMath
 		/// </summary>
 		private static int nv = 0;
 		public static double Nv{get{return (double)nv;}}
+		public static Difvar Pi{get{return new Difvar(Math.PI);}}
 		/// <summary>
 		/// Constructor with value and set that it is a differentiational variable
 		/// </summary>

@@ -58,15 +58,13 @@ namespace RTMath
         {
             t = t + tdelta;
             tout = t;
-            // A zero Jacobian leaves y unchanged. istep is counted only in that case, so this
-            // overload reaches DONE only after nsteps such steps.
+            // A zero Jacobian leaves y unchanged; the step is counted either way.
             if (Jacobian != 0)
             {
                 y = y + 1.0 / Jacobian * JacobiInv * tdelta;
                 yout = new Vector(y);
             }
-            else
-            { ++istep; }
+            ++istep;
             if (istep == nsteps)
             { status = NewtonStatus.DONE; }
             else

@@ -3,7 +3,10 @@ namespace RTMath {
 		DirectionCosines = 0,
 		StereographicCoordinates = 1,
 		PolarCoordinates = 2,
-		Position = 3
+		Position = 3,
+		PARAM_PARALLELPIPED = DirectionCosines,
+		PARAM_ASIMUTH_ZENIT = StereographicCoordinates,
+		PARAM_MERIDIAN_EQUATORIAL = PolarCoordinates
 		}
 
 	public enum RungeKuttaStatus {
@@ -30,12 +33,17 @@ namespace RTMath {
 	public enum Plane_Specs {
 		XY = 0,
 		YZ = 1, 
-		XZ = 2 
+		XZ = 2,
+		xy = XY,
+		psZX = XZ
 		}
 	// component or axis-coordinate
 	public enum Coordinate {
 		X = 0,
 		Y = 1,
 		Z = 2,
+		coordA = X,
+		coordB = Y,
+		coordC = Z
 		}
 	}

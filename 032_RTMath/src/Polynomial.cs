@@ -454,8 +454,8 @@ namespace RTMath
 		}
 
 		/// <summary>
-		/// Only the first sturm_length entries are used, not ea.Length. Zero values are not skipped
-		/// here, unlike in SignChange.
+		/// Only the first sturm_length entries are used, not ea.Length. Zero values are skipped, as
+		/// in SignChange.
 		/// </summary>
 		public static int Wsign(Polynomial[] ea, double x) {
 			int len = sturm_length;
@@ -466,7 +466,8 @@ namespace RTMath
 				coeff = ea[i + 1].ValueAt(x);
 				if (previous * coeff < 0.0) 
 					count++;
-				previous = coeff;
+				if (coeff != 0.0)
+					previous = coeff;
 			}
 			return count;
 		}

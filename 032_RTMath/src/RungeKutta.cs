@@ -1,32 +1,6 @@
 namespace RTMath
 {
     /// <summary>
-    /// Status of the Runge-Kutta solver.
-    /// </summary>
-    public enum RungeKuttaStatus
-    {
-        /// <summary>
-        /// Start.
-        /// </summary>
-        START,
-
-        /// <summary>
-        /// Step.
-        /// </summary>
-        STEP,
-
-        /// <summary>
-        /// Sub-step.
-        /// </summary>
-        SUBSTEP,
-
-        /// <summary>
-        /// All done.
-        /// </summary>
-        DONE
-    };
-
-    /// <summary>
     /// Runge-Kutta 4th order solver.
     /// </summary>
     /// <remarks>Designed for easy geometric tracing implementation, pushing the rays stepwise.</remarks>

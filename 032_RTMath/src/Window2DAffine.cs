@@ -5,7 +5,8 @@ namespace RTMath {
 	public enum Window2D {
 		XY = 0,
 		YZ = 1,
-		XZ = 2
+		XZ = 2,
+		D2 = XY
 	}
 
 	public class Window2DAffine {
