@@ -4,10 +4,13 @@ using System.Threading;
 
 using System.IO;
 using System.Data;
-using System.Data.SQLite;
+using SQLiteConnection = Microsoft.Data.Sqlite.SqliteConnection;
+using SQLiteCommand = Microsoft.Data.Sqlite.SqliteCommand;
+using SQLiteParameter = Microsoft.Data.Sqlite.SqliteParameter;
 
 using Framework.Db;
 
+using RayTracerOpenCL;
 using RayTracerOpenCL.OCLDouble;
 
 namespace RayStorage
@@ -137,9 +140,6 @@ values (@rayID, @stepID, @pos_x, @pos_y, @pos_z, @dir_x, @dir_y, @dir_z, @flux, 
 
                             command.Parameters.Add(param_status);
 
-                            command.Parameters.Add(param_medID);
-                            // param_medID is added a second time; because both entries share one
-                            // object, they carry the same value.
                             command.Parameters.Add(param_medID);
 
                             command.Parameters.Add(param_objectID);

@@ -281,6 +281,12 @@ namespace OpenCLTemplate
         internal static IntPtr CommandQueue = IntPtr.Zero;
         internal static IntPtr DeviceId = IntPtr.Zero;
 
+        /// <summary>Every OpenCL platform with its devices, as the Cloo binding reports them.</summary>
+        public static List<Cloo.ComputePlatform> CLPlatforms
+        {
+            get { return new List<Cloo.ComputePlatform>(Cloo.ComputePlatform.Platforms); }
+        }
+
         /// <summary>One OpenCL device, as enumerated by <see cref="InitCL"/>.</summary>
         public class CLDevice
         {
@@ -350,13 +356,16 @@ namespace OpenCLTemplate
             clGetPlatformIDs(nPlatforms, platforms, out nPlatforms);
             log.AppendLine($"Found {nPlatforms} OpenCL platform(s).");
 
+            // GPUs first; a machine without one runs the kernels on any other OpenCL device (a CPU
+            // driver such as pocl).
+            foreach (ulong deviceType in new[] { CL_DEVICE_TYPE_GPU, CL_DEVICE_TYPE_ALL })
             foreach (var platform in platforms)
             {
-                if (clGetDeviceIDs(platform, CL_DEVICE_TYPE_GPU, 0, null, out uint nDevices) == 0 && nDevices > 0)
+                if (clGetDeviceIDs(platform, deviceType, 0, null, out uint nDevices) == 0 && nDevices > 0)
                 {
                     var devices = new IntPtr[nDevices];
-                    clGetDeviceIDs(platform, CL_DEVICE_TYPE_GPU, nDevices, devices, out nDevices);
-                    // One context over all GPUs of this platform. If creation fails, the loop
+                    clGetDeviceIDs(platform, deviceType, nDevices, devices, out nDevices);
+                    // One context over all devices of this type on this platform. If creation fails, the loop
                     // tries the next platform.
                     Context = clCreateContext(null, nDevices, devices, IntPtr.Zero, IntPtr.Zero, out int err);
                     if (err == 0)
@@ -441,7 +450,7 @@ namespace OpenCLTemplate
             /// <summary>Builds the given OpenCL C source for the current device; the compiler's
             /// output is returned in <paramref name="buildLogs"/> and included in the exception
             /// when the build fails.</summary>
-            public static void Compile(string source, out List<string> buildLogs)
+            public static void Compile(string source, out List<string> buildLogs, string options = null)
             {
                 buildLogs = new List<string>();
                 // Requires InitCL first, since Context and DeviceId are read here. A null lengths
@@ -449,7 +458,7 @@ namespace OpenCLTemplate
                 ProgramHandle = clCreateProgramWithSource(Context, 1, new[] { source }, null, out int err);
                 if (err != 0) throw new Exception($"clCreateProgramWithSource failed: {err}");
 
-                int rc = clBuildProgram(ProgramHandle, 1, new[] { DeviceId }, null, IntPtr.Zero, IntPtr.Zero);
+                int rc = clBuildProgram(ProgramHandle, 1, new[] { DeviceId }, options, IntPtr.Zero, IntPtr.Zero);
                 // The log is read even after a successful build, so warnings also reach buildLogs.
                 var buf = new byte[131072];
                 clGetProgramBuildInfo(ProgramHandle, DeviceId, CL_PROGRAM_BUILD_LOG, (IntPtr)buf.Length, buf, out IntPtr len);
@@ -574,6 +583,35 @@ namespace OpenCLTemplate
                     GC.SuppressFinalize(this);
                 }
                 ~Variable() { Dispose(); }
+            }
+
+            /// <summary>
+            /// A bitmap on the device: Width x Height pixels row by row, 4 bytes each (R, G, B, A),
+            /// read by a kernel as a uchar4 buffer.
+            /// </summary>
+            public class Image2D : Variable
+            {
+                public int Width;
+                public int Height;
+
+                public Image2D(System.Drawing.Bitmap bmp) : base(Pixels(bmp))
+                {
+                    Width = bmp.Width;
+                    Height = bmp.Height;
+                }
+
+                private static byte[] Pixels(System.Drawing.Bitmap bmp)
+                {
+                    var data = new byte[bmp.Width * bmp.Height * 4];
+                    for (int y = 0; y < bmp.Height; y++)
+                        for (int x = 0; x < bmp.Width; x++)
+                        {
+                            var c = bmp.GetPixel(x, y);
+                            int i = (y * bmp.Width + x) * 4;
+                            data[i] = c.R; data[i + 1] = c.G; data[i + 2] = c.B; data[i + 3] = c.A;
+                        }
+                    return data;
+                }
             }
 
             public class Kernel : IDisposable

@@ -2,12 +2,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Cloo;
-using GeometryDefinitions;
 using RayTracerOpenCL;
 using RayTracerOpenCL.OCLDouble;
-using RGBSpectrumd = HoneyBadger.RGBSpectrumd;
 using RayTracerData;
-using RTMBounds;
+using Rectangle = System.Drawing.Rectangle;
 using System.Runtime.InteropServices;
 
 namespace RayTracerOpenCL

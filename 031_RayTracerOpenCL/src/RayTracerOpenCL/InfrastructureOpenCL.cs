@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Drawing;
 using Cloo;
-using ImportGeometry;
 using RayTracerOpenCL.OCLDouble;
 using OpenCLTemplate;
 

@@ -6,6 +6,7 @@ using System.Drawing;
 using RayTracerOpenCL.OCLDouble;
 using RTMath;
 using RayTracerData;
+using Color = System.Drawing.Color;
 
 namespace RayTracerOpenCL
 {
@@ -1259,6 +1260,37 @@ namespace RayTracerOpenCL
             obj.index = this.pObjects.Count;
 
             this.pObjects.Add(obj);
+        }
+
+        /// <summary>
+        /// The 10-sample spectrum (at the wavelengths above) of a color, split as in
+        /// GetTotalSpectrumIntensityFromColor: white for the smallest channel, the secondary color
+        /// of the two larger channels for the middle one, the primary of the largest for the rest.
+        /// </summary>
+        public static double[] GetSpectrumFromColor(double R, double G, double B)
+        {
+            double min, mid, max;
+            double[] secondary, primary;
+            if (R <= G && R <= B)
+            {
+                min = R; secondary = cyan;
+                if (G <= B) { mid = G; max = B; primary = blue; } else { mid = B; max = G; primary = green; }
+            }
+            else if (G <= R && G <= B)
+            {
+                min = G; secondary = magenta;
+                if (R <= B) { mid = R; max = B; primary = blue; } else { mid = B; max = R; primary = red; }
+            }
+            else
+            {
+                min = B; secondary = yellow;
+                if (G <= R) { mid = G; max = R; primary = red; } else { mid = R; max = G; primary = green; }
+            }
+
+            double[] spectrum = new double[wavelengths.Length];
+            for (int i = 0; i < spectrum.Length; i++)
+                spectrum[i] = min * white[i] + (mid - min) * secondary[i] + (max - mid) * primary[i];
+            return spectrum;
         }
 
         /// <summary>

@@ -34,6 +34,11 @@ namespace RayTracerOpenCL
         public double[,] Flux { get { return _flux; } }
         public double[,] Hits { get { return _hits; } }
         public double[,] Lumens { get { return _lumens; } }
+        /// <summary>
+        /// Stokes parameter planes S1, S2, S3 (same size as Flux), or null where the device did not
+        /// record polarisation.
+        /// </summary>
+        public double[][,] Stokes { get; set; }
         
         public Bitmap ColorfulImage { get { return _colorfulImage; } }
         public Bitmap GrayscaleImage { get { return _greyscaleImage; } }

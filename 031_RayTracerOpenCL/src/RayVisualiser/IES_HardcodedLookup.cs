@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RayTracer;
 namespace RayVisualiser
 {
     static partial class IES_HardcodedLookup
