@@ -25,6 +25,8 @@ namespace QuavoLix
         private readonly List<string> _attachments = new List<string>();
         private readonly List<string> _sampleDocumentFiles = new List<string>();
         private string _lastError = "";
+        private string _subject;
+        private string _body = "";
 
         /// <summary>
         /// Create a mail helper for a given project.
@@ -33,6 +35,24 @@ namespace QuavoLix
         public TORDARIX_Email(string projectName)
         {
             _projectName = projectName;
+        }
+
+        /// <summary>
+        /// Mail helper of the callers that name no project (licence program, add-in support commands).
+        /// </summary>
+        public TORDARIX_Email() : this("TORDARIX")
+        {
+        }
+
+        /// <summary>
+        /// Show the email dialog with the given subject and the body as the prefilled description, and
+        /// send the email if the user confirms.
+        /// </summary>
+        public bool SendMailPopup(string subject, string body)
+        {
+            _subject = subject;
+            _body = body ?? "";
+            return Send(null);
         }
 
         /// <summary>
@@ -153,7 +173,7 @@ namespace QuavoLix
                 string language = GetCfgKey("Language", "English", "Localization");
 
                 // Dialog
-                string subject = _projectName + " Support " + DateTime.Now.ToShortDateString() + " " +
+                string subject = _subject ?? _projectName + " Support " + DateTime.Now.ToShortDateString() + " " +
                                  DateTime.Now.ToShortTimeString();
                 string userName;
                 string userEmail;
@@ -166,7 +186,8 @@ namespace QuavoLix
                 using (frmSupportMail dlg = new frmSupportMail(_projectName,
                                                                language,
                                                                _attachments,
-                                                               _sampleDocumentFiles))
+                                                               _sampleDocumentFiles,
+                                                               _body))
                 {
                     if (dlg.ShowDialog(owner) != DialogResult.OK)
                         return false;
@@ -284,13 +305,33 @@ namespace QuavoLix
             }
         }
 
-        [DllImport("kernel32.dll", EntryPoint = "GetPrivateProfileString")]
-        private static extern int GetPrivateProfileString(string lpAppName,
-                                                          string lpKeyName,
-                                                          string lpDefault,
-                                                          StringBuilder lpReturnedString,
-                                                          int nSize,
-                                                          string lpFileName);
+        /// <summary>
+        /// Reads a key of an ini file section like the Windows function of this name (which Mono does
+        /// not have): copies the value, else the default, and returns the number of characters copied.
+        /// </summary>
+        private static int GetPrivateProfileString(string lpAppName,
+                                                   string lpKeyName,
+                                                   string lpDefault,
+                                                   StringBuilder lpReturnedString,
+                                                   int nSize,
+                                                   string lpFileName)
+        {
+            string value = lpDefault;
+            string section = "";
+            foreach (string raw in File.Exists(lpFileName) ? File.ReadAllLines(lpFileName) : new string[0])
+            {
+                string line = raw.Trim();
+                int eq = line.IndexOf('=');
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                    section = line.Substring(1, line.Length - 2).Trim();
+                else if (eq > 0 && section.Equals(lpAppName, StringComparison.OrdinalIgnoreCase) &&
+                         line.Substring(0, eq).Trim().Equals(lpKeyName, StringComparison.OrdinalIgnoreCase))
+                    value = line.Substring(eq + 1).Trim();
+            }
+            value = value.Length < nSize ? value : value.Substring(0, nSize - 1);
+            lpReturnedString.Clear().Append(value);
+            return value.Length;
+        }
 
         /// <summary>
         /// Retrieves an INI value from the TORDARIX.ini in the Config folder.

@@ -71,9 +71,10 @@ namespace QuavoLix
         /// <param name="logFiles">Initial log files to attach.</param>
         /// <param name="sampleDocumentFiles">Files of the active document that can optionally be zipped and attached.</param>
         public frmSupportMail(string projectName, string language, IEnumerable<string> logFiles,
-                              IEnumerable<string> sampleDocumentFiles = null)
+                              IEnumerable<string> sampleDocumentFiles = null, string comment = "")
         {
             InitializeComponent();
+            txtComment.Text = comment;
 
             // Exact, case-sensitive match. Any other value, including null, keeps the English
             // texts set in InitializeComponent.
@@ -232,11 +233,23 @@ namespace QuavoLix
             return zipPath;
         }
 
+        private static bool IsMailAddress(string address)
+        {
+            try
+            {
+                return new MailAddress(address) != null;
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+        }
+
         private void cmdSend_Click(object sender, EventArgs e)
         {
-            // Passing MailAddress.TryCreate here means Send can use this value as the Reply-To
+            // Passing IsMailAddress here means Send can use this value as the Reply-To
             // address.
-            if (UserEmail == "" || !MailAddress.TryCreate(UserEmail, out _))
+            if (UserEmail == "" || !IsMailAddress(UserEmail))
             {
                 MessageBox.Show(this,
                                 _isGerman ? "Bitte geben Sie eine gültige Email Adresse ein." :

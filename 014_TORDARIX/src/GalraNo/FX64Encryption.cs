@@ -18,6 +18,25 @@ namespace GalraNo
         static Random rng = null;
 
         #region Hashing
+        /// <summary>
+        /// pdb.CryptDeriveKey("RC2", "MD5", 128, ...): the MD5 hash of the password. Mono has no
+        /// CryptoAPI behind CryptDeriveKey; there the same hash is computed here.
+        /// </summary>
+        private static byte[] DeriveKey(PasswordDeriveBytes pdb, string password)
+        {
+            try
+            {
+                return pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+            }
+            catch (NotSupportedException)
+            {
+                using (MD5 md5 = MD5.Create())
+                {
+                    return md5.ComputeHash(Encoding.UTF8.GetBytes(password));
+                }
+            }
+        }
+
         internal static string EncryptMessage(string plainMessage, string password)
         {
             if (plainMessage != "")
@@ -28,7 +47,7 @@ namespace GalraNo
 
                 // Cipher Block Chaining
                 PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, new byte[0]);
-                des.Key = pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+                des.Key = DeriveKey(pdb, password);
 
                 MemoryStream ms = new MemoryStream((plainMessage.Length * 2));
                 CryptoStream encStream = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
@@ -59,7 +78,7 @@ namespace GalraNo
 
             // Cipher Block Chaining
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, new byte[0]);
-            des.Key = pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+            des.Key = DeriveKey(pdb, password);
 
             MemoryStream ms = new MemoryStream((data.Length * 2));
             CryptoStream encStream = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
@@ -90,7 +109,7 @@ namespace GalraNo
 
                 // Cipher Block Chaining
                 PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, new byte[0]);
-                desObj.Key = pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+                desObj.Key = DeriveKey(pdb, password);
 
 
                 byte[] encBytes = Convert.FromBase64String(encryptedBase64);
@@ -119,7 +138,7 @@ namespace GalraNo
 
             // Cipher Block Chaining
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, new byte[0]);
-            desObj.Key = pdb.CryptDeriveKey("RC2", "MD5", 128, new byte[8]);
+            desObj.Key = DeriveKey(pdb, password);
 
             MemoryStream ms = new MemoryStream(encryptedData.Length);
             CryptoStream encStream = new CryptoStream(ms, desObj.CreateDecryptor(), CryptoStreamMode.Write);

@@ -4,72 +4,10 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
+using QuavoLix;
 
 namespace GalraNo
 {
-    public partial class TORDARIX_FormWithAntiAlias : Form
-    {
-        private IContainer components = null;
-        
-        public TORDARIX_FormWithAntiAlias()
-        {
-            InitializeComponent();
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            // Settings load once the form is visible, and they are saved again on closing.
-            if (this is TORDARIX_IFormWithSettings)
-                (this as TORDARIX_IFormWithSettings).LoadSettings();
-
-            base.OnShown(e);
-        }
-
-        protected override void OnClosing(CancelEventArgs e)
-        {
-            // Saved before the base method raises Closing, so they are saved even when a handler
-            // cancels the close.
-            if (this is TORDARIX_IFormWithSettings)
-                (this as TORDARIX_IFormWithSettings).SaveSettings();
-
-            base.OnClosing(e);
-        }
-
-        protected override void OnLoad(EventArgs e)
-        {
-            // Language is set up before recurseControls and before the base method raises Load.
-            if (this is TORDARIX_ILocalizable)
-                (this as TORDARIX_ILocalizable).InitializeLanguage();
-
-            recurseControls(this.Controls);
-            base.OnLoad(e);               
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        private void InitializeComponent()
-        {
-            this.SuspendLayout();
-            // 
-            // TORDARIX_FormWithAntiAlias
-            // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(284, 262);
-            this.Name = "TORDARIX_FormWithAntiAlias";
-            this.Text = "Form1";
-            this.ResumeLayout(false);
-        }
-
-    }
-
 
     /// <summary>Faerbt einen Dialog dunkel oder hell ein, einschliesslich Titelleiste.</summary>
     public static class DialogTheme

@@ -12,6 +12,7 @@ using System.Security.Policy;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using QuavoLix;
 
 namespace GalraNo
 {
@@ -534,7 +535,7 @@ namespace GalraNo
                 // This block runs after the generic licence texts above and overwrites labLicVal
                 // and labLicCreated, so it must stay after them.
                 bool isDe = util.Language == "Deutsch";
-                if (snap.Phase == TORDARIX.Trial.TrialPhase.Active)
+                if (snap.Phase == TORDARIX.Trial.TrialPhase.Running)
                 {
                     labLicVal.Text = (isDe ? ("Testphase: noch " + snap.DaysLeft + " Tag(e)") : Lang.Tr(util.Language, "Trial: ") + snap.DaysLeft + Lang.Tr(util.Language, " day(s) left")) + " (" + snap.EndLocal.ToShortDateString() + ")";
                     // The last three days are shown in orange as a warning.
@@ -762,11 +763,11 @@ namespace GalraNo
             {
                 txt = De ? "Die Testphase wurde auf diesem Rechner bereits zweimal genutzt." : Lang.Tr(util.Language, "The trial has already been used twice on this machine.");
             }
-            else if (snap.Phase == TORDARIX.Trial.TrialPhase.Active && !snap.Extended)
+            else if (snap.Phase == TORDARIX.Trial.TrialPhase.Running && !snap.Extended)
             {
                 txt = (De ? ("Ihre kostenlose Testphase läuft noch " + snap.DaysLeft + " Tag(e) (bis " + snap.EndLocal.ToShortDateString() + ") mit vollem Funktionsumfang.") : (Lang.Tr(util.Language, "Your free trial runs for ") + snap.DaysLeft + Lang.Tr(util.Language, " more day(s) (until ") + snap.EndLocal.ToShortDateString() + Lang.Tr(util.Language, ") with full functionality.")));
             }
-            else if (snap.Phase == TORDARIX.Trial.TrialPhase.Active)
+            else if (snap.Phase == TORDARIX.Trial.TrialPhase.Running)
             {
                 txt = (De ? ("Ihre verlängerte Testphase läuft noch " + snap.DaysLeft + " Tag(e) (bis " + snap.EndLocal.ToShortDateString() + ").") : (Lang.Tr(util.Language, "Your extended trial runs for ") + snap.DaysLeft + Lang.Tr(util.Language, " more day(s) (until ") + snap.EndLocal.ToShortDateString() + ")."));
             }

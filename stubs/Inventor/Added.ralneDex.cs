@@ -1,0 +1,25 @@
+// Stands in for the CAD system's document selection events (namespace Inventor) as the main add-in
+// (009 ralneDex) hooks them: a document's events object and its select-set-changed event.
+namespace Inventor
+{
+    public delegate void DocumentEventsSink_OnChangeSelectSetEventHandler(EventTimingEnum BeforeOrAfter, NameValueMap Context, out HandlingCodeEnum HandlingCode);
+
+    public partial class DocumentEvents
+    {
+        public event DocumentEventsSink_OnChangeSelectSetEventHandler OnChangeSelectSet;
+
+        /// <summary>Raised by the stand-in after the document's select set changed.</summary>
+        internal HandlingCodeEnum RaiseOnChangeSelectSet(EventTimingEnum BeforeOrAfter, NameValueMap Context)
+        {
+            HandlingCodeEnum code = HandlingCodeEnum.kEventNotHandled;
+            OnChangeSelectSet?.Invoke(BeforeOrAfter, Context, out code);
+            return code;
+        }
+    }
+
+    public abstract partial class _Document
+    {
+        private DocumentEvents _documentEvents;
+        public DocumentEvents DocumentEvents => _documentEvents ?? (_documentEvents = new DocumentEvents());
+    }
+}
