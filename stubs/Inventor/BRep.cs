@@ -184,9 +184,9 @@ namespace Inventor
 
         public override ComponentDefinition ComponentDefinition { get { return NativeObject.ComponentDefinition; } }
 
-        public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)new FaceProxy(f, ContainingOccurrence))); } }
+        public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)ContainingOccurrence.ProxyOf(f))); } }
 
-        public override Edges Edges { get { return new Edges(NativeObject.Edges.Cast<Edge>().Select(e => (Edge)new EdgeProxy(e, ContainingOccurrence))); } }
+        public override Edges Edges { get { return new Edges(NativeObject.Edges.Cast<Edge>().Select(e => (Edge)ContainingOccurrence.ProxyOf(e))); } }
     }
 
     public partial class FaceShell
@@ -354,9 +354,9 @@ namespace Inventor
 
         public override object Geometry { get { return GeometryTransform.Transformed(NativeObject.Geometry, ContainingOccurrence.Transformation); } }
 
-        public override SurfaceBody SurfaceBody { get { return new SurfaceBodyProxy(NativeObject.SurfaceBody, ContainingOccurrence); } }
+        public override SurfaceBody SurfaceBody { get { return ContainingOccurrence.ProxyOf(NativeObject.SurfaceBody); } }
 
-        public override Edges Edges { get { return new Edges(NativeObject.edges.Select(e => (Edge)new EdgeProxy(e, ContainingOccurrence))); } }
+        public override Edges Edges { get { return new Edges(NativeObject.edges.Select(e => (Edge)ContainingOccurrence.ProxyOf(e))); } }
 
         public override Point PointOnFace
         {
@@ -463,15 +463,15 @@ namespace Inventor
 
         public ComponentOccurrence ContainingOccurrence { get; private set; }
 
-        public override SurfaceBody Parent { get { return NativeObject.Parent == null ? null : new SurfaceBodyProxy(NativeObject.Parent, ContainingOccurrence); } }
+        public override SurfaceBody Parent { get { return NativeObject.Parent == null ? null : ContainingOccurrence.ProxyOf(NativeObject.Parent); } }
 
         public override object Geometry { get { return GeometryTransform.Transformed(NativeObject.Geometry, ContainingOccurrence.Transformation); } }
 
-        public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)new FaceProxy(f, ContainingOccurrence))); } }
+        public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)ContainingOccurrence.ProxyOf(f))); } }
 
-        public override Vertex StartVertex { get { return NativeObject.StartVertex == null ? null : new VertexProxy(NativeObject.StartVertex, ContainingOccurrence); } }
+        public override Vertex StartVertex { get { return NativeObject.StartVertex == null ? null : ContainingOccurrence.ProxyOf(NativeObject.StartVertex); } }
 
-        public override Vertex StopVertex { get { return NativeObject.StopVertex == null ? null : new VertexProxy(NativeObject.StopVertex, ContainingOccurrence); } }
+        public override Vertex StopVertex { get { return NativeObject.StopVertex == null ? null : ContainingOccurrence.ProxyOf(NativeObject.StopVertex); } }
     }
 
     public partial class Vertex : InventorObject
@@ -507,7 +507,7 @@ namespace Inventor
 
         public ComponentOccurrence ContainingOccurrence { get; private set; }
 
-        public override SurfaceBody Parent { get { return NativeObject.Parent == null ? null : new SurfaceBodyProxy(NativeObject.Parent, ContainingOccurrence); } }
+        public override SurfaceBody Parent { get { return NativeObject.Parent == null ? null : ContainingOccurrence.ProxyOf(NativeObject.Parent); } }
 
         public override Point Point
         {
@@ -519,11 +519,26 @@ namespace Inventor
             }
         }
 
-        public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)new FaceProxy(f, ContainingOccurrence))); } }
+        public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)ContainingOccurrence.ProxyOf(f))); } }
     }
 
     public partial class ComponentOccurrence
     {
+        /// <summary>One proxy object per native object, so that what is set on a proxy (attributes) stays.</summary>
+        internal readonly Dictionary<object, object> proxies = new Dictionary<object, object>();
+
+        private T Cached<T>(object native, Func<T> make) where T : class
+        {
+            object p;
+            if (!proxies.TryGetValue(native, out p)) { p = make(); proxies[native] = p; }
+            return (T)p;
+        }
+
+        internal FaceProxy ProxyOf(Face native) { return Cached(native, () => new FaceProxy(native, this)); }
+        internal EdgeProxy ProxyOf(Edge native) { return Cached(native, () => new EdgeProxy(native, this)); }
+        internal VertexProxy ProxyOf(Vertex native) { return Cached(native, () => new VertexProxy(native, this)); }
+        internal SurfaceBodyProxy ProxyOf(SurfaceBody native) { return Cached(native, () => new SurfaceBodyProxy(native, this)); }
+
         /// <summary>The bodies of the occurrence's part, seen in the assembly (none for sub-assemblies).</summary>
         public SurfaceBodies SurfaceBodies
         {
@@ -531,7 +546,7 @@ namespace Inventor
             {
                 var bodies = new SurfaceBodies();
                 if (Definition is PartComponentDefinition part)
-                    foreach (SurfaceBody b in part.SurfaceBodies) bodies.Add(new SurfaceBodyProxy(b, this));
+                    foreach (SurfaceBody b in part.SurfaceBodies) bodies.Add(this.ProxyOf(b));
                 return bodies;
             }
         }
@@ -541,14 +556,14 @@ namespace Inventor
         {
             switch (Geometry)
             {
-                case FaceProxy fp: Result = new FaceProxy(fp.NativeObject, this); break;
-                case Face f: Result = new FaceProxy(f, this); break;
-                case EdgeProxy ep: Result = new EdgeProxy(ep.NativeObject, this); break;
-                case Edge e: Result = new EdgeProxy(e, this); break;
-                case VertexProxy vp: Result = new VertexProxy(vp.NativeObject, this); break;
-                case Vertex v: Result = new VertexProxy(v, this); break;
-                case SurfaceBodyProxy bp: Result = new SurfaceBodyProxy(bp.NativeObject, this); break;
-                case SurfaceBody b: Result = new SurfaceBodyProxy(b, this); break;
+                case FaceProxy fp: Result = this.ProxyOf(fp.NativeObject); break;
+                case Face f: Result = this.ProxyOf(f); break;
+                case EdgeProxy ep: Result = this.ProxyOf(ep.NativeObject); break;
+                case Edge e: Result = this.ProxyOf(e); break;
+                case VertexProxy vp: Result = this.ProxyOf(vp.NativeObject); break;
+                case Vertex v: Result = this.ProxyOf(v); break;
+                case SurfaceBodyProxy bp: Result = this.ProxyOf(bp.NativeObject); break;
+                case SurfaceBody b: Result = this.ProxyOf(b); break;
                 default: Result = Geometry; break;
             }
         }

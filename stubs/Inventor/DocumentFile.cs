@@ -197,6 +197,13 @@ namespace Inventor
                         new XAttribute("Visible", o.Visible),
                         new XAttribute("Grounded", o.Grounded));
                     e.Add(WriteAttributeSets(o));
+                    if (o.DefinitionDocument is PartDocument pd)
+                        foreach (object proxy in o.proxies.Values)
+                            if (proxy is FaceProxy fp && fp.HasAttributeSets && fp.NativeObject.body != null)
+                                e.Add(new XElement("FaceAttributes",
+                                    new XAttribute("Body", pd.ComponentDefinition.bodies.IndexOf(fp.NativeObject.body)),
+                                    new XAttribute("Face", fp.NativeObject.body.faces.IndexOf(fp.NativeObject)),
+                                    WriteAttributeSets(fp)));
                     occs.Add(e);
                 }
                 root.Add(occs);
@@ -251,6 +258,14 @@ namespace Inventor
                     o.Visible = (bool?)e.Attribute("Visible") ?? true;
                     o.Grounded = (bool?)e.Attribute("Grounded") ?? false;
                     ReadAttributeSets(o, e.Element("AttributeSets"));
+                    if (part is PartDocument pd)
+                        foreach (XElement fa in e.Elements("FaceAttributes"))
+                        {
+                            int bi = (int)fa.Attribute("Body"), fi = (int)fa.Attribute("Face");
+                            var bodies = pd.ComponentDefinition.bodies;
+                            if (bi >= 0 && bi < bodies.Count && fi >= 0 && fi < bodies[bi].faces.Count)
+                                ReadAttributeSets(o.ProxyOf(bodies[bi].faces[fi]), fa.Element("AttributeSets"));
+                        }
                 }
 
             foreach (var reader in Readers) reader(doc, root);

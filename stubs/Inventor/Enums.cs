@@ -45,6 +45,7 @@ namespace Inventor
     {
         kNonShapeEditCmdType = 1,
         kQueryOnlyCmdType = 2,
+        kShapeEditCmdType = 3,
     }
 
     public enum ContainmentEnum

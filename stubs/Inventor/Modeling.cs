@@ -1456,6 +1456,7 @@ namespace Inventor
             SurfaceBody body = part.bodies.FirstOrDefault() ?? part.AddBody("Solid1");
             foreach (SketchEntity e in feature.Profile.entities)
             {
+                if (e == feature.AxisEntity) continue;
                 List<Point> curve = Sample(e, sketch);
                 if (curve == null || curve.Count < 2) continue;
                 object geometry = AnalyticSurface(e, sketch, axisPoint, axis);

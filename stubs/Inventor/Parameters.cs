@@ -244,7 +244,9 @@ namespace Inventor
 
         internal static double Evaluate(string expression, string units, Parameters scope)
         {
-            var p = new Parser(expression ?? "", units, scope);
+            // A lone number is in the parameter's units; inside a longer expression numbers without a unit are plain factors.
+            bool lone = System.Text.RegularExpressions.Regex.IsMatch(expression ?? "", @"^\s*[-+]?(\d+\.?\d*|\.\d+)([eE][-+]?\d+)?\s*$");
+            var p = new Parser(expression ?? "", lone ? units : "ul", scope);
             double v = p.Expr();
             p.SkipSpace();
             if (!p.AtEnd) throw new ArgumentException("Invalid expression: " + expression);

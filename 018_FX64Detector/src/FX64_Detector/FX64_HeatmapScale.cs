@@ -147,6 +147,7 @@ namespace FX64_Detector
                     gfx.DrawString(String.Format("{0:0000e+0}", Math.Round(minValue + (numBins - i) * increment, 4)), this.Font, new SolidBrush(FX64_Colors.ForeColor), new RectangleF(4, i * cellHeight, cellWidth, cellHeight), sf);
                 }
             }
+            gfx.Dispose();
         }
 
         /// <summary>

@@ -43,10 +43,10 @@ namespace IxmeTro
             this.picVertical = new System.Windows.Forms.PictureBox();
             this.picDisplay = new System.Windows.Forms.PictureBox();
             this.ctr3DControl = new CustomControls.DetectorOpenGL();
-            this.rotatedLabel3 = new IxmeTro.RotatedLabel();
-            this.ctlScaleY = new IxmeTro.TORDARIX_YScale();
+            this.rotatedLabel3 = new FX64_Detector.RotatedLabel();
+            this.ctlScaleY = new FX64_Detector.FX64_YScale();
             this.ctlScaleX = new IxmeTro.TORDARIX_XScale();
-            this.ctlScale = new IxmeTro.TORDARIX_HeatmapScale();
+            this.ctlScale = new FX64_Detector.FX64_HeatmapScale();
             this.pnlvalues.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.picHorizontal)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.picVertical)).BeginInit();
@@ -375,10 +375,10 @@ namespace IxmeTro
         internal System.Windows.Forms.PictureBox picHorizontal;
         internal System.Windows.Forms.PictureBox picVertical;
         internal System.Windows.Forms.PictureBox picDisplay;
-        public TORDARIX_HeatmapScale ctlScale;
+        public FX64_Detector.FX64_HeatmapScale ctlScale;
         private TORDARIX_XScale ctlScaleX;
-        private TORDARIX_YScale ctlScaleY;
-        private RotatedLabel rotatedLabel3;
+        private FX64_Detector.FX64_YScale ctlScaleY;
+        private FX64_Detector.RotatedLabel rotatedLabel3;
         private System.Windows.Forms.Label labFluxValue;
         private System.Windows.Forms.Label labHitsOnPixelValue;
         private System.Windows.Forms.Panel pnlvalues;

@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using FX64_Detector;
 
 namespace IxmeTro
 {
-    public partial class OCLDetectorImageContainer : UserControl, TORDARIX_IDisplayColors
+    public partial class OCLDetectorImageContainer : UserControl, FX64_IDisplayColors
     {
         // Declare the event signature.
         public delegate void MouseOverImageEvent(int coordX, int coordY);
@@ -66,6 +67,7 @@ namespace IxmeTro
 
         void OCLDetectorImageContainer_MouseOverImageHandler(int coordX, int coordY)
         {
+            UpdateSideBarsAndAxis(coordX, coordY);
         }
 
         #region PROPERTIES
@@ -520,9 +522,9 @@ namespace IxmeTro
             bmpVertical = (Bitmap)this.picVertical.Image;
 
             g = Graphics.FromImage(bmpHorizontal);
-            g.Clear(TORDARIX_Colors.BackColor);
+            g.Clear(FX64_Colors.BackColor);
 
-            pen = new Pen(TORDARIX_Colors.ForeColor);
+            pen = new Pen(FX64_Colors.ForeColor);
             points = new List<Point>();
 
             for (int i = 0; i < lineValuesHorizontal.Length; i++)
@@ -535,7 +537,7 @@ namespace IxmeTro
             g.DrawLines(pen, points.ToArray());
 
             g = Graphics.FromImage(bmpVertical);
-            g.Clear(TORDARIX_Colors.BackColor);
+            g.Clear(FX64_Colors.BackColor);
 
             points = new List<Point>();
 
@@ -641,8 +643,8 @@ namespace IxmeTro
                 // Children that implement the colour interface also receive the colours, so they
                 // can recolour their own drawing. The recursion then goes on into their child
                 // controls.
-                if (c is TORDARIX_IDisplayColors)
-                    (c as TORDARIX_IDisplayColors).SetColors(foreColor, backColor);
+                if (c is FX64_IDisplayColors)
+                    (c as FX64_IDisplayColors).SetColors(foreColor, backColor);
 
                 if (c.Controls != null)
                     recursecontrols(c, foreColor, backColor);

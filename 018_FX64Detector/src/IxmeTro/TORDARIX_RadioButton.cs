@@ -2,23 +2,23 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-namespace IxmeTro
+namespace FX64_Detector
 {
     /// <summary>
     /// Radio button drawn with the shared palette colours, applied once at construction through
     /// SetColors.
     /// </summary>
-    public class TORDARIX_RadioButton:RadioButton,TORDARIX_IDisplayColors
+    public class FX64_RadioButton:RadioButton,FX64_IDisplayColors
     {
         private System.ComponentModel.IContainer components = null;
 
-        public TORDARIX_RadioButton()
+        public FX64_RadioButton()
         {
             //
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            SetColors(TORDARIX_Colors.ForeColor, TORDARIX_Colors.BackColor);
+            SetColors(FX64_Colors.ForeColor, FX64_Colors.BackColor);
         }
 
         #region colors
@@ -54,9 +54,9 @@ namespace IxmeTro
                 {
                     (control as RadioButton).UseCompatibleTextRendering = false;
                 }
-                if (control is TORDARIX_IDisplayColors)
+                if (control is FX64_IDisplayColors)
                 {
-                    (control as TORDARIX_IDisplayColors).SetColors(foreColor, backColor);
+                    (control as FX64_IDisplayColors).SetColors(foreColor, backColor);
                 }
                 if (control.Controls != null)
                 {

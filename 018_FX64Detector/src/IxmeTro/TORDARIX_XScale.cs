@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using FX64_Detector;
 using System.ComponentModel;
 
 namespace IxmeTro
@@ -9,7 +10,7 @@ namespace IxmeTro
     /// Horizontal scale centred on zero with nine tick marks spread over X_Width pixels, labelled
     /// from -X_Value/2 to +X_Value/2.
     /// </summary>
-    public class TORDARIX_XScale:UserControl, TORDARIX_IDisplayColors
+    public class TORDARIX_XScale:UserControl, FX64_IDisplayColors
     {
 
         #region variables
@@ -49,7 +50,7 @@ namespace IxmeTro
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            SetColors(TORDARIX_Colors.ForeColor, TORDARIX_Colors.BackColor);
+            SetColors(FX64_Colors.ForeColor, FX64_Colors.BackColor);
             DrawControl();
         }
 
@@ -91,8 +92,8 @@ namespace IxmeTro
             // Draws directly on a new Graphics rather than the paint arguments; DrawControl also
             // runs from the constructor and the X_Value setter outside a paint cycle.
             Graphics g = this.CreateGraphics();
-            Pen p = new Pen(TORDARIX_Colors.ForeColor);
-            g.Clear(TORDARIX_Colors.BackColor);
+            Pen p = new Pen(FX64_Colors.ForeColor);
+            g.Clear(FX64_Colors.BackColor);
             g.DrawLine(p, new Point(leftX, 0), new Point(leftX, 4));
             g.DrawLine(p, new Point(midX, 0), new Point(midX, 4));
             g.DrawLine(p, new Point(rightX, 0), new Point(rightX, 4));
@@ -193,9 +194,9 @@ namespace IxmeTro
                 {
                     (control as RadioButton).UseCompatibleTextRendering = false;
                 }
-                if (control is TORDARIX_IDisplayColors)
+                if (control is FX64_IDisplayColors)
                 {
-                    (control as TORDARIX_IDisplayColors).SetColors(foreColor, backColor);
+                    (control as FX64_IDisplayColors).SetColors(foreColor, backColor);
                 }
                 if (control.Controls != null)
                 {

@@ -66,7 +66,7 @@ namespace ImageViewer
                 string displayName = Path.GetFileName(folder);
                 var kvp = new KeyValuePair<string, List<string>>(displayName, new List<string>());
 
-                foreach (var imgPath in Directory.GetFiles(folder))
+                foreach (var imgPath in Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal))
                 {
                     // AVI output compiled into a view folder must not be read back as a frame.
                     if (imgPath.ToLower().EndsWith(".avi")) continue;
@@ -601,7 +601,7 @@ namespace ImageViewer
                 string displayName = Path.GetFileName(folder);
                 var kvp = new KeyValuePair<string, List<string>>(displayName, new List<string>());
 
-                foreach (var imgPath in Directory.GetFiles(folder))
+                foreach (var imgPath in Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal))
                 {
                     // Only .png files are mirrored, while LoadImages accepts every file except
                     // .avi; other frame types are left out of the reversed sequence.

@@ -5,9 +5,9 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.IO;
 
-namespace Plugins
+namespace ImageViewer
 {
-	class TORDARIX_AVI
+	class FX64_AVI
 	{
 		internal static string CompileAVI(string[] FileNames, string Codec, double myFps)
 		{

@@ -39,6 +39,15 @@ namespace RayTracerOpenCL
         /// record polarisation.
         /// </summary>
         public double[][,] Stokes { get; set; }
+        /// <summary>
+        /// Colour of each pixel (hue of the light that hit it), brightness left to Flux; null where
+        /// not computed.
+        /// </summary>
+        public Bitmap ChromaImage { get; set; }
+        /// <summary>
+        /// The pixel colours are the sources' own colours rather than the spectral colours.
+        /// </summary>
+        public bool ColorFromSource { get; set; }
         
         public Bitmap ColorfulImage { get { return _colorfulImage; } }
         public Bitmap GrayscaleImage { get { return _greyscaleImage; } }

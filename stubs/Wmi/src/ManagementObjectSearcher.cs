@@ -1,0 +1,71 @@
+// Stand-in for WMI (System.Management), which Mono does not implement. Answers the one query the
+// suite's folder control runs, "SELECT * From Win32_LogicalDisk", from the drives the runtime
+// reports (DriveInfo); Name and DriveType carry the same values as the Win32_LogicalDisk class.
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace System.Management
+{
+    public class ManagementObjectSearcher
+    {
+        readonly string query;
+
+        public ManagementObjectSearcher(string queryString)
+        {
+            query = queryString;
+        }
+
+        public ManagementObjectCollection Get()
+        {
+            List<ManagementBaseObject> result = new List<ManagementBaseObject>();
+            if (query.IndexOf("Win32_LogicalDisk", StringComparison.OrdinalIgnoreCase) < 0)
+                throw new ManagementException("Invalid class");
+
+            foreach (DriveInfo drive in DriveInfo.GetDrives())
+            {
+                ManagementBaseObject disk = new ManagementBaseObject();
+                // Windows names a logical disk "C:", without the separator
+                disk.properties["Name"] = drive.Name.Length > 1 ? drive.Name.TrimEnd('\\', '/') : drive.Name;
+                disk.properties["DriveType"] = (uint)drive.DriveType;
+                result.Add(disk);
+            }
+            return new ManagementObjectCollection(result);
+        }
+    }
+
+    public class ManagementObjectCollection : IEnumerable<ManagementBaseObject>
+    {
+        readonly List<ManagementBaseObject> items;
+
+        internal ManagementObjectCollection(List<ManagementBaseObject> items)
+        {
+            this.items = items;
+        }
+
+        public IEnumerator<ManagementBaseObject> GetEnumerator() { return items.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
+    }
+
+    public class ManagementBaseObject
+    {
+        internal readonly Dictionary<string, object> properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        public object this[string propertyName]
+        {
+            get
+            {
+                object value;
+                if (!properties.TryGetValue(propertyName, out value))
+                    throw new ManagementException("Not found");
+                return value;
+            }
+        }
+    }
+
+    public class ManagementException : Exception
+    {
+        public ManagementException(string message) : base(message) { }
+    }
+}

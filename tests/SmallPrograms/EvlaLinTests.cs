@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EvlaLin;
+using Xunit;
+
+namespace Tests.SmallPrograms
+{
+    public class EvlaLinTests
+    {
+        [Fact]
+        public void SelectedFolder_ListsSubfoldersAndMatchingFiles_WithoutIgnored()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "evlalin-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(dir, "sub"));
+            Directory.CreateDirectory(Path.Combine(dir, "skipme"));
+            foreach (string name in new[] { "a.txt", "b.dwg", "c.log", "skipme.txt" })
+                File.WriteAllText(Path.Combine(dir, name), "x");
+            try
+            {
+                using (var browser = new EvlaLincontrol { IgnoreList = new List<string> { "SKIP" }, FileSearchPattern = "*.txt|*.dwg" })
+                {
+                    browser.SetSelelectedPath(dir);
+
+                    Assert.Equal(dir, browser.SelectedPath);
+                    Assert.Equal(new[] { "a.txt", "b.dwg", "sub" }, browser.lvwFiles.Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(n => n));
+                }
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+    }
+}
