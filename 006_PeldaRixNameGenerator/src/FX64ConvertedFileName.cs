@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using Inv = Inventor;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	/// <summary>
 	/// Handles Filename Generation

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	[Serializable]
 	public static class FX64FileNameValidation

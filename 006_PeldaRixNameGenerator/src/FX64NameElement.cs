@@ -1,7 +1,7 @@
 using System;
 using Inv = Inventor;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	/// <summary>
 	/// One part of a generated file name. Type selects the source: fixed Value text, the source

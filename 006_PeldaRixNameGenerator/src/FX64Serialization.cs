@@ -2,7 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.IO;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	public static class FX64Serialization
 	{

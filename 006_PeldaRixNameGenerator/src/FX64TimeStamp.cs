@@ -1,6 +1,6 @@
 using System;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	[Serializable]
 	public static class FX64TimeStamp

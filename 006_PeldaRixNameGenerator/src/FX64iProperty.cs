@@ -1,6 +1,6 @@
 using System;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	/// <summary>
 	/// Serializable class that holds informations about the iProperty

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace PeldaRix.NameGenerator
+namespace RalmeNo
 {
 	/// <summary>
 	/// Holds data about Property Sets within documents

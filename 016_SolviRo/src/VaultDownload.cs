@@ -5,11 +5,9 @@ using Autodesk.Connectivity.WebServices;
 using VDF = Autodesk.DataManagement.Client.Framework;
 using Autodesk.DataManagement.Client.Framework.Currency;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Entities;
-using Autodesk.DataManagement.Client.Framework.Vault.Currency.Properties;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using System.IO;
 using Autodesk.DataManagement.Client.Framework.Vault.Settings;
-using Autodesk.DataManagement.Client.Framework.Vault.Structures;
 using Autodesk.DataManagement.Client.Framework.Vault.Results;
 using Autodesk.DataManagement.Client.Framework.Vault.Library;
 

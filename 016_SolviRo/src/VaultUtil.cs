@@ -7,7 +7,9 @@ using System.Web.Services.Protocols;
 using AdWs = Autodesk.Connectivity.WebServicesTools;
 
 using RalmeNo;
+using TORDARIX_Utility = SolviRo.FX64_Utility;
 using Inventor;
+using Path = System.IO.Path;
 
 using acWs = Autodesk.Connectivity.WebServices;
 
@@ -495,7 +497,7 @@ namespace SolviRo
 
             try
             {
-                if (job.JobType == Job.EnumJobType.Vault)
+                if (job.JobType == Job.EnumJobType.vault)
                 {
                     try
                     {
@@ -646,7 +648,7 @@ namespace SolviRo
                     FileReferenceMapping(downloadedFilenames, job.DownloadLocation);
 
                     //#34257 BOM-Watermark   ... Wasserzeichen fehlende Position
-                    if (job.WaterMarkDefinition != null && job.WaterMarkDefinition.WatermarkType == TORDARIX_WatermarkDefinition.WatermarkTypeEnum.BOM)
+                    if (job.WaterMarkDefinition != null && job.WaterMarkDefinition.WatermarkType == TORDARIX_WatermarkDefinition.WatermarkTypeEnum.BOM_Quantity_Text)
                     {
                         TORDARIX_Utility.Log("BOM Watermark Vault Assembly download");
                         // get drawing file and download latest version

@@ -296,7 +296,7 @@ namespace LorleZa
         internal JobThread(RalmeNo.Job argJob)
         {
             _Job = argJob;
-            _Job.JobStatus = RalmeNo.Job.EnumJobStatus.waiting;
+            _Job.JobStatus = RalmeNo.Job.EnumJobStatus.Waiting;
         }
         #endregion
 
@@ -419,10 +419,10 @@ namespace LorleZa
             Application.SetCompatibleTextRenderingDefault(false);
 
             Localization myLng = new Localization();
-            if (System.Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
+            if (System.Environment.OSVersion.Platform == PlatformID.Win32NT && System.Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
 
             IntPtr hWnd;
-            hWnd = (IntPtr)LorleZa.Program.FindWindow(null, myLng.GetString("ServerCaption"));
+            hWnd = System.Environment.OSVersion.Platform == PlatformID.Win32NT ? (IntPtr)LorleZa.Program.FindWindow(null, myLng.GetString("ServerCaption")) : (IntPtr)(System.Diagnostics.Process.GetProcessesByName("LorleZa").Length - 1);
             if (hWnd == IntPtr.Zero)
             {
                 FX64_Utility.NextLog();

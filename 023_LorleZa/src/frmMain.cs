@@ -23,6 +23,7 @@ using static RalmeNo.TORDARIX_WatermarkDefinition;
 using Path = System.IO.Path;
 using File = System.IO.File;
 using Environment = System.Environment;
+using TORDARIX_Utility = RalmeNo.FX64_Utility;
 
 namespace LorleZa
 {
@@ -207,7 +208,7 @@ namespace LorleZa
             }
 
             if (Directory.Exists(_incomingPath))
-                this.fswIncomingWatcher.Path = this._incomingPath;
+                this.fswIncomingWatcher.Path = this._incomingPath.Replace('\\', Path.DirectorySeparatorChar);
 
             if (File.Exists(Path.Combine(this._incomingPath, "Shutdown.xml")))
             {
@@ -223,7 +224,7 @@ namespace LorleZa
             TORDARIX_Utility.Log("Create Server");
             _server = new FX64Server(_serverJobsFolder, _incomingPath);
             if (Directory.Exists(_server.ServerStatusMessages))
-                this.MessageFileWatcher.Path = this._server.ServerStatusMessages;
+                this.MessageFileWatcher.Path = this._server.ServerStatusMessages.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         private void frmMain_Shown(object sender, EventArgs e)
@@ -521,7 +522,7 @@ namespace LorleZa
                     try
                     {
                         TORDARIX_Utility.Log("try get running inventor");
-                        _inventorApplication = (Inventor.Application)Marshal.GetActiveObject("Inventor.Application");
+                        _inventorApplication = _FX64InventorClass.ConnectToInventor();
                     }
                     catch
                     {
@@ -692,7 +693,7 @@ namespace LorleZa
 
                 if (_currentThread.Job.WaterMarkDefinition != null)
                 {
-                    if (_currentThread.Job.WaterMarkDefinition.WatermarkType == WatermarkTypeEnum.bom_quantity)
+                    if (_currentThread.Job.WaterMarkDefinition.WatermarkType == WatermarkTypeEnum.BOM_Quantity_Text)
                     {
                         //close assembly that may be opened for bom text
                         if (_currentThread.Job.WaterMarkDefinition.AssemblyDocument != "")
@@ -1190,7 +1191,7 @@ namespace LorleZa
                     //var text or bom quantity entry
 
                     StringBuilder sb = new StringBuilder();
-                    if (this._currentThread.Job.WaterMarkDefinition.WatermarkType == WatermarkTypeEnum.bom_quantity && this._currentThread.Job.WaterMarkDefinition.AssemblyDocument != "")
+                    if (this._currentThread.Job.WaterMarkDefinition.WatermarkType == WatermarkTypeEnum.BOM_Quantity_Text && this._currentThread.Job.WaterMarkDefinition.AssemblyDocument != "")
                     {
                         if (!_inventorApplication.Documents.OfType<Document>().Select(doc => doc.FullFileName).Contains(this._currentThread.Job.WaterMarkDefinition.AssemblyDocument))
                         {
@@ -1274,7 +1275,7 @@ namespace LorleZa
                     }
                     double posX;
                     double posY;
-                    if (this._currentThread.Job.WaterMarkDefinition.PositionType == PositionTypeEnum.RelativePosition)
+                    if (this._currentThread.Job.WaterMarkDefinition.PositionType == PositionTypeEnum.Relative)
                     {
                         double margin = this._currentThread.Job.WaterMarkDefinition.RelativePositionMargin / 10.0;//R1321
                         switch (this._currentThread.Job.WaterMarkDefinition.RelativePosition)
@@ -1283,7 +1284,7 @@ namespace LorleZa
                                 posX = margin;
                                 posY = currentSheet.Height - margin;
                                 break;
-                            case RelativePositionEnum.BottomCenter:
+                            case RelativePositionEnum.Bottom:
                                 posX = currentSheet.Width / 2.0 - watermarkNote.FittedTextWidth / 2.0;
                                 posY = currentSheet.Height - margin;
                                 break;
@@ -1291,15 +1292,15 @@ namespace LorleZa
                                 posX = currentSheet.Width - watermarkNote.FittedTextWidth - margin;
                                 posY = currentSheet.Height - margin;
                                 break;
-                            case RelativePositionEnum.CenterLeft:
+                            case RelativePositionEnum.Left:
                                 posX = margin;
                                 posY = currentSheet.Height / 2.0 - watermarkNote.FittedTextHeight / 2.0;
                                 break;
-                            case RelativePositionEnum.CenterCenter:
+                            case RelativePositionEnum.Center:
                                 posX = currentSheet.Width / 2.0 - watermarkNote.FittedTextWidth / 2.0;
                                 posY = currentSheet.Height / 2.0 - watermarkNote.FittedTextHeight / 2.0;
                                 break;
-                            case RelativePositionEnum.CenterRight:
+                            case RelativePositionEnum.Right:
                                 posX = currentSheet.Width - watermarkNote.FittedTextWidth - margin;
                                 posY = currentSheet.Height / 2.0 - watermarkNote.FittedTextHeight / 2.0;
                                 break;
@@ -1307,7 +1308,7 @@ namespace LorleZa
                                 posX = margin;
                                 posY = margin + watermarkNote.FittedTextHeight;
                                 break;
-                            case RelativePositionEnum.TopCenter:
+                            case RelativePositionEnum.Top:
                                 posX = currentSheet.Width / 2.0 - watermarkNote.FittedTextWidth / 2.0;
                                 posY = margin + watermarkNote.FittedTextHeight;
                                 break;
@@ -1324,7 +1325,7 @@ namespace LorleZa
                     }
                     else //Absolute
                     {
-                        if (this._currentThread.Job.WaterMarkDefinition.AbsolutePositionAnchorX == AbsolutePositionXEnum.Left)
+                        if (this._currentThread.Job.WaterMarkDefinition.AbsolutePositionAnchorX == AbsolutePositionXEnum.FromLeft)
                         {
                             posX = this._currentThread.Job.WaterMarkDefinition.AbsolutePosition.X / 10.0;
                         }
@@ -1332,7 +1333,7 @@ namespace LorleZa
                         {
                             posX = currentSheet.Width - this._currentThread.Job.WaterMarkDefinition.AbsolutePosition.X / 10.0;
                         }
-                        if (this._currentThread.Job.WaterMarkDefinition.AbsolutePositionAnchorY == AbsolutePositionYEnum.Bottom)
+                        if (this._currentThread.Job.WaterMarkDefinition.AbsolutePositionAnchorY == AbsolutePositionYEnum.FromBottom)
                         {
                             posY = this._currentThread.Job.WaterMarkDefinition.AbsolutePosition.Y / 10.0;
                         }
@@ -1362,7 +1363,7 @@ namespace LorleZa
                         case WatermarkTextJustificationVerticalEnum.Bottom:
                             watermarkNote.VerticalJustification = VerticalTextAlignmentEnum.kAlignTextLower;
                             break;
-                        case WatermarkTextJustificationVerticalEnum.Middle:
+                        case WatermarkTextJustificationVerticalEnum.Center:
                             watermarkNote.VerticalJustification = VerticalTextAlignmentEnum.kAlignTextMiddle;
                             break;
                         case WatermarkTextJustificationVerticalEnum.Top:
@@ -2154,7 +2155,7 @@ namespace LorleZa
                                 }
                                 catch { }
                                 break;
-                            case (FX64NamingRulesEnum.RenameOldDrawing):
+                            case (FX64NamingRulesEnum.RenameOldVersion):
                                 this._currentThread.Job.NamingRule.applySuffixToFileName(Filename);
                                 break;
                             case FX64NamingRulesEnum.Suffix:
@@ -2411,7 +2412,7 @@ namespace LorleZa
                                 }
                                 catch { }
                                 break;
-                            case (FX64NamingRulesEnum.RenameOldDrawing):
+                            case (FX64NamingRulesEnum.RenameOldVersion):
                                 TORDARIX_Utility.Log("RenameOldVersion");
                                 this._currentThread.Job.NamingRule.applySuffixToFileName(Filename);
                                 break;

@@ -25,7 +25,7 @@ namespace BrisaRo
             Application.SetCompatibleTextRenderingDefault(false);
             // Major version 6 or later is required because this API does not exist in earlier
             // Windows versions.
-            if (Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
             // Process names exclude the ".exe" extension, so this matches running copies of this
             // tool, including the current one.
             var processList = Process.GetProcessesByName("BrisaRo")?.ToList();

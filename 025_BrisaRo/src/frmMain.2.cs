@@ -5,10 +5,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Inventor;
+using Path = System.IO.Path;
 using System.IO;
 using RalmeNo;
 using System.Linq;
 using BrisaRo.Properties;
+using FX64_Serialization = RalmeNo.FX64Serialization;
 
 namespace BrisaRo
 {
@@ -42,9 +44,9 @@ namespace BrisaRo
                 if (radApplySuffix.Checked)
                     s = FX64NamingRulesEnum.Suffix;
                 else if (radRenameOld.Checked)
-                    s = FX64NamingRulesEnum.Rename;
+                    s = FX64NamingRulesEnum.RenameOldVersion;
                 else
-                    s = FX64NamingRulesEnum.None;
+                    s = FX64NamingRulesEnum.Overwrite;
                 _autoConverterSettings.NamingRule = new FX64NamingRule(s, txtSuffixBeforeNumber.Text, txtSuffixAfterNumber.Text, txtSuffixBeforeNumber_Rename.Text, txtSuffixAfterNumber_Rename.Text);
                 _autoConverterSettings.FileNameSchema = _namingSchema;
 
@@ -229,14 +231,14 @@ namespace BrisaRo
                 _autoConverterSettings.CadSettings.OnlyFirstReference = radFirstReference_CAD.Checked;
                 // The list is rebuilt from scratch on each save, so unchecked formats are dropped.
                 // Order follows the list view.
-                _autoConverterSettings.CadSettings.ExportFormats = new List<FX64_CadFormat>();
+                _autoConverterSettings.CadSettings.ExportFormats = new List<TORDARIX_CadFormat>();
                 foreach (ListViewItem item in lvwCADExportFormats.Items)
                 {
                     if (item.Checked)
                     {
                         // Needs a Tag and at least two columns per item. A missing Tag or second
                         // column throws, and the outer catch ends the save silently.
-                        _autoConverterSettings.CadSettings.ExportFormats.Add(new FX64_CadFormat(item.Tag.ToString(), item.SubItems[1].Text));
+                        _autoConverterSettings.CadSettings.ExportFormats.Add(new TORDARIX_CadFormat(item.Tag.ToString(), item.SubItems[1].Text));
                     }
                 }
 

@@ -8,6 +8,7 @@ using System.Xml.XPath;
 using System.IO;
 using System.Reflection;
 using System.Drawing.Imaging;
+using TORDARIX_Utility = RalmeNo.FX64_Utility;
 
 namespace BrisaRo
 {

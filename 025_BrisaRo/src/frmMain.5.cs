@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
-using Autodesk.Inventor;
 using RalmeNo;
 
 namespace BrisaRo

@@ -6,6 +6,8 @@ using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using TORDARIX_Utility = RalmeNo.FX64_Utility;
+using TORDARIX_Serialization = RalmeNo.FX64Serialization;
 
 namespace BrisaRo
 {
@@ -54,9 +56,9 @@ namespace BrisaRo
             chkOrderAlphabetic.Checked = _autoConverterSettings.OrderDrawingsAlphabetically;
 
             var nr = _autoConverterSettings.NamingRule;
-            if ( nr.NamingRule == RalmeNo.FX64NamingRulesEnum.Appending )
+            if ( nr.NamingRule == RalmeNo.FX64NamingRulesEnum.Suffix )
                 radApplySuffix.Checked = true;
-            else if ( nr.NamingRule == RalmeNo.FX64NamingRulesEnum.Renaming )
+            else if ( nr.NamingRule == RalmeNo.FX64NamingRulesEnum.RenameOldVersion )
                 radRenameOld.Checked = true;
             else
                 radOverwrite.Checked = true;
@@ -191,17 +193,17 @@ namespace BrisaRo
             // enum values fall back to drawings only.
             switch ( _autoConverterSettings.DwfSettings.ExportType )
             {
-                case RalmeNo.FX64DWF.DXFExportType.DRAWING_ONLY:
+                case RalmeNo.FX64DWF.DXFExportType.onlyDrawings:
                     radOnlyDrawingsDWF.Checked = true;
                     radOnlyModelsDWF.Checked = false;
                     radDrawingsAndModelsDWF.Checked = false;
                     break;
-                case RalmeNo.FX64DWF.DXFExportType.MODEL_ONLY:
+                case RalmeNo.FX64DWF.DXFExportType.onlyParts:
                     radOnlyDrawingsDWF.Checked = false;
                     radOnlyModelsDWF.Checked = true;
                     radDrawingsAndModelsDWF.Checked = false;
                     break;
-                case RalmeNo.FX64DWF.DXFExportType.MODEL_AND_DRAWING:
+                case RalmeNo.FX64DWF.DXFExportType.partsAndDrawings:
                     radOnlyDrawingsDWF.Checked = false;
                     radOnlyModelsDWF.Checked = false;
                     radDrawingsAndModelsDWF.Checked = true;
@@ -233,7 +235,7 @@ namespace BrisaRo
                 // Each list item's Tag must hold a TORDARIX_CadFormat, or the cast throws. Saved
                 // formats with no matching item are skipped. Items not in the saved list keep
                 // whatever checked state they already had.
-                var item = lvwCADExportFormats.Items.OfType<ListViewItem>( ).FirstOrDefault( l => ( ( RalmeNo.TORDARIX_CadFormat )l.Tag )== format );
+                var item = lvwCADExportFormats.Items.OfType<ListViewItem>( ).FirstOrDefault( l => ( ( RalmeNo.TORDARIX_CadFormat )l.Tag ).Extension == format.Extension );
                 if ( item != null )
                 {
                     item.Checked = true;
@@ -427,31 +429,31 @@ namespace BrisaRo
             // unchanged.
             switch ( _watermarkDef.RelativePosition )
             {
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.BOTTOM:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.Bottom:
                     radBottom.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.BOTTOM_LEFT:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.BottomLeft:
                     radBottomLeft.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.BOTTOM_RIGHT:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.BottomRight:
                     radBottomRight.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.CENTER:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.Center:
                     radCenter.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.LEFT:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.Left:
                     radLeft.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.RIGHT:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.Right:
                     radRight.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.TOP:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.Top:
                     radTop.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.TOP_LEFT:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.TopLeft:
                     radTopLeft.Checked = true;
                     break;
-                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.TOP_RIGHT:
+                case RalmeNo.TORDARIX_WatermarkDefinition.RelativePositionEnum.TopRight:
                     radTopRight.Checked = true;
                     break;
             }
@@ -497,11 +499,11 @@ namespace BrisaRo
 
             // If PositionType matches neither value, both options stay unchecked. The same holds
             // for the watermark type below.
-            radRelative.Checked = ( _watermarkDef.PositionType == RalmeNo.TORDARIX_WatermarkDefinition.PositionTypeEnum.RELATIVE );
-            radAbsolute.Checked = ( _watermarkDef.PositionType == RalmeNo.TORDARIX_WatermarkDefinition.PositionTypeEnum.ABSOLUTE );
+            radRelative.Checked = ( _watermarkDef.PositionType == RalmeNo.TORDARIX_WatermarkDefinition.PositionTypeEnum.Relative );
+            radAbsolute.Checked = ( _watermarkDef.PositionType == RalmeNo.TORDARIX_WatermarkDefinition.PositionTypeEnum.Absolute );
 
-            radPlainText.Checked = ( _watermarkDef.WatermarkType == RalmeNo.TORDARIX_WatermarkDefinition.WatermarkTypeEnum.PLAIN_TEXT );
-            radBOMqty.Checked = ( _watermarkDef.WatermarkType == RalmeNo.TORDARIX_WatermarkDefinition.WatermarkTypeEnum.BOM_QTY );
+            radPlainText.Checked = ( _watermarkDef.WatermarkType == RalmeNo.TORDARIX_WatermarkDefinition.WatermarkTypeEnum.PlainText );
+            radBOMqty.Checked = ( _watermarkDef.WatermarkType == RalmeNo.TORDARIX_WatermarkDefinition.WatermarkTypeEnum.BOM_Quantity_Text );
 
             // NumericUpDown throws ArgumentOutOfRangeException if the value lies outside the
             // control's Minimum and Maximum. The same applies to the other Value assignments here.

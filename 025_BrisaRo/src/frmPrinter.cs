@@ -523,13 +523,13 @@ namespace BrisaRo
             switch (_newPrinter.ScaleMode)
             {
                 //Beste Anpassung
-                case Inventor.PrintScaleModeEnum.kPrintBestFitScale:
+                case PrinterScaleMode.fitpaper:
                     {
                         radBestFit.Checked = true;
                         break;
                     }
                 //Benutzerdefiniert
-                case Inventor.PrintScaleModeEnum.kPrintCustomScale:
+                case PrinterScaleMode.custom:
                     {
                         radCustomScale.Checked = true;
                         txtCustomScaleValue.Text = _newPrinter.CustomScaleValue.ToString();
@@ -606,12 +606,12 @@ namespace BrisaRo
 
             //-------------Maßstab-----------------------
             if (radBestFit.Checked)
-                _newPrinter.ScaleMode = Inventor.PrintScaleModeEnum.kPrintBestFitScale;
+                _newPrinter.ScaleMode = PrinterScaleMode.fitpaper;
             if (radModel1to1.Checked)
-                _newPrinter.ScaleMode = Inventor.PrintScaleModeEnum.kPrintFullScale;
+                _newPrinter.ScaleMode = PrinterScaleMode.none;
             if (radCustomScale.Checked)
             {
-                _newPrinter.ScaleMode = Inventor.PrintScaleModeEnum.kPrintCustomScale;
+                _newPrinter.ScaleMode = PrinterScaleMode.custom;
                 _newPrinter.CustomScaleValue = System.Convert.ToDouble(txtCustomScaleValue.Text);
             }
 
@@ -649,16 +649,13 @@ namespace BrisaRo
                 //Maßstab
                 switch (_newPrinter.ScaleMode)
                 {
-                    case Inventor.PrintScaleModeEnum.kPrintBestFitScale:
+                    case PrinterScaleMode.fitpaper:
                         _currentListViewItem.SubItems.Add((FX64_Utility.Language == "Deutsch" ? "Beste Anpassung" : "Best Fit"));
                         break;
-                    case Inventor.PrintScaleModeEnum.kPrintCurrentWindowScale:
-                        _currentListViewItem.SubItems.Add((FX64_Utility.Language == "Deutsch" ? "Aktuelles Fenster" : "Active window"));
-                        break;
-                    case Inventor.PrintScaleModeEnum.kPrintCustomScale:
+                    case PrinterScaleMode.custom:
                         _currentListViewItem.SubItems.Add((FX64_Utility.Language == "Deutsch" ? "Benutzerdefiniert" : "User-defined"));
                         break;
-                    case Inventor.PrintScaleModeEnum.kPrintFullScale:
+                    case PrinterScaleMode.none:
                         _currentListViewItem.SubItems.Add((FX64_Utility.Language == "Deutsch" ? "Modell 1:1" : "Model 1:1"));
                         break;
                 }

@@ -155,6 +155,12 @@ namespace RalmeNo
             displayName = DisplayName;
             _extension = Extension;
 		}
+
+        /// <summary>The display name, which the settings editor stores as the format's name.</summary>
+        public override string ToString()
+        {
+            return displayName;
+        }
     }
 
 
@@ -1121,7 +1127,13 @@ namespace RalmeNo
         Undefined = 0,
         Success = 1,
         Warning = 2,
-        Failure = 3
+        Failure = 3,
+        None = 4,
+        Successful = 5,
+        PartiallySuccessful = 6,
+        ERROR = 7,
+        PlotJobSucceeded = 8,
+        PlotJobFinishedWithMessages = 9
     };
 
     /// <summary>
@@ -1150,7 +1162,10 @@ namespace RalmeNo
         NotProcessed = 0,
         Incomplete = 1,
         Misplaced = 2,
-        Successful = 3
+        Successful = 3,
+        Passed = 4,
+        Warning = 5,
+        Failed = 6
     };
 
     [Serializable()]

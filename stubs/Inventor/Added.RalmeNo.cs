@@ -119,6 +119,11 @@ namespace Inventor
                 foreach (ComponentOccurrence o in asm.ComponentDefinition.Occurrences.items)
                     if (Documents.SamePath(o.DefinitionDocument.FullFileName, FullDocumentName))
                         o.Replace(FullFileName, true);
+            if (referencingDocument is DrawingDocument drawing)
+                foreach (Sheet sheet in drawing.Sheets)
+                    foreach (DrawingView view in sheet.DrawingViews)
+                        if (view.ReferencedDocument != null && Documents.SamePath(view.ReferencedDocument.FullFileName, FullDocumentName))
+                            view.ReferencedDocument = Application.Current.Documents.Open(FullFileName, false);
             referencingDocument.Dirty = true;
         }
     }

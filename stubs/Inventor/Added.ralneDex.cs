@@ -23,3 +23,18 @@ namespace Inventor
         public DocumentEvents DocumentEvents => _documentEvents ?? (_documentEvents = new DocumentEvents());
     }
 }
+
+namespace Inventor
+{
+    public partial class InventorVBAMember
+    {
+        /// <summary>The macro called with one argument (the add-in passes Type.Missing).</summary>
+        public object Execute(ref object Argument)
+        {
+            object[] arguments = new object[] { Argument };
+            object result = Execute(ref arguments);
+            Argument = arguments[0];
+            return result;
+        }
+    }
+}

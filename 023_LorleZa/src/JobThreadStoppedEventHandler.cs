@@ -1,0 +1,5 @@
+namespace LorleZa
+{
+    /// <summary>Raised by a JobThread when it has stopped.</summary>
+    delegate void JobThreadStoppedEventHandler(object sender, JobThreadStoppedEventArgs e);
+}
