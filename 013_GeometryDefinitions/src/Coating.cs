@@ -5,10 +5,14 @@ namespace GeometryDefinitions
     [Serializable]
     public class Coating
     {
+        /// <summary>
+        /// Plain: constant R and T; Layered: R and T per wavelength (Wavelengths, SpectralReflection, SpectralTransmission).
+        /// </summary>
         public enum CoatingTypeEnum
         {
-            Constant,
-            Bare
+            Plain,
+            Bare,
+            Layered
         }
 
         public enum PropagationMechanismEnum
@@ -20,13 +24,15 @@ namespace GeometryDefinitions
             REFLECTION,
             TRANSMISSION,
             UNDEFINED,
-            TRANSPARENT
+            TRANSPARENT,
+            Absorption,
+            DetectorInVacuum
         }
 
 
         private double _r = 0;
         private double _t = 0;
-        private CoatingTypeEnum _type = CoatingTypeEnum.Constant;
+        private CoatingTypeEnum _type = CoatingTypeEnum.Plain;
         private PropagationMechanismEnum _propagationMechanism = PropagationMechanismEnum.UNDEFINED;
 
         public Coating()
@@ -38,6 +44,10 @@ namespace GeometryDefinitions
         public double T { get { return _t; } set { _t = value; } }
         public CoatingTypeEnum Type { get { return _type; } set { _type = value; } }
         public PropagationMechanismEnum PropagationMechanism { get { return _propagationMechanism; } set { _propagationMechanism = value; } }
+        public string Name { get; set; } = "";
+        public double[] Wavelengths { get; set; }
+        public double[] SpectralReflection { get; set; }
+        public double[] SpectralTransmission { get; set; }
 
     }
 }

@@ -20,7 +20,8 @@ namespace GeometryDefinitions
         public enum IesDirectionEnum
         {
             Sphere,
-            Hemisphere
+            Hemisphere,
+            Above
         }
 
     }

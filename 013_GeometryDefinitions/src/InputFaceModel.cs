@@ -13,6 +13,12 @@ namespace GeometryDefinitions
     public class Face : IExportedObject, IFacePolygons, IEdgeloopStrokes
     {
         public Coating.PropagationMechanismEnum PropagationMechanism = Coating.PropagationMechanismEnum.UNDEFINED;
+        /// <summary>The face is traced as its triangle mesh (VertexCoords), whatever its geometry.</summary>
+        public bool ForceMesh = false;
+        /// <summary>Material outside the face (a cladding), -1 for the surrounding medium.</summary>
+        public int OuterMaterialID = -1;
+        /// <summary>Surface interactions a ray may take in the scene of this face; 0 leaves the default.</summary>
+        public int SurfaceLimit = 0;
 
         /// <summary>
         /// Starts as an empty list, so a face with no boundaries serialises as an empty element

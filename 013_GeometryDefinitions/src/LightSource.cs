@@ -24,6 +24,10 @@ namespace GeometryDefinitions
             IES
         }
 
+        /// <summary>
+        /// PRect: random positions on the light face, PRectGrid: a grid over it, PRectBB: random
+        /// positions over the face's bounding box.
+        /// </summary>
         public enum LightPositionType
         {
             POINT,
@@ -31,16 +35,24 @@ namespace GeometryDefinitions
             GRIDNOTNEIGHBOR,
             GRIDCENTERED,
             RANDOM,
-            GRIDRANDOM
+            GRIDRANDOM,
+            PRect,
+            PRectBB,
+            PRectGrid
         }
 
+        /// <summary>
+        /// Point: one direction (the face normal); Laser: a Gaussian beam (LightSourceCustom.Beam*).
+        /// </summary>
         public enum LightDistributionType
         {
-            CONST,
-            ISOTROPIC,
-            LAMBERTIAN,
+            Constant,
+            Isotropic,
+            Lambertian,
             IES,
             GAUSSIAN,
+            Point,
+            Laser
         }
 
         public enum LightDeviationType

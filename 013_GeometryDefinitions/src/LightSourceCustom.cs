@@ -12,7 +12,7 @@ namespace GeometryDefinitions
 
         public override LightSourceEnums.LightSourceTypesEnum LightSourceType { get { return LightSourceEnums.LightSourceTypesEnum.Custom; } }
 
-        private LightSourceEnums.LightDistributionType _distributionType = LightSourceEnums.LightDistributionType.CONST;
+        private LightSourceEnums.LightDistributionType _distributionType = LightSourceEnums.LightDistributionType.Constant;
         private LightSourceEnums.LightPositionType _positionType = LightSourceEnums.LightPositionType.RANDOM;
         private LightSourceEnums.LightDeviationType _deviationType = LightSourceEnums.LightDeviationType.RADIAL;
 
@@ -35,5 +35,15 @@ namespace GeometryDefinitions
         public double CosThetaMaxX { get { return _cosThetaMaxX; } set { _cosThetaMaxX = value; } }
         public double CosThetaMaxY { get { return _cosThetaMaxY; } set { _cosThetaMaxY = value; } }
         public double Power { get { return _power; } set { _power = value; } }
+        /// <summary>Laser beam (Laser): beam diameters (cm) and half divergence angles (degrees) along the beam's x and y axis; BeamAxisX is the x axis in model coordinates.</summary>
+        public double BeamDiameterX { get; set; }
+        public double BeamDiameterY { get; set; }
+        public double BeamHalfAngleX { get; set; }
+        public double BeamHalfAngleY { get; set; }
+        public double[] BeamAxisX { get; set; }
+        /// <summary>Polarization of the emitted light: -1 unpolarized, else the kind; axis in the face's xy plane; degree in percent.</summary>
+        public int PolarizationType { get; set; } = -1;
+        public double[] PolarizationAxis { get; set; }
+        public double PolarizationDegree { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace GeometryDefinitions
 
         public override LightSourceEnums.LightSourceTypesEnum LightSourceType { get { return LightSourceEnums.LightSourceTypesEnum.Image; } }
 
-        private LightSourceEnums.LightDistributionType _distributionType = LightSourceEnums.LightDistributionType.CONST;
+        private LightSourceEnums.LightDistributionType _distributionType = LightSourceEnums.LightDistributionType.Constant;
         private object _image = null;
 
         private int _spectrumID = -1;        

@@ -25,6 +25,8 @@ namespace GeometryDefinitions
         public List<double> RefIndices { get { return _refIndices; } set { _refIndices = value; } }
         public double Nd { get { return _nd; } set { _nd = value; } }
         public string MaterialName { get { return _materialName; } set { _materialName = value; } }
+        /// <summary>The material absorbs what enters it (a cladding): rays that pass into it end there.</summary>
+        public bool Absorbing { get; set; }
 
         public override string ToString()
         {

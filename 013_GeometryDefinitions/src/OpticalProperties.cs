@@ -21,5 +21,19 @@ namespace GeometryDefinitions
         public int MaterialID { get { return _materialID; } set { _materialID = value; } }
         public Coating Coating { get { return _coating; } set { _coating = value; } }
         public double Scattering { get { return _scattering; } set { _scattering = value; } }
+        /// <summary>A polarizing element on the face; null for none.</summary>
+        public PolarizationElement Polarization { get; set; }
+    }
+
+    /// <summary>
+    /// Kind: index of the element type (-1 unknown); Axis: normalized transmission axis in the
+    /// face's xy plane; Retardance in radians.
+    /// </summary>
+    [Serializable]
+    public class PolarizationElement
+    {
+        public int Kind { get; set; } = -1;
+        public double[] Axis { get; set; }
+        public double Retardance { get; set; }
     }
 }

@@ -13,6 +13,9 @@ using VB6 = Microsoft.VisualBasic.Compatibility.VB6.Support;
 using Microsoft.VisualBasic;
 using System.Reflection;
 using System.Net;
+using TORDARIX_Utility = RalmeNo.FX64_Utility;
+using QuavoLix;
+using Path = System.IO.Path;
 
 namespace JalsaTro
 {
@@ -199,7 +202,7 @@ namespace JalsaTro
                             converters.Add(cmdPrintDXF);
                             converters.Add(cmdPrintSTEP);
                             converters.Add(cmdPrintPlotter);
-                            converters.Add(cmdPrintPlotter);
+                            converters.Add(cmdPrintAutoConvert);
                             panelPlot.CommandControls.AddSplitButtonMRU(converters, true, false, "", false);
                         }
 
@@ -377,7 +380,7 @@ namespace JalsaTro
         /// active and are disabled in all other environments. Events fired before the change are
         /// ignored.
         /// </summary>
-        private void userInterfaceEvents_OnEnvironmentChange(Inventor.Environment Environment, Inventor.EnvironmentStateEnum EnvironmentState, Inventor.EventTimingEnum BeforeOrAfter, Inventor.NameValueMap Context, out Inventor.HandlingCodeEnum HandlingCode)
+        private void userInterfaceEvents_OnEnvironmentChange(Inventor.UserInterfaceEnvironment Environment, Inventor.EnvironmentStateEnum EnvironmentState, Inventor.EventTimingEnum BeforeOrAfter, Inventor.NameValueMap Context, out Inventor.HandlingCodeEnum HandlingCode)
         {
             HandlingCode = HandlingCodeEnum.kEventNotHandled;
 
@@ -734,14 +737,14 @@ namespace JalsaTro
             // second, at most 10 times, so the wait is about 10 seconds. The check after the loop
             // decides the result, so a server that appears late in the loop still counts as
             // running.
-            if (System.Diagnostics.Process.GetProcessesByName("LorleZa").Length == 0)
+            if (GetServerProcesses().Length == 0)
             {
                 // Job Server noch nicht gestartet
                 Process.Start(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "LorleZa.exe"));
                 bServerStarted = true;
                 while (serverStartTryCounter > 0)
                 {
-                    if (System.Diagnostics.Process.GetProcessesByName("LorleZa").Length == 0)
+                    if (GetServerProcesses().Length == 0)
                     {
                         System.Threading.Thread.Sleep(1000);
                         serverStartTryCounter--;
@@ -750,7 +753,7 @@ namespace JalsaTro
                         break;
                 }
             }
-            if (System.Diagnostics.Process.GetProcessesByName("LorleZa").Length == 0)
+            if (GetServerProcesses().Length == 0)
             {
                 string awaitingApproveMsg = "TORDARIX Plot Job Server could not be started automatically. The Job Server is required to execute the conversion/print jobs. Automatic conversion of File " + Filename + " cancelled!";
                 if (TORDARIX_Utility.Language == "Deutsch")

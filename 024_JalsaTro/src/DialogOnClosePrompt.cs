@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
+using RalmeNo;
 
 namespace JalsaTro
 {

@@ -155,14 +155,18 @@ namespace RalmeNo
             }
         }
 
-        /// <summary>Starts a new log file in the Log folder beside the assemblies.</summary>
+        /// <summary>
+        /// Starts a new log file in the Log folder beside the assemblies: JobServer-&lt;time&gt;.txt for
+        /// the job server, Client-&lt;time&gt;.txt for the others (the names the add-in's Support mail
+        /// collects).
+        /// </summary>
         public static void NextLog()
         {
             try
             {
                 string folder = Path.Combine(SystemFolder, "Log");
                 if (!Directory.Exists(folder)) Directory.CreateDirectory(folder);
-                _logPath = Path.Combine(folder, Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly() != null ? Assembly.GetEntryAssembly().Location : "Plot") + "-" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt");
+                _logPath = Path.Combine(folder, (Assembly.GetEntryAssembly() != null && Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location) == "LorleZa" ? "JobServer" : "Client") + "-" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt");
                 File.AppendAllText(_logPath, "TORDARIX Plot - Log File" + Environment.NewLine + "Operating system: " + Environment.OSVersion.VersionString + Environment.NewLine + Environment.NewLine);
             }
             catch

@@ -38,3 +38,33 @@ namespace Inventor
         }
     }
 }
+
+namespace Inventor
+{
+    // The add-in casts a face object to an edge or vertex proxy after testing it with "is"; with
+    // the stand-in's classes such a cast needs a conversion. A face is never one: the cast fails
+    // as the CAD system's would.
+    public partial class EdgeProxy
+    {
+        public static explicit operator EdgeProxy(Face face) { throw new System.InvalidCastException(); }
+    }
+
+    public partial class VertexProxy
+    {
+        public static explicit operator VertexProxy(Face face) { throw new System.InvalidCastException(); }
+    }
+}
+
+namespace Inventor
+{
+    // The add-in calls these without "ref", as the CAD system's COM interface allows.
+    public partial class Point
+    {
+        public void PutPointData(double[] Coords) { PutPointData(ref Coords); }
+    }
+
+    public partial class Vector
+    {
+        public void PutVectorData(double[] Coords) { PutVectorData(ref Coords); }
+    }
+}

@@ -13,7 +13,7 @@ namespace CustomControls
     /// target. GL state belongs to a context, so every GL call here first makes this control's
     /// context current.
     /// </summary>
-    public class OpenGLDisplay : GLControl
+    public partial class OpenGLDisplay : GLControl
     {
         private bool isLoaded;
         private IContainer components = null;
@@ -24,7 +24,7 @@ namespace CustomControls
         private Color _backGround = Color.Black;
         private float scaleY = 1f;
         private float scaleZ = 1f;
-        internal enum displaytype { shaded, wireframe, both, none };
+        public enum displaytype { shaded, wireframe, both, none };
         private displaytype displaystyle = displaytype.both;
 
         public OpenGLDisplay() => this.InitializeComponent();
@@ -175,7 +175,7 @@ namespace CustomControls
             SwapBuffers();
         }
 
-        internal displaytype Displaystyle
+        public displaytype Displaystyle
         {
             get => this.displaystyle;
             set
@@ -231,7 +231,7 @@ namespace CustomControls
                 }
                 GL.End();
             }
-
+            DrawRaysAndSelection();
         }
 
         // ================================================

@@ -26,7 +26,7 @@ namespace JalsaTro.Dialogs
             this.addInServer = addIn;
             // The status folder is resolved relative to the add-in assembly, as <assembly
             // dir>\Exchange\Status.
-            AutoConvertWatcher.Path =System.IO.Path.Combine(System.IO.Path.GetDirectoryName(addInServer.Assembly.Location).ToLower(), "Exchange\\Status");
+            AutoConvertWatcher.Path =System.IO.Path.Combine(System.IO.Path.GetDirectoryName(addInServer.Assembly.Location).ToLower(), "Exchange", "Status");
         }
 
         void AutoConvertWatcher_Created(object sender, System.IO.FileSystemEventArgs e)
@@ -44,7 +44,7 @@ namespace JalsaTro.Dialogs
 
         /// <summary>
         /// Expected content: text, then '%', then '*'-separated "jobname#state" items, optionally
-        /// followed by '|'. For example "…%JobA#Finished*JobB#Failed|…" handles JobA, then JobB.
+        /// followed by '|'. For example "…%JobA#Done*JobB#Failed|…" handles JobA, then JobB.
         /// </summary>
         private void readMessageFile(string Path)
         {
@@ -78,13 +78,13 @@ namespace JalsaTro.Dialogs
                                 _currentJob = job;
                                 String JobFileFinished = "";
 
-                                // Only "Finished" and "Failed" map to a log file. Any other state
+                                // Only "Done" and "Failed" map to a log file. Any other state
                                 // leaves the path empty and ends processing of the whole file,
                                 // including any later items.
                                 switch (TaggedInfo[1])
                                 {
 
-                                    case "Finished":
+                                    case "Done":
                                         //Analyze the .xml Log
                                         JobFileFinished = System.IO.Path.Combine(System.IO.Path.Combine(FX64_Utility.getConfigKey("StatusFolder", "LocalServerExchangeDirectory", FX64_Utility.CfgPath), "JobLogs"), _currentJob.JobName + ".xml");
                                         break;
@@ -116,7 +116,7 @@ namespace JalsaTro.Dialogs
 
                                     // The settings file is reread for every job, so changes to the
                                     // viewer options take effect without a restart.
-                                    if (GalraNo.FX64_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnError)
+                                    if (GalraNo.TORDARIX_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnError)
                                     {
                                         ShowJobViewer(JobFileFinished);
                                     }
@@ -128,7 +128,7 @@ namespace JalsaTro.Dialogs
                                         case RalmeNo.AnalysisResultEnum.PlotJobFinishedWithMessages:
                                             if (myJobFinishedWithMessages == null) myJobFinishedWithMessages = new MethodInvoker(() => ShowPopupNotification(myLanguage.MsgPopUpFileSuccess() + "\r\n" + myLanguage.MsgPopUpFolderOpen(), 30000, JalsaTro.Properties.Resources.back_error1));
                                             this.Invoke(myJobFinishedWithMessages);
-                                            if (GalraNo.FX64_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnError)
+                                            if (GalraNo.TORDARIX_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnError)
                                             {
                                                 ShowJobViewer(JobFileFinished);
                                             }
@@ -136,7 +136,7 @@ namespace JalsaTro.Dialogs
                                         case RalmeNo.AnalysisResultEnum.PlotJobSucceeded:
                                             if (myJobFinished == null) myJobFinished = new MethodInvoker(() => ShowPopupNotification(myLanguage.MsgPopUpFileSuccess() + "\r\n" + myLanguage.MsgPopUpFolderOpen(), 4000, JalsaTro.Properties.Resources.back_success1));
                                             this.Invoke(myJobFinished);
-                                            if (GalraNo.FX64_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnSuccess)
+                                            if (GalraNo.TORDARIX_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnSuccess)
                                             {
                                                 ShowJobViewer(JobFileFinished);
                                             }
@@ -144,7 +144,7 @@ namespace JalsaTro.Dialogs
                                         default:
                                             if (myJobWarning == null) myJobWarning = new MethodInvoker(() => ShowPopupNotification(myLanguage.MsgPopUpFileSuccess() + "\r\n" + myLanguage.MsgPopUpFolderOpen(), 10000, JalsaTro.Properties.Resources.back_warning1));
                                             this.Invoke(myJobWarning);
-                                            if (GalraNo.FX64_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnWarning)
+                                            if (GalraNo.TORDARIX_Serialization.readXML<FX64AutoConverterSettings>(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BrisaRo.xml").AutoStartJobViewerOnWarning)
                                             {
                                                 ShowJobViewer(JobFileFinished);
                                             }

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using RalmeNo;
+using TORDARIX_Utility = RalmeNo.FX64_Utility;
 
 namespace JalsaTro.Dialogs
 {

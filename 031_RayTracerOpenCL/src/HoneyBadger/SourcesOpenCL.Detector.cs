@@ -98,23 +98,20 @@ __kernel void Pixel_AdjustDetectorData_Scale(__global const real* detectorData, 
     WritePixel(image, p, c.x, c.y, c.z);
 }
 
-// Grey value (mean of the three channels) blurred with the (2 maskSize + 1)^2 mask; global size
-// is height by width.
-__constant sampler_t blurSampler = CLK_NORMALIZED_COORDS_FALSE | CLK_ADDRESS_CLAMP_TO_EDGE | CLK_FILTER_NEAREST;
-
-__kernel void gaussian_blur(__read_only image2d_t image, __global const float* mask, __global float* blurred, __global const int* maskSize)
+// Grey value (mean of R, G, B) blurred with the (2 maskSize + 1)^2 mask. The picture comes as
+// CLCalc.Program.Image2D holds it: 4 bytes (R, G, B, A) per pixel, row by row; global size is
+// height by width, edges repeat.
+__kernel void gaussian_blur(__global const uchar4* image, __global const float* mask, __global float* blurred, __global const int* maskSize)
 {
     int y = get_global_id(0), x = get_global_id(1);
-    int width = get_global_size(1);
+    int height = get_global_size(0), width = get_global_size(1);
     int m = maskSize[0];
-    bool integer = get_image_channel_data_type(image) == CLK_UNSIGNED_INT8;
     float sum = 0.0f;
     for (int b = -m; b <= m; b++)
         for (int a = -m; a <= m; a++)
         {
-            float4 c = integer ? convert_float4(read_imageui(image, blurSampler, (int2)(x + a, y + b))) / 255.0f
-                               : read_imagef(image, blurSampler, (int2)(x + a, y + b));
-            sum += mask[a + m + (b + m) * (2 * m + 1)] * (c.x + c.y + c.z) / 3.0f;
+            uchar4 c = image[clamp(x + a, 0, width - 1) + clamp(y + b, 0, height - 1) * width];
+            sum += mask[a + m + (b + m) * (2 * m + 1)] * ((float)c.x + (float)c.y + (float)c.z) / (3.0f * 255.0f);
         }
     blurred[x + y * width] = sum;
 }

@@ -9,6 +9,11 @@ namespace HoneyBadger
 // so t is the same parameter as in scene coordinates.
 // ---------------------------------------------------------------------------------------------
 #define NO_HIT R(-1)
+#ifdef REAL_IS_DOUBLE
+#define SURFACE_TOLERANCE R(1e-6)
+#else
+#define SURFACE_TOLERANCE R(1e-3)
+#endif
 
 typedef struct { real t; int obj; int prim; real u; real v; } HitInfo;
 
@@ -160,7 +165,7 @@ inline real IntersectAsphere(vec3 o, vec3 d, __global const real* prm, int count
     if (!(t > tMin)) return NO_HIT;
     vec3 p = o + t * d;
     real ds;
-    if (fabs(p.z - AsphereSag(prm, count, p.x * p.x + p.y * p.y, &ds)) > R(1e-6) * (R(1) + fabs(p.z))) return NO_HIT;
+    if (fabs(p.z - AsphereSag(prm, count, p.x * p.x + p.y * p.y, &ds)) > SURFACE_TOLERANCE * (R(1) + fabs(p.z))) return NO_HIT;
     return InsideAperture(ap, p.x, p.y) ? t : NO_HIT;
 }
 
@@ -200,7 +205,7 @@ inline vec3 ConeNormal(vec3 p, __global const real* prm)
 }
 
 // Triangle mesh: [triCount, vertexCount, indices (3 per triangle), coordinates, normals].
-inline vec3 MeshVertex(__global const real* prm, int vertexCount, int triCount, int vi)
+inline vec3 MeshVertex(__global const real* prm, int triCount, int vi)
 {
     __global const real* v = prm + 2 + 3 * triCount + 3 * vi;
     return (vec3)(v[0], v[1], v[2]);
@@ -208,13 +213,13 @@ inline vec3 MeshVertex(__global const real* prm, int vertexCount, int triCount, 
 
 inline real IntersectMesh(vec3 o, vec3 d, __global const real* prm, real tMin, int* prim, real* bu, real* bv)
 {
-    int triCount = (int)prm[0], vertexCount = (int)prm[1];
+    int triCount = (int)prm[0];
     real best = NO_HIT;
     for (int i = 0; i < triCount; i++)
     {
-        vec3 v0 = MeshVertex(prm, vertexCount, triCount, (int)prm[2 + 3 * i]);
-        vec3 v1 = MeshVertex(prm, vertexCount, triCount, (int)prm[3 + 3 * i]);
-        vec3 v2 = MeshVertex(prm, vertexCount, triCount, (int)prm[4 + 3 * i]);
+        vec3 v0 = MeshVertex(prm, triCount, (int)prm[2 + 3 * i]);
+        vec3 v1 = MeshVertex(prm, triCount, (int)prm[3 + 3 * i]);
+        vec3 v2 = MeshVertex(prm, triCount, (int)prm[4 + 3 * i]);
         vec3 e1 = v1 - v0, e2 = v2 - v0;
         vec3 pv = cross(d, e2);
         real det = dot(e1, pv);
@@ -242,8 +247,8 @@ inline vec3 MeshNormal(__global const real* prm, int prim, real u, real v)
     vec3 n2 = (vec3)(nrm[3 * i2], nrm[3 * i2 + 1], nrm[3 * i2 + 2]);
     vec3 n = (R(1) - u - v) * n0 + u * n1 + v * n2;
     if (dot(n, n) > R(0)) return n;
-    vec3 v0 = MeshVertex(prm, vertexCount, triCount, i0);
-    return cross(MeshVertex(prm, vertexCount, triCount, i1) - v0, MeshVertex(prm, vertexCount, triCount, i2) - v0);
+    vec3 v0 = MeshVertex(prm, triCount, i0);
+    return cross(MeshVertex(prm, triCount, i1) - v0, MeshVertex(prm, triCount, i2) - v0);
 }
 
 // Lens array: [cols, rows, radius, height] on the rectangle of the aperture. Every cell holds a
@@ -658,7 +663,7 @@ inline bool InsideSurface(Scene* sc, __global const oclGeometry* g, vec3 p)
 }
 
 // The object's bounds are a postfix expression: operands are surfaces (the inside, sign +1, or
-// the outside, sign -1) and edge loops (inside the loop, or outside), operators combine the two
+// the outside, sign -1) and edge loops (inside the loop, or outside), an operator joins the two
 // values on top of the stack.
 #define BOUND_STACK 32
 inline bool InsideBounds(Scene* sc, __global const oclPhysicalObject* obj, vec3 p)
@@ -671,15 +676,11 @@ inline bool InsideBounds(Scene* sc, __global const oclPhysicalObject* obj, vec3 
         __global const oclBoundEntity* b = sc->bounds + obj->boundsStartId + i;
         if (BOUND_IS_OPERATION(b))
         {
-            int op = BOUND_OPERATION(b);
-            if (op == oclLogicalOperation_Not)
+            if (top >= 2)
             {
-                if (top >= 1) stack[top - 1] = !stack[top - 1];
-                continue;
+                bool r = stack[--top];
+                stack[top - 1] = stack[top - 1] && r;      // oclLogicalOperation.And
             }
-            if (top < 2) continue;
-            bool r = stack[--top], l = stack[top - 1];
-            stack[top - 1] = op == oclLogicalOperation_And ? (l && r) : (op == oclLogicalOperation_Or ? (l || r) : (l != r));
             continue;
         }
         vec3 lp = PointToLocal(&b->sgeometry.transformation, p);

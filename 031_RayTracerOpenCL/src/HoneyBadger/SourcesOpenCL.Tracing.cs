@@ -234,7 +234,12 @@ inline int SpectralWaveId(__global const real* spectrums, __global const int* sp
 // ---------------------------------------------------------------------------------------------
 // What happens at a surface, detectors, and following a ray through the scene.
 // ---------------------------------------------------------------------------------------------
+// Surface interactions after which a ray is dead (Configuration.DeadAfter, else 200).
+#ifdef CONF_DEAD_AFTER
+#define MAX_GENERATIONS (CONF_DEAD_AFTER)
+#else
 #define MAX_GENERATIONS 200
+#endif
 #define FLUX_BLACK R(1e-30)
 // Scene lengths are in centimetres (the CAD system's unit): wavelength in nm to scene units.
 #define SCENE_UNITS_PER_NM R(1e-7)

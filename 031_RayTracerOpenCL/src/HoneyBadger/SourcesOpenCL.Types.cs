@@ -25,15 +25,8 @@ namespace HoneyBadger
 #define PROP_TRANSPARENT                7
 
 // A bound list entry with obType LogicalOperation joins the two entries before it; id holds the
-// oclLogicalOperation.
+// oclLogicalOperation (And is the only one).
 #define BOUND_IS_OPERATION(b) ((b)->obType == oclBoundEntityType_LogicalOperation)
-#define BOUND_OPERATION(b)    ((b)->id)
-#ifndef oclLogicalOperation_Not
-#define oclLogicalOperation_Not (-1001)
-#endif
-#ifndef oclLogicalOperation_Or
-#define oclLogicalOperation_Or (-1002)
-#endif
 ";
 
         private const string Types = @"

@@ -29,6 +29,47 @@ namespace RayTracerOpenCL
 
         public const int CFloatsPerPoint = 3;     // x, y, z
 
+        /// <summary>
+        /// Why the last initialization could not start the OpenCL path; null while it could. The
+        /// caller shows it and sets it back to null.
+        /// </summary>
+        public static string LastGpuFallbackReason = null;
+
+        /// <summary>
+        /// Asked after every pass over all light sources: true runs another pass, whose hits add
+        /// to the detectors. Null runs a single pass.
+        /// </summary>
+        public Func<bool> ContinueWithNextPass = null;
+        /// <summary>
+        /// Called after every portion with CompletedPasses.
+        /// </summary>
+        public Action<double> AfterPortion = null;
+        public delegate void DAdjustGeneratedRays(oclLightSource light, int wavelengths, int spectrumId, long offsetRayId, oclRay[] rays);
+        /// <summary>
+        /// Sees (and may change) every batch of generated rays before it is traced step by step.
+        /// </summary>
+        public DAdjustGeneratedRays AdjustGeneratedRays = null;
+
+        int completedPasses = 0;
+        long passStartRayId = 0;
+        /// <summary>
+        /// Passes of the last Simulate, the running pass counted by the share of its rays done.
+        /// </summary>
+        public double CompletedPasses
+        {
+            get { return completedPasses + (totalRaysInSimulation > 0 ? (double)(offsetRayId - passStartRayId) / totalRaysInSimulation : 0.0); }
+        }
+
+        /// <summary>
+        /// Copies the detector data of the running simulation from the device to the host, for
+        /// GetRawHitsData/GetDetectorData.
+        /// </summary>
+        public void ReadDetectorDataFromDevice()
+        {
+            Guard();
+            infrastructure.ReadDetectorDataFromDevice();
+        }
+
         public bool IsInitializationComplete()
         {
             bool result = false;
@@ -77,13 +118,19 @@ namespace RayTracerOpenCL
                         Log(String.Format("BaseRayTracer.InitializationThreadRoutine(): {0} bytes were recovered.", (before - after)));
                     }
                     Log("BaseRayTracer.InitializationThreadRoutine(): let's create Infrastructure...");
+                    // Only the OpenCL infrastructure is built; a CUDA request runs on it as well.
+                    if (configuration.PreferredBackend != Configuration.GpuBackend.OpenCL)
+                        Log("BaseRayTracer.InitializationThreadRoutine(): " + configuration.PreferredBackend + " backend is not available, OpenCL is used.");
                     infrastructure = new InfrastructureOpenCL(configuration);
+                    // double precision where the device has it; SelectFloatVersion/SelectDoubleVersion change it
+                    if (infrastructure.IsDoubleAvailable()) infrastructure.SelectDoubleVersion(); else infrastructure.SelectFloatVersion();
                     Log("BaseRayTracer.InitializationThreadRoutine(): ... Infrastructure was successfully created!");
                 }
                 catch (Exception ex)
                 {
                     Log(ex.ToString());
                     infrastructure = null;
+                    LastGpuFallbackReason = ex.Message;
                 }
             }
             // The flag is set only after the lock on the infrastructure is released. Anyone who
@@ -487,6 +534,10 @@ namespace RayTracerOpenCL
             totalRaysInSimulation = CalcTotalRays(this.lastScene.lights);
 
             long totalExecutionTime = 0;
+            completedPasses = 0;
+            passStartRayId = 0;
+            do
+            {
             foreach (oclLightSource lightSource in lastScene.lights)
             {
                 // call user's def of source of rays
@@ -517,6 +568,10 @@ namespace RayTracerOpenCL
                         dReportRays);
                 }
             }
+            if (dIsAbortRequested()) break;
+            completedPasses++;
+            passStartRayId = offsetRayId;
+            } while (ContinueWithNextPass != null && ContinueWithNextPass());
 
             Console.WriteLine("Simulation finished!");
 
@@ -744,6 +799,7 @@ namespace RayTracerOpenCL
                         rays[i].flux = fluxes[i];
                         rays[i].waveId = waveids[i];
                     }
+                    AdjustGeneratedRays?.Invoke(lightSource, spectrumLength, spectrum, offsetRayId, rays);
 
                     SetRays(rays); 
 
@@ -775,6 +831,7 @@ namespace RayTracerOpenCL
             // CalcTotalRays, so current reaches total when every portion completes.
             offsetRayId += portionSize * (lightSource.spectrumLength / 2);
             dReportProgress(totalRaysInSimulation, offsetRayId);
+            AfterPortion?.Invoke(CompletedPasses);
 
             return totalExecutionTime;
         }
@@ -800,6 +857,11 @@ namespace RayTracerOpenCL
 
                     infrastructure.GenerateRays(portionSize, lightSource.index, lightSource.gridCols, lightSource.gridRows, spectrum, alreadyProcessed, (int)offsetRayId);
                     oclRay[] rays = GetRays(portionSize);
+                    if (AdjustGeneratedRays != null)
+                    {
+                        AdjustGeneratedRays(lightSource, spectrumLength, spectrum, offsetRayId, rays);
+                        SetRays(rays);
+                    }
 
                     dReportRays(rays, stepId);
                     while (IsAliveRay(rays))
@@ -822,6 +884,7 @@ namespace RayTracerOpenCL
 
             offsetRayId += portionSize * (lightSource.spectrumLength / 2); // div by 2 because ids are generated in pairs...
             dReportProgress(totalRaysInSimulation, offsetRayId);
+            AfterPortion?.Invoke(CompletedPasses);
 
             return totalExecutionTime;
         }

@@ -46,6 +46,17 @@ namespace RayTracerOpenCL
 		public bool RayDirectionIES = false;
 		public bool RayDirectionLaserBeam = false;
 
+		/// <summary>
+		/// The device API the add-in asks for. Only the OpenCL infrastructure is built; a request
+		/// for CUDA runs on OpenCL and leaves BaseRayTracer.LastGpuFallbackReason.
+		/// </summary>
+		public enum GpuBackend { OpenCL, CUDA }
+		public GpuBackend PreferredBackend = GpuBackend.OpenCL;
+		/// <summary>
+		/// Surface interactions after which a ray is dead; 0 keeps the kernel's own limit.
+		/// </summary>
+		public int DeadAfter = 0;
+
 		public Configuration() { }
 
 		/// <summary>
@@ -133,6 +144,7 @@ namespace RayTracerOpenCL
 			if (RayDirectionRectangularTrueBeam) sb.AppendLine("#define CONF_RAY_DIR_RECTANGULAR_TRUEBEAM");
 			if (RayDirectionIES) sb.AppendLine("#define CONF_RAY_DIR_IES");
 			if (RayDirectionLaserBeam) sb.AppendLine("#define CONF_RAY_DIR_LASER_BEAM");
+			if (DeadAfter > 0) sb.AppendLine("#define CONF_DEAD_AFTER " + DeadAfter);
 			return sb.ToString();
 		}
 

@@ -667,7 +667,7 @@ namespace RayTracerOpenCL
             }
         }
 
-        private void ReadDetectorDataFromDevice()
+        public void ReadDetectorDataFromDevice()
         {
             Infrastructure.Pixel_ReadDetectorDataFromDevice();
         }

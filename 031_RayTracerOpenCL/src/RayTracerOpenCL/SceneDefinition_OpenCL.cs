@@ -93,6 +93,10 @@ namespace RayTracerOpenCL
         /// a SceneDefinition name
         /// </summary>
         public string name = "";
+        /// <summary>
+        /// Surface interactions a ray of this scene may take before it is dead (Configuration.DeadAfter); 0 leaves the kernel's own limit.
+        /// </summary>
+        public int MaxSurfaces = 0;
 
         public SceneDefinition_OpenCL()
         {
@@ -130,7 +134,7 @@ namespace RayTracerOpenCL
             lightImages = new List<byte>(scene.lightImages);
         }
 
-        public SceneDefinition_OpenCL(String name)
+        public SceneDefinition_OpenCL(String name) : this()
         {
 
             this.name = name;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Drawing;
 
 namespace RayTracerOpenCL
@@ -129,6 +130,22 @@ namespace RayTracerOpenCL
             _maxLumen = maxLumen;
             _maxFlux = maxFlux;
             _maxColor = maxColor;
+        }
+
+        /// <summary>
+        /// Turns the power summed over several passes into the power of one pass (flux, lumens,
+        /// Stokes planes and their maxima); hits stay counts of all passes.
+        /// </summary>
+        public void DivideByPasses(double passes)
+        {
+            if (passes <= 0 || passes == 1) return;
+            foreach (var plane in new[] { _flux, _lumens }.Concat(Stokes ?? new double[0][,]))
+                if (plane != null)
+                    for (int i = 0; i < plane.GetLength(0); i++)
+                        for (int j = 0; j < plane.GetLength(1); j++)
+                            plane[i, j] /= passes;
+            if (_maxFlux > 0) _maxFlux /= passes;
+            if (_maxLumen > 0) _maxLumen /= passes;
         }
     }
 }

@@ -18,7 +18,9 @@ namespace RayTracerOpenCL
         TORUS = 7,
         LENS_ARRAY = 8,
         ASPHERE = 9,
-        TRI_MESH = 10
+        TRI_MESH = 10,
+        // a face that takes no part (the dropped twin of two touching faces)
+        GEOMETRY_NONE = 11
     }
 
     /// <summary>
@@ -61,7 +63,11 @@ namespace RayTracerOpenCL
         RECTANGULAR_BEAM = 5,
         RECTANGULAR_TRUEBEAM = 6,
         IES = 7,
-        LASER_BEAM = 8
+        LASER_BEAM = 8,
+        // the add-in's own (CPU simulation) distributions; a GPU scene never carries them
+        GAUSSIAN = 9,
+        Spectrophotometer = 10,
+        customBitmapAndChooseStartPointsInPrecalc = 11
     }
 
     public enum oclLightIESType
