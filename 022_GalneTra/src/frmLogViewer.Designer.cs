@@ -22,7 +22,7 @@ namespace GalneTra
             this.txtPath = new System.Windows.Forms.TextBox();
             this.cmdLoad = new System.Windows.Forms.Button();
             this.ofdLoadXML = new System.Windows.Forms.OpenFileDialog();
-            this.lvwDetails = new TalvaVio.TORDARIX_ListView();
+            this.lvwDetails = new RalmeNo.TORDARIX_ListView();
             this.cmdText = new System.Windows.Forms.ColumnHeader();
             this.clmStatus = new System.Windows.Forms.ColumnHeader();
             this.clmObjectType = new System.Windows.Forms.ColumnHeader();
@@ -277,7 +277,7 @@ namespace GalneTra
         private System.Windows.Forms.CheckBox chkMissing;
         private System.Windows.Forms.CheckBox chkFailed;
         private System.Windows.Forms.Button cmdExpand;
-        private TalvaVio.TORDARIX_ListView lvwDetails;
+        private RalmeNo.TORDARIX_ListView lvwDetails;
         private System.Windows.Forms.ImageList imlDrawing;
     }
 }

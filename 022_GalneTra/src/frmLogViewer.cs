@@ -174,12 +174,21 @@ namespace GalneTra
             objectTypeImageKeyMap.Add("Inventor.SurfaceTextureSymbol", 12);
             objectTypeImageKeyMap.Add("Drawing iProperty Translation", 11);
             objectTypeImageKeyMap.Add("Inventor.GeneralDimension", 13);
+            objectTypeImageKeyMap.Add("Inventor.SketchedSymbol", 3);
+            objectTypeImageKeyMap.Add("Inventor.PartsList.Properties", 4);
 
             objectTypeImageKeyMap.Add("SuccessfulTranslation", 8);
             objectTypeImageKeyMap.Add("NeutralText", 8);
             objectTypeImageKeyMap.Add("MissingTranslation", 9);
             objectTypeImageKeyMap.Add("TranslationError", 10);
             objectTypeImageKeyMap.Add("EmptyObject", 8);
+            objectTypeImageKeyMap.Add("TranslationFound", 8);
+            objectTypeImageKeyMap.Add("IgnoreEmpty", 8);
+            objectTypeImageKeyMap.Add("IgnoreTCh", 8);
+            objectTypeImageKeyMap.Add("TranslationMissing", 9);
+            objectTypeImageKeyMap.Add("Untested", 9);
+            objectTypeImageKeyMap.Add("TranslationImpossible", 10);
+            objectTypeImageKeyMap.Add("PropertyNotFound", 10);
         }
 
         private void cmdLoad_Click(object sender, EventArgs e)

@@ -6,9 +6,8 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using TORDARIX_TMM_Classes;
-using TORDARIX_TMM_DB_Frontend;
 using Inventor;
+using Path = System.IO.Path;
 using static iPropertySettings.iPropertySettings;
 
 namespace CalteNix
@@ -188,12 +187,21 @@ namespace CalteNix
                 }
             }
 
-            oPD = CurrentDrawing.Thumbnail;
-            // The thumbnail picture handle is wrapped as a metafile and scaled to a fixed 180 by
-            // 142 pixels. The callback always returns false, so scaling is never aborted.
-            Metafile mf = new Metafile(new IntPtr(oPD.Handle), new WmfPlaceableFileHeader());
-            Image.GetThumbnailImageAbort myCallback = new Image.GetThumbnailImageAbort(ThumbnailCallback);
-            _thumbnail = mf.GetThumbnailImage(180, 142, myCallback, IntPtr.Zero);
+            try
+            {
+                oPD = CurrentDrawing.Thumbnail;
+                // The thumbnail picture handle is wrapped as a metafile and scaled to a fixed 180 by
+                // 142 pixels. The callback always returns false, so scaling is never aborted.
+                Metafile mf = new Metafile(new IntPtr(oPD.Handle), new WmfPlaceableFileHeader());
+                Image.GetThumbnailImageAbort myCallback = new Image.GetThumbnailImageAbort(ThumbnailCallback);
+                _thumbnail = mf.GetThumbnailImage(180, 142, myCallback, IntPtr.Zero);
+            }
+            catch (Exception e)
+            {
+                // Without a thumbnail (none in the drawing, or no metafile thumbnails on this
+                // platform) the texts are still listed.
+                TORDARIX_Utility.Log("Thumbnail: " + e.Message);
+            }
 
             _inventorPropertySets = new PropertyConfig(CurrentDrawing);
 

@@ -1,9 +1,9 @@
 using System.IO;
 using System.Windows.Forms;
 
-namespace CalteNix
+namespace TalvaVio
 {
-    public static class FX64Serialization
+    public static class TORDARIX_Serialization
     {
         #region properties
         public static T readXML<T>(string filePath)

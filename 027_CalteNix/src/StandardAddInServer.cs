@@ -9,9 +9,11 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Inventor;
+using Path = System.IO.Path;
 using CalteNix.Dialogs;
 using VB6 = Microsoft.VisualBasic.Compatibility.VB6.Support;
 using System.Drawing;
+using QuavoLix;
 
 namespace CalteNix
 {
@@ -219,7 +221,7 @@ namespace CalteNix
 
         private void cmdLogViewer_OnExecute(Inventor.NameValueMap Context)
         {
-            Process.Start(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\GalneTra.exe");
+            Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GalneTra.exe"));
         }
 
         private void cmdSettings_OnExecute(Inventor.NameValueMap Context)

@@ -312,7 +312,7 @@ namespace CalteNix
             string DataRecord;
             string TranslatedText;
             string test = "";
-            LogTranslationItem.LogTranslationStatus translationResult;
+            LogTranslationItem.LogTranslationStatus translationResult = LogTranslationItem.LogTranslationStatus.Untested;
             List<LogTranslationItem.LogTranslationStatus> translationResultList = new List<LogTranslationItem.LogTranslationStatus>();
             foreach (TORDARIX_TextPart _textPart in this)
             {
@@ -355,7 +355,7 @@ namespace CalteNix
                     if (TranslationObject.EntityExists(_textPart.Text.TrimEnd(new char[0]).TrimStart(new char[0]), TORDARIX_Utility.SourceLanguage, TORDARIX_Utility.TargetLanguage))
                     {
                         DataRecord = _textPart.Text.TrimEnd(new char[0]).TrimStart(new char[0]);
-                        TranslatedText = TranslationObject.GetTranslatedString(DataRecord, TORDARIX_Utility.SourceLanguage, TORDARIX_Utility.TargetLanguage, true, out translationResult);
+                        TranslatedText = TranslationObject.GetTranslatedString(DataRecord, TORDARIX_Utility.SourceLanguage, TORDARIX_Utility.TargetLanguage, true, ref translationResult);
                         translationResultList.Add(translationResult);
                         test = _textPart.Text.Replace(DataRecord, TranslatedText);
                     }

@@ -18,12 +18,69 @@ namespace CalteNix
     public static class TORDARIX_TMM_Inventor
     {
         /// <summary>
-        /// No CharSet is given, so strings are marshalled as ANSI.
+        /// Reads a key of an ini file section like the Windows function of this name (which Mono does
+        /// not have): copies the value, else the default, and returns the number of characters copied.
         /// </summary>
-        [DllImport("kernel32.dll")]
-        private static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, int nSize, string lpFileName);
-        [DllImport("kernel32.dll")]
-        private static extern bool WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName);
+        private static int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, int nSize, string lpFileName)
+        {
+            string value = lpDefault;
+            string section = "";
+            foreach (string raw in File.Exists(lpFileName) ? File.ReadAllLines(lpFileName) : new string[0])
+            {
+                string line = raw.Trim();
+                int eq = line.IndexOf('=');
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                    section = line.Substring(1, line.Length - 2).Trim();
+                else if (eq > 0 && section.Equals(lpAppName, StringComparison.OrdinalIgnoreCase) &&
+                         line.Substring(0, eq).Trim().Equals(lpKeyName, StringComparison.OrdinalIgnoreCase))
+                    value = line.Substring(eq + 1).Trim();
+            }
+            value = value.Length < nSize ? value : value.Substring(0, nSize - 1);
+            lpReturnedString.Clear().Append(value);
+            return value.Length;
+        }
+        /// <summary>
+        /// Writes a key of an ini file section like the Windows function of this name: replaces the
+        /// key, else adds it (and the section) ; a null value removes the key.
+        /// </summary>
+        private static bool WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName)
+        {
+            try
+            {
+                List<string> lines = File.Exists(lpFileName) ? File.ReadAllLines(lpFileName).ToList() : new List<string>();
+                string section = "";
+                int sectionEnd = -1;
+                for (int i = 0; i < lines.Count; i++)
+                {
+                    string line = lines[i].Trim();
+                    int eq = line.IndexOf('=');
+                    if (line.StartsWith("[") && line.EndsWith("]"))
+                        section = line.Substring(1, line.Length - 2).Trim();
+                    else if (eq > 0 && section.Equals(lpAppName, StringComparison.OrdinalIgnoreCase) &&
+                             line.Substring(0, eq).Trim().Equals(lpKeyName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        if (lpString == null) lines.RemoveAt(i);
+                        else lines[i] = lpKeyName + "=" + lpString;
+                        File.WriteAllLines(lpFileName, lines);
+                        return true;
+                    }
+                    if (section.Equals(lpAppName, StringComparison.OrdinalIgnoreCase) && line != "") sectionEnd = i;
+                }
+                if (lpString == null) return true;
+                if (sectionEnd == -1)
+                {
+                    lines.Add("[" + lpAppName + "]");
+                    sectionEnd = lines.Count - 1;
+                }
+                lines.Insert(sectionEnd + 1, lpKeyName + "=" + lpString);
+                File.WriteAllLines(lpFileName, lines);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
 
         /// <summary>
         /// Replaces every cached value with what was just loaded, so changes made through the
@@ -499,7 +556,7 @@ namespace CalteNix
                 {
                     // The INI file always sits in a config subfolder next to the executing
                     // assembly.
-                    _sConfigFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "config\\tordarix.ini");
+                    _sConfigFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "Config\\TORDARIX.ini");
                 }
                 return _sConfigFilePath;
             }

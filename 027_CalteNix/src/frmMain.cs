@@ -2,7 +2,8 @@ using CalteNix.Classes;
 using CalteNix.Custom_Controls;
 using CalteNix.Dialogs;
 using CalteNix.Properties;
-using ralneDex.TORDARIX_Controls;
+using RalmeNo;
+using CalculationStopper;
 using Inventor;
 using iPropertySettings;
 using System;
@@ -29,11 +30,28 @@ namespace CalteNix
 
         #region "Form Internals"
 
-        [DllImport("user32.dll", SetLastError = true)]
-        private static extern int GetScrollBarInfo(IntPtr hWnd, OBJID idObject, ref SCROLLBARINFO sbi);
+        /// <summary>
+        /// The Windows function of this name (which Mono does not have), for the vertical bar of a
+        /// list view: rgstate[0] is 0 while the rows are higher than the list, else invisible.
+        /// </summary>
+        private static int GetScrollBarInfo(IntPtr hWnd, OBJID idObject, ref SCROLLBARINFO sbi)
+        {
+            ListView list = Control.FromHandle(hWnd) as ListView;
+            if (list == null) return 0;
+            bool visible = list.Items.Count > 0 && list.GetItemRect(list.Items.Count - 1).Bottom > list.ClientSize.Height;
+            sbi.rgstate = new int[6];
+            sbi.rgstate[0] = visible ? 0 : 0x8000;
+            return 1;
+        }
 
-        [DllImport("user32")]
-        public static extern int ShowScrollBar(IntPtr handle, int wBar, int bShow);
+        /// <summary>
+        /// The Windows function of this name (which Mono does not have): Mono's list view shows and
+        /// hides its scroll bars itself, so there is nothing to switch.
+        /// </summary>
+        public static int ShowScrollBar(IntPtr handle, int wBar, int bShow)
+        {
+            return 1;
+        }
 
         private bool bInit = false;
         private string _searchFolder = "";
@@ -2808,9 +2826,9 @@ namespace CalteNix
                 LoopAllFiles(myWriter, ref logBatchItem, Overwrite);
 
                 //Write logs
-                string strFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".XML";
+                string strFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".xml";
                 TalvaVio.TORDARIX_Serialization.writeXML<TalvaVio.LogBatchItem>(logBatchItem, strFileName);
-                System.Diagnostics.Process.Start(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\GalneTra.exe", '"' + strFileName + '"');
+                System.Diagnostics.Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GalneTra.exe"), '"' + strFileName + '"');
 
                 prgLoadProgress.Visible = false;
 
@@ -3132,9 +3150,9 @@ namespace CalteNix
             DrawingDocument oDrawing;
             if (GetTranslatedDrawingFromNode(trvBrowser.SelectedNode, false, ref logDrawingItem, out oDrawing))
             {
-                string strLogFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".XML";
+                string strLogFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".xml";
                 TalvaVio.TORDARIX_Serialization.writeXML<TalvaVio.LogDrawingItem>(logDrawingItem, strLogFileName);
-                System.Diagnostics.Process.Start(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\GalneTra.exe", '"' + strLogFileName + '"');
+                System.Diagnostics.Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GalneTra.exe"), '"' + strLogFileName + '"');
             }
 
             if ((oDrawing != null)) oDrawing.Activate();
@@ -3330,9 +3348,9 @@ namespace CalteNix
             {
                 TORDARIX_Utility.Log("after GetTranslatedDrawingFromNode: (oDrawing==null) :" + (oDrawing == null).ToString());
 
-                string strLogFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".XML";
+                string strLogFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".xml";
                 TalvaVio.TORDARIX_Serialization.writeXML<TalvaVio.LogDrawingItem>(logDrawingItem, strLogFileName);
-                System.Diagnostics.Process.Start(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\GalneTra.exe", '"' + strLogFileName + '"');
+                System.Diagnostics.Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GalneTra.exe"), '"' + strLogFileName + '"');
             }
 
             if ((oDrawing != null)) oDrawing.Activate();
@@ -3571,9 +3589,9 @@ namespace CalteNix
 
             TORDARIX_Utility.Log("after TranslateDrawing (translateActiveDrawing)");
 
-            string strLogFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".XML";
+            string strLogFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\TranslationLogs\\" + GetTimeStampString() + ".xml";
             TalvaVio.TORDARIX_Serialization.writeXML<TalvaVio.LogDrawingItem>(logDrawingItem, strLogFileName);
-            System.Diagnostics.Process.Start(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\GalneTra.exe", '"' + strLogFileName + '"');
+            System.Diagnostics.Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GalneTra.exe"), '"' + strLogFileName + '"');
         }
 
         /// <summary>
@@ -4180,7 +4198,6 @@ namespace CalteNix
             this.prgLoadProgress.Maximum = 100;
             this.prgLoadProgress.Minimum = 0;
             this.prgLoadProgress.Name = "prgLoadProgress";
-            this.prgLoadProgress.ProgressBarColor = System.Drawing.Color.Lime;
             this.prgLoadProgress.Value = 0;
             // 
             // frmMain

@@ -77,9 +77,9 @@ namespace CalteNix
             this.chkLayerFilter = new System.Windows.Forms.CheckBox();
             this.cmdClose = new System.Windows.Forms.Button();
             this.cmdSave = new System.Windows.Forms.Button();
-            this.lvwPropertiesSettings = new CalteNix.TORDARIX_ListView();
+            this.lvwPropertiesSettings = new RalmeNo.TORDARIX_ListView();
             this.clmSelectedProperties = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
-            this.lvwPartsListsSettings = new CalteNix.TORDARIX_ListView();
+            this.lvwPartsListsSettings = new RalmeNo.TORDARIX_ListView();
             this.clmPartListColums = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.chkSkipIsolatedNumbers = new System.Windows.Forms.CheckBox();

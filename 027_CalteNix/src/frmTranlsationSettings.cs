@@ -5,6 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using RalmeNo;
 
 namespace CalteNix
 {
@@ -15,10 +16,10 @@ namespace CalteNix
         private System.Windows.Forms.CheckBox chkTitleBlocks;
         private System.Windows.Forms.CheckBox chkCustomTables;
         private System.Windows.Forms.CheckBox chkSketchedSymbols;
-        private CalteNix.TORDARIX_ListView lvwPartsListsSettings;
+        private TORDARIX_ListView lvwPartsListsSettings;
         private System.Windows.Forms.ColumnHeader clmPartListColums;
         private System.Windows.Forms.CheckBox chkPartsLists;
-        private CalteNix.TORDARIX_ListView lvwPropertiesSettings;
+        private TORDARIX_ListView lvwPropertiesSettings;
         private System.Windows.Forms.ColumnHeader clmSelectedProperties;
         private System.Windows.Forms.CheckBox chkNotes;
         private System.Windows.Forms.CheckBox chkDWG;
@@ -565,11 +566,13 @@ namespace CalteNix
         private void RelevantColumns_DragEnter(object sender, DragEventArgs e)
         {
             DataObject dataObj = (DataObject)e.Data;
-            TORDARIX_ListView.DragItemData dragItems = dataObj.GetData(typeof(TORDARIX_ListView.DragItemData)) as TORDARIX_ListView.DragItemData;
+            // The list's drag payload (TORDARIX_ListView.DragItemData) is private to the list class.
+            object dragData = dataObj.GetData(typeof(TORDARIX_ListView).FullName + "+DragItemData");
+            System.Collections.ArrayList dragItems = dragData == null ? null : dragData.GetType().GetProperty("DragItems").GetValue(dragData, null) as System.Collections.ArrayList;
 
-            if (dragItems != null && dragItems.DragItems.Count > 0)
+            if (dragItems != null && dragItems.Count > 0)
             {
-                foreach (Object item in dragItems.DragItems)
+                foreach (Object item in dragItems)
                 {
                     if (!txtRelevantColumns.Lines.Contains(((ListViewItem)item).Text))
                     {
@@ -605,11 +608,13 @@ namespace CalteNix
         private void txtRelevantIProperties_DragEnter(object sender, DragEventArgs e)
         {
             DataObject dataObj = (DataObject)e.Data;
-            TORDARIX_ListView.DragItemData dragItems = dataObj.GetData(typeof(TORDARIX_ListView.DragItemData)) as TORDARIX_ListView.DragItemData;
+            // The list's drag payload (TORDARIX_ListView.DragItemData) is private to the list class.
+            object dragData = dataObj.GetData(typeof(TORDARIX_ListView).FullName + "+DragItemData");
+            System.Collections.ArrayList dragItems = dragData == null ? null : dragData.GetType().GetProperty("DragItems").GetValue(dragData, null) as System.Collections.ArrayList;
 
-            if (dragItems != null && dragItems.DragItems.Count > 0)
+            if (dragItems != null && dragItems.Count > 0)
             {
-                foreach (Object item in dragItems.DragItems)
+                foreach (Object item in dragItems)
                 {
                     if (!txtRelevantIProperties.Lines.Contains(((ListViewItem)item).Text))
                     {

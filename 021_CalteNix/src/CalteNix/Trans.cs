@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using TalvaVio;
 
 namespace CalteNix
 {
@@ -309,7 +310,7 @@ namespace CalteNix
                 else return "";
             }
         }
-        public string GetTranslatedString(string SourceString, string SourceLanguage, string TargetLanguage, bool ReturnNotTranslated, out TalvaVio.LogTranslationItem.LogTranslationStatus status)
+        public string GetTranslatedString(string SourceString, string SourceLanguage, string TargetLanguage, bool ReturnNotTranslated, ref TalvaVio.LogTranslationItem.LogTranslationStatus status)
         {
             string retValue = "";
             if(Entities.Count == 0)

@@ -7,7 +7,7 @@ namespace CalteNix.Custom_Controls
     /// Contract for forms whose settings persist in the configuration file; LoadSettings reads what
     /// SaveSettings wrote.
     /// </summary>
-    public interface TORDARIX_IFormWithSettings
+    public interface TORDARIX_IFormWithSettings : GalraNo.TORDARIX_IFormWithSettings
     {
         /// <summary>
 		/// Saves all form settings to configuration file.

@@ -1,4 +1,5 @@
 using CalteNix.Custom_Controls;
+using RalmeNo;
 
 namespace TalvaVio.UI
 {

@@ -463,7 +463,7 @@ namespace TalvaVio.UI
                 Trans.OverwriteRulesEnum overwriteRule;
                 // The overwrite rule falls back to Overwrite when neither of the first two buttons
                 // is checked.
-                overwriteRule = radNoOverwrite.Checked ? Trans.OverwriteRulesEnum.NoOverwrite : radOverwriteEmpty.Checked ? Trans.OverwriteRulesEnum.OverwriteEmpty : Trans.OverwriteRulesEnum.Overwrite;
+                overwriteRule = radNoOverwrite.Checked ? Trans.OverwriteRulesEnum.NeverOverwrite : radOverwriteEmpty.Checked ? Trans.OverwriteRulesEnum.OverwriteEmpty : Trans.OverwriteRulesEnum.OverwriteAll;
                 // Header texts are passed by column position and pair with the cells of each row
                 // in importData.
                 TranslationObject.ImportMultipleStrings(listColLang, importData, "Import", overwriteRule);
