@@ -12,7 +12,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 
-using static FX64_LightSimClass;
+using static ralneDex.FX64_LightSimClass;
 using ralneDex.Dialogs;
 using Microsoft.CSharp.RuntimeBinder;
 using RayTracerOpenCL;
@@ -1063,7 +1063,7 @@ namespace ralneDex
                             // style.
                             Form frmVal = new SysaTra.frmRayData(
                                 path, (Inventor.Application)FX64_Utility.InvApp,
-                                (FX64_Utility.BackColorStyle == FX64_Utility.FX64_BackColorEnum.Dark) ? FX64_Utility.DarkBackground.ToArgb() : FX64_Utility.LightBackground.ToArgb(),
+                                (FX64_Utility.BackColorStyle == FX64_LambdaSpectApplication.eBackColorStyle.Dark) ? FX64_Utility.DarkBackground.ToArgb() : FX64_Utility.LightBackground.ToArgb(),
                                 FX64_Utility.ForeColor.ToArgb(),
                                 FX64_Utility.Language,
                                 FX64_Utility.LambdaSpectApplication.GeneralSettings.BackgroundTransparent);
@@ -1097,7 +1097,7 @@ namespace ralneDex
 
                 // Analysis form.
                 SysaTra.frmRayData temp = new SysaTra.frmRayData(path, (Inventor.Application)FX64_Utility.InvApp,
-                    (FX64_Utility.BackColorStyle == FX64_Utility.FX64_BackColorEnum.Dark) ? FX64_Utility.DarkBackground.ToArgb() : FX64_Utility.LightBackground.ToArgb(),
+                    (FX64_Utility.BackColorStyle == FX64_LambdaSpectApplication.eBackColorStyle.Dark) ? FX64_Utility.DarkBackground.ToArgb() : FX64_Utility.LightBackground.ToArgb(),
                     FX64_Utility.ForeColor.ToArgb(),
                     FX64_Utility.Language, FX64_Utility.LambdaSpectApplication.GeneralSettings.BackgroundTransparent, -1L);
                 // The form is modeless.
@@ -1400,7 +1400,7 @@ namespace ralneDex
 
 
             // The support mail is assembled here.
-            ralneDex.Classes.FX64_Email email = new ralneDex.Classes.FX64_Email();
+            QuavoLix.TORDARIX_Email email = new QuavoLix.TORDARIX_Email();
 
             // This is the support recipient.
             email.AddRecipientTo("info@support.example");

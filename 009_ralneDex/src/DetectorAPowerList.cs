@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Inventor;
-using RayTracing;
 using ralneDex.FX64_InventorTypeWrapper;
 
 namespace ralneDex

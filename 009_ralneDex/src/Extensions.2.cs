@@ -5,6 +5,7 @@ using Inventor;
 using FX64_Detector;
 using SysaTra;
 using GeometryDefinitions;
+using Face = Inventor.Face;
 
 namespace ralneDex
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using ralneDex.Templates;
 using ralneDex.FX64_Controls;
-using FenvoZaApplication;
 
 namespace ralneDex {
     /// <summary> Representation of a biconvex cylindrical lens </summary>
@@ -258,11 +257,11 @@ namespace ralneDex {
                 // labels
                 this.lblErrors.Text = "Fehler";
                 this.lblDimensions.Text = String.Format("*Maße in {0} / Grad",
-                                                          UnitsOfMeasure.ToShortString(FX64_Utility.FenvoZaApplication.GeneralSettings.LengthUnit));
+                                                          UnitsOfMeasure.ToShortString(FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit));
 
             } else {
                 this.lblDimensions.Text = String.Format("*Dimensions in {0} / degree",
-                                                          UnitsOfMeasure.ToShortString(FX64_Utility.FenvoZaApplication.GeneralSettings.LengthUnit));
+                                                          UnitsOfMeasure.ToShortString(FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit));
             }
         }
         #endregion

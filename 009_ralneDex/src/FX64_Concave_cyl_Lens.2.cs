@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
+using ralneDex.FX64_Controls;
 
 namespace ralneDex
 {
@@ -248,11 +249,11 @@ namespace ralneDex
 			if (FX64_Utility.Language == "Deutsch")
 			{
 				lblErrors.Text = "Fehler";
-                lblDimensions.Text = string.Format("*Maße in {0} / Grad", UnitsOfMeasure.ToShortString(FX64_Utility.FenvoZaApplication.GeneralSettings.LengthUnit));
+                lblDimensions.Text = string.Format("*Maße in {0} / Grad", UnitsOfMeasure.ToShortString(FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit));
 			}
 			else
 			{
-                lblDimensions.Text = string.Format("*Dimensions in {0} / degree", UnitsOfMeasure.ToShortString(FX64_Utility.FenvoZaApplication.GeneralSettings.LengthUnit));
+                lblDimensions.Text = string.Format("*Dimensions in {0} / degree", UnitsOfMeasure.ToShortString(FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit));
 			}
 		}
 

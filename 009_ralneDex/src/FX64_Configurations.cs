@@ -588,7 +588,7 @@ namespace ralneDex {
             try {
                 // Existing simulation objects are removed first. A failure here is only a warning
                 // and the apply continues.
-                FX64_Utility.FenvoZaApplication?.BrowserDialog?.cmdClean_Click(null, null);
+                FX64_Utility.LambdaSpectApplication?.BrowserDialog?.cmdClean_Click(null, null);
             } catch (Exception ex) {
                 result.Warnings.Add("clean failed (" + ex.Message + ")");
             }

@@ -254,11 +254,11 @@ namespace ralneDex
             if (bc == FX64_LambdaSpectApplication.eBackColorStyle.DarkBackColor)
             {
                 // The background picture has a separate variant for dark and light backgrounds.
-                this.BackgroundImage = Resources.Convex;
+                this.BackgroundImage = Properties.Resources.Convex;
             }
             else
             {
-                this.BackgroundImage = Resources.Convex_Light;
+                this.BackgroundImage = Properties.Resources.Convex_Light;
             }
             this.Invalidate();
             // The parent is repainted too, so the area around the control follows the new colours.
@@ -466,7 +466,7 @@ namespace ralneDex
             // FX64_ConvexLens
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-            this.BackgroundImage = Resources.Convex;
+            this.BackgroundImage = Properties.Resources.Convex;
             this.Controls.Add(this.lblErrors);
             this.Controls.Add(this.txtRadius1);
             this.Controls.Add(this.lblDimensions);

@@ -175,12 +175,12 @@ namespace ralneDex
 			if (FX64_Utility.Language == "Deutsch")
 			{
 				// Only the German text renames the button. Other languages keep the designer text.
-				lblDimensions.Text = string.Format("*Maße in {0} / Grad", UnitsOfMeasure.ToShortString(FX64_Utility.FenvoZaApplication.GeneralSettings.LengthUnit));
+				lblDimensions.Text = string.Format("*Maße in {0} / Grad", UnitsOfMeasure.ToShortString(FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit));
 				cmdFitToFace.Text = "Fläche";
 			}
 			else
 			{
-				lblDimensions.Text = string.Format("*Dimensions in {0} / degree", UnitsOfMeasure.ToShortString(FX64_Utility.FenvoZaApplication.GeneralSettings.LengthUnit));
+				lblDimensions.Text = string.Format("*Dimensions in {0} / degree", UnitsOfMeasure.ToShortString(FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit));
 			}
 		}
 		// END ILLUMINA TEMPLATES

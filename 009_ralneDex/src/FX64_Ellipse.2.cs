@@ -6,9 +6,7 @@ using System.Windows.Forms;
 
 using ralneDex.FX64_Controls;
 
-using UnitsNetIL;
 
-using FX64_IProperties;
 
 namespace ralneDex
 {

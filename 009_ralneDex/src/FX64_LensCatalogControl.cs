@@ -8,6 +8,8 @@ using Inventor;
 using ralneDex.FX64_Controls;
 using ralneDex.Properties;
 using File = System.IO.File;
+using Color = System.Drawing.Color;
+using View = System.Windows.Forms.View;
 
 namespace ralneDex
 {

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using FX64_Detector;
 using ElnoNo;
+using Path = System.IO.Path;
 using OpticData;
 using RayTracerOpenCL;
 using InventorGeometry;
@@ -32,274 +33,288 @@ namespace ralneDex
         /// <param name="SerialSimulationStep">A <see cref="double"/> that describes the serial step within the animation to which the path refers.</param>
         private void CalculateBeams(ref FX64_SimulationResultData _resultData, string animationfolder = "", double SerialSimulationStep = double.NaN)
         {
-            string response;
-            // Only a trial state is rechecked; a successful check clears the trial flag for this
-            // and later runs.
+            // The licence is checked again only while in trial mode. A successful check clears the
+            // trial flag for this and later runs.
             if (FX64_Utility.bTrialLicence)
             {
-                FX64_Utility.bTrialLicence = !FX64_Utility.CheckLicense(out response);
+                string sCode = "";
+                FX64_Utility.bTrialLicence = !FX64_Utility.CheckLicense(out sCode);
             }
+
             Classes.FX64_LogLightSim.CalculateBeams.Start();
-            wy("Cleaning client graphics...");
+
+            LightSimNotificationEvent("Cleaning client graphics...");
             Clean();
-            wy("Initializing simulation...");
+            LightSimNotificationEvent("Initializing simulation...");
             FX64_Utility.Log("Simulation Start");
+
             currentBeam = null;
-            currentBeamLength = 0d;
+            currentBeamLength = 0;
             bAbort = false;
+
+            // Detector data starts empty on every run, so hits from earlier runs are not mixed in.
             _detectorData = new FX64_SerializableDictionary<string, FX64_DetectorData>();
+            Classes.FX64_Detectors.StartCounting();
 
-            int LightSourcesCounter = 0;
-            bool premiumFeaturesRequested = false;
-            bool bMultipleLightSources = false;
-            int splitCount = 0;
-            foreach (FX64_ILightSource LightSource in LightSources)
+            int j = 0;
+            bool bTrial_NoSun = false;
+            bool bTrial_OneLightsourceOnly = false;
+            int iCountRayObjects = 0;
+
+            foreach (FX64_ILightSource lS in LightSources)
             {
-                LightSourcesCounter++;
-                // Trial licences simulate only the first light source; the counter still reaches 2
-                // so the notice below can report the limit.
-                if (FX64_Utility.bTrialLicence && LightSourcesCounter > 1)
-                {
+                j += 1;
+                // In trial mode only the first light source is traced. j is incremented before the
+                // break, so j > 1 afterwards tells the message below that a further source was cut
+                // off.
+                if (FX64_Utility.bTrialLicence && j > 1)
                     break;
-                }
-                if (myCalculationStopper != null && myCalculationStopper.HasExited)
-                {
-                    wy("simulation aborted...");
-                    
-                    return;
-                }
 
-                if (LightSource is FX64_LightSourceCustom)
+                // Once the stopper process has exited, the run ends here without storing results,
+                // detector images or ray graphics.
+                if (myCalculationStopper != null)
+                    if (myCalculationStopper.HasExited)
+                    {
+                        LightSimNotificationEvent("simulation aborted...");
+                        return;
+                    }
+
+                if (lS is FX64_LightSourceCustom)
                 {
-                    currentBeam = LightSource.LightBeam;
-                    
-                    // A custom source without rays is skipped and nothing is stored for it.
+                    currentBeam = lS.LightBeam;
+                    // A custom source without rays is skipped completely and gets no entry in the
+                    // result data.
                     if (currentBeam.Rays == null)
+                    {
                         continue;
+                    }
 
+                    //beam splitting by wavelength - only done for bundled lights -> spectrum on cadmodel
                     if (FX64_Utility.LambdaSpectApplication.GeneralSettings.CalculateSpectrums)
                     {
-                        if ((LightSource as FX64_LightSourceCustom).DirType==RayTracerOpenCL.oclLightDistributionType.Spectrophotometer)
+                        //after spectrumbasedbeamspliting there is only a single subspectrum with a single ray within each subspectrum
+                        if ((lS as FX64_LightSourceCustom).DirType == RayTracerOpenCL.oclLightDistributionType.LASER_BEAM)
                         {
-
-                        }
-                        else if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
-                        {
-                            SplitSpectrumForDispersion();
+                            if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
+                                SplitGaussianBeamForDispersion();
                         }
                         else
                         {
-                            // Without dispersion all rays share spectrum 0, scaled to one ray's
-                            // share of the beam intensity.
-                            currentBeam.SubRaySpectrums.Add(0, FX64_Beam.AdjustSpectrumIntensities((double)(currentBeam.Intensity / currentBeam.Rays.Count), currentBeam.InitialSpectrum));
-                        }                            
+                            // Without dispersion, a single sub-spectrum 0 carries the beam
+                            // intensity divided evenly over its rays. For example, 100 over 50
+                            // rays gives 2 per ray.
+                            if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
+                                SplitSpectrumForDispersion();
+                            else
+                                //subspectrums of beams and therefor beams will be divided by number of rays in each beam
+                                currentBeam.SubRaySpectrums.Add(0, FX64_Beam.AdjustSpectrumIntensities(currentBeam.Intensity / currentBeam.Rays.Count, currentBeam.InitialSpectrum));
+                        }
                     }
                     else
                     {
-                        // With spectrum calculation off, spectrum 0 keeps the unscaled initial
-                        // spectrum.
+                        //if there is no investigation of the initial spectrum then the initial spectrum will be used for it
                         currentBeam.SubRaySpectrums.Add(0, currentBeam.InitialSpectrum);
                     }
                 }
-                else if (LightSource is FX64_LightSourceIES)
+                else if (lS is FX64_LightSourceIES)
                 {
-                    // IES, Ray and Sun sources are skipped under a trial licence and only flag
-                    // that a notice should be shown after the loop.
+                    // Trial mode skips IES sources and records the reason for the message shown
+                    // after the loop.
                     if (FX64_Utility.bTrialLicence)
                     {
-                        premiumFeaturesRequested = true;
+                        bTrial_NoSun = true;
                         continue;
                     }
-                    currentBeam = LightSource.LightBeam;
-                    int nextSubspectrumId = 0;
-                    currentBeam.SubRaySpectrums.Add(nextSubspectrumId, currentBeam.InitialSpectrum);
-                    // Each IES ray gets its own sub-spectrum scaled from its start lumen, with IDs
-                    // drawn after ID 0 which holds the unscaled initial spectrum.
+
+                    currentBeam = lS.LightBeam;
+                    //beam splitting by every ray - full ray approach
+                    int k = 0;
+                    // For IES sources, ID 0 holds the unscaled initial spectrum, and every IES ray
+                    // gets its own sub-spectrum scaled by its start lumen over the spectrum's
+                    // luminous efficacy. For example, 10 / 100 gives a factor of 0.1.
+                    currentBeam.SubRaySpectrums.Add(k, currentBeam.InitialSpectrum);
+
                     foreach (FX64_IES_LightRay ray in currentBeam.Rays.OfType<FX64_IES_LightRay>())
                     {
-                        nextSubspectrumId = currentBeam.GetNextSubRaySpectrumID();
-                        currentBeam.SubRaySpectrums.Add(nextSubspectrumId, FX64_Beam.AdjustSpectrumIntensities(ray.StartLumen / currentBeam.InitialSpectrum.LuminousEfficacy, currentBeam.InitialSpectrum));
-                        ray.InitialSpectrumID = nextSubspectrumId;
+                        // IDs come from the beam, so the per-ray entries do not collide with ID 0.
+                        k = currentBeam.GetNextSubRaySpectrumID();
+                        currentBeam.SubRaySpectrums.Add(k, FX64_Beam.AdjustSpectrumIntensities(ray.StartLumen / currentBeam.InitialSpectrum.LuminousEfficacy, currentBeam.InitialSpectrum));
+                        ray.InitialSpectrumID = k;
                     }
                 }
-                else if (LightSource is FX64_LightSourceRay || LightSource is FX64_LightSourceSun)
+                else if (lS is FX64_LightSourceRay || lS is FX64_LightSourceSun)
                 {
+                    // Trial mode skips Ray and Sun sources and records the reason for the message
+                    // shown after the loop.
                     if (FX64_Utility.bTrialLicence)
                     {
-                        premiumFeaturesRequested = true;
+                        bTrial_NoSun = true;
                         continue;
                     }
-                    currentBeam = LightSource.LightBeam;
-                    
+
+                    currentBeam = lS.LightBeam;
                     if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
-                    {
                         SplitSpectrumForDispersion();
-                    }
+
                 }
 
                 currentBeamLength = FX64_Utility.LambdaSpectApplication.GeneralSettings.BeamLength;
+
                 rayCollection = new List<FX64_LightRay>();
                 splitRays = new List<FX64_LightRay>();
 
-                furCount = 0;
-                furTime = 0;
+                furCount = default;
+                furTime = default;
+
+                // With partial reflections the tracing runs in passes: pass 0 traces the emitted
+                // rays, and each later pass traces only the rays split off in the pass before. The
+                // loop runs at most IterationsCount + 1 passes (IterationsCount 3 gives passes 0
+                // to 3) and stops early once a pass produces no split rays.
                 if (FX64_Utility.LambdaSpectApplication.GeneralSettings.PartialReflections)
                 {
+                    // rayCollection is a separate list holding the same ray objects, so appending
+                    // split rays to currentBeam.Rays below never changes the list being traced in
+                    // the current pass.
                     rayCollection.AddRange(currentBeam.Rays);
-                    int iterationCounter = 0;
-
-                    //For every counter iteration, take the current split of rays and iterate the process again with the great amount of split rays remaining in the list
-                    while (rayCollection.Count > 0 && iterationCounter <= FX64_Utility.LambdaSpectApplication.GeneralSettings.IterationsCount)
+                    for (int i = 0; (rayCollection.Count > 0) && (i <= FX64_Utility.LambdaSpectApplication.GeneralSettings.IterationsCount); i++)
                     {
-                        splitCount = 0;
-                        IterateRayCollection(currentBeam, currentBeamLength, LightSource, rayCollection, ref splitRays, ref bAbort, iterationCounter, ref splitCount, rayCollection.Count);
+                        iCountRayObjects = 0;
+                        IterateRayCollection(currentBeam, currentBeamLength, lS, rayCollection, ref splitRays, ref bAbort, i, ref iCountRayObjects, rayCollection.Count);
                         if (bAbort)
                         {
-                            // Nulling the result on abort tells the caller that no partial data
-                            // should be used; the detector and drawing steps below are skipped.
+                            // On abort the caller's result reference is set to null. Detector data
+                            // is not compiled and no rays are drawn.
                             _resultData = null;
-
                             return;
                         }
-
-                        //Add the result of the IterateRayCollection to the current Beam
+                        // The order here matters: split rays are first kept in the beam for the
+                        // stored result, then copied into the next pass's input, and only then is
+                        // splitRays emptied. Clearing splitRays earlier would leave the next pass
+                        // with nothing to trace.
                         currentBeam.Rays.AddRange(splitRays);
-
-                        //Setup Clean rayCollection for next iteration
                         rayCollection.Clear();
                         rayCollection.AddRange(splitRays);
-
-                        //Setup Clean tempRayCollection for next iteration
                         splitRays.Clear();
-
-                        //Increase externalIterationsCounter for the next iteration
-                        iterationCounter++;
                     }
                 }
                 else
                 {
-                    // Without partial reflections a single pass traces the beam's own rays, and
-                    // the total passed is the ray count summed over all light sources, not just
-                    // this one.
-                    IterateRayCollection(currentBeam, currentBeamLength, LightSource, currentBeam.Rays, ref splitRays, ref bAbort, 0, ref splitCount, LightSources.Sum(ls => ls.LightBeam.Rays.Count));
+                    // Single pass without partial reflections. The total passed is the ray count
+                    // of all light sources together, and iCountRayObjects is not reset between
+                    // sources, so progress runs across the whole simulation rather than per
+                    // source.
+                    IterateRayCollection(currentBeam, currentBeamLength, lS, currentBeam.Rays, ref splitRays, ref bAbort, 0, ref iCountRayObjects, LightSources.Sum(ls => ls.LightBeam.Rays.Count));
                     if (bAbort)
                     {
                         _resultData = null;
-
                         return;
                     }
                 }
 
+                // The per-source ray lists are released and memory is collected before the next
+                // source is traced.
                 rayCollection = null;
                 splitRays = null;
-                GC.Collect();
 
-                //Store the RaytracingData
-                wy("store result data...");
-                // A clone is stored because currentBeam is reused and its rays are replaced for
-                // the next light source.
-                _resultData.RaytracingData.Add(LightSource.LightSourceGUID, currentBeam.Clone());
+                System.GC.Collect();
+
+                LightSimNotificationEvent("store result data...");
+                // A clone is stored, not the live beam object, keyed by the light source GUID.
+                _resultData.RaytracingData.Add(lS.LightSourceGUID, currentBeam.Clone());
             }
 
-            // bMultipleLightSources is never set here, so this depends only on the trial flag.
-            if (FX64_Utility.bTrialLicence && !bMultipleLightSources)
+            if (FX64_Utility.bTrialLicence && !bTrial_OneLightsourceOnly)
             {
-                if (Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName == "de")
+                if (FX64_Utility.Language == "Deutsch")
                 {
-                    if (premiumFeaturesRequested)
-                    {
-                        MessageBox.Show(FX64_Utility.InvMainFrame, "In der Demo Version von LambdaSpect sind keine Lichtquellen vom Typ Sonne, IES oder Ray verfügbar. Ausserdem kann in der Demo nur 1 Lichtquelle simuliert werden", "FX64 LambdaSpect Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }
-                    else if (LightSourcesCounter > 1)
-                    {
-                        MessageBox.Show(FX64_Utility.InvMainFrame, "In der Demo Version von LambdaSpect kann nur 1 Lichtquelle simuliert werden", "FX64 LambdaSpect Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }
+                    if (bTrial_NoSun)
+                        System.Windows.Forms.MessageBox.Show(FX64_Utility.InvMainFrame, "In der Demo Version von LambdaSpect sind keine Lichtquellen vom Typ Sonne, IES oder Ray verfügbar. Ausserdem kann in der Demo nur 1 Lichtquelle simuliert werden", "FX64 LambdaSpect Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    else if (j > 1)
+                        System.Windows.Forms.MessageBox.Show(FX64_Utility.InvMainFrame, "In der Demo Version von LambdaSpect kann nur 1 Lichtquelle simuliert werden", "FX64 LambdaSpect Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 else
                 {
-                    if (premiumFeaturesRequested)
-                    {
-                        MessageBox.Show(FX64_Utility.InvMainFrame, "The LambdaSpect Trial Licence doesn't allow lightsources of the types Sun, IES or Ray and only 1 lightsource can be simulated", "FX64 LambdaSpect Trial", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }
-                    else if (LightSourcesCounter > 1)
-                    {
-                        MessageBox.Show(FX64_Utility.InvMainFrame, "The LambdaSpect Trial can only simulate 1 lightsource.", "FX64 LambdaSpect Trial", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    }
+                    if (bTrial_NoSun)
+                        System.Windows.Forms.MessageBox.Show(FX64_Utility.InvMainFrame, Lang.Tr("The LambdaSpect Trial Licence doesn't allow lightsources of the types Sun, IES or Ray and only 1 lightsource can be simulated"), Lang.Tr("FX64 LambdaSpect Trial"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    else if (j > 1)
+                        System.Windows.Forms.MessageBox.Show(FX64_Utility.InvMainFrame, Lang.Tr("The LambdaSpect Trial can only simulate 1 lightsource."), Lang.Tr("FX64 LambdaSpect Trial"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
 
-            //Store the DetectorData
-            wy("compile detector data...");
-            _resultData.DetectorData = _detectorData;            
+            LightSimNotificationEvent("compile detector data...");
+            ShowDetectorHits(true);
+            _resultData.DetectorData = _detectorData;
 
-            // The && binds tighter than ||, so this reads (animationfolder non-empty and list
-            // null) or list empty; when animationfolder is empty and CpuDetectorData is null, the
-            // Count access throws.
             if (animationfolder != "" && _resultData.CpuDetectorData == null || _resultData.CpuDetectorData.Count == 0)
-            {
                 _resultData.CpuDetectorData = new List<FX64_SimulationResultData.FX64_DetectorImage>();
-            }
 
-            foreach (FX64_DetectorData dataObj in _detectorData.Values)
+            FX64_DetectorData tmp;
+            DetectorData image;
+            // An exception for one detector is logged and the loop goes on with the next detector,
+            // so one failing detector does not stop the others from being saved.
+            foreach (FX64_DetectorData detectorData in _detectorData.Values)
             {
-                // A failure on one detector is swallowed so the others are still saved.
                 try
                 {
-                    FX64_DetectorData currentDataObj = dataObj;
-                    if (currentDataObj != null && currentDataObj.DetectedRays != null && currentDataObj.DetectedRays.Count > 0)
+                    tmp = detectorData;
+                    //if not all zero then...
+                    if (tmp != null && tmp.DetectedRays != null && tmp.DetectedRays.Count > 0)
                     {
-                        FX64_Utility.ConvertDataObject(ref currentDataObj, out DetectorData detectorData);
-                        if (detectorData == null)
-                            continue;
+                        FX64_Utility.ConvertDataObject(ref tmp, out image);
+                        if (image == null) continue;
 
+                        ComponentOccurrence occ = tmp.DetectorObject.DetectorFace.InventorFaceProxy.Parent.Parent as ComponentOccurrence;
+                        string detectorFolderPath = FX64_Utility.CreateDetectorPath(occ, false);
 
-                        // The face proxy's parent of parent is taken as the detector occurrence;
-                        // the cast yields null when it is not a ComponentOccurrence.
-                        ComponentOccurrence detectorOccurrence = (currentDataObj.DetectorObject.DetectorFace.InventorFaceProxy.Parent.Parent as ComponentOccurrence);
-                        string path = FX64_Utility.CreateDetectorPath(detectorOccurrence, false, "");
+                        FX64_Detector.frmDetectorOCL.SaveDetectorData(image, detectorFolderPath);
 
-                        //save true interpolated Image
-                        FX64_Detector.frmDetectorOCL.SaveDetectorData(detectorData, path);
-                        
-                        //push inventor proxy image settings
-                        InventorInterface.ShowBitmap(detectorData.ColorfulImage, detectorOccurrence);
+                        InventorGeometry.InventorInterface.ShowBitmap(image.ColorfulImage, occ);
 
-                        //save animation cpu image
                         if (animationfolder != "" && !double.IsNaN(SerialSimulationStep))
                         {
-                            var pngPath = animationfolder + "\\" + dataObj.DetectorObject.DetectorID + "\\" + SerialSimulationStep.ToString() + ".png";
-                            if (!Directory.Exists(Path.GetDirectoryName(pngPath))) Directory.CreateDirectory(Path.GetDirectoryName(pngPath));
-                            // File.Copy does not overwrite, so a PNG already present for this
-                            // detector and step throws and is swallowed above, skipping the entry
-                            // below.
-                            File.Copy(path + "\\colorimetry.png", pngPath);
-
-                            //add detector image path to the animation container
-                            var detectorProxyGuid = dataObj.DetectorObject.DetectorFace.InventorFaceProxy.AttributeSets["FX64_Optic_Attributes"]["FX64_LightDetector_GUID"].Value.ToString();
-                            _resultData.CpuDetectorData.Add(new FX64_SimulationResultData.FX64_DetectorImage(detectorProxyGuid, pngPath));
+                            // The step image path is animationfolder\DetectorID\step.png; for
+                            // example, step 3 gives "3.png".
+                            string imageFile = animationfolder + @"\" + detectorData.DetectorObject.DetectorID + @"\" + SerialSimulationStep.ToString() + ".png";
+                            if (!Directory.Exists(System.IO.Path.GetDirectoryName(imageFile)))
+                                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(imageFile));
+                            // File.Copy does not overwrite, so an existing step file throws. The
+                            // catch below logs it, and no image entry is added for that detector.
+                            System.IO.File.Copy(detectorFolderPath + @"\colorimetry.png", imageFile);
+                            // The result entry is keyed by the GUID stored on the detector face's
+                            // attribute set, not by DetectorID.
+                            string GUID = detectorData.DetectorObject.DetectorFace.InventorFaceProxy.AttributeSets["FX64_Optic_Attributes"]["FX64_LightDetector_GUID"].Value.ToString();
+                            _resultData.CpuDetectorData.Add(new FX64_SimulationResultData.FX64_DetectorImage(GUID, imageFile));
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    FX64_Utility.LogException(ex);
                 }
-            }            
+            }
 
-            //Apply the RaytracingData Results as Lines into the current Graphic Representation
-            wy("Preparing client graphics...");
-            // Old graphics are removed before drawing so the rays of this run replace the previous
-            // ones.
+            LightSimNotificationEvent("Preparing client graphics...");
+            // Earlier ray graphics are removed before the new rays are drawn.
             DeleteClientGraphics();
-            wy("Draw light rays...");
+            FX64_Utility.ClearGpuDebugGraphics();
+
+
+            LightSimNotificationEvent("Draw light rays...");
             DrawClientGraphics();
 
             Classes.FX64_LogLightSim.LightSimNotificationEvent.Start();
-            // start is read as ticks, so the difference converts straight to seconds.
-            wy("Time elapsed (seconds): " + Math.Round(TimeSpan.FromTicks(DateTime.Now.Ticks - start).TotalSeconds, 3));            
-            FX64_Utility.Log("Simulation End");
-            Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
 
+            LightSimNotificationEvent("Time elapsed (seconds): " + Math.Round(new TimeSpan(DateTime.Now.Ticks - start).TotalSeconds, 3));
+            FX64_Utility.Log("Simulation End");
+            // The fallback reason is cleared after reading, so the GPU message is shown once per
+            // fallback.
+            if (RayTracerOpenCL.BaseRayTracer.LastGpuFallbackReason != null)
+            {
+                string reason = RayTracerOpenCL.BaseRayTracer.LastGpuFallbackReason;
+                RayTracerOpenCL.BaseRayTracer.LastGpuFallbackReason = null;
+                FX64_Utility.ShowGpuNotAvailableMessage(reason);
+            }
+            Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
             Classes.FX64_LogLightSim.CalculateBeams.Stop();
         }
 
@@ -309,7 +324,7 @@ namespace ralneDex
         private void SplitSpectrumForDispersion()
         {
             Classes.FX64_LogLightSim.LightSimNotificationEvent.Start();
-            wy("Splitting initial rays for dispersion...");
+            LightSimNotificationEvent("Splitting initial rays for dispersion...");
             Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
 
             DispersedRays = new List<FX64_LightRay>();
@@ -392,366 +407,465 @@ namespace ralneDex
         }
 
         /// <summary>
+        /// The Gaussian variant splits per ray instead of per beam. Each ray keeps the power of its
+        /// own sub-spectrum, so the Gaussian weighting survives the split, and every (ray,
+        /// wavelength) pair gets a new sub-spectrum ID from AddSubRaySpectrum.
+        /// </summary>
+        private void SplitGaussianBeamForDispersion()
+        {
+            Classes.FX64_LogLightSim.LightSimNotificationEvent.Start();
+            LightSimNotificationEvent("Splitting initial rays for dispersion...");
+            Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
+            DispersedRays = new List<FX64_LightRay>();
+            min = currentBeam.InitialSpectrum.Waves.Min(w => w.Length);
+            max = currentBeam.InitialSpectrum.Waves.Max(w => w.Length);
+
+            double sum = currentBeam.InitialSpectrum.Waves.Sum(w => w.Intensity);
+
+            // With no positive total intensity the rays are left unsplit and keep their existing
+            // sub-spectra.
+            if (sum <= 0) return;
+
+            for (int i = 0; i < currentBeam.Rays.Count; i++)
+            {
+                // The ray's current sub-spectrum must already exist here; this is the power that
+                // the wavelength samples divide up.
+                double power = currentBeam.SubRaySpectrums[currentBeam.Rays[i].InitialSpectrumID].RelativePower;
+                for (int j = 0; j < currentBeam.InitialSpectrum.WaveArray.Length; j += 2)
+                {
+                    if (currentBeam.InitialSpectrum.WaveArray[j + 1] != 0)
+                    {
+                        FX64_Spectrum waveSpectrum = new FX64_Spectrum(currentBeam.InitialSpectrum.WaveArray[j].ToString());
+                        waveSpectrum.OverrideColor = currentBeam.InitialSpectrum.OverrideColor;
+                        waveSpectrum.UseOverrideColor = currentBeam.InitialSpectrum.UseOverrideColor;
+
+                        if (j - 2 > 0)
+                        {
+                            if (currentBeam.InitialSpectrum.WaveArray[j] != min && currentBeam.InitialSpectrum.WaveArray[j - 2] != min)
+                            {
+                                waveSpectrum.Waves.Add(new Wave(min, 0));
+                            }
+
+                            waveSpectrum.Waves.Add(new Wave(currentBeam.InitialSpectrum.WaveArray[j - 2], 0));
+                        }
+
+                        // For example, power 0.4 with sample intensities 1 and 3 (sum 4) gives 0.1
+                        // and 0.3.
+                        waveSpectrum.Waves.Add(new Wave(currentBeam.InitialSpectrum.WaveArray[j], power * (currentBeam.InitialSpectrum.WaveArray[j + 1] / sum)));
+
+                        if (j + 2 < currentBeam.InitialSpectrum.WaveArray.Length)
+                        {
+                            waveSpectrum.Waves.Add(new Wave(currentBeam.InitialSpectrum.WaveArray[j + 2], 0));
+
+                            if (currentBeam.InitialSpectrum.WaveArray[j] != max && currentBeam.InitialSpectrum.WaveArray[j + 2] != max)
+                            {
+                                waveSpectrum.Waves.Add(new Wave(max, 0));
+                            }
+                        }
+
+                        FX64_LightRay newRay = new FX64_LightRay(currentBeam);
+
+                        newRay.Direction = currentBeam.Rays[i].Direction;
+                        newRay.Vertices = new List<double[]> { currentBeam.Rays[i].Vertices[0] };
+                        newRay.InitialSpectrumID = currentBeam.AddSubRaySpectrum(waveSpectrum);
+                        newRay.WaveColorID = 0;
+                        DispersedRays.Add(newRay);
+                    }
+                }
+            }
+            currentBeam.Rays = DispersedRays;
+        }
+        /// <summary>
         /// Checks and prepares the animation data of the <see cref="FX64_LightSimClass"/> for preview animation.
         /// </summary>
         /// <returns>Returns true if the animation data is suitable for display, false otherwise.</returns>
-        internal bool PrepareAnimation()
+        internal bool PrepareAnimation(AssemblyDocument argAsm = null)
         {
             FX64_Utility.Log("FX64_LightSimClass.PrepareAnimation() start");
             Classes.FX64_LogLightSim.Animate.Start();
 
-            FX64_ILightSource LightSource = this.LightSources.FirstOrDefault();            
-
+            var asm = argAsm ?? oAsm;
+            FX64_ILightSource source = LightSources.FirstOrDefault();
             LightSimSettings = FX64_Utility.LambdaSpectApplication.SimulationSettings;
             AnimationSettings = FX64_Utility.LambdaSpectApplication.AnimationSettings;
-            
-            if (LightSource != null)
+
+            if (source != null)
             {
-                long currentTimeStamp = DateTime.Now.Ticks;
-                //Check whether the last animation is still valid
-                if (animationBeam == null || animationData == null || lastFrameCount != AnimationSettings.FrameCount || lastImulsLength != AnimationSettings.ImpulsLength)
+                long starttime = DateTime.Now.Ticks;
+
+                // Data is rebuilt only if the beam or data is missing, or the frame count or
+                // impulse length differ from the last build. Otherwise the cached data is kept and
+                // true is returned.
+                if (animationBeam == null | animationData == null | (lastFrameCount != AnimationSettings.FrameCount || lastImulsLength != AnimationSettings.ImpulsLength))
                 {
                     try
                     {
-                        // Several sources are merged into one beam, except under a trial licence
-                        // where only the first source's stored result is animated.
+                        // Beams from several sources are merged only without a trial licence;
+                        // under a trial licence only the first source is animated.
                         if (LightSources.Count > 1 && !FX64_Utility.bTrialLicence)
                         {
                             animationBeam = new FX64_Beam();
-                            MergeBeams(LightSources, ref animationBeam);
+                            MergeBeams(LightSources, ref animationBeam, asm);
                         }
                         else
                         {
-                            // When there are steps but none selected, the first is selected so the
-                            // index below is not -1.
-                            if (FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(oAsm) == -1 && FX64_Utility.LambdaSpectApplication.SimulationStepData[oAsm].Count > 0)
-                            {
-                                FX64_Utility.LambdaSpectApplication.SetSelectedSimulationStepIndex(oAsm, 0); //selection of first index but showing of animation
-                            }
+                            // Replikuj chování OnViewModeRenderingTemporal:
+                            // najdi aktuální step data a použij RaytracingData pro konkrétní zdroj
+                            var stepList = FX64_Utility.LambdaSpectApplication.SimulationStepData[asm];
+                            int selectedStep = FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(asm);
+                            FX64_Utility.Log($"PrepareAnimation: stepList.Count={stepList.Count} selectedStep={selectedStep}");
+                            // An out-of-range selected step falls back to the first step.
+                            if (selectedStep < 0 || selectedStep >= stepList.Count)
+                                selectedStep = 0;
 
-                            animationBeam = FX64_Utility.LambdaSpectApplication.SimulationStepData[oAsm][FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(oAsm)].RaytracingData[LightSource.LightSourceGUID];
+                            var stepData = stepList[selectedStep];
+                            FX64_Utility.Log($"PrepareAnimation: stepData={(stepData == null ? "NULL" : "ok")}");
+                            if (stepData != null)
+                            {
+                                FX64_Utility.Log($"PrepareAnimation: RaytracingData.Count={stepData.RaytracingData.Count} ls.GUID={source.LightSourceGUID}");
+                                bool containsKey = stepData.RaytracingData.ContainsKey(source.LightSourceGUID);
+                                FX64_Utility.Log($"PrepareAnimation: ContainsKey={containsKey}");
+                                if (containsKey)
+                                {
+                                    animationBeam = stepData.RaytracingData[source.LightSourceGUID];
+                                    FX64_Utility.Log($"PrepareAnimation: animationBeam={(animationBeam != null ? "ok Rays=" + animationBeam.Rays?.Count : "NULL")}");
+                                    // A null stored beam falls back to the beam held by the source
+                                    // itself.
+                                    if (animationBeam == null)
+                                    {
+                                        FX64_Utility.Log("PrepareAnimation: stored beam null, falling back to ls.LightBeam");
+                                        animationBeam = source.LightBeam;
+                                        FX64_Utility.Log($"PrepareAnimation: ls.LightBeam={(animationBeam != null ? "ok Rays=" + animationBeam.Rays?.Count : "NULL")}");
+                                    }
+                                }
+                                else
+                                {
+                                    FX64_Utility.Log($"PrepareAnimation: GUID not found, keys: {string.Join("|", stepData.RaytracingData.Keys)}");
+                                }
+                            }
+                            else
+                            {
+                                FX64_Utility.Log("PrepareAnimation: stepData is NULL");
+                            }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception E)
                     {
-                        FX64_Utility.Log("Exception in FX64_LightSimClass > Animate");
+                        FX64_Utility.Log("Exception in FX64_LightSimClass > Animate: " + E.ToString());
                     }
-                    // This also runs after a caught exception, so animationBeam may still be null
-                    // or stale when passed on.
-                    animationData = new Dictionary<int, List<AnimationStepElement>>();
 
+                    if (animationBeam == null)
+                    {
+                        FX64_Utility.Log("PrepareAnimation: animationBeam is null, cannot create animation data");
+                        return false;
+                    }
+
+                    animationData = new Dictionary<int, List<AnimationStepElement>>();
                     if (!CreateAnimationData(animationBeam, ref animationData))
                     {
+                        // Clearing animationData makes the next call rebuild, since a null
+                        // animationData meets the rebuild condition.
                         animationData = null;
                         return false;
                     }
                 }
             }
-            // The simulation is registered even when no light source exists, in which case true is
-            // returned without animation data.
+            else
+            {
+                // No LightSources available (e.g. simulations restored from release) -
+                // use the cached simulation data instead of LightSources
+                try
+                {
+                    // Without sources, the animation data is rebuilt on every call; the
+                    // frame-count and impulse-length check applies only when a source exists.
+                    if (FX64_Utility.LambdaSpectApplication.SimulationStepData.ContainsKey(asm))
+                    {
+                        var stepList = FX64_Utility.LambdaSpectApplication.SimulationStepData[asm];
+                        int selectedStep = FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(asm);
+                        FX64_Utility.Log($"PrepareAnimation (no LightSources): stepList.Count={stepList.Count} selectedStep={selectedStep}");
+                        if (selectedStep < 0 || selectedStep >= stepList.Count)
+                            selectedStep = 0;
+                        if (stepList.Count > 0)
+                        {
+                            var stepData = stepList[selectedStep];
+                            if (stepData != null)
+                            {
+                                // Without sources, only the first stored beam of the selected step
+                                // is animated, and beams are not merged.
+                                animationBeam = stepData.RaytracingData.Values.FirstOrDefault();
+                                FX64_Utility.Log($"PrepareAnimation: cache beam={(animationBeam != null ? "ok Rays=" + animationBeam.Rays?.Count : "NULL")}");
+                            }
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    FX64_Utility.Log($"Exception in PrepareAnimation (no LightSources): {ex}");
+                }
+
+                if (animationBeam == null)
+                {
+                    FX64_Utility.Log("PrepareAnimation: no beam available (no LightSources, no cache)");
+                    return false;
+                }
+
+                animationData = new Dictionary<int, List<AnimationStepElement>>();
+                if (!CreateAnimationData(animationBeam, ref animationData))
+                {
+                    animationData = null;
+                    return false;
+                }
+            }
+
+            // Let the animation beam be available to the Animation Settings UI
             FX64_Utility.LambdaSpectApplication.Simulation = this;
             return true;
         }
 
-        /// <summary>
-        /// Starts an independent thread that draws all light rays from the animation data at a specified interval.
-        /// </summary>
         public void ShowAnimation()
         {
-            FX64_Utility.Log("ShowAnimation()");
-            try {
-
-
+            FX64_Utility.Log($"ShowAnimation()");
+            try
+            {
+                // Nothing is drawn until PrepareAnimation has produced both the beam and its data.
                 if (animationBeam != null && animationData != null)
                 {
                     FX64_Utility.Log("(animationBeam != null && animationData != null)");
-
                     DrawAnimation(animationBeam, animationData);
                 }
             }
-            catch (System.Exception) { FX64_Utility.Log("Exception in FX64_LightSimClass > Animate > DrawAnimation"); }
+            catch (Exception)
+            {
+                // Drawing errors are logged without details and are not rethrown.
+                FX64_Utility.Log($"Exception in FX64_LightSimClass > Animate > DrawAnimation");
+            }
         }
 
-        /// <summary>
-        /// Merges the <see cref="FX64_Beam"/>s of the LightSources parameter into a single instance of it.
-        /// </summary>
-        /// <param name="LightSources">The list of <see cref="FX64_ILightSource"/> which contain the <see cref="FX64_Beam"/>s to be merged.</param>
-        /// <param name="temporary">Is the <see cref="FX64_Beam"/> instance that is supposed to hold the merging results.</param>
-        public static void MergeBeams(List<FX64_ILightSource> LightSources, ref FX64_Beam temporary)
+        public static void MergeBeams(List<FX64_ILightSource> LightSources, ref FX64_Beam temporary, AssemblyDocument argAsm = null)
         {
             Classes.FX64_LogLightSim.MergeBeams.Start();
+            // Falls back to the active document; asm is null if that document is not an assembly.
+            var asm = argAsm ?? FX64_Utility.InvApp.ActiveDocument as AssemblyDocument;
+            // asm must have an entry in SimulationStepData. The caller's temporary must already
+            // hold its Rays and SubRaySpectrums collections.
+            var stepList = FX64_Utility.LambdaSpectApplication.SimulationStepData[asm];
+            int selectedStep = FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(asm);
+            if (selectedStep < 0 || selectedStep >= stepList.Count) selectedStep = 0;
 
-            AssemblyDocument oAsm = FX64_Utility.InvApp.ActiveDocument as AssemblyDocument;
-            // Sources are merged largest first, so the biggest beam keeps its original spectrum
-            // IDs and smaller ones are renumbered.
-            foreach (FX64_ILightSource LightSource in LightSources.OrderByDescending(ls => ls.LightBeam.Rays.Count))
+            // Sources are merged largest beam first, so the beam with the most rays keeps its
+            // spectrum IDs and later beams are renumbered on clashes. Only sources whose LightBeam
+            // has rays take part, but the rays merged come from the stored step data.
+            foreach (var ls in LightSources.Where(source => source.LightBeam?.Rays != null).OrderByDescending(source => source.LightBeam.Rays.Count))
             {
-                //if steps have no selected index, set step index to 0
-                if (FX64_Utility.LambdaSpectApplication.SimulationStepData[oAsm].Count >= 1 && FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(oAsm) == -1)                
-                    FX64_Utility.LambdaSpectApplication.SetSelectedSimulationStepIndex(oAsm, 0);
-
-                FX64_Beam currentBeam = FX64_Utility.LambdaSpectApplication.SimulationStepData[oAsm][FX64_Utility.LambdaSpectApplication.GetSelectedSimulationStepIndex(oAsm)].RaytracingData[LightSource.LightSourceGUID];
-
-
-                // Rays are copied into an array, but the ray objects themselves are shared, so the
-                // ID changes below also alter the stored step data.
-                FX64_LightRay[] rays = new FX64_LightRay[0];
-                Array.Resize(ref rays, currentBeam.Rays.Count);
-                currentBeam.Rays.CopyTo(rays);
-
-                //Adjust the subray ids
-                foreach (KeyValuePair<int, FX64_Spectrum> spectrum in currentBeam.SubRaySpectrums)
+                if (stepList[selectedStep].RaytracingData.TryGetValue(ls.LightSourceGUID, out var beam) && beam?.Rays != null)
                 {
-                    if (temporary.SubRaySpectrums.Keys.Contains(spectrum.Key))
+                    //	Create a copy of the rays from the source
+                    var myrays = new FX64_LightRay[0];
+                    Array.Resize<FX64_LightRay>(ref myrays, beam.Rays.Count);
+                    beam.Rays.CopyTo(myrays);
+
+                    //  check for subray Spectrum Added duplicates
+                    foreach (var myDic in beam.SubRaySpectrums)
                     {
-                        // The new ID is the current count; it can still clash with an existing key
-                        // when the keys are not contiguous, making Add throw.
-                        int newId = temporary.SubRaySpectrums.Count;
-                        foreach (FX64_SubRay subray in rays.SelectMany(nr => nr.SubRays))
+                        if (temporary.SubRaySpectrums.Keys.Contains(myDic.Key))
                         {
-                            if (subray.SubRaySpectrumID == spectrum.Key)
+                            // The replacement ID is the current spectrum count. Example: with keys
+                            // 0, 1 and 2 present, an incoming key 1 becomes 3, and every copied
+                            // subray with spectrum or colour ID 1 is changed to 3 before the
+                            // copies are added.
+                            int mycount = temporary.SubRaySpectrums.Count;
+                            //  replace the duplicate ID
+                            foreach (var myRay in myrays.SelectMany(nr => nr.SubRays))
                             {
-                                subray.SubRaySpectrumID = newId;
+                                if (myRay.SubRaySpectrumID == myDic.Key)
+                                {
+                                    myRay.SubRaySpectrumID = mycount;
+                                }
+                                if (myRay.SubRayColorID == myDic.Key)
+                                {
+                                    myRay.SubRayColorID = mycount;
+                                }
                             }
-                            // Colour IDs that equal the clashing key are remapped together with
-                            // the spectrum IDs.
-                            if (subray.SubRayColorID == spectrum.Key)
-                            {
-                                subray.SubRayColorID = newId;
-                            }
+                            temporary.SubRaySpectrums.Add(mycount, myDic.Value);
                         }
-                        temporary.SubRaySpectrums.Add(newId, spectrum.Value);
+                        else
+                        {
+                            temporary.SubRaySpectrums.Add(myDic.Key, myDic.Value);
+                        }
                     }
-                    else
-                    {
-                        temporary.SubRaySpectrums.Add(spectrum.Key, spectrum.Value);
-                    }
+
+                    // Merge the resulting rays
+                    temporary.Rays.AddRange(myrays);
                 }
-                temporary.Rays.AddRange(rays);
             }
 
             Classes.FX64_LogLightSim.MergeBeams.Stop();
         }
-        
-        /// <summary>
-        /// Creates a set of rays reflected in a semi-random manner. This approximates a Lambertian scattering effect.
-        /// </summary>
-        /// <param name="argCount">A <see cref="int"/> defining the number of rays to be returned.</param>
-        /// <param name="argFaceNormalVector">A <see cref="double[]"/> defining the face normal vector.</param>
-        /// <param name="argPointOfIncidence">A <see cref="double[]"/> defining the ray point of incidence.</param>
-        /// <param name="argScatterTargetOccurrence">A <see cref="ComponentOccurrence"/> defining the scatter target.</param>
-        /// <param name="bAbort">A <see cref="bool"/> defining whether the simulation should be aborted.</param>
-        /// <param name="LambertianScatteringVectors">A reference to a <see cref="List{T}"/>of <see cref="double[]"/> that receives the lambertian scattering vectors.</param>
-        private void SimulateLambertianScatteringWithTarget(int argCount, double[] argFaceNormalVector, double[] argPointOfIncidence, ComponentOccurrence argScatterTargetOccurrence, ref double refSolidAngleProportionInHemisphere, string argScatterMode, ref bool bAbort, out List<double[]> LambertianScatteringVectors)
+
+        private void SimulateLambertianScatteringWithTarget(int argCount, double[] argFaceNormalVector, double[] argPointOfIncidence, ComponentOccurrence argScatterTargetOccurrence, ref double refSolidAngleProportionInHemisphere, string argScatterMode, ref Boolean bAbort, out List<double[]> LambertianScatteringVectors)
         {
             Classes.FX64_LogLightSim.SimulateLambertianScatteringWithTarget.Start();
             LambertianScatteringVectors = new List<double[]>();
-
-            //define the lambert vector origin point
             NewDirection = new double[3];
-            
+            // Inventor collections are 1-based, and only the first surface body of the target
+            // defines its extent.
             scatterTargetRangebox = argScatterTargetOccurrence.SurfaceBodies[1].RangeBox;
-            // Half the vector from max to min corner, added to the max corner, gives the range box
-            // centre.
+            // Adding half of the max-to-min diagonal to MaxPoint gives the centre of the target's
+            // range box.
             centerVector = scatterTargetRangebox.MaxPoint.VectorTo(scatterTargetRangebox.MinPoint);
             centerVector.ScaleBy(0.5);
             center = FX64_Utility.InvApp.TransientGeometry.CreatePoint(scatterTargetRangebox.MaxPoint.X, scatterTargetRangebox.MaxPoint.Y, scatterTargetRangebox.MaxPoint.Z);
             center.TranslateBy(centerVector);
-
-            Point startPoint = FX64_Utility.InvApp.TransientGeometry.CreatePoint(0, 0, 0);
-            startPoint.PutPointData(ref argPointOfIncidence);
-
-            mainDirection = startPoint.VectorTo(center);
-            maxpointVector = startPoint.VectorTo(scatterTargetRangebox.MaxPoint);
-            // The angle between the centre direction and the max corner bounds the cone of random
-            // directions aimed at the target.
+            Inventor.Point pointOfIncidence = FX64_Utility.InvApp.TransientGeometry.CreatePoint(0, 0, 0);
+            pointOfIncidence.PutPointData(ref argPointOfIncidence);
+            mainDirection = pointOfIncidence.VectorTo(center);
+            maxpointVector = pointOfIncidence.VectorTo(scatterTargetRangebox.MaxPoint);
+            // The angle between the box centre and its max corner is the cone half-angle used to
+            // enclose the target.
             angle = mainDirection.AngleTo(maxpointVector);
-
-            // 1 - cos(angle) is the cone's solid angle as a fraction of the hemisphere's 2π; for a
-            // 60° half angle this is 0.5.
+            // A cone of half-angle θ covers 2π(1 - cos θ) steradians and the hemisphere covers 2π,
+            // so their ratio is 1 - cos θ. A 60° half-angle gives 0.5.
             refSolidAngleProportionInHemisphere = 1 - Math.Cos(angle);
-
-            // The cone angle is passed on in degrees.
-            angle *= 180 / Math.PI;            
-
+            // Converts the half-angle from radians to degrees (180/π) before it is passed to
+            // RandomizeDirection.
+            angle = angle * 57.29577951308232;
             LambertianFactors = new double[argCount];
-            LambertianFactor = 1d;
+            LambertianFactor = 1.0;
             for (int i = 0; i < argCount; i++)
             {
-                //Check for current task satus (user aborted calculation)
-                if (myCalculationStopper != null && myCalculationStopper.HasExited)
+                // Check for process end
+                if (myCalculationStopper != null && myCalculationStopper.HasExited == true)
                 {
                     Classes.FX64_LogLightSim.LightSimNotificationEvent.Start();
-                    wy("Aborted");
+                    LightSimNotificationEvent("Aborted");
                     Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
-
                     bAbort = true;
-
                     Classes.FX64_LogLightSim.SimulateLambertianScatteringWithTarget.Stop();
                     LambertianScatteringVectors = null;
                     myCalculationStopper = null;
                     return;
                 }
 
+                // Get main direction
                 mainDirection.GetVectorData(ref NewDirection);
-                // A null result means no direction could be found toward the target; the run is
-                // aborted instead of producing fewer vectors.
+                // randomize direction, constrained to the angle subtended by the target
                 RandomVector = FX64_LightRay.RandomizeDirection(NewDirection, angle, argScatterTargetOccurrence, argPointOfIncidence);
-
+                // A null direction stops the whole calculation: the stopper process is killed, the
+                // user is notified and bAbort is set.
                 if (RandomVector == null)
                 {
                     try
                     {
-                        // The stopper may already have exited, so a failing Kill is ignored.
                         myCalculationStopper.Kill();
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        FX64_Utility.LogException(ex);
                     }
                     myCalculationStopper = null;
                     Classes.FX64_LogLightSim.LightSimNotificationEvent.Start();
-                    wy("Execution interrupted - problematic Scatter Target");
+                    LightSimNotificationEvent("Execution interrupted - problematic Scatter Target");
                     Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
-                    
-                    bAbort = true;                   
-
+                    bAbort = true;
                     Classes.FX64_LogLightSim.SimulateLambertianScatteringWithTarget.Stop();
                     LambertianScatteringVectors = null;
                     return;
                 }
-
-                LambertianScatteringVectors.Add(RandomVector);                
+                // add new direction to LambertianScatteringVectors List
+                LambertianScatteringVectors.Add(RandomVector);
+                // Calculate Lambertian factor based on Lambert's law
                 LambertianFactor = Math.Cos(FX64_Math.AngleTo(argFaceNormalVector, RandomVector));
-                // Directions behind the face count zero, so the Lambertian factor stays within 0
-                // to 1.
-                if (LambertianFactor < 0) LambertianFactor = 0d;
+                // Directions more than 90° from the face normal get weight 0 rather than a
+                // negative contribution.
+                if (LambertianFactor < 0) LambertianFactor = 0;
                 LambertianFactors[i] = LambertianFactor;
             }
-            // With argCount 0 the array is empty and Average throws.
-            LambertianFactor = LambertianFactors.Average();
-            // The target's share of the hemisphere is weighted by the mean cosine of the sampled
-            // directions.
-            refSolidAngleProportionInHemisphere = refSolidAngleProportionInHemisphere * LambertianFactor;
 
+            // Adjust reflection projection to local normals:
+            // 1. Calculate average Lambertian factor from LambertianFactors array
+            LambertianFactor = LambertianFactors.Average();
+            // 2. Modulate refSolidAngleProportionInHemisphere with the average LambertianFactor.
+            refSolidAngleProportionInHemisphere *= LambertianFactor;
             Classes.FX64_LogLightSim.SimulateLambertianScatteringWithTarget.Stop();
         }
 
-        /// <summary>
-        /// Creates a set of rays reflected in a semi-random manner. This approximates a Lambertian scattering effect.
-        /// </summary>
-        /// <param name="argCount">A <see cref="int"/> defining the number of rays to be returned.</param>
-        /// <param name="argPointOfIncidence">A <see cref="double[]"/> defining the ray point of incidence.</param>
-        /// <param name="incidentRayVector">Defines the incident ray direction</param>
-        /// <param name="argScatterMode">a <see cref="string"/> defining the filter material type.</param>
-        /// <param name="bAbort">A <see cref="bool"/> defining whether the simulation should be aborted.</param>
-        /// <param name="LambertianScatteringVectors">A reference to a <see cref="List{T}"/>of <see cref="double[]"/> that receives the lambertian scattering vectors.</param>
-        private void SimulateLambertianScattering(int argCount, double[] argPointOfIncidence, double[] argNormalVector, double[] incidentRayVector, string argScatterMode, ref bool bAbort, bool bTraceInvertedRay, out List<double[]> LambertianScatteringVectors)
+        private void SimulateLambertianScattering(int argCount, double[] argPointOfIncidence, double[] argNormalVector, double[] incidentRayVector, string argScatterMode, ref Boolean bAbort, Boolean bTraceInvertedRay, out List<double[]> LambertianScatteringVectors)
         {
             Classes.FX64_LogLightSim.SimulateLambertianScattering.Start();
             LambertianScatteringVectors = new List<double[]>();
-
-            NewDirection = new double[3] { argNormalVector[0], argNormalVector[1], argNormalVector[2] };
-
+            NewDirection = new double[] { argNormalVector[0], argNormalVector[1], argNormalVector[2] };
             for (int i = 0; i < argCount; i++)
             {
-                //Check for current task satus (user aborted calculation)
-                if (myCalculationStopper != null && myCalculationStopper.HasExited)
+                // Check for process end
+                if (myCalculationStopper != null && myCalculationStopper.HasExited == true)
                 {
                     Classes.FX64_LogLightSim.LightSimNotificationEvent.Start();
-                    wy("Aborted");
+                    LightSimNotificationEvent("Aborted");
                     Classes.FX64_LogLightSim.LightSimNotificationEvent.Stop();
-
                     bAbort = true;
-
                     Classes.FX64_LogLightSim.SimulateLambertianScattering.Stop();
-
                     LambertianScatteringVectors = null;
-
                     myCalculationStopper = null;
-
                     return;
                 }
 
-                // With bTraceInvertedRay the first vector is the reversed incident ray instead of
-                // a random one, so the list still has argCount entries.
+                // Sample Lambertian distribution with default normal vector
                 if (bTraceInvertedRay == true && i == 0)
                 {
-                    //this will result in an inverted ray overlapping the regular normal reflection.
-                    //outscattering effects can be tested by providing bTraceInvertedRay to the calling method and adjusting the values a bit.
-                    LambertianScatteringVectors.Add(FX64_Math.SetVectorLength(incidentRayVector, -1));
+                    // add inverted reflection direction to LambertianScatteringVectors List
+                    LambertianScatteringVectors.Add(FX64_Math.SetVectorLength(incidentRayVector, -1.0d));
                 }
                 else
                 {
+                    // Get main direction
                     NewDirection = argNormalVector;
-                    // Random directions within 90° of the normal cover the whole hemisphere above
-                    // the face.
-                    LambertianScatteringVectors.Add(FX64_LightRay.RandomizeDirection(NewDirection, argPointOfIncidence, 90d));
+                    LambertianScatteringVectors.Add(FX64_LightRay.RandomizeDirection(NewDirection, argPointOfIncidence, 90));
                 }
             }
-
             Classes.FX64_LogLightSim.SimulateLambertianScattering.Stop();
         }
-
-        /// <summary>
-        /// This generative method distributes points on a spherical surface equally, using elements of the golden ration.
-        /// </summary>
-        /// <param name="argCount">An <see cref="int"/> defining the number of points to be returned.</param>
-        /// <param name="argOrigin">An <see cref="double[]"/> defining the center of the sphere.</param>
-        /// <param name="argNormalVector">A <see cref="double[]"/> defining the sphere's surface normal vector.</param>
         private void GetSpherePoints(int argCount, double[] argOrigin, double[] argNormalVector, out List<double[]> SpherePoints)
         {
             Classes.FX64_LogLightSim.GetSpherePoints.Start();
-            // The count is doubled and then only the first half of the points is generated, which
-            // covers the hemisphere around +z before rotation.
-            argCount *= 2;
-
-            // dLong is the azimuth step; dividing it by r later widens the step near the pole so
-            // point spacing stays even.
-            dLong = (3.6 / Math.Sqrt(argCount));
-            dz = 2.0 / Convert.ToDouble(argCount);
-            myDouble = 0;
-            // z starts half a step below 1, so for 10 requested points (20 doubled) dz is 0.1 and
-            // z runs 0.95, 0.85 and so on.
-            z = 1.0 - dz / 2.0;
-            r = 0.0;
+            // The count is doubled so the spiral spacing matches a full sphere of 2*argCount
+            // points. The loop below runs only argCount steps from z near 1 downward, so it covers
+            // only the hemisphere around +Z. Example: argCount 50 becomes 100, giving dz 0.02 and
+            // dLong 0.36, with z running from 0.99 down to 0.01.
+            argCount = argCount * 2;
+            dLong = 3.6d / Math.Sqrt((double)argCount);
+            dz = 2d / Convert.ToDouble(argCount);
+            myDouble = 0d;
+            z = 1 - dz / 2;
+            r = 0d;
             SpherePoints = new List<double[]>();
-
             myTranslation = argOrigin;
             tempPoint = null;
             originVector = FX64_Utility.InvApp.TransientGeometry.CreateVector(0, 0, 1);
             myMatrix = FX64_Utility.InvApp.TransientGeometry.CreateMatrix();
-            myNormal = FX64_Utility.InvApp.TransientGeometry.CreateVector();
+            myNormal = FX64_Utility.InvApp.TransientGeometry.CreateVector(0, 0, 0);
             myNormal.PutVectorData(ref argNormalVector);
-            // The rotation maps +z onto the normal, so the generated half sphere faces along
-            // argNormalVector.
-            myMatrix.SetToRotateTo(originVector, myNormal, originVector.CrossProduct(myNormal)); //Used to virtually rotate the point distribution
-
-            double[] tempArray = new double[3];
-
-            for (int i = 0; i < argCount / 2; i++) //Divide by 2 because the beam is supposed to have a halfspheric distribution
+            // Rotates the +Z hemisphere onto argNormalVector, using the cross product of the two
+            // vectors as the rotation axis.
+            myMatrix.SetToRotateTo(originVector, myNormal, originVector.CrossProduct(myNormal));
+            double[] temporary = new double[3];
+            for (int i = 0; i < argCount / 2; i++)
             {
-                r = Math.Sqrt(1.0 - z * z);
-
-                //Prepare point for transformation
-                tempPoint = FX64_Utility.InvApp.TransientGeometry.CreatePoint(Math.Cos(myDouble) * r, Math.Sin(myDouble) * r, z);
-
-                // The first point is computed but never added, so at most argCount - 1 vectors are
-                // returned.
+                r = Math.Sqrt(1 - z * z);
+                tempPoint = FX64_Utility.InvApp.TransientGeometry.CreatePoint(r * Math.Cos(myDouble), r * Math.Sin(myDouble), z);
+                // The first spiral point, nearest the pole, is skipped, so argCount - 1 directions
+                // are returned.
                 if (i > 0)
                 {
-                    //Apply transformation
                     tempPoint.TransformBy(myMatrix);
-
-
-                    //Convert Point to double[]
-                    tempPoint.GetPointData(ref tempArray);
-                    //Translate Point
-                    FX64_Math.TranslatePoint(tempArray, myTranslation);
-                    //Return the modified ray
-                    SpherePoints.Add(FX64_Math.VectorTo(argOrigin, tempArray));
+                    tempPoint.GetPointData(ref temporary);
+                    // The point is shifted by argOrigin and then returned as a vector from
+                    // argOrigin.
+                    FX64_Math.TranslatePoint(temporary, myTranslation);
+                    SpherePoints.Add(FX64_Math.VectorTo(argOrigin, temporary));
                 }
                 z = z - dz;
+                // The longitude step is divided by the ring radius so points stay roughly evenly
+                // spaced. Near the pole r is smallest, so the angle advances most there.
                 myDouble = myDouble + dLong / r;
             }
             Classes.FX64_LogLightSim.GetSpherePoints.Stop();

@@ -2,7 +2,6 @@ using Inventor;
 using ralneDex.Classes;
 using ralneDex.Controls;
 using ralneDex.FX64_InventorTypeWrapper;
-using L03.Classes;
 using Microsoft.VisualBasic;
 using System.Diagnostics;
 using Application = Inventor.Application;
@@ -10,6 +9,10 @@ using Color = System.Drawing.Color;
 using Matrix = Inventor.Matrix;
 using Point = Inventor.Point;
 using Vector = Inventor.Vector;
+using DialogResult = System.Windows.Forms.DialogResult;
+using MessageBox = System.Windows.Forms.MessageBox;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace ralneDex
 {

@@ -10,6 +10,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Color = System.Drawing.Color;
 
 namespace ralneDex
 {
@@ -46,7 +47,7 @@ namespace ralneDex
             AnimationSettings.ImpulsLength == 0
                 ? (from line in _growthLines
                    from part in line.Parts
-                   select part.ColorID).Distinct().ToArray()
+                   select part.ColorId).Distinct().ToArray()
                 : (from list in AnimationData.Values
                    from an in list
                    select an.ColorID).Distinct().ToArray();

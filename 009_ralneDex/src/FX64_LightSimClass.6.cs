@@ -6,23 +6,12 @@ using ralneDex.Classes;
 using ralneDex.Controls;
 using ralneDex.Controls.Treeview;
 using ralneDex.Dialogs;
-using ralneDex.Dialogs.Settings.Colors;
-using ralneDex.Dialogs.Settings.Vectors;
-using ralneDex.Forms;
-using ralneDex.GeometryPresentationViewer;
-using ralneDex.Helper;
-using ralneDex.HelpFunctions;
 using ralneDex.Properties;
-using ralneDex.Structs;
 using Inventor;
 using OpticData;
-using OpticData.Coatings;
 using RayTracerData;
 using RayTracerOpenCL;
-using ris.HelperFunctions;
-using ris.HelperFunctions.Ctor;
 using RTMath;
-using SelmeTra.Logistics.ralneDex;
 using ZedGraph;
 using static ralneDex.FX64_LightSimClass;
 using Color = System.Drawing.Color;
@@ -165,7 +154,7 @@ namespace ralneDex
                     int[] subRayColorIDs = argDataSet.Rays.SelectMany(ray => ray.SubRays).Select(sr => sr.SubRayColorID).Distinct().ToArray();
                     if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion && FX64_Utility.LambdaSpectApplication.GeneralSettings.FakeColorDispersion)
                     {
-                        Bitmap colormap = Resources.HeatSpectrum;
+                        Bitmap colormap = Properties.Resources.HeatSpectrum;
                         var pertinentWaves = argDataSet.SubRaySpectrums.Where(spec => spec.Value.Waves.Count > 0 && spec.Value.Waves.Any(w => w.Intensity > 0));
                         // Min and Max throw on an empty sequence, so a beam with no
                         // positive-intensity wave ends in the outer catch and nothing is drawn.

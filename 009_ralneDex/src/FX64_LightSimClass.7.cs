@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Metrics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Threading;
-using FX64_LegacyFormatter;
 using Microsoft.VisualBasic;
 using RayStorage;
 using RayTracerData;
 using RayTracerOpenCL;
 using RTMath;
+using Color = System.Drawing.Color;
 
 namespace ralneDex
 {

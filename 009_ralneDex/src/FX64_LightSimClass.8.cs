@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Diagnostics;
-using FX64_Optimierungsroutine;
 using Inventor;
-using LightProperties;
 using OpticData;
 using GeometryDefinitions;
 
-using FX64_RayStorage;
-using static ralneDex.constants;
 
 using ralneDex.Controls.Treeview;
 
@@ -21,7 +17,8 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using ralneDex.Classes.Serialization;
 using ralneDex.Classes;
-using iLLumina.Services;
+using Color = System.Drawing.Color;
+using Face = Inventor.Face;
 #pragma warning disable
 
 namespace ralneDex
@@ -315,6 +312,9 @@ namespace ralneDex
 
             LightSimSettings = argSettings;
 
+            // The run's status and progress go to the simulation status (browser label and listeners).
+            LightSimNotificationEvent += Classes.FX64_SimulationStatus.Show;
+            LightSimProgressEvent += (text, progress, max) => { Classes.FX64_SimulationStatus.Show(text); Classes.FX64_SimulationStatus.Progress(progress, max); };
         }
     }
 }

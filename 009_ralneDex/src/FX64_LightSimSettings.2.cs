@@ -102,6 +102,15 @@ namespace ralneDex
             set { _copyToAllPatternOccurrences = value; }
         }
 
+        /// <summary>Run time of a timed (background) run in seconds; 0 runs until all rays are traced.</summary>
+        public double SimulationDurationSeconds { get; set; } = 0;
+        /// <summary>Show the detectors while a timed run goes on, every LiveViewSeconds.</summary>
+        public bool LiveView { get; set; } = false;
+        public double LiveViewSeconds { get; set; } = 5;
+        /// <summary>Rays drawn as a preview of the sources; 0 is no preview. PreviewRayEntry keeps the number typed while the preview is off.</summary>
+        public long PreviewRayCount { get; set; } = 0;
+        public long PreviewRayEntry { get; set; } = 100;
+
         public FX64_LightSimSettings()
         {
 
@@ -125,6 +134,11 @@ namespace ralneDex
 
             this.CopyToAllPatternOccurrences = template.CopyToAllPatternOccurrences;
             this.CopyToPatternLS = template.CopyToPatternLS;
+            this.SimulationDurationSeconds = template.SimulationDurationSeconds;
+            this.LiveView = template.LiveView;
+            this.LiveViewSeconds = template.LiveViewSeconds;
+            this.PreviewRayCount = template.PreviewRayCount;
+            this.PreviewRayEntry = template.PreviewRayEntry;
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace ralneDex
     [Serializable()]
     public class FX64_GeneralSettings
     {
-        public enum DialogSelectionEnum { SelectedBrowserItem, SelectedInventorOccurrence };
+        public enum DialogSelectionEnum { SelectedBrowserItem, SelectedInventorOccurrence, Browser = SelectedBrowserItem, Inventor = SelectedInventorOccurrence, SelectFace_PreSelectNode = SelectedInventorOccurrence };
 
         public enum eStartcommand { SimulationStart, AnimationStart };
 
@@ -149,6 +149,7 @@ namespace ralneDex
         /// values are accepted and stored, e.g. 2.5 iterations.
         /// </summary>
         double _GpuRaysMultiplier = 1000;
+        double _debugRaysPercentage = 0.1;
         bool _sunLightSourceTargetFullAssemly;
         FX64_LightSourceSun.TargetFacesEnum _sunLightSourceTargetType = FX64_LightSourceSun.TargetFacesEnum.Both;
 
@@ -329,6 +330,11 @@ namespace ralneDex
         /// GPU Calc > Number of Rays per Light Source
         /// </summary>
         public double GpuRaysMultiplier { get => _GpuRaysMultiplier; set => _GpuRaysMultiplier = value; }
+
+        /// <summary>
+        /// CPU simulation: share of the scene's rays traced, in percent. Default 0.1.
+        /// </summary>
+        public double DebugRaysPercentage { get => _debugRaysPercentage; set => _debugRaysPercentage = value; }
 
         /// <summary>
         /// Scene Default > Simulation Tap > Max Total Internal Reflections, UI max 500, LambdaSpekt.ini <=1000
@@ -532,6 +538,7 @@ namespace ralneDex
             _calculateSpectrums             = argSettings.CalculateSpectrums;
 
             _GpuRaysMultiplier              = argSettings.GpuRaysMultiplier;
+            _debugRaysPercentage            = argSettings.DebugRaysPercentage;
 
             _distribution                   = argSettings.Distribution; //this is inside GeneralSettings
 
@@ -653,6 +660,7 @@ namespace ralneDex
                 _coatingRenderstyles            = s.CoatingRenderstyles;
 
                 _GpuRaysMultiplier              = s.GpuRaysMultiplier;
+                _debugRaysPercentage            = s.DebugRaysPercentage;
 
                 _showVoidRays                   = s.ShowVoidRays;
                 _lightOn                        = s.LightOn;

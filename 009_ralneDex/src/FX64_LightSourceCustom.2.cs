@@ -1,5 +1,3 @@
-using OpticStandards;
-using OpticStandards.Nodes;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,8 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using RayTracerOpenCL;
-using RayTracerOpenCL.LightSimulator.DebugRays;
-using static RayTracerOpenCL.LightSimulator.Distribution.LightVectorDistributions;
 
 namespace ralneDex
 {
@@ -32,7 +28,7 @@ namespace ralneDex
         private string _lightSourceGUID = "";
         private FX64_Beam lightBeam = null;
         private bool _bIntensityInWatt = true;
-        private oclLightDistributionType dirType = oclLightDistributionType.DIFFUSE_LAMBERT_COSINE;
+        private oclLightDistributionType dirType = oclLightDistributionType.LAMBERTIAN;
 
         /// <summary>
         /// Creates a default LightSource
@@ -130,7 +126,7 @@ namespace ralneDex
                     break;
 
                 default:
-                    this.DirType = oclLightDistributionType.DIFFUSE_LAMBERT_COSINE;
+                    this.DirType = oclLightDistributionType.LAMBERTIAN;
                     break;
             }
 
@@ -689,7 +685,7 @@ namespace ralneDex
                     double[] DirectionY = new double[3];
 
                     //Calculate possible deviation-vectors in X and Y Direction
-                    if (argSrc.LightBeam.DeviationType == FX64_Beam.DeviationEnum.SquareDeviation && (argSrc.LightBeam.DeviationAngleX > 0 || argSrc.LightBeam.DeviationAngleY > 0))
+                    if (argSrc.LightBeam.DeviationType == FX64_Beam.DeviationTypeEnum.SquareDeviation && (argSrc.LightBeam.DeviationAngleX > 0 || argSrc.LightBeam.DeviationAngleY > 0))
 
                     {
                         CalculateXYDirections(out DirectionX, out DirectionY, lightFace);
@@ -730,7 +726,7 @@ namespace ralneDex
                                     }
                                 }
 
-                                if (argSrc.LightBeam.DeviationType == FX64_Beam.DeviationEnum.SquareDeviation && (argSrc.LightBeam.DeviationAngleX > 0 || argSrc.LightBeam.DeviationAngleY > 0))
+                                if (argSrc.LightBeam.DeviationType == FX64_Beam.DeviationTypeEnum.SquareDeviation && (argSrc.LightBeam.DeviationAngleX > 0 || argSrc.LightBeam.DeviationAngleY > 0))
                                 {
                                     RayDir[0] = adNormalVectors[i];
                                     RayDir[1] = adNormalVectors[i + 1];

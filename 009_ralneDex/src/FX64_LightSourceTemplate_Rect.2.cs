@@ -142,11 +142,11 @@ namespace ralneDex
             // the image set in InitializeComponent.
             if (backColorStyle == FX64_LambdaSpectApplication.eBackColorStyle.DarkBackColor)
             {
-                this.BackgroundImage = Resources.Absorber;
+                this.BackgroundImage = Properties.Resources.Absorber;
             }
             else
             {
-                this.BackgroundImage = Resources.Absorber_Light;
+                this.BackgroundImage = Properties.Resources.Absorber_Light;
             }
             this.Invalidate();
         }

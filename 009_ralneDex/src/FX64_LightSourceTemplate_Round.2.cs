@@ -117,11 +117,11 @@ namespace ralneDex
             // Dark theme shows GlassPlate, light theme GlassPlate_Light.
             if (backColorStyle == FX64_LambdaSpectApplication.eBackColorStyle.DarkBackColor)
             {
-                this.BackgroundImage = Resources.GlassPlate;
+                this.BackgroundImage = Properties.Resources.GlassPlate;
             }
             else
             {
-                this.BackgroundImage = Resources.GlassPlate_Light;
+                this.BackgroundImage = Properties.Resources.GlassPlate_Light;
             }
             this.Invalidate();
         }

@@ -1,4 +1,4 @@
-using FX64.LegacyFormatter.Formatters.Binary;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace ralneDex
 {
@@ -94,7 +94,7 @@ namespace ralneDex
                 try
                 {
                     var bf = new BinaryFormatter();
-                    bf.AssemblyFormat = FX64.LegacyFormatter.Formatters.FormatterAssemblyStyle.Simple;
+                    bf.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
                     bf.Binder = new Classes.Serialization.FX64_SerializationBinder();
                     return (T)bf.Deserialize(ms)!;
                 }

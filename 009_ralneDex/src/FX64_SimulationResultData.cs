@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using ralneDex.Classes.Serialization;
 using ralneDex.Dialogs;
 
-using InventorGeometry.InventorInterface;
+using static InventorGeometry.InventorInterface;
 
 namespace ralneDex
 {

@@ -1,13 +1,7 @@
-using SysaTra.Beam;
-using FX64_Optic.Utilities;
-using FX64LightTransport;
 using ralneDex.Classes;
 using ralneDex.Controls;
 using ralneDex.Controls.Treeview;
 using ralneDex.Dialogs;
-using ralneDex.LampeLST;
-using ralneDex.PreSimSetup;
-using ralneDex.SimState;
 using Inventor;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
@@ -33,6 +27,9 @@ using Color = System.Drawing.Color;
 using Environment = System.Environment;
 using Path = System.IO.Path;
 using Point = Inventor.Point;
+using Rectangle = System.Drawing.Rectangle;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using TextBox = System.Windows.Forms.TextBox;
 
 
 
@@ -343,7 +340,7 @@ namespace ralneDex
             }
         }
 
-        public static UnitsOfMeasure CurrentUnitsOfMeasure
+        public static Inventor.UnitsOfMeasure CurrentUnitsOfMeasure
         {
             get
             {
@@ -373,7 +370,11 @@ namespace ralneDex
             int size = 256;
             var temp = new System.Text.StringBuilder(size);
             string Empty = "";
-            var value = GetPrivateProfileString(argSection, argKey, Empty, temp, size, argFilePath);
+            int value;
+            // Without the Windows ini API (Mono on Linux) the file is read directly.
+            try { value = GetPrivateProfileString(argSection, argKey, Empty, temp, size, argFilePath); }
+            catch (EntryPointNotFoundException) { return ReadConfigKeyWithBom(argSection, argKey, argFilePath, false); }
+            catch (DllNotFoundException) { return ReadConfigKeyWithBom(argSection, argKey, argFilePath, false); }
             // A missing key and a present but empty value both return 0. Both then go to the BOM
             // reader, and both end as "".
             if (value != 0)
@@ -382,13 +383,13 @@ namespace ralneDex
             return ReadConfigKeyWithBom(argSection, argKey, argFilePath);
         }
 
-        internal static string ReadConfigKeyWithBom(string section, string key, string path)
+        internal static string ReadConfigKeyWithBom(string section, string key, string path, bool bomOnly = true)
         {
             try
             {
                 byte[] head = new byte[3];
                 using (var fs = File.OpenRead(path))
-                    if (fs.Read(head, 0, 3) < 3 || head[0] != 0xEF || head[1] != 0xBB || head[2] != 0xBF)
+                    if (bomOnly && (fs.Read(head, 0, 3) < 3 || head[0] != 0xEF || head[1] != 0xBB || head[2] != 0xBF))
                         return "";
 
                 bool inSection = false;
@@ -435,7 +436,8 @@ namespace ralneDex
                 else
                     return _invApp;
             }
-            set => _invApp = value;
+            // Another application (the add-in activated again) brings its own main window.
+            set { _invApp = value; _invMainFrame = null; }
         }
 
         private static System.Windows.Forms.IWin32Window _invMainFrame = null;
@@ -1406,7 +1408,7 @@ namespace ralneDex
             return subAsm;
         }
 
-        public static ComponentOccurrence CreateNewOccurrence(FX64_IControlParameters argIControl, string argMaterial, string TemplateFileName, string argType, string argName, Matrix argInsertPosition, FX64_Coating selectedCoating)
+        public static ComponentOccurrence CreateNewOccurrence(FX64_IControlParameters argIControl, string argMaterial, string TemplateFileName, string argType, string argName, Matrix argInsertPosition, FX64_Coating selectedCoating = null)
         {
             Log("CreateNewOccurrence start");
             List<FX64_Parameter> iParams = argIControl.ControlParameters.ToList<FX64_Parameter>();
@@ -1767,24 +1769,24 @@ namespace ralneDex
                             {
                                 if (face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_NameIsUsed("GratingType"))
                                 {
-                                    face.SaveAttribute("GratingType", face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("GratingType").Value.ToString());
+                                    SaveAttribute(face, "GratingType", face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("GratingType").Value.ToString());
                                 }
                                 if (face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_NameIsUsed("GrooveDensityX"))
                                 {
-                                    face.SaveAttribute("GrooveDensityX", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("GrooveDensityX").Value);
+                                    SaveAttribute(face, "GrooveDensityX", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("GrooveDensityX").Value);
                                 }
                                 if (face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_NameIsUsed("GrooveDensityY"))
                                 {
-                                    face.SaveAttribute("GrooveDensityY", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("GrooveDensityY").Value);
+                                    SaveAttribute(face, "GrooveDensityY", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("GrooveDensityY").Value);
                                 }
 
                                 if (face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_NameIsUsed("TransmissionPercent"))
                                 {
-                                    face.SaveAttribute("TransmissionPercent", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("TransmissionPercent").Value);
+                                    SaveAttribute(face, "TransmissionPercent", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("TransmissionPercent").Value);
                                 }
                                 if (face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_NameIsUsed("ReflectionPercent"))
                                 {
-                                    face.SaveAttribute("ReflectionPercent", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("ReflectionPercent").Value);
+                                    SaveAttribute(face, "ReflectionPercent", ValueTypeEnum.kDoubleType, face.NativeObject.AttributeSets.get_Item("FX64_Optic_Attributes").get_Item("ReflectionPercent").Value);
                                 }
                             }
                         }
@@ -2991,7 +2993,7 @@ namespace ralneDex
                             if (design != null)
                                 design.Expanded = true;
 
-                            if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettingsRecord.SelectionBehaviorEnum.SelectFace_PreSelectNode)
+                            if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettings.DialogSelectionEnum.SelectFace_PreSelectNode)
                                 if (face != null)
                                     face.PreSelected = true;
                         }
@@ -3049,7 +3051,7 @@ namespace ralneDex
                                 if (design != null)
                                     design.Expanded = true;
 
-                                if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettingsRecord.SelectionBehaviorEnum.SelectFace_PreSelectNode)
+                                if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettings.DialogSelectionEnum.SelectFace_PreSelectNode)
                                     if (face != null)
                                         face.PreSelected = true;
                             }
@@ -3097,7 +3099,7 @@ namespace ralneDex
                             if (design != null)
                                 design.Expanded = true;
 
-                            if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettingsRecord.SelectionBehaviorEnum.SelectFace_PreSelectNode)
+                            if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettings.DialogSelectionEnum.SelectFace_PreSelectNode)
                                 if (face != null)
                                     face.PreSelected = true;
                         }
@@ -3138,7 +3140,7 @@ namespace ralneDex
                             InvApp.ActiveDocument.SelectSet.Select(selectedOcc);
                             folder.Expanded = true;
 
-                            if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettingsRecord.SelectionBehaviorEnum.SelectFace_PreSelectNode)
+                            if (LambdaSpectApplication.GeneralSettings.SelectionBehavior == FX64_GeneralSettings.DialogSelectionEnum.SelectFace_PreSelectNode)
                                 if (occurrence != null)
                                     occurrence.PreSelected = true;
                         }

@@ -13,7 +13,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Xml.Linq;
-using AddInServer;
+using static ralneDex.AddInServer;
 using OpenCLTemplate;
 using RayStorage;
 using InventorGeometry;
@@ -65,6 +65,7 @@ namespace ralneDex
 
             _listener = new HttpListener();
             _listener.Prefixes.Add($"http://localhost:{Port}/");
+            _listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
             try
             {
                 _listener.Start();
@@ -966,7 +967,7 @@ namespace ralneDex
                     TransientGeometry tg = FX64_Utility.InvApp.TransientGeometry;
                     AssemblyDocument adoc = (AssemblyDocument)FX64_Utility.InvApp.ActiveDocument;
 
-                    TirProfile profile = TirPart.Profile(spec, out double criticalAngle);
+                    TirProfile profile = TirPart.Profile(spec, out _);
 
                     ComponentOccurrence com;
                     string target = p != null && p["update"] != null ? (string)p["update"] : "";
@@ -992,7 +993,7 @@ namespace ralneDex
                         vertex_distance_mm = Math.Round(profile.VertexDistance, 4),
                         centre_facets = profile.CentreFacets,
                         mirror_facets = profile.MirrorFacets,
-                        critical_angle_deg = Math.Round(criticalAngle, 6)
+                        critical_angle_deg = Math.Round(profile.CriticalAngle, 6)
                     });
                 }
                 catch (Exception ex)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using TORDARIX_LegacyFormatter;
 
 namespace ralneDex;
 

@@ -4,13 +4,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 
-using TORDARIX.AnalyzeRays.DataComponents;
-using ElnoNo.DataComponents;
-using TORDARIX.Detector.DataComponents;
 using ralneDex.Properties;
 using ralneDex.Templates;
 using ralneDex.TORDARIX_Controls;
-using TORDARIX.AnalyzeRays.DataComponents.UnitsDistance;
 
 namespace ralneDex
 {
@@ -171,11 +167,11 @@ namespace ralneDex
             {
                 // The background image also follows the theme, replacing the one set in the
                 // designer.
-                this.BackgroundImage = Resources.Mirror_White;
+                this.BackgroundImage = Properties.Resources.Mirror_White;
             }
             else
             {
-                this.BackgroundImage = Resources.Absorber_Light;
+                this.BackgroundImage = Properties.Resources.Absorber_Light;
             }
 
             this.Invalidate();

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using ralneDex.FX64_Controls;
-using FX64_LambdaSpectApplication;
-using FX64_Utilities;
+using static ralneDex.FX64_LambdaSpectApplication;
 using System.IO;
-using FX64_LS_Classes;
-using FX64_Inventor;
 using System.Drawing;
-using FX64_Settings;
 using ralneDex.Classes;
 
 namespace ralneDex
@@ -167,19 +163,19 @@ namespace ralneDex
 			// they were.
 			switch (mySettings.PropagationMechanism)
 			{
-				case GeometryDefinitions.Coating.PropagationMechanismEnum.Monte_Carlo:
+				case GeometryDefinitions.Coating.PropagationMechanismEnum.MONTECARLO_NO_ABSORPTION:
 				{
 					radMonteCarloWithoutAbsorbtion.Checked = true; break;
 				}
-				case GeometryDefinitions.Coating.PropagationMechanismEnum.Monte_Carlo_plus_Absorbtion:
+				case GeometryDefinitions.Coating.PropagationMechanismEnum.MONTECARLO_WITH_ABSORPTION:
 				{
 					radMonteCarloWithAbsorbtion.Checked = true; break;
 				}
-				case GeometryDefinitions.Coating.PropagationMechanismEnum.Reflection_only:
+				case GeometryDefinitions.Coating.PropagationMechanismEnum.REFLECTION:
 				{
 					radReflectionOnly.Checked = true; break;
 				}
-				case GeometryDefinitions.Coating.PropagationMechanismEnum.Transmission_only:
+				case GeometryDefinitions.Coating.PropagationMechanismEnum.TRANSMISSION:
 				{
 					radTransmissionOnly.Checked = true; break;
 				}

@@ -257,7 +257,7 @@ namespace ralneDex
         private void optPlotColorimetry_CheckedChanged(object sender, EventArgs e)
         {
             // Filters apply only to illuminance or irradiance plots.
-            this.cmbFilters.Enabled = optPlotIlluminance.Checked || optPlotIrradiance.Checked;
+            this.cmbFilters.Enabled = optPlotRalnedexnce.Checked || optPlotIrradiance.Checked;
         }
 
         private void cmbFilters_SelectedIndexChanged(System.Object sender, System.EventArgs e)
@@ -266,7 +266,7 @@ namespace ralneDex
             // text, whichever the list holds.
             if ((cmbFilters.SelectedItem.Equals(Lang.Tr("<EDIT LIST>")) == true) || (cmbFilters.SelectedItem.Equals("<LISTE BEARBEITEN>")))
             {
-                FX64_Detector.frmGradientMixer afrm = new FX64_Detector.frmGradientMixer();
+                ralneDex.Controls.DetectorControls.frmGradientMixer afrm = new ralneDex.Controls.DetectorControls.frmGradientMixer();
 
                 // With a transparent background, the editor is given both the light and dark
                 // backgrounds instead of the current foreground and back colour.

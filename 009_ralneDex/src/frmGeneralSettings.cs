@@ -1,4 +1,4 @@
-using FX64_Beam;
+using static ralneDex.FX64_Beam;
 using ElnoNo;
 using GeometryDefinitions;
 using ralneDex.Controls;
@@ -544,19 +544,19 @@ public partial class frmGeneralSettings : FX64_WindowsForm, FX64_ILocalizable, F
 		// loaded. The distribution choice below behaves the same way.
 		if (radMonteCarloWithAbsorbtion.Checked)
 		{
-			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.MonteCarloWithAbsorbtion;
+			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.MONTECARLO_WITH_ABSORPTION;
 		}
 		else if (radMonteCarloWithoutAbsorbtion.Checked)
 		{
-			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.MonteCarloWithoutAbsorbtion;
+			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.MONTECARLO_NO_ABSORPTION;
 		}
 		else if (radReflectionOnly.Checked)
 		{
-			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.ReflectionOnly;
+			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.REFLECTION;
 		}
 		else if (radTransmissionOnly.Checked)
 		{
-			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.TransmissionOnly;
+			mySettings.PropagationMechanism = Coating.PropagationMechanismEnum.TRANSMISSION;
 		}
 		mySettings.LineSegmentTolerance = numTolerance.Value;
 		mySettings.DPolygonTolerance = numPolygonTolerance.Value;

@@ -13,6 +13,7 @@ using ZedGraph;
 using ralneDex.FX64_Controls;
 using Color = System.Drawing.Color;
 using Environment = System.Environment;
+using TextBox = System.Windows.Forms.TextBox;
 
 namespace ralneDex
 {

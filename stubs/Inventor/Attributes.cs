@@ -158,6 +158,7 @@ namespace Inventor
         private static bool ValueMatches(object wanted, object value)
         {
             if (wanted == null || wanted == Type.Missing || wanted is System.Reflection.Missing) return true;
+            if (wanted is string w && (w.Contains("*") || w.Contains("?"))) return Matches(w, Convert.ToString(value));
             return Equals(wanted, value) || string.Equals(Convert.ToString(wanted), Convert.ToString(value));
         }
 

@@ -37,6 +37,6 @@ namespace ralneDex.Analysis
         /// There is one entry per ray that reaches the surface or plane. PointPlot centres its axes
         /// on 0, not on CentreU/CentreV.
         /// </summary>
-        public List<(double U, double V, double Intensity)> Points = new List<(double, double, double)>();
+        public List<(double U, double V, double Flux)> Points = new List<(double, double, double)>();
     }
 }

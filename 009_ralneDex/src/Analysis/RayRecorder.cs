@@ -106,10 +106,10 @@ namespace ralneDex.Analysis
                         record.Escapes = ray.status == Status.NRayMissedWorldSize;
                         record.End = ray.status switch
                         {
-                            Status.NRayMissedWorldSize => RayEnd.Escaped,
-                            Status.NTraceEvaluatedToBlack => RayEnd.Blocked,
-                            Status.NOpticalInformationNotAvailable or Status.NNotASimulationRay => RayEnd.Lost,
-                            _ => RayEnd.Stored
+                            Status.NRayMissedWorldSize => RayEnd.Left,
+                            Status.NTraceEvaluatedToBlack => RayEnd.Absorbed,
+                            Status.NOpticalInformationNotAvailable or Status.NNotASimulationRay => RayEnd.Other,
+                            _ => RayEnd.Limit
                         };
                     }
                 }

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Inventor;
-using static ralneDex.Classes.FX64_Definitions;
 
 namespace ralneDex.Browser
 {

@@ -1,5 +1,4 @@
 using Inventor;
-using iLLumina.FX64Interface;
 using System;
 using System.Collections.Generic;
 using System.IO;

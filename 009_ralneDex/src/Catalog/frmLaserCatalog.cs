@@ -143,7 +143,7 @@ internal sealed class frmLaserCatalog : FX64_WindowsForm
     };
     private void ApplyFilter()
     {
-        var words = txtSearch.Text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var words = txtSearch.Text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         // Every search word must occur somewhere in the combined text, ignoring case. For example,
         // "532" matches by wavelength. An empty search shows all lasers.
         _shown = _all

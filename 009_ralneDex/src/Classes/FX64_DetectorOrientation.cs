@@ -35,10 +35,10 @@ namespace ralneDex.Classes
                     return false;
                 // The first light placed on a surface object drives the image. Without one, the first light is used.
                 int lIdx = Enumerable.Range(0, scene.lights.Count)
-                    .FirstOrDefault(i => scene.lights[i].posType == oclLightPositionType.surfaceObject);
+                    .FirstOrDefault(i => scene.lights[i].posType != oclLightPositionType.POINT);
                 // FirstOrDefault over indexes returns 0 when no light matches. That is why the
                 // type is checked again here instead of being assumed.
-                bool sourceIsSurface = scene.lights[lIdx].posType == oclLightPositionType.surfaceObject;
+                bool sourceIsSurface = scene.lights[lIdx].posType != oclLightPositionType.POINT;
                 var lightM = scene.pObjects[scene.lights[lIdx].objectID].surfaceGeometry.transformation.m;
                 var detM = scene.pObjects[pIdx].surfaceGeometry.transformation.m;
 
@@ -80,7 +80,7 @@ namespace ralneDex.Classes
                 if (Math.Abs(Cosine(up, toLight)) >= 0.98)
                     up = new double[] { 0, 1, 0 };
 
-                FX64_Detector.FX64_DetectorRotation.ChooseView(right, down, toLight, up, ref degrees, ref mirrored);
+                FX64_Detector.FX64_DetectorRotation.ChooseView(right, down, toLight, up, out degrees, out mirrored);
                 FX64_Utility.Log(string.Format(CultureInfo.InvariantCulture,
                     "Detector view (automatic), detector {0}: data right {1}, data down {2}, view direction {3}, up {4} ({5}) -> rotation {6}{7}",
                     detectorId, Text(right), Text(down), Text(toLight), Text(up),

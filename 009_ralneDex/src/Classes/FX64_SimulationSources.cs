@@ -99,7 +99,7 @@ namespace ralneDex.Classes
         {
             try
             {
-                var dialog = FX64_Utility.FenvoZaApplication.BrowserDialog;
+                var dialog = FX64_Utility.LambdaSpectApplication.BrowserDialog;
 
                 // Only the live checkboxes count here, and the browser state stored on the
                 // assembly is not read. Rows whose object is not an occurrence are kept.

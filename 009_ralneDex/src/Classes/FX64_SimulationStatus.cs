@@ -39,7 +39,7 @@ namespace ralneDex.Classes
 
         private static void ShowInOldBrowser(string text)
         {
-            frmBrowserDialog dialog = FX64_Utility.FenvoZaApplication?.BrowserDialog;
+            frmBrowserDialog dialog = FX64_Utility.LambdaSpectApplication?.BrowserDialog;
 
             // Invoke needs a created handle and waits for the dialog's thread. If the dialog
             // closes in between, the catch logs it and progress carries on.

@@ -8,6 +8,8 @@ using Inventor;
 using System.Diagnostics;
 using System.Windows.Forms;
 using ralneDex.Controls;
+using Path = System.IO.Path;
+using Point = System.Drawing.Point;
 
 namespace ralneDex.Controls
 {
@@ -136,7 +138,7 @@ namespace ralneDex.Controls
         private void lblStopCamera_Click(object sender, EventArgs e)
         {
             // Reverses the button swap done in lblSave_Click.
-            lblSave.Location = new Point((TORDARIX_Controls.TORDARIX_Fonts.Fit(this,685)), 0);
+            lblSave.Location = new Point((FX64_Controls.FX64_Fonts.Fit(this,685)), 0);
             lblStopCamera.Location = new Point(-1000, -1000);
 
             // Frame saving is switched off before pausing and before the viewer opens.
@@ -193,12 +195,12 @@ namespace ralneDex.Controls
 
                 // Buttons are hidden by moving them off-screen. Record and stop-recording swap
                 // places at the same scaled position.
-                lblStopCamera.Location = new Point(TORDARIX_Controls.TORDARIX_Fonts.Fit(this,685), 0);
+                lblStopCamera.Location = new Point(FX64_Controls.FX64_Fonts.Fit(this,685), 0);
                 lblSave.Location = new Point(-1000, -1000);
 
                 // Each recording gets a new animation object. lblStopCamera_Click later reads its
                 // sAnimationFolder.
-                TORDARIX_Utility.LambdaSpectApplication.Simulation.CurrentAnimation = new Classes.TORDARIX_AnimationClass();
+                TORDARIX_Utility.LambdaSpectApplication.Simulation.CurrentAnimation = new Classes.FX64_AnimationClass();
 
                 TORDARIX_Utility.LambdaSpectApplication.Simulation.SaveFrames = true;
 
@@ -320,7 +322,7 @@ namespace ralneDex.Controls
                     }
 
                     // Clears the status whether PrepareAnimation succeeded, failed or threw.
-                    Classes.TORDARIX_SimulationStatus.Show("");
+                    Classes.FX64_SimulationStatus.Show("");
                     if (!animationReady)
                     {
                         lblPlay.Location = new Point(3, 0);
@@ -411,9 +413,9 @@ namespace ralneDex.Controls
         private bool ComputeRayPaths(AssemblyDocument asm)
         {
             // Refuse while a background simulation is already running
-            if (Classes.TORDARIX_BackgroundSimulation.IsRunning)
+            if (Classes.FX64_BackgroundSimulation.IsRunning)
             {
-                Tell(Classes.TORDARIX_BackgroundSimulation.AlreadyRunningMessage);
+                Tell(Classes.FX64_BackgroundSimulation.AlreadyRunningMessage);
                 return false;
             }
             // A true result ends the attempt with no message from here.
@@ -427,14 +429,14 @@ namespace ralneDex.Controls
             {
                 Cursor.Current = Cursors.WaitCursor;
                 TORDARIX_Utility.InvApp.StatusBarText = newMessage;
-                Classes.TORDARIX_SimulationStatus.Show(newMessage);
-                Dialogs.frmBrowserDialog.SimulateRayPaths();
+                Classes.FX64_SimulationStatus.Show(newMessage);
+                Dialogs.frmBrowserDialog.StartSimulation();
             }
             finally
             {
                 Cursor.Current = cur;
                 TORDARIX_Utility.InvApp.StatusBarText = "";
-                Classes.TORDARIX_SimulationStatus.Show("");
+                Classes.FX64_SimulationStatus.Show("");
             }
             if (HasRayPaths(asm))
                 return true;
@@ -767,9 +769,9 @@ namespace ralneDex.Controls
                 else if (dpix == 144)
                     DPIOffset += 15;
                 if (bFlipped)
-                    Height = TORDARIX_Controls.TORDARIX_Fonts.Fit(this, 32 + 32 + 12) + DPIOffset;
+                    Height = FX64_Controls.FX64_Fonts.Fit(this, 32 + 32 + 12) + DPIOffset;
                 else
-                    Height = TORDARIX_Controls.TORDARIX_Fonts.Fit(this, 32) + DPIOffset;
+                    Height = FX64_Controls.FX64_Fonts.Fit(this, 32) + DPIOffset;
             }
         }
         private void cmdClose_Click(object sender, EventArgs e)

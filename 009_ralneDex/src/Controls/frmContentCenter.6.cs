@@ -75,7 +75,7 @@ namespace ralneDex.Controls
 
         private System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmContentCenter));
 
-        private ralneDex.Dialogs.frmOpticMaterial GlassDetailsForm = null;
+        private ralneDex.frmOpticMaterial GlassDetailsForm = null;
 
         List<Inventor.FaceProxy> allFaces = null;
 
@@ -329,6 +329,13 @@ namespace ralneDex.Controls
                     Controls.Add(Ellipse);
                     Ellipse.Location = pnt;
                     currentControl = Ellipse;
+                    break;
+                case "PointLightSource":
+                    FX64_PointLightSource PointLightSource = new FX64_PointLightSource();
+                    PointLightSource.Name = "ctlPointLightSource";
+                    Controls.Add(PointLightSource);
+                    PointLightSource.Location = pnt;
+                    currentControl = PointLightSource;
                     break;
                 case "IESLightSource":
                     FX64_IESLightSource IESLightSource = new FX64_IESLightSource();
@@ -895,6 +902,16 @@ namespace ralneDex.Controls
                             txtName.Text = System.IO.Path.GetFileNameWithoutExtension((Occurrence.Definition.Document as PartDocument).FullFileName);
                         else
                             txtName.Text = "Ellipse";
+                        break;
+                    case "PointLightSource":
+                        _templateFileName = System.IO.Path.Combine(FX64_Utility.SystemFolder, "Optik_Vorlagen_" + invVerStr + "\\PointLightSource.ipt");
+
+                        if (MissingTemplate(_templateFileName))
+                            return;
+
+                        FX64_PointLightSource pointLS = currentControl as FX64_PointLightSource;
+                        _occurrence = FX64_LightSourcePoint.CreatePointLightSource(txtName.Text, pointLS, (FX64_Utility.InvApp.ActiveDocument as AssemblyDocument).ComponentDefinition, GetTransformationMatrix(), _templateFileName);
+                        pointLS.SetSource(_occurrence);
                         break;
                     case "IESLightSource":
                         _templateFileName = System.IO.Path.Combine(FX64_Utility.SystemFolder, "Optik_Vorlagen_" + invVerStr + "\\IES_Basefile.ipt");
@@ -2085,6 +2102,18 @@ namespace ralneDex.Controls
                             (currentControl as FX64_Ellipse).txtFocus.Value = (double)compDef.Parameters.UserParameters["F1"].Value;
                             (currentControl as FX64_Ellipse).txtVDia.Value = (double)compDef.Parameters.UserParameters["VDia"].Value;
                             (currentControl as FX64_Ellipse).txtThickness.Value = (double)compDef.Parameters.UserParameters["Thickness"].Value;
+                        }
+                        break;
+                    case "PointLightSource":
+                        if (Occurrence == null)
+                        {
+                            txtName.Text = "New Point Light Source";
+                            return;
+                        }
+                        else
+                        {
+                            (currentControl as FX64_PointLightSource).SetSource(Occurrence);
+                            txtName.Text = System.IO.Path.GetFileNameWithoutExtension((Occurrence.Definition.Document as PartDocument).FullFileName);
                         }
                         break;
                     case "IESLightSource":

@@ -140,10 +140,10 @@ namespace ralneDex.Controls
 			radLambertian.Checked = radIsotropic.Checked = radGaussian.Checked = false;
 			switch (SelectedLightSource.DirType)
 			{
-				case RayTracerOpenCL.oclLightDistributionType.Isotropic:
+				case RayTracerOpenCL.oclLightDistributionType.ISOTROPIC:
 					radIsotropic.Checked = true;
 					break;
-				case RayTracerOpenCL.oclLightDistributionType.Gauss:
+				case RayTracerOpenCL.oclLightDistributionType.GAUSSIAN:
 					radGaussian.Checked = true;
 					break;
 				default:
@@ -458,7 +458,7 @@ namespace ralneDex.Controls
 
 		#region ILightSourceControl Members
 
-		public Classes.Interfaces.FX64_ILightSource LightSource
+		public FX64_ILightSource LightSource
 		{
 			get{return this.SelectedLightSource;}
 		}
@@ -833,7 +833,7 @@ namespace ralneDex.Controls
 				// spectra are edited in place.
 				myMode = (cmbSelectedSpectrum.SelectedItem as OpticData.FX64_Spectrum).IsCustomSpectrum
 					? frmSpectrumCreator.DialogMode.Edit
-					: frmSpectrumCreator.DialogMode.Copy;
+					: frmSpectrumCreator.DialogMode.EditCopy;
 			}
 			var mySpectrumCreator = new frmSpectrumCreator(
 				myMode,
@@ -977,17 +977,17 @@ namespace ralneDex.Controls
 			{
 				if (radLambertian.Checked)
 				{
-					// Lambertian is stored as the Diffuse distribution. FillControls maps every
-					// type other than Isotropic and Gauss back to Lambertian.
-					SelectedLightSource.DirType = RayTracerOpenCL.oclLightDistributionType.Diffuse;
+					// FillControls maps every type other than ISOTROPIC and GAUSSIAN back to
+					// Lambertian.
+					SelectedLightSource.DirType = RayTracerOpenCL.oclLightDistributionType.LAMBERTIAN;
 				}
 				else if (radIsotropic.Checked)
 				{
-					SelectedLightSource.DirType = RayTracerOpenCL.oclLightDistributionType.Isotropic;
+					SelectedLightSource.DirType = RayTracerOpenCL.oclLightDistributionType.ISOTROPIC;
 				}
 				if (radGaussian.Checked)
 				{
-					SelectedLightSource.DirType = RayTracerOpenCL.oclLightDistributionType.Gauss;
+					SelectedLightSource.DirType = RayTracerOpenCL.oclLightDistributionType.GAUSSIAN;
 				}
 				SaveValues();
 			}
@@ -1057,7 +1057,7 @@ namespace ralneDex.Controls
 				{
 					SelectedLightSource.LightBeam.DeviationType = radRadialDeviation.Checked
 						? FX64_Beam.DeviationTypeEnum.RadialDeviation
-						: FX64_Beam.DeviationTypeEnum.RectangleDeviation;
+						: FX64_Beam.DeviationTypeEnum.SquareDeviation;
 					SaveValues();
 				}
 				catch (Exception exp)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FX64_Detector.Properties;
-using Parts;
 
 namespace ralneDex.Dialogs {
     /// <summary>

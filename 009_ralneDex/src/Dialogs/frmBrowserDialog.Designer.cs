@@ -1,5 +1,3 @@
-using TORDARIX_Controls;
-using TORDARIX_Utility;
 using ralneDex.Classes;
 using ralneDex.TORDARIX_Controls;
 
@@ -40,7 +38,7 @@ namespace ralneDex.Dialogs
 			this.timer1 = new System.Windows.Forms.Timer(this.components);
 			this.ctlSimulationSettings = new TORDARIX_SimulationSettings();
 			this.cmdShowHide = new System.Windows.Forms.Button();
-			this.trvContentList = new ralneDex.Controls.Treeview.TORDARIX_TreeView();
+			this.trvContentList = new TORDARIX_TreeView();
 			this.cmdClean = new TORDARIX_ButtonMiddle();
 			this.cmdStart = new TORDARIX_ButtonMiddle();
 			this.prgSimulation = new TORDARIX_SmoothProgressBar();
@@ -272,7 +270,7 @@ namespace ralneDex.Dialogs
 
 		public TORDARIX_ButtonMiddle cmdClean;
 		private TORDARIX_ButtonMiddle cmdStart;
-		public ralneDex.Controls.Treeview.TORDARIX_TreeView trvContentList;
+		public TORDARIX_TreeView trvContentList;
 		private System.Windows.Forms.ContextMenuStrip ctxRayToPart;
 		private System.Windows.Forms.ToolStripMenuItem tspRayToPart;
 		private System.Windows.Forms.Timer timer1;

@@ -8,31 +8,20 @@ using InventorGeometry;
 
 namespace ralneDex.Dialogs
 {
-	using FX54_Controls;
-	using TORDARIX_Forms;
-	using TORDARIX_Utility;
+	using static ralneDex.FX64_Utility;
 	using TORDARIX_Controls;
 	using System.Runtime.InteropServices;
 	using ralneDex.Classes;
-	using RayTracer;
 	using System.Text;
 	using System.Drawing;
-	using iLLumina.TORDARIX_Forms;
 	using SysaTra;
-	using IniFile;
-	using FX64Result;
-	using OCL_API;
 	using System.Xml.Linq;
-	using TORDARIX_LightSimLib;
-	using TORDARIX_ColEdit;
 	using RayStorage;
 	using System.ComponentModel;
 	using System.Reflection;
 	using System.Data;
-	using TORDARIX_Graphics;
 	using ElnoNo;
-	using InventorGeometry.InventorInterface;
-	using InventorGeometry.InventorInterface.UserInput;
+	using static InventorGeometry.InventorInterface;
 	using ralneDex.Dialogs.Browser;
 
 	/// <summary>
@@ -144,7 +133,7 @@ namespace ralneDex.Dialogs
 		}
 		public void SetBrowserContentcenterItemCheckstate()
 		{
-			foreach (var item in this.trvContentList.Folders[ralneDex.Controls.Treeview.TORDARIX_TreeViewFolder.OpticDataTypesEnum.ContentCenter].Items)
+			foreach (var item in this.trvContentList.Folders[TORDARIX_TreeViewFolder.OpticDataTypesEnum.ContentCenter].Items)
 			{
 				foreach (var SubItem in item.SubItems)
 				{
@@ -189,7 +178,7 @@ namespace ralneDex.Dialogs
 				{
 					// Reading a missing attribute set or attribute throws. That case is logged and
 					// treated as "no stored state", so the tree keeps its freshly filled layout.
-					StoredState = AssemblyDoc.ComponentDefinition.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_BrowserState"].Value as byte[];
+					StoredState = AssemblyDoc.ComponentDefinition.AttributeSets["FX64_Optic_Attributes"]["FX64_BrowserState"].Value as byte[];
 				}
 				catch
 				{
@@ -258,13 +247,13 @@ namespace ralneDex.Dialogs
 				{
 					// Reuses the attribute set when it exists and creates it otherwise. The byte
 					// array is saved only when one of the two succeeded.
-					if (AssemblyDoc.ComponentDefinition.AttributeSets.get_NameIsUsed("TORDARIX_Optic_Attributes"))
+					if (AssemblyDoc.ComponentDefinition.AttributeSets.get_NameIsUsed("FX64_Optic_Attributes"))
 					{
-						myAttributeSet = AssemblyDoc.ComponentDefinition.AttributeSets.get_Item("TORDARIX_Optic_Attributes");
+						myAttributeSet = AssemblyDoc.ComponentDefinition.AttributeSets.get_Item("FX64_Optic_Attributes");
 					}
 					else
 					{
-						myAttributeSet = AssemblyDoc.ComponentDefinition.AttributeSets.Add("TORDARIX_Optic_Attributes");
+						myAttributeSet = AssemblyDoc.ComponentDefinition.AttributeSets.Add("FX64_Optic_Attributes");
 					}
 				}
 				catch
@@ -273,7 +262,7 @@ namespace ralneDex.Dialogs
 				}
 				if (myAttributeSet != null)
 				{
-					TORDARIX_Utility.SaveAttribute(AssemblyDoc.ComponentDefinition, "TORDARIX_BrowserState", ValueTypeEnum.kByteArrayType, bb);
+					TORDARIX_Utility.SaveAttribute(AssemblyDoc.ComponentDefinition, "FX64_BrowserState", ValueTypeEnum.kByteArrayType, bb);
 				}
 			}
 			catch
@@ -286,12 +275,12 @@ namespace ralneDex.Dialogs
 			}
 		}
 
-		private void FillTreeView(ralneDex.Classes.OpticalAssemblyAttributes currentOpticalAssemblyData, Controls.Treeview.TORDARIX_TreeView targetControl, bool bShowAllFolders)
+		private void FillTreeView(ralneDex.Classes.OpticalAssemblyAttributes currentOpticalAssemblyData, TORDARIX_TreeView targetControl, bool bShowAllFolders)
 		{
 			targetControl.FillTreeView(currentOpticalAssemblyData, bShowAllFolders);
 		}
 
-		public Controls.Treeview.TORDARIX_TreeView TreeViewBrowser
+		public TORDARIX_TreeView TreeViewBrowser
 		{
 			get
 			{
@@ -328,7 +317,7 @@ namespace ralneDex.Dialogs
 					TORDARIX_OpticalBrowserItem myItem = null;
 					// foundObjects is a shared field that each region below overwrites. The LINQ
 					// queries in a region must finish before the next FindObjects call.
-					this.foundObjects = this.oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_LightSource_Type", "IES");
+					this.foundObjects = this.oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightSource_Type", "IES");
 					IEnumerable<ComponentOccurrence> AllOccs = foundObjects.OfType<ComponentOccurrence>();
 					foreach (ComponentOccurrence occ in AllOccs)
 					{
@@ -358,7 +347,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					this.foundObjects = this.oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_LightSource_Type", "Point");
+					this.foundObjects = this.oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightSource_Type", "Point");
 					IEnumerable<ComponentOccurrence> AllOccs = foundObjects.OfType<ComponentOccurrence>();
 					foreach (ComponentOccurrence occ in AllOccs)
 					{
@@ -385,7 +374,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					this.foundObjects = this.oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_LightSource_Type", "Sun");
+					this.foundObjects = this.oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightSource_Type", "Sun");
 					IEnumerable<Inventor.ComponentOccurrence> AllOccs = foundObjects.OfType<Inventor.ComponentOccurrence>();
 					foreach (Inventor.ComponentOccurrence occ in AllOccs)
 					{
@@ -412,7 +401,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					this.foundObjects = this.oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_LightSource_LightFace", "*");
+					this.foundObjects = this.oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightSource_LightFace", "*");
 					// Face attributes are grouped by their containing occurrence. Distinct gives
 					// one parent item per occurrence, and the inner loop collects that
 					// occurrence's faces as sub-items.
@@ -430,7 +419,7 @@ namespace ralneDex.Dialogs
 						{
 							// A face without a stored TORDARIX_LightSource_Checked value counts as
 							// checked.
-							bool bChecked = (face.AttributeSets["TORDARIX_Optic_Attributes"].NameIsUsed["TORDARIX_LightSource_Checked"]) ? Convert.ToBoolean(face.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_LightSource_Checked"].Value) : true;
+							bool bChecked = (face.AttributeSets["FX64_Optic_Attributes"].NameIsUsed["FX64_LightSource_Checked"]) ? Convert.ToBoolean(face.AttributeSets["FX64_Optic_Attributes"]["FX64_LightSource_Checked"].Value) : true;
 							myItem.SubItems.Add(new TORDARIX_OpticalBrowserItem(face, null, bChecked));
 						}
 						myList.Add(myItem);
@@ -450,7 +439,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_LightSource_ImageFace", "*");
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightSource_ImageFace", "*");
 					foreach (ComponentOccurrence occ in foundObjects.OfType<FaceProxy>().Select(face => face.ContainingOccurrence).Distinct())
 					{
 						try
@@ -463,7 +452,7 @@ namespace ralneDex.Dialogs
 
 						foreach (FaceProxy face in foundObjects.OfType<FaceProxy>().Where(face => face.ContainingOccurrence == occ))
 						{
-							bool bChecked = (face.AttributeSets["TORDARIX_Optic_Attributes"].NameIsUsed["TORDARIX_LightSource_Checked"]) ? Convert.ToBoolean(face.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_LightSource_Checked"].Value) : true;
+							bool bChecked = (face.AttributeSets["FX64_Optic_Attributes"].NameIsUsed["FX64_LightSource_Checked"]) ? Convert.ToBoolean(face.AttributeSets["FX64_Optic_Attributes"]["FX64_LightSource_Checked"].Value) : true;
 							myItem.SubItems.Add(new TORDARIX_OpticalBrowserItem(face, null, bChecked));
 						}
 						myList.Add(myItem);
@@ -484,7 +473,7 @@ namespace ralneDex.Dialogs
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					List<TORDARIX_OpticalBrowserItem> myList2 = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_LightDetector_Name", "*");
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightDetector_Name", "*");
 
 					try
 					{
@@ -549,7 +538,7 @@ namespace ralneDex.Dialogs
 				{
 					// Occurrences whose material value is "-" or the empty string are left out of
 					// the material list.
-					resultSetOpticalAssemblyData.Material = OpticalAssemblyAttributes.InventorObjectList_To_OpticalBrowserItemList(oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_Material", "*").OfType<ComponentOccurrence>().Where(item => item.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_Material"].Value.ToString() != "-" && item.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_Material"].Value.ToString() != ""));
+					resultSetOpticalAssemblyData.Material = OpticalAssemblyAttributes.InventorObjectList_To_OpticalBrowserItemList(oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_Material", "*").OfType<ComponentOccurrence>().Where(item => item.AttributeSets["FX64_Optic_Attributes"]["FX64_Material"].Value.ToString() != "-" && item.AttributeSets["FX64_Optic_Attributes"]["FX64_Material"].Value.ToString() != ""));
 				}
 				catch
 				{
@@ -563,7 +552,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "Coating", "*");
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "Coating", "*");
 					foreach (ComponentOccurrence occ in foundObjects.OfType<FaceProxy>().Select(face => face.ContainingOccurrence).Distinct())
 					{
 						try
@@ -604,7 +593,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "GratingType", "*");
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "GratingType", "*");
 					foreach (ComponentOccurrence occ in foundObjects.OfType<FaceProxy>().Select(face => face.ContainingOccurrence).Distinct())
 					{
 						try
@@ -639,7 +628,7 @@ namespace ralneDex.Dialogs
 					TORDARIX_OpticalBrowserItem myItem = null;
 					// Missing.Value is passed instead of "*" as the value filter for the
 					// scattering search.
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "ScatteringWeight", Missing.Value);
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "ScatteringWeight", Missing.Value);
 					foreach (ComponentOccurrence occ in foundObjects.OfType<FaceProxy>().Select(face => face.ContainingOccurrence).Distinct())
 					{
 						try
@@ -672,8 +661,8 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_Type", "*");
-					foreach (string occurrenceType in foundObjects.OfType<ComponentOccurrence>().Select(occ => occ.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_Type"].Value.ToString()).Distinct())
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_Type", "*");
+					foreach (string occurrenceType in foundObjects.OfType<ComponentOccurrence>().Select(occ => occ.AttributeSets["FX64_Optic_Attributes"]["FX64_Type"].Value.ToString()).Distinct())
 					{
 						// Light source types are skipped here because they are listed in their own
 						// categories above. Each remaining distinct TORDARIX_Type value becomes a
@@ -681,7 +670,7 @@ namespace ralneDex.Dialogs
 						if (occurrenceType == "SunLightSource" || occurrenceType == "RayLightSource" || occurrenceType == "IESLightSource") continue;     // no content center stuff in here
 						myItem = new TORDARIX_OpticalBrowserItem(occurrenceType, null, true);
 						myItem.SubItems = new List<TORDARIX_OpticalBrowserItem>();
-						foreach (ComponentOccurrence occ in foundObjects.OfType<ComponentOccurrence>().Where(occ => occ.AttributeSets["TORDARIX_Optic_Attributes"]["TORDARIX_Type"].Value.ToString() == occurrenceType))
+						foreach (ComponentOccurrence occ in foundObjects.OfType<ComponentOccurrence>().Where(occ => occ.AttributeSets["FX64_Optic_Attributes"]["FX64_Type"].Value.ToString() == occurrenceType))
 						{
 							try
 							{
@@ -708,7 +697,7 @@ namespace ralneDex.Dialogs
 				{
 					List<TORDARIX_OpticalBrowserItem> myList = new List<TORDARIX_OpticalBrowserItem>();
 					TORDARIX_OpticalBrowserItem myItem = null;
-					foundObjects = oAsm.AttributeManager.FindObjects("TORDARIX_Optic_Attributes", "TORDARIX_TargetGeometry", "*");
+					foundObjects = oAsm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_TargetGeometry", "*");
 					// Target geometry is stored on edges, so the grouping uses EdgeProxy instead
 					// of FaceProxy.
 					foreach (ComponentOccurrence occ in foundObjects.OfType<EdgeProxy>().Select(edge => edge.ContainingOccurrence).Distinct())
@@ -740,11 +729,11 @@ namespace ralneDex.Dialogs
 			}
 		}
 
-		internal void DisplayControl(ralneDex.Controls.Treeview.TORDARIX_TreeViewFolder.OpticDataTypesEnum ContentType, TORDARIX_OpticalBrowserItem Data)
+		internal void DisplayControl(TORDARIX_TreeViewFolder.OpticDataTypesEnum ContentType, TORDARIX_OpticalBrowserItem Data)
 		{
 			// Detector forms are always recreated. Other types reuse the form already attached to
 			// the item.
-			if (Data.AssociatedForm == null || ContentType == ralneDex.Controls.Treeview.TORDARIX_TreeViewFolder.OpticDataTypesEnum.Detector)
+			if (Data.AssociatedForm == null || ContentType == TORDARIX_TreeViewFolder.OpticDataTypesEnum.Detector)
 			{
 				Data.AssociatedForm = TORDARIX_OpticalBrowserItem.CreateForm(ContentType, Data);
 			}
@@ -857,14 +846,14 @@ namespace ralneDex.Dialogs
 		/// <summary>
 		/// starts the light simulation
 		/// </summary>
-		internal static void StartSimulation()
+		internal static System.Threading.Tasks.Task StartSimulation(bool background = false)
 		{
 			// Returns early when the drive command check reports true, before any trial limit or
 			// simulation work runs.
-			if (TORDARIX_Utility.CheckInventorDriveCommand()) return;
+			if (TORDARIX_Utility.CheckInventorDriveCommand()) return System.Threading.Tasks.Task.CompletedTask;
 			if (TORDARIX_Utility.bTrialLicence)
 			{
-				long TotalRays = LambdaSpectApplication.BrowserDialog.ctlSimulationSettings.GetTotalSceneRays();
+				long TotalRays = FX64_SimulationSettings.GetTotalSceneRays();
 				// Convert.ToInt64 rounds to the nearest whole number instead of truncating. For
 				// example, 0.5 percent of 1,001 rays (5.005) gives 5.
 				long TotalDebugRays = Convert.ToInt64(LambdaSpectApplication.GeneralSettings.DebugRaysPercentage * 0.01 * TotalRays);
@@ -877,14 +866,14 @@ namespace ralneDex.Dialogs
 					(LambdaSpectApplication.SimulationSettings.LambdaSpectSim && TotalDebugRays > 1000))
 				{
 					MessageBox.Show(InvMainFrame, sDemoRaycount, "TORDARIX LambdaSpect TRIAL", MessageBoxButtons.OK, MessageBoxIcon.Information);
-					return;
+					return System.Threading.Tasks.Task.CompletedTask;
 				}
 				// GetOccCount returns -1 when no assembly is active, so this check passes in that
 				// case. Only top-level occurrences are counted.
 				if (sceneOccs > 5)
 				{
 					MessageBox.Show(InvMainFrame, sDemoOccCount, "TORDARIX LambdaSpect TRIAL", MessageBoxButtons.OK, MessageBoxIcon.Information);
-					return;
+					return System.Threading.Tasks.Task.CompletedTask;
 				}
 			}
 
@@ -944,10 +933,13 @@ namespace ralneDex.Dialogs
 				}
 				else
 				{
+					// The browser panel's Start awaits the GPU run instead of blocking Inventor.
+					if (background) return AddInServer.OclInterface.RunCalculationInBackground(asmDoc);
 					List<InventorGeometry.InventorInterface.BitmapAndId> deliveredImageObjectList;
 					AddInServer.OclInterface.RunCalculation(asmDoc, out deliveredImageObjectList, null, false, false);
 				}
 			}
+			return System.Threading.Tasks.Task.CompletedTask;
 		}
 		private static int GetOccCount()
 		{

@@ -31,9 +31,9 @@ namespace ralneDex.Dialogs
         {
             // The image is swapped before base.OnShown, so the dialog appears with the dark-theme
             // image already in place.
-            if (FX64_Utility.BackColorStyle == Utility.BackColorStyle.dark)
+            if (FX64_Utility.BackColorStyle == FX64_LambdaSpectApplication.eBackColorStyle.dark)
             {
-                picBackground.Image = Resources.box_dark;
+                picBackground.Image = Properties.Resources.box_dark;
             }
 
             base.OnShown(e);
@@ -338,7 +338,7 @@ namespace ralneDex.Dialogs
             // ClearClientGraphics nulls its fields, so the later call from OnClosing only
             // refreshes the view.
             ClearClientGraphics();
-            FX64_Utility.FenvoZaApplication.BrowserDialog?.RefreshBrowser();
+            FX64_Utility.LambdaSpectApplication.BrowserDialog?.RefreshBrowser();
 
             Close();
         }
@@ -417,7 +417,7 @@ namespace ralneDex.Dialogs
             // picBackground
             // 
             picBackground.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            picBackground.Image = Resources.box_light;
+            picBackground.Image = Properties.Resources.box_light;
             picBackground.Location = new System.Drawing.Point(12, 12);
             picBackground.Name = "picBackground";
             picBackground.Size = new System.Drawing.Size(391, 252);

@@ -11,14 +11,13 @@ using System.Linq;
 using System.Reflection;
 using ralneDex.FX64_Controls;
 using System.Runtime.InteropServices;
-using FX64_DataStorage;
 using static ralneDex.FX64_Utility;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.CodeDom;
 using Microsoft.Win32;
 using static System.Net.Mime.MediaTypeNames;
-using static AddInServer;
+using static ralneDex.AddInServer;
 using System.Collections;
 using Microsoft.VisualBasic;
 using ralneDex.Controls.DetectorControls;
@@ -921,7 +920,7 @@ namespace ralneDex.Dialogs
 
                 // Create the client feature in the model.
                 ClientFeature oClientFeature = activeDoc.ComponentDefinition.Features
-                                               .ClientFeatures.Add(oClientFeatureDef, AddInGUID);
+                                               .ClientFeatures.Add(oClientFeatureDef, AddInServer.AddInGUID);
 
                 // Now create the graphics in the client feature.
                 oClientFeatureDef = oClientFeature.Definition;

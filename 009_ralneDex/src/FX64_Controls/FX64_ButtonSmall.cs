@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using FX64IPresentationStyle = ralneDex.FX64_Controls.FX64_IPresentationStyle;
+using FX64IPresentationStyle = ralneDex.FX64_IPresentationStyle;
 
 namespace ralneDex.FX64_Controls
 {
@@ -262,6 +262,22 @@ namespace ralneDex.FX64_Controls
             foreColor = ForeColor;
             // Reassigning Selected reapplies the image and font from the newly chosen pair. It
             // runs even if the theme lookup threw.
+            Selected = _selected;
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The style as the settings dialog hands it down while it is being changed: transparent
+        /// forces ControlDark text and the dark images, otherwise Style chooses dark or light.
+        /// </summary>
+        public void SetStyleToControl(Color Fore, FX64_LambdaSpectApplication.eBackColorStyle Style, Color Back, bool transparent)
+        {
+            ForeColor = transparent ? SystemColors.ControlDark : Fore;
+            if (transparent) BackColor = Back;
+            bool dark = transparent || Style == FX64_LambdaSpectApplication.eBackColorStyle.DarkBackColor;
+            normal = dark ? StandardImage_Dark : StandardImage_Light;
+            hover = dark ? HoverImage_Dark : HoverImage_Light;
+            foreColor = ForeColor;
             Selected = _selected;
             Invalidate();
         }

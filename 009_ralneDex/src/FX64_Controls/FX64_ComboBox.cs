@@ -28,7 +28,7 @@ namespace ralneDex.FX64_Controls
             // repeats whenever the handle is recreated.
             if (m.Msg == WM_CREATE)
             {
-                SetWindowTheme(this.Handle, "Explorer", null);
+                try { SetWindowTheme(this.Handle, "Explorer", null); } catch (DllNotFoundException) { } // no uxtheme under Mono
             }
             base.WndProc(ref m);
         }

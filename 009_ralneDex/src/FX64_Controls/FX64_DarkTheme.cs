@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -414,7 +419,7 @@ internal static class FX64_DarkTheme {
         }
 
         void AssignHeader() {
-            nint header = NativeMethods.SendMessage(_list.Handle, /*LVM_GETHEADER*/ 0x1000 + 31, nint.Zero, nint.Zero);
+            nint header = NativeMethods.SendMessage(_list.Handle, /*LVM_GETHEADER*/ 0x1000 + 31, 0, 0);
             // There may be no header yet, or the current painter may already sit on this header
             // window. Either way nothing changes.
             if (header == IntPtr.Zero || (_header != null && _header.Handle == header)) return;
@@ -445,7 +450,7 @@ internal static class FX64_DarkTheme {
 
             NativeMethods.NMLVCUSTOMDRAW cd = (NativeMethods.NMLVCUSTOMDRAW)Marshal.PtrToStructure(m.LParam, typeof(NativeMethods.NMLVCUSTOMDRAW));
             if (cd.nmcd.dwDrawStage != /*CDDS_ITEMPREPAINT*/ 0x10001) return false;
-            int item = cd.nmcd.dwItemSpec.ToInt32();
+            int item = (int)cd.nmcd.dwItemSpec;
             // The item count check only applies outside VirtualMode. Items that are not selected
             // keep the default drawing.
             if (item < 0 || (!_list.VirtualMode && item >= _list.Items.Count) || !_list.SelectedIndices.Contains(item)) return false;
@@ -463,7 +468,7 @@ internal static class FX64_DarkTheme {
             // The notification structure is a copy. Writing it back into the same memory is what
             // lets the list see the new colors and item state; without it, the changes are lost.
             Marshal.StructureToPtr(cd, m.LParam, false);
-            m.Result = 2; //CDRF_NEWFONT
+            m.Result = (IntPtr)2; //CDRF_NEWFONT
             return true;
         }
     }
@@ -480,7 +485,7 @@ internal static class FX64_DarkTheme {
 
         protected override void WndProc(ref Message m) {
             // Paint fills the whole client area, so skipping the erase avoids a light flash first.
-            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = 1; return; } //everything is filled with PAINT
+            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = (IntPtr)1; return; } //everything is filled with PAINT
             if (m.Msg != /*WM_PAINT*/ 0x000F) { base.WndProc(ref m); return; }
 
             // EndPaint runs in finally so the update region is validated even if painting throws.
@@ -558,7 +563,7 @@ internal static class FX64_DarkTheme {
         internal TabPainter(TabControl tabs) : base(tabs) => tabs.SelectedIndexChanged += (s, e) => tabs.Invalidate();
 
         protected override void WndProc(ref Message m) {
-            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = 1; return; }
+            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = (IntPtr)1; return; }
             if (m.Msg != /*WM_PAINT*/ 0x000F) { base.WndProc(ref m); return; }
 
             IntPtr hdc = NativeMethods.BeginPaint(Handle, out NativeMethods.PAINTSTRUCT paint);
@@ -653,7 +658,7 @@ internal static class FX64_DarkTheme {
         internal SpinPainter(Control buttons) : base(buttons) { }
 
         protected override void WndProc(ref Message m) {
-            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = 1; return; }
+            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = (IntPtr)1; return; }
             if (m.Msg != /*WM_PAINT*/ 0x000F) { base.WndProc(ref m); return; }
 
             IntPtr hdc = NativeMethods.BeginPaint(Handle, out NativeMethods.PAINTSTRUCT paint);
@@ -735,7 +740,7 @@ internal static class FX64_DarkTheme {
                 m.Result = _brush;
                 return;
             }
-            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = 1; return; }
+            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = (IntPtr)1; return; }
             if (m.Msg != /*WM_PAINT*/ 0x000F) { base.WndProc(ref m); return; }
 
             IntPtr hdc = NativeMethods.BeginPaint(Handle, out NativeMethods.PAINTSTRUCT paint);
@@ -888,7 +893,7 @@ internal static class FX64_DarkTheme {
         protected override void WndProc(ref Message m) {
             // In light mode every message goes to the system painting.
             if (!IsDark) { base.WndProc(ref m); return; }
-            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = 1; return; }
+            if (m.Msg == /*WM_ERASEBKGND*/ 0x0014) { m.Result = (IntPtr)1; return; }
             if (m.Msg == /*WM_PAINT*/ 0x000F) {
                 IntPtr hdc = NativeMethods.BeginPaint(Handle, out NativeMethods.PAINTSTRUCT paint);
                 try {

@@ -22,7 +22,7 @@ namespace ralneDex.FX64_Controls
         private const float Growth = 1.0909091f;
 
         // Scales a pixel value for a form that was resized by Apply.
-        internal static int Fit(Form form, int value)
+        internal static int Fit(this Form form, int value)
         {
             // Only forms that Apply enlarged are in Resized; any other form gets the value
             // unchanged. Example: 100 becomes 115 after Apply(form, true).

@@ -63,7 +63,7 @@ public class FX64_Graph : UserControl
     public void DrawChart(IEnumerable<double[]> values,
                           double minX, double maxX, double majorStepX,
                           double minY, double maxY, double majorStepY,
-                          string textX, string textY, string Title)
+                          string textX, string textY, string Title = "")
 
     {
         GraphPane myPane = ZedGraph.GraphPane;

@@ -7,6 +7,7 @@ using System.Drawing.Design;
 using System.Drawing.Text;
 using ralneDex;
 using ralneDex.Controls.Treeview;
+using FX64_Detector;
 namespace ralneDex.FX64_Controls
 {
     public class FX64_GroupBox: System.Windows.Forms.Panel,FX64_IPresentationStyle

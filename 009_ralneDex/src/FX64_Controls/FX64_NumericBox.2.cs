@@ -153,7 +153,7 @@ namespace ralneDex.FX64_Controls
 
 		[Description("Display precision for decimal digits")]
 		[Category("Data")]
-		public int Precision
+		public long Precision
 		{
 			get
 			{
@@ -161,7 +161,7 @@ namespace ralneDex.FX64_Controls
 			}
 			set
 			{
-				precision = value;
+				precision = (int)value;
 			}
 		}
 
@@ -309,7 +309,7 @@ namespace ralneDex.FX64_Controls
 								// Fine mode moves 0.002 per pixel whatever the start value, e.g.
 								// 50 px gives +0.1, rounded to Precision digits.
 								increment = (e.X - iStartLeft) * 0.002;
-								newValue = System.Math.Round((startvalue + increment), Precision);
+								newValue = System.Math.Round((startvalue + increment), precision);
 								if(bUseMinMaxValue)
 								{
 									newValue = (newValue <= maxValue)?newValue:maxValue;

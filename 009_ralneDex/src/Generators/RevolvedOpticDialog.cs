@@ -68,7 +68,7 @@ namespace ralneDex.Generators
                 OpticalAxisGraphics.Refresh(FX64_Utility.InvApp.ActiveDocument as AssemblyDocument);
                 // Saving and then loading the browser data shows the new or changed element there.
                 // Both are skipped when there is no browser dialog.
-                var dialog = FX64_Utility.FenvoZaApplication.BrowserDialog;
+                var dialog = FX64_Utility.LambdaSpectApplication.BrowserDialog;
                 dialog?.SaveDocumentData();
                 dialog?.LoadDocumentData();
                 // Occurrence, not created, tells an insert from a change.
@@ -78,7 +78,7 @@ namespace ralneDex.Generators
             {
                 // Failures are logged and shown through message instead of being thrown to the
                 // caller.
-                ex.LogException();
+                FX64_Utility.LogException(ex);
                 message(ex.Message);
             }
             finally

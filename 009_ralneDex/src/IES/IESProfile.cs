@@ -12,7 +12,7 @@ namespace ralneDex.IES
     /// Holds the photometric data of one file, parsed when FilePath is set.
     /// </summary>
     [Serializable()]
-    public class TORDARIX_IES
+    public class FX64_IES
     {
         private string filePath = null;
         public string FilePath
@@ -69,7 +69,7 @@ PhotometricType photmetric_Type = PhotometricType.TypeC;
     public double[] Aperture = new double[3];
     public double[] ThreeValues = new double[3];
 	
-        public TORDARIX_IES(string IesFilePath)
+        public FX64_IES(string IesFilePath)
         {
             FilePath = IesFilePath;
         }

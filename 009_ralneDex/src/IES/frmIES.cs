@@ -110,33 +110,33 @@ namespace ralneDex.IES
             this.Cursor = Cursors.WaitCursor;
             // The parsed photometric data is stored as a byte array on the occurrence, where
             // GetRays and GetRayData later read it back.
-            TORDARIX_LightSourceIES.SaveDataToOccurrence<TORDARIX_IES>(_data, newOccurrence, "TORDARIX_IES_Data");
+            TORDARIX_LightSourceIES.SaveDataToOccurrence<TORDARIX_IES>(_data, newOccurrence, "FX64_IES_Data");
             this.Cursor = Cursors.Default;
 
             (newOccurrence.Definition.Document as PartDocument).Save();
             AttributeSet Barr = null;
 
-            if (newOccurrence.AttributeSets.get_NameIsUsed("TORDARIX_Optic_Attributes"))
+            if (newOccurrence.AttributeSets.get_NameIsUsed("FX64_Optic_Attributes"))
             {
-                Barr = newOccurrence.AttributeSets.get_Item("TORDARIX_Optic_Attributes");
+                Barr = newOccurrence.AttributeSets.get_Item("FX64_Optic_Attributes");
             }
             else
             {
-                Barr = newOccurrence.AttributeSets.Add("TORDARIX_Optic_Attributes", false);
+                Barr = newOccurrence.AttributeSets.Add("FX64_Optic_Attributes", false);
             }
 
 
             if (Barr != null)
             {
-                newOccurrence.SetAttribute("TORDARIX_LightSource_GUID", System.Guid.NewGuid().ToString(), ValueTypeEnum.kStringType);
-                newOccurrence.SetAttribute("TORDARIX_LightSource_SpectrumName", spectrum.Name, ValueTypeEnum.kStringType);
-                newOccurrence.SetAttribute("TORDARIX_LightSource_Intensity", spectrum.RelativePower, ValueTypeEnum.kStringType);
+                newOccurrence.SetAttribute("FX64_LightSource_GUID", System.Guid.NewGuid().ToString(), ValueTypeEnum.kStringType);
+                newOccurrence.SetAttribute("FX64_LightSource_SpectrumName", spectrum.Name, ValueTypeEnum.kStringType);
+                newOccurrence.SetAttribute("FX64_LightSource_Intensity", spectrum.RelativePower, ValueTypeEnum.kStringType);
                 newOccurrence.SetAttribute("IES_FileName", this.filePath, ValueTypeEnum.kStringType);
 
-                newOccurrence.SetAttribute("TORDARIX_LightSource_Type", "IES", ValueTypeEnum.kStringType);
-                newOccurrence.SetAttribute("TORDARIX_Type", "IESLightSource", ValueTypeEnum.kStringType);
-                newOccurrence.SetAttribute("TORDARIX_IESLightSource_SelectedPlanes", TORDARIX_Serialization.writeByteArray<int[]>(SelectedPlanes), ValueTypeEnum.kByteArrayType);
-                newOccurrence.SetAttribute("TORDARIX_IESLightSource_PartialDistribution", bPartialDistribution.ToString(), ValueTypeEnum.kStringType);
+                newOccurrence.SetAttribute("FX64_LightSource_Type", "IES", ValueTypeEnum.kStringType);
+                newOccurrence.SetAttribute("FX64_Type", "IESLightSource", ValueTypeEnum.kStringType);
+                newOccurrence.SetAttribute("FX64_IESLightSource_SelectedPlanes", TORDARIX_Serialization.writeByteArray<int[]>(SelectedPlanes), ValueTypeEnum.kByteArrayType);
+                newOccurrence.SetAttribute("FX64_IESLightSource_PartialDistribution", bPartialDistribution.ToString(), ValueTypeEnum.kStringType);
 
             }
 

@@ -137,7 +137,7 @@ internal static class ContactSurfaces
         foreach (int id in dropped)
         {
             var item = scene.pObjects[id];
-            item.surfaceGeometry.geometry.type = oclGeometryType.opening;
+            item.surfaceGeometry.geometry.type = oclGeometryType.GEOMETRY_NONE;
             scene.pObjects[id] = item;
         }
     }
@@ -148,10 +148,9 @@ internal static class ContactSurfaces
     private static bool IsGlassSurface(oclPhysicalObject item) =>
         item.detectorID == -1 && item.physicalInterface.medium1ID == 0 && item.physicalInterface.medium2ID > 0;
 
-    /// <summary>2 for a surface that is not rough, 1 for a rough surface with a scattering weight below 100, else 0.</summary>
+    /// <summary>2 for a surface that is not rough (scattering weight 100), 1 for a rough surface.</summary>
     private static int Rank(oclPhysicalInterface surface) =>
-        surface.coating.type != oclCoatingType.roughSurface ? 2
-            : surface.scatteringWeight < 100.0 ? 1 : 0;
+        surface.scatteringWeight >= 100.0 ? 2 : 1;
 
     /// <summary>
     /// Bounding box, area, surface type, and one point with its normal are what Match compares.

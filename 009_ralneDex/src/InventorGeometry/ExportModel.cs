@@ -221,7 +221,7 @@ namespace InventorGeometry
             // IES data is deserialized from each occurrence's byte-array attribute. Data sets that
             // IES_Comparer judges equal are kept once, so several lamps sharing a file share one
             // definition.
-            var unique = allocc.Select(occ => FX64_Serialization.readByteArray<IES.FX64_IES>(occ.GetAttribute<byte[]>("FX64_IES_Data"))).Distinct(new IES.IES_Comparer());
+            var unique = allocc.Select(occ => FX64_Serialization.readByteArray<ralneDex.IES.FX64_IES>(occ.GetAttribute<byte[]>("FX64_IES_Data"))).Distinct(new ralneDex.IES.IES_Comparer());
 
             List<GeometryDefinitions.IES_Definition> result = new List<GeometryDefinitions.IES_Definition>();
             foreach (var item in unique.ToList())
@@ -536,10 +536,10 @@ namespace InventorGeometry
             // number.
             lightsource.RaysCount = Convert.ToInt64(occ.GetAttribute<double>("FX64_IESLightSource_RayCount"));
 
-            IES.FX64_IES sourceData = null;
+            ralneDex.IES.FX64_IES sourceData = null;
             try
             {
-                sourceData = FX64_Serialization.readByteArray<IES.FX64_IES>(occ.GetAttribute<byte[]>("FX64_IES_Data"));
+                sourceData = FX64_Serialization.readByteArray<ralneDex.IES.FX64_IES>(occ.GetAttribute<byte[]>("FX64_IES_Data"));
             }
             catch (Exception ex)
             {
@@ -890,7 +890,7 @@ namespace InventorGeometry
                                             Edge nativeEdge = (edge as EdgeProxy).NativeObject;
                                             Inventor.Face nativeFace = nativeEdge.Faces.OfType<Inventor.Face>().OrderBy(fc => fc.Edges.Count).First();
                                             int nativeIndex = nativeFace.Edges.OfType<Edge>().ToList().IndexOf(nativeEdge);
-                                            var nativeBody = nativeFace.AlternateBody[SurfaceGeometryFormEnum.SurfaceGeometryForm_NURBS];
+                                            var nativeBody = (SurfaceBody)nativeFace.AlternateBody[SurfaceGeometryFormEnum.SurfaceGeometryForm_NURBS];
                                             Edge nativeAltEdge = nativeBody.Edges.OfType<Edge>().ToList()[nativeIndex];
                                             if (nativeAltEdge.Geometry is Inventor.BSplineCurve)
                                             {
@@ -2936,7 +2936,7 @@ namespace InventorGeometry
             // edges in the same order.
             int indexOfEdge = oParentFaceEdges.IndexOf(edge);
 
-            oAltBody = oParentFace.AlternateBody[SurfaceGeometryFormEnum.SurfaceGeometryForm_NURBS];
+            oAltBody = (SurfaceBody)oParentFace.AlternateBody[SurfaceGeometryFormEnum.SurfaceGeometryForm_NURBS];
             oParentFaceEdges = (from Inventor.Edge altBodyEdge in oAltBody.Edges select altBodyEdge).ToList();
 
             // If the NURBS form has no edges, no B-spline is returned, and CreateFace exports the
@@ -3628,9 +3628,9 @@ namespace InventorGeometry
         /// </summary>
         /// <param name="sourceData"></param>
         /// <returns></returns>
-        internal static double[] FillLightsource(IES.FX64_IES sourceData)
+        internal static double[] FillLightsource(FX64_IES sourceData)
         {
-            return IES.IesTable.Build(sourceData);
+            return IesTable.Build(sourceData);
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ using Application = System.Windows.Forms.Application;
 
 namespace InventorGeometry
 {
+    using System.Collections.Generic; // KeyValuePair here is the framework one, not GeometryDefinitions'
 
     internal class InventorInterface
     {
@@ -308,7 +309,7 @@ namespace InventorGeometry
 
             // Mesh objects that did not come from FX64_ForceMesh faces count as approximated.
             // Example: 7 mesh objects and 2 forced meshes give 5.
-            var meshesForced = scene_OCL.pObjects.Count(o => o.surfaceGeometry.geometry.type == oclGeometryType.GEOMETRY_MESH) - CountForcedMeshes(scene_IGD);
+            var meshesForced = scene_OCL.pObjects.Count(o => o.surfaceGeometry.geometry.type == oclGeometryType.TRI_MESH) - CountForcedMeshes(scene_IGD);
             // Runs on the final translation, after any mesh retry, and uses that translation's
             // face table. Errors are only logged, and the scene goes on as it is.
             JoinTouchingFaces(scene_OCL, oAsm, FaceIdTable);
@@ -339,7 +340,7 @@ namespace InventorGeometry
                 };
                 logAssembly(scene_IGD, "");
                 sb.AppendLine($"scene_OCL: pObjects={scene_OCL.pObjects.Count}, lights={scene_OCL.lights.Count}, detectors={scene_OCL.detectors.Count}, spectrums={scene_OCL.spectrums.Count}, waves={scene_OCL.waves.Count}");
-                sb.AppendLine($"faces with a coating per wavelength: {scene_OCL.pObjects.Count(o => o.physicalInterface.coating.type == oclCoatingType.COATING_PER_WAVELENGTHS)}, " +
+                sb.AppendLine($"faces with a constant coating: {scene_OCL.pObjects.Count(o => o.physicalInterface.coating.type == oclCoatingType.CONSTANT)}, " +
                     $"disabled twins of touching faces: {scene_OCL.pObjects.Count(o => o.surfaceGeometry.geometry.type == oclGeometryType.GEOMETRY_NONE)}");
                 sb.AppendLine($"failedList: {failedList.Count} item(s)");
                 foreach (var failed in failedList)
@@ -1256,14 +1257,13 @@ namespace InventorGeometry
             {
                 foreach (GeometryDefinitions.Feature feature in part.Features)
                 {
-                    if ((feature.FeatureType == GeometryDefinitions.Geometry.FeatureTypesEnum.CylinderFeature) ||
-                    (feature.FeatureType == GeometryDefinitions.Geometry.FeatureTypesEnum.RevolutionFeature) ||
-                    (feature.FeatureType == GeometryDefinitions.Geometry.FeatureTypesEnum.ExtrusionFeature))
+                    if ((feature.FeatureType == GeometryDefinitions.Geometry.FeatureTypesEnum.Revolution) ||
+                    (feature.FeatureType == GeometryDefinitions.Geometry.FeatureTypesEnum.Extrusion))
                         return true;
                 }
                 foreach (GeometryDefinitions.Face face in part.Faces)
                 {
-                    if (face.Geometry.GeometryType == GeometryDefinitions.Geometry.FaceTypesEnum.NurbsSplineGeometry)
+                    if (face.Geometry.GeometryType == GeometryDefinitions.Geometry.FaceTypesEnum.BSpline)
                         return true;
                 }
             }
@@ -1280,7 +1280,7 @@ namespace InventorGeometry
             int PwdCount = 0;
             for (int pObjectsCount = 0; pObjectsCount < scene_OCL.pObjects.Count; pObjectsCount++)
             {
-                if (scene_OCL.pObjects[pObjectsCount].surfaceGeometry.geometry.type == RayTracerOpenCL.oclGeometryType.GEOMETRY_MESH)
+                if (scene_OCL.pObjects[pObjectsCount].surfaceGeometry.geometry.type == RayTracerOpenCL.oclGeometryType.TRI_MESH)
                 {
                     int geoParametersIndex = 0;
                     geoParametersIndex = scene_OCL.pObjects[pObjectsCount].surfaceGeometry.geometry.geoParametersIndex;
@@ -1586,7 +1586,7 @@ namespace InventorGeometry
                     // Feedback channel is the Inventor image
                     var sketch = PictureSketch(occurrence);
                     // Only logged; the detector stays in the live view.
-                    if (sketch != null && sketch.Visible == false && FX64_PictureDecal.Exists(occurrence.Definition as PartComponentDefinition, sketch.Name) == false)
+                    if (sketch != null && sketch.Visible == false && ralneDex.Classes.FX64_PictureDecal.Exists(occurrence.Definition as PartComponentDefinition, sketch.Name) == false)
                         FX64_Utility.Log("Live detectors: the sketch 'Detector' of " + occurrence.Name + " is switched off, its picture is not visible");
                 }
             }
@@ -1741,9 +1741,9 @@ namespace InventorGeometry
                 var light = scene.lights[index];
                 switch (light.posType)
                 {
-                    case RayTracerOpenCL.oclLightPositionType.GRID_UNIFORM: light.posType = RayTracerOpenCL.oclLightPositionType.GRID_JITTERED; break;
-                    case RayTracerOpenCL.oclLightPositionType.DISK_UNIFORM: light.posType = RayTracerOpenCL.oclLightPositionType.DISK_JITTERED; break;
-                    case RayTracerOpenCL.oclLightPositionType.ELLIPSE_UNIFORM: light.posType = RayTracerOpenCL.oclLightPositionType.ELLIPSE_JITTERED; break;
+                    case RayTracerOpenCL.oclLightPositionType.GRID: light.posType = RayTracerOpenCL.oclLightPositionType.GRIDRANDOM; break;
+                    case RayTracerOpenCL.oclLightPositionType.CIRCLEGRID: light.posType = RayTracerOpenCL.oclLightPositionType.CIRCLEGRIDRANDOM; break;
+                    case RayTracerOpenCL.oclLightPositionType.ELLIPSEGRID: light.posType = RayTracerOpenCL.oclLightPositionType.ELLIPSEGRIDRANDOM; break;
                     // Other position types are left unchanged and not written back.
                     default: continue;
                 }
@@ -1930,7 +1930,7 @@ namespace InventorGeometry
                 // 300,000 and 100,000 positions.
                 var rays = Math.Max(minimumPositions, (long)(rayBudget * share / waveCount));
                 // all but random grids lay the positions out on a square grid
-                if (light.posType != RayTracerOpenCL.oclLightPositionType.GRID_RANDOM)
+                if (light.posType != RayTracerOpenCL.oclLightPositionType.RANDOM)
                 {
                     // Rounded down to a square grid: 300,000 becomes 547 x 547 = 299,209, 100,000
                     // becomes 316 x 316 = 99,856, and the minimum of 1024 stays 32 x 32. Random

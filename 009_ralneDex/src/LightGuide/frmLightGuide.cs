@@ -104,7 +104,7 @@ namespace ralneDex.LightGuide
                 var changed = _part != null && LightGuidePart.CurrentCurve(_part) != null;
                 LightGuidePart.Apply(_part, _curve, spec);
                 _curve = null;
-                frmBrowserDialog br = FX64_Utility.FenvoZaApplication.BrowserDialog;
+                frmBrowserDialog br = FX64_Utility.LambdaSpectApplication.BrowserDialog;
                 if (br != null)
                 {
                     br.SaveDocumentData();

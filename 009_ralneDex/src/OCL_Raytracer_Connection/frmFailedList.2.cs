@@ -95,35 +95,35 @@ namespace ralneDex.OCL_Raytracer_Connection
                         FillBoundaryList(item.Boundaries);
                         switch (item.Geometry.GeometryType)
                         {
-                            case Geometry.FaceTypesEnum.BSplineFace:
+                            case Geometry.FaceTypesEnum.BSpline:
                                 this.pgParams.SelectedObject = item.Geometry as BSplineFace;
                                 break;
 
-                            case Geometry.FaceTypesEnum.ConeFace:
+                            case Geometry.FaceTypesEnum.Cone:
                                 this.pgParams.SelectedObject = item.Geometry as Cone;
                                 break;
 
-                            case Geometry.FaceTypesEnum.CylinderFace:
+                            case Geometry.FaceTypesEnum.Cylinder:
                                 this.pgParams.SelectedObject = item.Geometry as Cylinder;
                                 break;
 
-                            case Geometry.FaceTypesEnum.EllipticalConeFace:
+                            case Geometry.FaceTypesEnum.EllipticalCone:
                                 this.pgParams.SelectedObject = item.Geometry as EllipticalCone;
                                 break;
 
-                            case Geometry.FaceTypesEnum.EllipticalCylinderFace:
+                            case Geometry.FaceTypesEnum.EllipticalCylinder:
                                 this.pgParams.SelectedObject = item.Geometry as EllipticalCylinder;
                                 break;
 
-                            case Geometry.FaceTypesEnum.PlaneFace:
+                            case Geometry.FaceTypesEnum.Plane:
                                 this.pgParams.SelectedObject = item.Geometry as Plane;
                                 break;
 
-                            case Geometry.FaceTypesEnum.SphericalFace:
+                            case Geometry.FaceTypesEnum.Sphere:
                                 this.pgParams.SelectedObject = item.Geometry as Sphere;
                                 break;
 
-                            case Geometry.FaceTypesEnum.TorusFace:
+                            case Geometry.FaceTypesEnum.Torus:
                                 this.pgParams.SelectedObject = item.Geometry as Torus;
                                 break;
                         }
@@ -200,7 +200,7 @@ namespace ralneDex.OCL_Raytracer_Connection
 
                 switch (item.GeometryType)
                 {
-                    case Geometry.CurveTypesEnum.BSplineCurve:
+                    case Geometry.CurveTypesEnum.BSpline:
                         lvItem.Tag = item as BSplineCurve;
                         break;
 
@@ -212,7 +212,7 @@ namespace ralneDex.OCL_Raytracer_Connection
                         lvItem.Tag = item as CircularArc;
                         break;
 
-                    case Geometry.CurveTypesEnum.Ellipse:
+                    case Geometry.CurveTypesEnum.EllipseFull:
                         lvItem.Tag = item as EllipseFull;
                         break;
 
@@ -220,7 +220,7 @@ namespace ralneDex.OCL_Raytracer_Connection
                         lvItem.Tag = item as EllipticalArc;
                         break;
 
-                    case Geometry.CurveTypesEnum.InfiniteLine:
+                    case Geometry.CurveTypesEnum.Line:
                         lvItem.Tag = item as Line;
                         break;
 

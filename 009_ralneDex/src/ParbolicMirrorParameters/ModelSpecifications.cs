@@ -158,10 +158,11 @@ namespace ralneDex.ParbolicMirrorParameters
                 if (item.Type == ParameterType.ModelParameter)
                 {
                     parameterNames.Add(item.Name);
-                    // Value hands the number back with dots turned into commas. Angle goes from
-                    // degrees to radians (30 → 0.5236), and every other value is divided by 10
-                    // (50.8 → 5.08).
-                    parameterValues.Add(item.Name == "Angle" ? Double.Parse(item.Value) * Math.PI / 180 : Double.Parse(item.Value) / 10);
+                    // Value hands the number back with dots turned into commas; it is read with the
+                    // dot again, whatever the culture. Angle goes from degrees to radians (30 →
+                    // 0.5236), and every other value is divided by 10 (50.8 → 5.08).
+                    double number = Double.Parse(item.Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                    parameterValues.Add(item.Name == "Angle" ? number * Math.PI / 180 : number / 10);
                 }
                 else if (item.Type == ParameterType.Material && this.Part != null)
                 {

@@ -84,14 +84,14 @@ namespace ralneDex.Polarization
             {
                 Heading(T("Lichtquelle ", Lang.Tr("Light source ")) + _source.Name);
                 cmbType.Items.AddRange(sourceNames);
-                var source = Classes.FX64_Polarization.ReadSource(_source);
+                var stored = Classes.FX64_Polarization.ReadSource(_source);
                 // A stored type missing from SourceTypes selects the first entry instead of
                 // leaving the box empty.
-                cmbType.SelectedIndex = Math.Max(0, Array.IndexOf(Classes.FX64_Polarization.SourceTypes, source.Type));
-                numAngle.Value = Clamp(numAngle, source.Angle);
+                cmbType.SelectedIndex = Math.Max(0, Array.IndexOf(Classes.FX64_Polarization.SourceTypes, stored.Type));
+                numAngle.Value = Clamp(numAngle, stored.Angle);
                 // The degree is stored as a fraction and shown in percent, so 0.5 becomes 50.
                 // Apply divides by 100 again.
-                numDegree.Value = Clamp(numDegree, source.Degree * 100);
+                numDegree.Value = Clamp(numDegree, stored.Degree * 100);
                 Row(T("Polarisation", Lang.Tr("Polarisation")), cmbType);
                 Row(T("Winkel [Grad]", Lang.Tr("Angle [degrees]")), numAngle);
                 Row(T("Polarisationsgrad [%]", Lang.Tr("Degree of polarisation [%]")), numDegree);

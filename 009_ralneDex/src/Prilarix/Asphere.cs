@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Inventor;
 
-using FX64;
 
 namespace ralneDex.Prilarix
 {

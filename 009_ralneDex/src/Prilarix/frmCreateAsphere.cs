@@ -10,7 +10,7 @@ namespace ralneDex.Prilarix
 	/// Form for a curved Fresnel lens with an outer and an optional inner surface; all values are
 	/// in cm and degrees, as the title states.
 	/// </summary>
-	public class frmCreateAsphere : Form
+	public partial class frmCreateAsphere : Form
 	{
 		private IContainer components;
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml.Serialization;
 namespace ralneDex.SolarField
@@ -48,8 +49,8 @@ namespace ralneDex.SolarField
         public double MinRadius;                       // nearest ring radius, 0 = automatic.
         public double ElevationMin;                    // lowest elevation; declarative only.
         public FieldSizing Sizing = FieldSizing.Count;
-        public FieldArrangement Arrangement = FieldArrangement.ByLayer;
-        public HeliostatDisplay Display = HeliostatDisplay.Auto;
+        public FieldArrangement Arrangement = FieldArrangement.Surround;
+        public HeliostatDisplay Display = HeliostatDisplay.Automatic;
         public List<Heliostat> Heliostats = [];
 
         /// <summary>
@@ -58,7 +59,7 @@ namespace ralneDex.SolarField
         public const int PartsLimit = 500;
         /// <summary>True when the heliostats are drawn as images instead of geometry.</summary>
         public bool AsGraphics => Display == HeliostatDisplay.Graphics
-            || (Display == HeliostatDisplay.Auto && Heliostats.Count > PartsLimit);
+            || (Display == HeliostatDisplay.Automatic && Heliostats.Count > PartsLimit);
 
         /// <summary>
         /// Pivot height less the mirror thickness and a 0.1 m gap, never below 0.1 m. Defaults give

@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Windows.Forms;
 using ralneDex;
 
@@ -189,11 +190,11 @@ namespace ralneDex.SolarField
                 if (candidates.Count == 0) continue;
                 settle = solver.Solve(candidates, designTime, cell, 12, cancel);
                 IEnumerable<int> order = Enumerable.Range(0, candidates.Count);
-                // ByLayer fills inner rings first and ranks by coarse power within a ring.
+                // Surround fills inner rings first and ranks by coarse power within a ring.
                 // Otherwise power alone decides.
                 order = f.Arrangement switch
                 {
-                    FieldArrangement.ByLayer => order.OrderBy(i => candidates[i].Ring).ThenByDescending(i => settle.Heliostats[i].Power),
+                    FieldArrangement.Surround => order.OrderBy(i => candidates[i].Ring).ThenByDescending(i => settle.Heliostats[i].Power),
                     _ => order.OrderByDescending(i => settle.Heliostats[i].Power),
                 };
                 ranked = order.ToList();

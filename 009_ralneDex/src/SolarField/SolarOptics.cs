@@ -1,3 +1,4 @@
+using System;
 namespace ralneDex.SolarField
 {
     /// <summary>

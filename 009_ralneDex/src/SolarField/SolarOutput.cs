@@ -43,7 +43,7 @@ namespace ralneDex.SolarField
         /// from <paramref name="options"/> and defaults to the field's video folder.
         /// Returns null when the user cancels; a half-written file is removed.
         /// </summary>
-        internal static string RecordVideo(VideoOptions options, Func<string, double, bool> progress)
+        internal static string RecordVideo(VideoOptions options, Func<string, double, bool> progress = null)
         {
             AssemblyDocument asm; FieldDefinition f;
             asm = Assembly(out f);
@@ -81,7 +81,7 @@ namespace ralneDex.SolarField
                 if (string.IsNullOrEmpty(path))
                     path = Path.Combine(SolarFieldBuilder.OutputFolder("Videos"),
                         frmSolarField.Safe(f.Name) + "_" +
-                        (options.Kind == VideoKind.Day
+                        (options.Kind == SeriesKind.Day
                             ? SolarText.T("Tag_", Lang.Tr("day_")) + options.Date.ToString("yyyy-MM-dd")
                             : SolarText.T("Jahr_", Lang.Tr("year_")) + options.Date.Year) + "_" +
                         DateTime.Now.ToString("HHmmss") + ".mp4");
@@ -108,7 +108,7 @@ namespace ralneDex.SolarField
                     try
                     {
                         camera.Style();
-                        List<SunState> path_ = (options.Kind == VideoKind.Day
+                        List<SunState> path_ = (options.Kind == SeriesKind.Day
                             ? SolarScene.DayPath(f, options.Date)
                             : SolarScene.NoonPath(f, options.Date.Year)).ToList();
                         SolarScene.ShowSunPath(asm, f, path_);

@@ -496,7 +496,7 @@ public sealed class SunGrid
         _declinations = Enumerable.Range(0, declinations).Select(i => -Obliquity + 2 * Obliquity * i / (declinations - 1)).ToArray();
         // Times are mirrored around noon without doubling the 0. The default eight times give −1 …
         // −0.2, 0, 0.2 … 1, which is 15 columns, so 7 declination rows make 105 grid points.
-        _times = times.Reverse().Where(t => t > 0).Select(t => -t).Concat(times).ToArray();
+        _times = times.AsEnumerable().Reverse().Where(t => t > 0).Select(t => -t).Concat(times).ToArray();
     }
 
     /// <summary>More rows at high latitudes, where the sun drags more of its circle along.</summary>

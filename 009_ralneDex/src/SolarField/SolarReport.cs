@@ -238,7 +238,7 @@ namespace ralneDex.SolarField
                 new[] { T("Turm X (Ost) / Y (Nord)", Lang.Tr("Tower X (east) / Y (north)")), N(_f.TowerX, "0.0") + " / " + N(_f.TowerY, "0.0") + " m" },
                 new[] { T("Empfänger (Zylinder)", Lang.Tr("Receiver (cylinder)")), "Ø " + N(_f.ReceiverDiameter, "0.0#") + " × " + N(_f.ReceiverLength, "0.0#") + " m" },
                 new[] { T("Empfängerfläche", Lang.Tr("Receiver area")), N(Math.PI * _f.ReceiverDiameter * _f.ReceiverLength, "0") + " m²" },
-                new[] { T("Anordnung", Lang.Tr("Arrangement")), _f.Arrangement == FieldArrangement.SurroundingReceiver ? T("rundum, ringweise", Lang.Tr("surround, by rings")) : T("beste Wirkungsgrade", Lang.Tr("best efficiencies")) },
+                new[] { T("Anordnung", Lang.Tr("Arrangement")), _f.Arrangement == FieldArrangement.Surround ? T("rundum, ringweise", Lang.Tr("surround, by rings")) : T("beste Wirkungsgrade", Lang.Tr("best efficiencies")) },
                 new[] { T("Abstand zum Turm", Lang.Tr("Distance to the tower")), N(_f.Heliostats.Min(h => Dist(h)), "0") + " – " + N(_f.Heliostats.Max(h => Dist(h)), "0") + " m" },
                 new[] { T("Spiegelfläche / Feldfläche", Lang.Tr("Mirror area / field area")), Percent(_f.MirrorArea * _f.Heliostats.Count / (_f.Width * _f.Length)) },
             });
@@ -263,7 +263,7 @@ namespace ralneDex.SolarField
                 // only X and Y are copied into the new Heliostat. _d.Aimed and
                 // _d.Design.Heliostats must have the same count and order, since both are read
                 // with index i.
-                Vec3 normal = solver.Aim(new Heliostat { X = aimed.X, Y = aimed.Y }, _d.Design.Sun);
+                var normal = solver.Aim(new Heliostat { X = aimed.X, Y = aimed.Y }, _d.Design.Sun);
                 Vec3 edge = normal.Right * (_f.MirrorWidth / 2);
                 // This is the share of the light on the mirror that reaches the receiver, for
                 // example 6 kW / (900 W/m² × 10 m²) = 67 %. It falls back to 0 when the irradiance

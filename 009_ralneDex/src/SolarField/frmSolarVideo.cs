@@ -251,7 +251,7 @@ namespace ralneDex.SolarField
             catch (Exception e)
             {
                 // Failures are logged and shown in the status line, and the dialog stays usable.
-                e.LogException();
+                FX64_Utility.LogException(e);
                 lblStatus.Text = e.Message;
             }
             finally
@@ -281,7 +281,7 @@ namespace ralneDex.SolarField
             catch (Exception e)
             {
                 // A missing player or file is only logged.
-                e.LogException();
+                FX64_Utility.LogException(e);
             }
         }
 

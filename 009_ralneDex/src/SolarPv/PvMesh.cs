@@ -1,3 +1,4 @@
+using System.IO;
 using System.Drawing;
 using ralneDex.SolarField;
 
@@ -360,7 +361,7 @@ public sealed class PvDrawing
         var span = mount.Across * f.ModuleAcross;
         // This is the drop from the table centre to the mount base, used under roof tables. For
         // fixed and east-west mounts, half the slanted span is added; a span of 4 at 30° adds 1.
-        double lift = f.Mount == PvMount.FixedTilt || f.Mount == PvMount.EastWest
+        double lift = f.Mount == PvMount.Fixed || f.Mount == PvMount.EastWest
             ? mount.Height + span / 2 * Math.Sin(mount.Tilt * Math.PI / 180) : mount.Height;
         foreach (var table in f.Tables)
         {

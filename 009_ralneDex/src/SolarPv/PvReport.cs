@@ -202,7 +202,7 @@ namespace ralneDex.SolarPv
                 rows.Add(new[] { T("Größter Winkel", Lang.Tr("Largest angle")), N(m.MaxAngle, "0") + "°" + (_f.Mount == PvMount.SingleAxis ? (m.Backtracking ? T(", mit Rückführung", Lang.Tr(", with backtracking")) : T(", ohne Rückführung", Lang.Tr(", without backtracking"))) : "") });
             }
             rows.Add(new[] { T("Reihenabstand", Lang.Tr("Row pitch")), N(m.Pitch, "0.00") + " m" });
-            if (_f.Site == PvSite.Field)
+            if (_f.Site == PvSite.Ground)
             {
                 rows.Add(new[] { T("Fläche / Hang", Lang.Tr("Area / slope")), N(_f.Width, "0.#") + " × " + N(_f.Length, "0.#") + " m / " + N(_f.Slope, "0.#") + "°" });
             }

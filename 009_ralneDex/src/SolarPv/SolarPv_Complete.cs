@@ -250,7 +250,7 @@ namespace ralneDex.SolarPv {
 			string folder = PvBuilder.OutputFolder(FX64_Utility.T("Ergebnisse", Lang.Tr("Results")));
 			string prefix = System.IO.Path.Combine(folder,
 				local.AddHours(f.UtcOffset).ToString("yyyy-MM-dd_HHmm"));
-			PvPictures.Save(prefix, f, i);
+			PvPictures.Save(prefix, f, i, null);
 			return "{\"ok\":true," + Result(f, i)
 				+ ",\"align_s\":" + N(aligned)
 				+ ",\"solve_s\":" + N(solved)
@@ -269,8 +269,8 @@ namespace ralneDex.SolarPv {
 			options.Date = PvOutput.VideoDate(f);
 			// The defaults are set before Apply, so the JSON can override the date and the
 			// viewpoint.
-			options.View = f.Site == PvSite.Field
-				? SolarViewpoint.Worm : SolarViewpoint.Building;
+			options.View = f.Site == PvSite.Ground
+				? SolarViewpoint.CloseUp : SolarViewpoint.Current;
 			Apply(options, json);
 			var clock = Stopwatch.StartNew();
 			string file = PvOutput.RecordVideo(options);
@@ -467,7 +467,7 @@ namespace ralneDex.SolarPv {
         public PvDisplay Display;
         public bool AsGraphics {
             get { return Display == PvDisplay.Graphics
-                || (Display == PvDisplay.Auto && Tables.Count > PartsLimit); } }
+                || (Display == PvDisplay.Automatic && Tables.Count > PartsLimit); } }
         public DateTime DesignTimeUtc()
         {
             // Both branches give UTC. For example, TimeOfDay 12 with UtcOffset 2 gives 10:00 UTC.
@@ -479,7 +479,7 @@ namespace ralneDex.SolarPv {
         public double Ground(double x, double y)
         {
             // On roofs and flat fields the terrain height is 0.
-            if (Site != PvSite.Field || Slope == 0) return 0;
+            if (Site != PvSite.Ground || Slope == 0) return 0;
             double a = SlopeAzimuth * Math.PI / 180.0;
             // The ground falls toward SlopeAzimuth. A point 10 m in that direction on a 10° slope
             // lies 10 × tan 10° ≈ 1.76 m lower.
@@ -491,7 +491,7 @@ namespace ralneDex.SolarPv {
             double a = SlopeAzimuth * Math.PI / 180.0;
             // On roofs the slope counts as zero, so the normal is (0, 0, 1). On a field it leans
             // toward SlopeAzimuth, matching Ground.
-            double s = (Site == PvSite.Field ? Slope : 0) * Math.PI / 180.0;
+            double s = (Site == PvSite.Ground ? Slope : 0) * Math.PI / 180.0;
             return new Vec3(Math.Sin(s) * Math.Sin(a), Math.Sin(s) * Math.Cos(a),
                             Math.Cos(s));
         }
@@ -505,7 +505,7 @@ namespace ralneDex.SolarPv {
             PvMounting m = Mounting;
             if (Math.Abs(Latitude) > 89 || Math.Abs(Longitude) > 180)
                 return T("Breite höchstens ±89°, Länge höchstens ±180°.", Lang.Tr("Latitude up to ±89°, longitude up to ±180°."));
-            if (Site == PvSite.Field && (Width <= 5 || Length <= 5 || Width > 5000 || Length > 5000))
+            if (Site == PvSite.Ground && (Width <= 5 || Length <= 5 || Width > 5000 || Length > 5000))
                 return T("Feldmaße zwischen 5 und 5000 m.", Lang.Tr("Field dimensions between 5 and 5000 m."));
             if (Site == PvSite.Roof && Surfaces.Count == 0)
                 return T("Bitte zuerst Dachflächen auswählen.", Lang.Tr("Please select roof faces first."));

@@ -35,7 +35,7 @@ public struct PvFrame
 
 public enum PvMount
 {
-   FixedRows,
+   Fixed,
    EastWest,
    SingleAxis,
    DualAxis

@@ -158,7 +158,7 @@ namespace ralneDex.SolarPv
 			Number("numAcross", SolarText.T("Module quer je Tisch", Lang.Tr("Modules across per table")), 1, 12, 0, d => d.Mounting.Across, (d, v) => d.Mounting.Across = (int)v);
 			Number("numAlong", SolarText.T("Module längs je Tisch", Lang.Tr("Modules along per table")), 1, 120, 0, d => d.Mounting.Along, (d, v) => d.Mounting.Along = (int)v);
 			Number("numTilt", SolarText.T("Neigung (°)", Lang.Tr("Tilt (°)")), 0, 90, 1, d => d.Mounting.Tilt, (d, v) => d.Mounting.Tilt = v, d => !d.Tracking);
-			Check("chkAutoTilt", SolarText.T("Neigung nach Ertrag", Lang.Tr("Tilt by yield")), "", d => d.AutoTilt, (d, v) => d.AutoTilt = v, d => d.Mount == PvMount.FixedRows && ground(d));
+			Check("chkAutoTilt", SolarText.T("Neigung nach Ertrag", Lang.Tr("Tilt by yield")), "", d => d.AutoTilt, (d, v) => d.AutoTilt = v, d => d.Mount == PvMount.Fixed && ground(d));
 			Number("numAzimuth", SolarText.T("Ausrichtung bzw. Achse (° Azimut)", Lang.Tr("Facing or axis (° azimuth)")), -90, 360, 0, d => d.Mounting.Azimuth, (d, v) => d.Mounting.Azimuth = v, d => d.Mount != PvMount.DualAxis);
 			Number("numPitch", SolarText.T("Reihenabstand (m)", Lang.Tr("Row pitch (m)")), 0.3M, 100, 2, d => d.Mounting.Pitch, (d, v) => d.Mounting.Pitch = v);
 			Number("numAutoPitch", SolarText.T("Abstand: Schatten höchstens (%, 0 = fest)", Lang.Tr("Pitch: shading at most (%, 0 = fixed)")), 0, 30, 1, d => d.AutoPitchLoss, (d, v) => d.AutoPitchLoss = v, d => ground(d) && d.Mount != PvMount.DualAxis);

@@ -4,15 +4,13 @@ namespace ralneDex.Wpf
     /// A small window for source-built dialogs, colored by the shared desktop dictionaries.
     /// Keyboard input from Inventor is forwarded to the hosted view while the window is active.
     /// </summary>
-    internal class WpfDialog : iLLumina.TORDARIX_Controls.TORDARIX_WindowsForm
+    internal class WpfDialog : FX64_Controls.FX64_WindowsForm
     {
         private readonly System.Windows.Forms.Integration.ElementHost _host =
             new System.Windows.Forms.Integration.ElementHost { Dock = System.Windows.Forms.DockStyle.Fill };
 
         protected WpfDialog()
         {
-            FadeInAnimation = 0;
-            FadeOutAnimation = 0;
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             MinimizeBox = false;
             ShowInTaskbar = false;
@@ -31,7 +29,7 @@ namespace ralneDex.Wpf
         {
             // The theme is merged into the view's own resources. Background and Foreground are
             // resource references, so they resolve against that theme.
-            view.Resources.MergedDictionaries.Add(new LsTheme(TORDARIX_Controls.TORDARIX_DarkTheme.IsDark));
+            view.Resources.MergedDictionaries.Add(new LsTheme(FX64_Controls.FX64_DarkTheme.IsDark));
             view.SetResourceReference(System.Windows.Controls.Control.BackgroundProperty, "Ls.Window");
             view.SetResourceReference(System.Windows.Controls.Control.ForegroundProperty, "Ls.Text");
             view.FontFamily = new System.Windows.Media.FontFamily("Segoe UI");

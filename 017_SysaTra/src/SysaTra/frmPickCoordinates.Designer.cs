@@ -34,8 +34,8 @@ namespace SysaTra
             this.radColor = new System.Windows.Forms.RadioButton();
             this.lblPoint2 = new System.Windows.Forms.Label();
             this.lblPoint1 = new System.Windows.Forms.Label();
-            this.cmdCancel = new TORDARIX_ButtonMiddle();
-            this.cmdOK = new TORDARIX_ButtonMiddle();
+            this.cmdCancel = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmdOK = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.pnlImageContainer = new System.Windows.Forms.PictureBox();
             this.lblCurrent = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.pnlImageContainer)).BeginInit();
@@ -188,8 +188,8 @@ namespace SysaTra
         }
 
         #endregion
-        private TORDARIX_ButtonMiddle cmdOK;
-        private TORDARIX_ButtonMiddle cmdCancel;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdOK;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdCancel;
         private System.Windows.Forms.Label lblPoint1;
         private System.Windows.Forms.Label lblPoint2;
         private System.Windows.Forms.RadioButton radColor;

@@ -32,31 +32,31 @@ namespace SysaTra
             this.tabQuery = new System.Windows.Forms.TabControl();
             this.tabNumbers = new System.Windows.Forms.TabPage();
             this.txtLimit = new System.Windows.Forms.TextBox();
-            this.tordaRix_GroupBox4 = new SysaTra.TORDARIX_GroupBox();
-            this.numPercent = new SysaTra.TORDARIX_NumericBox();
+            this.tordaRix_GroupBox4 = new SysaTra.FX64_GroupBox();
+            this.numPercent = new SysaTra.FX64_NumericBox();
             this.radFixed = new System.Windows.Forms.RadioButton();
             this.radPercentage = new System.Windows.Forms.RadioButton();
-            this.numFixed = new SysaTra.TORDARIX_NumericBox();
-            this.tordaRix_GroupBox3 = new SysaTra.TORDARIX_GroupBox();
+            this.numFixed = new SysaTra.FX64_NumericBox();
+            this.tordaRix_GroupBox3 = new SysaTra.FX64_GroupBox();
             this.radSequence = new System.Windows.Forms.RadioButton();
             this.radRandom = new System.Windows.Forms.RadioButton();
-            this.tordaRix_GroupBox2 = new SysaTra.TORDARIX_GroupBox();
+            this.tordaRix_GroupBox2 = new SysaTra.FX64_GroupBox();
             this.radRays = new System.Windows.Forms.RadioButton();
             this.radSegments = new System.Windows.Forms.RadioButton();
             this.tabDetectorPixel = new System.Windows.Forms.TabPage();
             this.radArea = new System.Windows.Forms.RadioButton();
             this.radPixel = new System.Windows.Forms.RadioButton();
-            this.tordaRix_GroupBox1 = new SysaTra.TORDARIX_GroupBox();
-            this.cmdPick = new SysaTra.TORDARIX_ButtonMiddle();
+            this.tordaRix_GroupBox1 = new SysaTra.FX64_GroupBox();
+            this.cmdPick = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.pnlX2Y2 = new System.Windows.Forms.Panel();
             this.label10 = new System.Windows.Forms.Label();
             this.label11 = new System.Windows.Forms.Label();
-            this.numY2 = new SysaTra.TORDARIX_NumericBox();
-            this.numX2 = new SysaTra.TORDARIX_NumericBox();
+            this.numY2 = new SysaTra.FX64_NumericBox();
+            this.numX2 = new SysaTra.FX64_NumericBox();
             this.label9 = new System.Windows.Forms.Label();
             this.label8 = new System.Windows.Forms.Label();
-            this.numY1 = new SysaTra.TORDARIX_NumericBox();
-            this.numX1 = new SysaTra.TORDARIX_NumericBox();
+            this.numY1 = new SysaTra.FX64_NumericBox();
+            this.numX1 = new SysaTra.FX64_NumericBox();
             this.chkHighlightDetector_DetectorPixel = new System.Windows.Forms.CheckBox();
             this.label7 = new System.Windows.Forms.Label();
             this.cmbDetectors_DetectorPixel = new System.Windows.Forms.ComboBox();
@@ -79,27 +79,27 @@ namespace SysaTra
             this.label1 = new System.Windows.Forms.Label();
             this.cmbDetectors_CustomSQL = new System.Windows.Forms.ComboBox();
             this.txtSQL = new System.Windows.Forms.TextBox();
-            this.cmbStatusIDs = new SysaTra.TORDARIX_ButtonMiddle();
-            this.cmdFaceID = new SysaTra.TORDARIX_ButtonMiddle();
-            this.cmdLightsourcesID = new SysaTra.TORDARIX_ButtonMiddle();
-            this.cmbSpectrumWaveIDs = new SysaTra.TORDARIX_ButtonMiddle();
-            this.cmdWaveID = new SysaTra.TORDARIX_ButtonMiddle();
-            this.cmdMaterialID = new SysaTra.TORDARIX_ButtonMiddle();
-            this.cmdDetectorID = new SysaTra.TORDARIX_ButtonMiddle();
+            this.cmbStatusIDs = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmdFaceID = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmdLightsourcesID = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmbSpectrumWaveIDs = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmdWaveID = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmdMaterialID = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
+            this.cmdDetectorID = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.tabResult = new System.Windows.Forms.TabControl();
             this.tabInventor = new System.Windows.Forms.TabPage();
-            this.cmdShowInInventor = new SysaTra.TORDARIX_ButtonMiddle();
+            this.cmdShowInInventor = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.tabOpenGL = new System.Windows.Forms.TabPage();
             this.chkBrowser = new System.Windows.Forms.CheckBox();
             this.trvBrowser = new System.Windows.Forms.TreeView();
             this.lblQueryResults_Model = new System.Windows.Forms.Label();
             this.chkWireframe = new System.Windows.Forms.CheckBox();
             this.chkShaded = new System.Windows.Forms.CheckBox();
-            this.cmdShowInControl = new SysaTra.TORDARIX_ButtonMiddle();
+            this.cmdShowInControl = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.ctlOpenGL = new CustomControls.OpenGLDisplay();
             this.tabDatagrid = new System.Windows.Forms.TabPage();
             this.lblQueryResults_Table = new System.Windows.Forms.Label();
-            this.cmdFillList = new SysaTra.TORDARIX_ButtonMiddle();
+            this.cmdFillList = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.dgvTableDisplay = new System.Windows.Forms.DataGridView();
             this.tabQuery.SuspendLayout();
             this.tabNumbers.SuspendLayout();
@@ -191,7 +191,7 @@ namespace SysaTra
             this.numPercent.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.numPercent.UseMinMaxValue = false;
             this.numPercent.Value = 10D;
-            this.numPercent.ValueRestriction = SysaTra.TORDARIX_NumericBox.NumberValidationEnum.PercentValue;
+            this.numPercent.ValueRestriction = SysaTra.FX64_NumericBox.NumberValidationEnum.PercentValue;
             this.numPercent.TextChanged += new System.EventHandler(this.numPercent_TextChanged);
             // 
             // radFixed
@@ -235,7 +235,7 @@ namespace SysaTra
             this.numFixed.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.numFixed.UseMinMaxValue = false;
             this.numFixed.Value = 1000D;
-            this.numFixed.ValueRestriction = SysaTra.TORDARIX_NumericBox.NumberValidationEnum.PositiveNonZero;
+            this.numFixed.ValueRestriction = SysaTra.FX64_NumericBox.NumberValidationEnum.PositiveNonZero;
             this.numFixed.TextChanged += new System.EventHandler(this.numFixed_TextChanged);
             // 
             // tordaRix_GroupBox3
@@ -435,7 +435,7 @@ namespace SysaTra
             this.numY2.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.numY2.UseMinMaxValue = true;
             this.numY2.Value = 0D;
-            this.numY2.ValueRestriction = SysaTra.TORDARIX_NumericBox.NumberValidationEnum.PositiveOrZero;
+            this.numY2.ValueRestriction = SysaTra.FX64_NumericBox.NumberValidationEnum.PositiveOrZero;
             // 
             // numX2
             // 
@@ -454,7 +454,7 @@ namespace SysaTra
             this.numX2.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.numX2.UseMinMaxValue = true;
             this.numX2.Value = 0D;
-            this.numX2.ValueRestriction = SysaTra.TORDARIX_NumericBox.NumberValidationEnum.PositiveOrZero;
+            this.numX2.ValueRestriction = SysaTra.FX64_NumericBox.NumberValidationEnum.PositiveOrZero;
             // 
             // label9
             // 
@@ -491,7 +491,7 @@ namespace SysaTra
             this.numY1.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.numY1.UseMinMaxValue = true;
             this.numY1.Value = 0D;
-            this.numY1.ValueRestriction = SysaTra.TORDARIX_NumericBox.NumberValidationEnum.PositiveOrZero;
+            this.numY1.ValueRestriction = SysaTra.FX64_NumericBox.NumberValidationEnum.PositiveOrZero;
             // 
             // numX1
             // 
@@ -510,7 +510,7 @@ namespace SysaTra
             this.numX1.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.numX1.UseMinMaxValue = true;
             this.numX1.Value = 0D;
-            this.numX1.ValueRestriction = SysaTra.TORDARIX_NumericBox.NumberValidationEnum.PositiveOrZero;
+            this.numX1.ValueRestriction = SysaTra.FX64_NumericBox.NumberValidationEnum.PositiveOrZero;
             // 
             // chkHighlightDetector_DetectorPixel
             // 
@@ -1141,32 +1141,32 @@ namespace SysaTra
         private System.Windows.Forms.DataGridView dgvTableDisplay;
         private System.Windows.Forms.TabPage tabOpenGL;
         private CustomControls.OpenGLDisplay ctlOpenGL;
-        private TORDARIX_ButtonMiddle cmdFillList;
-        private TORDARIX_ButtonMiddle cmdShowInControl;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdFillList;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdShowInControl;
         private System.Windows.Forms.CheckBox chkWireframe;
         private System.Windows.Forms.CheckBox chkShaded;
         private System.Windows.Forms.Label lblQueryResults_Model;
         private System.Windows.Forms.TabControl tabQuery;
         private System.Windows.Forms.TabPage tabCustomSQL;
         private System.Windows.Forms.CheckBox chkHightlightFaces;
-        private TORDARIX_ButtonMiddle cmdFaceID;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdFaceID;
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.ComboBox cmbFaces;
         private System.Windows.Forms.CheckBox chkHightlightLightsource;
-        private TORDARIX_ButtonMiddle cmdLightsourcesID;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdLightsourcesID;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.ComboBox cmbLightsources;
-        private TORDARIX_ButtonMiddle cmbSpectrumWaveIDs;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmbSpectrumWaveIDs;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.ComboBox cmbSpectrums;
-        private TORDARIX_ButtonMiddle cmdWaveID;
-        private TORDARIX_ButtonMiddle cmdMaterialID;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdWaveID;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdMaterialID;
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.ComboBox cmbWavelength;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.ComboBox cmbMaterial;
         private System.Windows.Forms.CheckBox chkHighlightDetector_CustomSQL;
-        private TORDARIX_ButtonMiddle cmdDetectorID;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdDetectorID;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.ComboBox cmbDetectors_CustomSQL;
         private System.Windows.Forms.TextBox txtSQL;
@@ -1174,39 +1174,39 @@ namespace SysaTra
         private System.Windows.Forms.ComboBox cmbDetectors_DetectorPixel;
         private System.Windows.Forms.CheckBox chkHighlightDetector_DetectorPixel;
         private System.Windows.Forms.Label label7;
-        private TORDARIX_NumericBox numY1;
-        private TORDARIX_NumericBox numX1;
+        private FX64_NumericBox numY1;
+        private FX64_NumericBox numX1;
         private System.Windows.Forms.Label label9;
         private System.Windows.Forms.Label label8;
-        private TORDARIX_GroupBox tordaRix_GroupBox1;
+        private FX64_GroupBox tordaRix_GroupBox1;
         private System.Windows.Forms.RadioButton radArea;
         private System.Windows.Forms.RadioButton radPixel;
-        private TORDARIX_ButtonMiddle cmdPick;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdPick;
         private System.Windows.Forms.Panel pnlX2Y2;
         private System.Windows.Forms.Label label10;
         private System.Windows.Forms.Label label11;
-        private TORDARIX_NumericBox numY2;
-        private TORDARIX_NumericBox numX2;
+        private FX64_NumericBox numY2;
+        private FX64_NumericBox numX2;
         private System.Windows.Forms.Label label12;
         private System.Windows.Forms.ComboBox cmbStatus;
-        private TORDARIX_ButtonMiddle cmbStatusIDs;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmbStatusIDs;
         private System.Windows.Forms.CheckBox chkBrowser;
         private System.Windows.Forms.TreeView trvBrowser;
         private System.Windows.Forms.TabPage tabNumbers;
-        private TORDARIX_GroupBox tordaRix_GroupBox4;
-        private TORDARIX_NumericBox numPercent;
+        private FX64_GroupBox tordaRix_GroupBox4;
+        private FX64_NumericBox numPercent;
         private System.Windows.Forms.RadioButton radFixed;
         private System.Windows.Forms.RadioButton radPercentage;
-        private TORDARIX_NumericBox numFixed;
-        private TORDARIX_GroupBox tordaRix_GroupBox3;
+        private FX64_NumericBox numFixed;
+        private FX64_GroupBox tordaRix_GroupBox3;
         private System.Windows.Forms.RadioButton radSequence;
         private System.Windows.Forms.RadioButton radRandom;
-        private TORDARIX_GroupBox tordaRix_GroupBox2;
+        private FX64_GroupBox tordaRix_GroupBox2;
         private System.Windows.Forms.RadioButton radRays;
         private System.Windows.Forms.RadioButton radSegments;
         private System.Windows.Forms.Label lblQueryResults_Table;
         private System.Windows.Forms.TextBox txtLimit;
         private System.Windows.Forms.TabPage tabInventor;
-        private TORDARIX_ButtonMiddle cmdShowInInventor;
+        private ralneDex.FX64_Controls.FX64_ButtonMiddle cmdShowInInventor;
     }
 }

@@ -5,11 +5,8 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using SysaTra.ImportData.Tools;
-using TORDARIX_Tools.Resources;
 using GeometryDefinitions;
-using GeometryDefinitions.MathHelper;
-using ImportGeometry.Translation;
+using static ImportGeometry.Translation;
 using RayStorage;
 using RayTracerOpenCL;
 using RayTracerOpenCL.OCLDouble;
@@ -688,12 +685,12 @@ namespace SysaTra
             string SQLOUT = "";
             if (radPixel.Checked)
             {
-                dt = rayData.RaysHitDetectorPixel(faceOj, detector, (int)numX1.Value, (int)numY1.Value, ref SQLOUT);
+                dt = rayData.RaysHitDetectorPixel(faceOj, detector, (int)numX1.Value, (int)numY1.Value, out SQLOUT);
 
             }
             else if (radArea.Checked)
             {
-                dt = rayData.RaysHitDetectorArea(faceOj, detector, (int)numX1.Value, (int)numY1.Value, (int)numX2.Value, (int)numY2.Value, ref SQLOUT);
+                dt = rayData.RaysHitDetectorArea(faceOj, detector, (int)numX1.Value, (int)numY1.Value, (int)numX2.Value, (int)numY2.Value, out SQLOUT);
             }
             // The SQL built by the storage class is shown, so it can be inspected or edited on the
             // custom SQL tab.
@@ -1094,7 +1091,7 @@ namespace SysaTra
             if (raycountLimit > -1)
             {
                 // Every segment row of each sampled ray is returned.
-                sql = "SELECT * FROM TRays WHERE rayID in (SELECT rayID FROM TRays ORDER BY RANDOM() LIMIT " + raycountLimit + ")";
+                sql = LimitedRaysQuery();
                 dt = rayData.ExecuteSQL(sql);
             }
             else
@@ -1188,15 +1185,16 @@ namespace SysaTra
         private void ShowInInventor(ref List<double> coords, ref List<long> waveIDs, Assembly geometry)
         {
             byte[] deceterbyte;
-            List<KeyValuePair<int, byte[]>> colorLookup = new List<KeyValuePair<int, byte[]>>();
+            List<System.Collections.Generic.KeyValuePair<int, byte[]>> colorLookup = new List<System.Collections.Generic.KeyValuePair<int, byte[]>>();
             int i = 0;
             // The colour table key is the position of the wavelength in AllWavelengths. This is
             // the same index the wavelength combo box uses as waveID.
             foreach (double sd in geometry.AllWavelengths)
             {
                 double wavelength = (double)(sd);
-                deceterbyte = TORDARIX_SpectralColor.GetRGBFromSingleWavelength(wavelength);
-                colorLookup.Add(new KeyValuePair<int, byte[]>(i, deceterbyte));
+                var waveColor = ralneDex.TORDARIX_SpectralColor.GetColorFromSingleWavelength(wavelength);
+                deceterbyte = new byte[] { waveColor.R, waveColor.G, waveColor.B };
+                colorLookup.Add(new System.Collections.Generic.KeyValuePair<int, byte[]>(i, deceterbyte));
                 i++;
             }
 

@@ -87,7 +87,7 @@ namespace ralneDex.Browser.Hosting
 			Window = app.UserInterfaceManager.DockableWindows.Add(clientId, internalName, title);
 			Window.ShowVisibilityCheckBox = true;
 			// The hwnd exists once HwndSource is constructed, so it can be handed over here.
-			Window.AddChild(_source.Handle);
+			Window.AddChild(_source.Handle.ToInt64());
 			Window.SetMinimumSize(200, 300);
 
 			// Where it docks the first time; Inventor remembers the rest.

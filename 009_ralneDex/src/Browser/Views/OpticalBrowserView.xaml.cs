@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using ralneDex.Browser.Models;
 using ralneDex.Wpf;
 using Brushes = System.Windows.Media.Brushes;
 using Color = System.Windows.Media.Color;

@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.Reflection;
 
 using ralneDex.Dialogs;
-using iLLumina.TORDARIX_InventorTypeWrapper;
 using OpticData;
 
 namespace ralneDex.Classes.Serialization
@@ -397,7 +396,7 @@ namespace ralneDex.Classes.Serialization
                 {
                     string id = r.ReadString();
                     string path = r.ReadString();
-                    step.GpuDetectorData.Add(new TORDARIX_SimulationResultData.TORDARIX_DetectorImage(id, path));
+                    step.GpuDetectorData.Add(new TORDARIX_SimulationResultData.FX64_DetectorImage(id, path));
                 }
             }
 
@@ -407,7 +406,7 @@ namespace ralneDex.Classes.Serialization
                 {
                     string id = r.ReadString();
                     string path = r.ReadString();
-                    step.CpuDetectorData.Add(new TORDARIX_SimulationResultData.TORDARIX_DetectorImage(id, path));
+                    step.CpuDetectorData.Add(new TORDARIX_SimulationResultData.FX64_DetectorImage(id, path));
                 }
             }
 
@@ -475,7 +474,7 @@ namespace ralneDex.Classes.Serialization
             sp.RelativePower = r.ReadDouble();
             sp.UseOverrideColor = r.ReadBoolean();
             if (r.ReadBoolean())
-                sp.OverrideColor = new TORDARIX_Color(r.ReadInt32(), r.ReadInt32(), r.ReadInt32());
+                sp.OverrideColor = new FX64_Color(r.ReadInt32(), r.ReadInt32(), r.ReadInt32());
             sp.IsCustomSpectrum = r.ReadBoolean();
             sp.IsDeleted = r.ReadBoolean();
 

@@ -1,9 +1,9 @@
-using ralneDex.Classes.FX64_Bitmap;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using ElnoNo;
+using FX64_Detector;
 
 namespace ralneDex.Controls.DetectorControls
 {

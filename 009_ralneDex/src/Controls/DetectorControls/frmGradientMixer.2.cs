@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ralneDex.FX64_Controls;
 using System.Drawing.Drawing2D;
 using ralneDex.Properties;
-using ElnoNormation;
 
 namespace ralneDex.Controls.DetectorControls
 {
@@ -17,7 +16,7 @@ namespace ralneDex.Controls.DetectorControls
     /// </summary>
     public class PlotValueGradient
     {
-        private byte[] selectedImage = FX64_Serialization.writeByteArray<Bitmap>(Resources.HeatSpectrum);
+        private byte[] selectedImage = FX64_Serialization.writeByteArray<Bitmap>(Properties.Resources.HeatSpectrum);
 
         public byte[] SelectedImage
         {
@@ -204,12 +203,12 @@ namespace ralneDex.Controls.DetectorControls
 
             }
 
-            Bitmap heat = Resources.HeatSpectrum;
+            Bitmap heat = Properties.Resources.HeatSpectrum;
             heat.RotateFlip(RotateFlipType.Rotate90FlipNone);
             this.pnlHeatmap.BackgroundImage = heat;
 
             // This is turned like the custom preview so the panel shows the scale horizontally.
-            Bitmap intensity = Resources.HeatColorScale;
+            Bitmap intensity = Properties.Resources.HeatColorScale;
             intensity.RotateFlip(RotateFlipType.Rotate90FlipNone);
             this.pnlIntensity.BackgroundImage = intensity;
         }
@@ -331,12 +330,12 @@ namespace ralneDex.Controls.DetectorControls
             }
             else if (this.radHeat.Checked)
             {
-                b = Resources.HeatSpectrum;
+                b = Properties.Resources.HeatSpectrum;
                 chkNr = 1;
             }
             else if (this.radIntensity.Checked)
             {
-                b = Resources.HeatColorScale;
+                b = Properties.Resources.HeatColorScale;
                 chkNr = 2;
             }
 

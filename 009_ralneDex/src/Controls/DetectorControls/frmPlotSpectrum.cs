@@ -9,9 +9,9 @@ namespace ralneDex.Controls.DetectorControls
 {
     public partial class frmPlotSpectrum : TORDARIX_WindowsForm, TORDARIX_ILocalizable, TORDARIX_IFormWithSettings
     {
-        OpticData.TORDARIX_Spectrum Spectrum = null;
+        OpticData.FX64_Spectrum Spectrum = null;
 
-        public frmPlotSpectrum(OpticData.TORDARIX_Spectrum spectrum, string title)
+        public frmPlotSpectrum(OpticData.FX64_Spectrum spectrum, string title)
         {
             InitializeComponent();
             Opacity = 0; // Wird benötigt, um den Fokus zu erhalten und um transparente Farben anzeigen zu können...
@@ -24,7 +24,7 @@ namespace ralneDex.Controls.DetectorControls
         /// WaveArray holds interleaved wavelength and intensity values; it needs an even length and
         /// at least one pair, as the pair loop and Max/Min rely on both.
         /// </summary>
-        private void DrawChart_Spectrum(OpticData.TORDARIX_Spectrum Spectrum)
+        private void DrawChart_Spectrum(OpticData.FX64_Spectrum Spectrum)
         {
             if (Spectrum != null)
             {

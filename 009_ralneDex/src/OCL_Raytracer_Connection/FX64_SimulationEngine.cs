@@ -1,0 +1,26 @@
+global using TORDARIX_SimulationEngine = ralneDex.FX64_SimulationEngine;
+
+namespace ralneDex
+{
+    /// <summary>
+    /// The engine a simulation runs on: the GPU ray tracer when an OpenCL device is there, else
+    /// the CPU simulation. The choice is made once per session and shown, not picked by the user.
+    /// </summary>
+    internal static class FX64_SimulationEngine
+    {
+        static bool? usesGpu;
+
+        internal static bool UsesGpu => usesGpu ??= OpenCLTemplate.CLCalc.IsGpuAvailable();
+
+        internal static string Description(bool german) => UsesGpu
+            ? (german ? "Rechnet mit: Grafikkarte (GPU)" : Lang.Tr("Calculates on: graphics card (GPU)"))
+            : (german ? "Rechnet mit: Prozessor (CPU)" : Lang.Tr("Calculates on: processor (CPU)"));
+
+        /// <summary>Writes the engine into the simulation settings (OclSim).</summary>
+        internal static void ApplyTo(FX64_LightSimSettings settings)
+        {
+            if (settings != null)
+                settings.OclSim = UsesGpu;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using ralneDex.Catalog;
+using Xunit;
+
+namespace Tests.RalneDexModules
+{
+    public class CatalogTests
+    {
+        static string Shipped => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Catalog", "Thorlabs.tsv");
+
+        // The job's table: the shipped lenses load, the cemented one with its second element,
+        // and each gives a profile that fits its diameter.
+        [Fact]
+        public void ShippedLensTableLoadsWithItsElements()
+        {
+            var lenses = CatalogLens.Load(Shipped);
+            Assert.Equal(3, lenses.Count);
+            CatalogLens achromat = lenses.Single(l => l.PartNumber == "AC254-100-A");
+            Assert.Equal(2, achromat.ElementCount);
+            Assert.Equal(6.5, achromat.TotalThickness, 9);
+            Assert.Equal("N-SF6HT", achromat.More[0].Glass);
+            foreach (CatalogLens lens in lenses)
+            {
+                Assert.True(LensProfile.TryBuild(lens, out LensProfile profile, out string error), error);
+                Assert.False(profile.IsBall);
+                Assert.True(profile.Segments.Max(s => Math.Max(s.Y0, s.Y1)) <= lens.Diameter / 2 + 1e-9);
+            }
+        }
+
+        [Fact]
+        public void RowsThatCannotBeMadeAreLeftOutAndAMissingColumnIsRefused()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                string[] lines = File.ReadAllLines(Shipped);
+                File.WriteAllLines(file, new[]
+                {
+                    lines[0],
+                    lines[1].Replace("N-BK7", ""),                     // no glass
+                    lines[2].Replace("\t25.4\t", "\t0\t"),             // no diameter
+                    lines[3].Replace("N-SF6HT", ""),                   // an element without glass
+                    lines[1],
+                });
+                Assert.Single(CatalogLens.Load(file));
+                File.WriteAllLines(file, new[] { lines[0].Replace("Glas\t", "Material\t"), lines[1] });
+                Assert.Throws<InvalidDataException>(() => CatalogLens.Load(file));
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void ABallIsOneArcAcrossBothSurfaces()
+        {
+            var ball = new CatalogLens { PartNumber = "B", Diameter = 5, Thickness = 5, Radius1 = 2.5, Radius2 = -2.5, Glass = "N-BK7", Shape = CatalogLens.Ball };
+            Assert.True(LensProfile.TryBuild(ball, out LensProfile profile, out _));
+            Assert.True(profile.IsBall);
+            Assert.Single(profile.Segments);
+        }
+    }
+}

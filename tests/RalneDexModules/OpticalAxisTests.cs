@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using Inventor;
+using ralneDex;
+using ralneDex.Optics;
+using Xunit;
+
+namespace Tests.RalneDexModules
+{
+    public class OpticalAxisTests
+    {
+        readonly AssemblyDocument asm;
+
+        public OpticalAxisTests()
+        {
+            FX64_Utility.InvApp = Inventor.Application.Current;
+            asm = (AssemblyDocument)Inventor.Application.Current.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+        }
+
+        static double Dot(UnitVector n, double[] d) => n.X * d[0] + n.Y * d[1] + n.Z * d[2];
+
+        // Docking puts a component's YZ plane flush on the start plane and its XY plane on the
+        // roll plane: the start plane must stand across the axis, the roll plane along it.
+        [Theory]
+        [InlineData(1, 0, 0)]
+        [InlineData(0, 0, 2)]
+        [InlineData(1, 2, 2)]
+        public void AnAxisHasItsStartPlaneAcrossAndItsRollPlaneAlongIt(double x, double y, double z)
+        {
+            OpticalAxis made = OpticalAxis.Create(asm, "A", new[] { 1.0, 2, 3 }, new[] { x, y, z }, false);
+            OpticalAxis axis = OpticalAxis.Find(asm, made.Id, false);
+            double length = Math.Sqrt(x * x + y * y + z * z);
+            Assert.Equal(x / length, axis.Direction[0], 9);
+            Assert.Equal(y / length, axis.Direction[1], 9);
+            Assert.Equal(z / length, axis.Direction[2], 9);
+            Assert.Equal(new[] { 1.0, 2, 3 }, axis.Origin);
+            Assert.Equal(1, Math.Abs(Dot(axis.Start.Plane.Normal, axis.Direction)), 9);
+            Assert.Equal(0, Dot(axis.Roll.Plane.Normal, axis.Direction), 9);
+        }
+
+        [Fact]
+        public void MovingKeepsTheAxisAndItsDisplayAndTheMainAxisStays()
+        {
+            OpticalAxis axis = OpticalAxis.Create(asm, "Beam", new double[3], new[] { 1.0, 0, 0 }, false);
+            OpticalAxisGraphics.Write(axis, new AxisDisplay { Visible = true, Scale = true, Length = 120 });
+            OpticalAxis moved = axis.Move(asm, new[] { 0, 5.0, 0 }, new[] { 0, 1.0, 0 }, false);
+            Assert.Equal(axis.Id, moved.Id);
+            Assert.Equal(new[] { 0, 5.0, 0 }, OpticalAxis.Find(asm, axis.Id, false).Origin);
+            Assert.Equal(120, OpticalAxisGraphics.Read(moved).Length);
+            Assert.Equal(2, OpticalAxis.All(asm, false).Count);          // main axis and this one
+            moved.Delete();
+            Assert.Null(OpticalAxis.Find(asm, axis.Id, false));
+            Assert.Throws<InvalidOperationException>(() => OpticalAxis.Find(asm, OpticalAxis.MainId, false).Delete());
+        }
+    }
+}
