@@ -21,7 +21,10 @@ namespace Tests.SmallPrograms
             try
             {
                 using (var viewer = new frmImageViewer(dir))
-                    typeof(frmImageViewer).GetMethod("cmdAppend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });
+                {
+                    Click(viewer, "cmdAppend_Click");
+                    Click(viewer, "lblPause_Click");
+                }
 
                 Func<int, byte[]> frame = i => File.ReadAllBytes(Path.Combine(view, string.Format("{0:000000}.png", i)));
                 Assert.Equal(5, Directory.GetFiles(view).Length);
@@ -30,6 +33,11 @@ namespace Tests.SmallPrograms
                 Assert.Equal(new[] { "a", "b", "c", "b", "a" }, File.ReadAllLines(Path.Combine(dir, "Subtitles.txt")));
             }
             finally { Directory.Delete(dir, true); }
+        }
+
+        static void Click(frmImageViewer viewer, string handler)
+        {
+            typeof(frmImageViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });
         }
 
         static byte[] Frame(int i)

@@ -635,7 +635,7 @@ namespace ImageViewer
                 string[] subIN;
                 subIN = new string[subtitles.Count];
                 subtitles.CopyTo(subIN);
-                subIN = subIN.Reverse().ToArray();
+                subIN = Enumerable.Reverse(subIN).ToArray();
                 // Skip(1) drops the reversed first line, which is the original last caption, so
                 // captions stay aligned with the frames appended above (2n-1 in total).
                 subtitles.AddRange(subIN.Skip(1));
