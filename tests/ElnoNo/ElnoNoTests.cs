@@ -241,6 +241,33 @@ namespace Tests.ElnoNo
             Assert.Equal(valid ? "9" : "05", Get(licence, "versionID"));
         }
 
+        static string ThisMachine(GalraNo.GalraNo licence) { return (string)licence.GetType().GetMethod("GetUniqueHardwareID", Any).Invoke(licence, null); }
+
+        [Theory]
+        [InlineData(true, true, "Licence Check successful! Your license is activated.")]
+        [InlineData(false, false, "Wrong machine! This license was activated on a different machine")]
+        public void ValidateFullLicence_ActivatedLicenceBoundToItsMachine(bool thisMachine, bool valid, string message)
+        {
+            GalraNo.GalraNo licence = Licence("51", "9", -1, -1); // past its date: an activated licence does not expire
+            Set(licence, "hardwareID", thisMachine ? ThisMachine(licence) : "AAAA - BBBB - CCCC");
+            string text;
+            Assert.Equal(valid, licence.ValidateFullLicence(1, 9, out text));
+            Assert.StartsWith(message, text);
+        }
+
+        [Theory]
+        [InlineData(-9, true, "Licence Check successful! You leased the license until")]
+        [InlineData(-10, false, "Leasing Licence expired!")]
+        public void ValidateFullLicence_LeasingRunsTenDaysPastItsEnd(int leasingDays, bool valid, string message)
+        {
+            GalraNo.GalraNo licence = Licence("51", "99", -1, -1);
+            Set(licence, "hardwareID", ThisMachine(licence));
+            Set(licence, "leasingValidUntil", DateTime.Today.AddDays(leasingDays));
+            string text;
+            Assert.Equal(valid, licence.ValidateFullLicence(1, 9, out text));
+            Assert.StartsWith(message, text);
+        }
+
         [Theory]
         [InlineData(1, true, "Licence Check Passed! The temporary license is valid.")]
         [InlineData(-1, false, "License expired!")]

@@ -1,13 +1,14 @@
-// Stand-in for WMI (System.Management), which Mono does not implement. Answers the one query the
-// suite's folder control runs, "SELECT * From Win32_LogicalDisk", from the drives the runtime
-// reports (DriveInfo); Name and DriveType carry the same values as the Win32_LogicalDisk class.
+// Stand-in for WMI (System.Management), which Mono does not implement. Answers the queries the
+// suite runs: "SELECT * From Win32_LogicalDisk" (folder control) from the drives the runtime
+// reports (DriveInfo), Name and DriveType carrying the same values as the Win32_LogicalDisk class;
+// "SELECT UUID FROM Win32_ComputerSystemProduct" (trial fingerprint) from the firmware's UUID.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         readonly string query;
 
@@ -19,12 +20,14 @@ namespace System.Management
         public ManagementObjectCollection Get()
         {
             List<ManagementBaseObject> result = new List<ManagementBaseObject>();
+            if (query.IndexOf("Win32_ComputerSystemProduct", StringComparison.OrdinalIgnoreCase) >= 0)
+                return new ManagementObjectCollection(Machine.ComputerSystemProducts());
             if (query.IndexOf("Win32_LogicalDisk", StringComparison.OrdinalIgnoreCase) < 0)
                 throw new ManagementException("Invalid class");
 
             foreach (DriveInfo drive in DriveInfo.GetDrives())
             {
-                ManagementBaseObject disk = new ManagementBaseObject();
+                ManagementBaseObject disk = new ManagementObject();
                 // Windows names a logical disk "C:", without the separator
                 disk.properties["Name"] = drive.Name.Length > 1 ? drive.Name.TrimEnd('\\', '/') : drive.Name;
                 disk.properties["DriveType"] = (uint)drive.DriveType;
@@ -32,6 +35,8 @@ namespace System.Management
             }
             return new ManagementObjectCollection(result);
         }
+
+        public void Dispose() { }
     }
 
     public class ManagementObjectCollection : IEnumerable<ManagementBaseObject>
@@ -62,6 +67,8 @@ namespace System.Management
                 return value;
             }
         }
+
+        public PropertyDataCollection Properties { get { return new PropertyDataCollection(this); } }
     }
 
     public class ManagementException : Exception
