@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Inventor;
+using ralneDex;
+using ralneDex.Controls;
+using Xunit;
+using Path = System.IO.Path;
+using UnitsOfMeasure = ralneDex.UnitsOfMeasure;
+
+namespace Tests.RalneDex
+{
+    /// <summary>
+    /// The main add-in activated in the CAD stand-in (no licence file: trial), with a saved, active
+    /// assembly to insert into.
+    /// </summary>
+    public class RalneDexFixture : IDisposable
+    {
+        public readonly Inventor.Application App = Inventor.Application.Current;
+        public readonly AddInServer AddIn = new AddInServer();
+        public readonly AssemblyDocument Assembly;
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "RalneDexTests_" + Guid.NewGuid().ToString("N"));
+        readonly Form mainFrame = new Form();
+
+        public RalneDexFixture()
+        {
+            Directory.CreateDirectory(Folder);
+            App.MainFrameHWND = (int)mainFrame.Handle;
+            AddIn.Activate(new ApplicationAddInSite(App), true);
+            Assembly = (AssemblyDocument)App.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            Assembly.SaveAs(Path.Combine(Folder, "Test.iam"), false);
+        }
+
+        public void Dispose()
+        {
+            AddIn.Deactivate();
+            mainFrame.Dispose();
+            try { Directory.Delete(Folder, true); } catch { }
+        }
+    }
+
+    [CollectionDefinition("RalneDex")]
+    public class RalneDexCollection : ICollectionFixture<RalneDexFixture> { }
+
+    [Collection("RalneDex")]
+    public class AddInTests
+    {
+        readonly RalneDexFixture fx;
+        public AddInTests(RalneDexFixture fx) { this.fx = fx; }
+
+        static T Field<T>(object target, string name) =>
+            (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+
+        static void Invoke(object target, string method) =>
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
+
+        [Fact]
+        public void Activate_BuildsTheTabWithItsPanelsAndButtonsInTheLanguageSet()
+        {
+            RibbonTab tab = fx.App.UserInterfaceManager.Ribbons["Assembly"].RibbonTabs["FX64_LambdaSpect:Tab"];
+            Assert.Equal(12, tab.RibbonPanels.Count);
+            RibbonPanel lenses = tab.RibbonPanels["FX64_LambdaSpect:Panel:SphericalLenses"];
+            Assert.Equal(5, lenses.CommandControls.Count);
+            string settings = FX64_Utility.Language == "Deutsch" ? "Einstellungen" : "Settings";
+            Assert.Contains(fx.App.CommandManager.ControlDefinitions.OfType<ButtonDefinition>(), b => b.DisplayName == settings);
+        }
+
+        [Fact]
+        public void NoLicenceFile_RunsInTrialMode()
+        {
+            Assert.True(FX64_Utility.bTrialLicence);
+        }
+
+        [Fact]
+        public void GeneralSettings_OkSavesAndReopenShows_CancelKeeps()
+        {
+            var app = FX64_Utility.LambdaSpectApplication;
+            var original = app.GeneralSettings.LengthUnit;
+            var chosen = original == UnitsOfMeasure.LengthUnit.Millimeter ? UnitsOfMeasure.LengthUnit.Inch : UnitsOfMeasure.LengthUnit.Millimeter;
+            var form = new frmGeneralSettings();
+            form.Show();
+            Field<ComboBox>(form, "cmbLengthUnits").SelectedItem = chosen;
+            Invoke(form, "cmdOK_Click");
+            Assert.Equal(chosen, app.GeneralSettings.LengthUnit);
+            var saved = new FX64_GeneralSettings();
+            saved.LoadSettings(Path.Combine(FX64_Utility.SystemFolder, "Settings", "GeneralSettings.xml"));
+            Assert.Equal(chosen, saved.LengthUnit);
+
+            form = new frmGeneralSettings();
+            form.Show();
+            Assert.Equal(chosen, Field<ComboBox>(form, "cmbLengthUnits").SelectedItem);
+            Field<ComboBox>(form, "cmbLengthUnits").SelectedItem = UnitsOfMeasure.LengthUnit.Meter;
+            Invoke(form, "cmdCancel_Click");
+            Assert.Equal(chosen, app.GeneralSettings.LengthUnit);
+
+            var settings = app.GeneralSettings;
+            settings.LengthUnit = original;
+            app.GeneralSettings = settings;
+        }
+
+        static ComponentOccurrence Insert(string key, Action<Control> type)
+        {
+            var dialog = new frmContentCenter(key);
+            type(Field<Control>(dialog, "currentControl"));
+            dialog.txtName.Text = key + "1";
+            Invoke(dialog, "cmdInsertNew_Click");
+            dialog.Close();
+            return dialog.Occurrence;
+        }
+
+        static double Parameter(ComponentOccurrence occ, string name) =>
+            (double)((PartComponentDefinition)occ.Definition).Parameters[name].Value;
+
+        [Fact]
+        public void InsertPlate_CreatesTheOccurrenceWithTheTypedParameters()
+        {
+            ComponentOccurrence occ = Insert("Plate", c => ((FX64_PlanarLens)c).txtDiameter.Value = 4);
+            Assert.Equal(4, Parameter(occ, "diameter"));
+            Assert.Equal("Plate", occ.GetAttribute<string>("FX64_Type"));
+        }
+
+        [Fact]
+        public void InsertComplexAsphere_CreatesTheOccurrenceWithTheTypedCoefficients()
+        {
+            ComponentOccurrence occ = Insert("Asphere_complex", c => { ((FX64_ComplexAspheric)c).numR0.Value = 5; ((FX64_ComplexAspheric)c).numA2.Value = 0.001; });
+            Assert.Equal(5, Parameter(occ, "R0"));
+            Assert.Equal(0.001, Parameter(occ, "a2"));
+            Assert.Equal(1, ((PartComponentDefinition)occ.Definition).Features.RevolveFeatures.Count);
+        }
+
+        [Theory]
+        [InlineData(0, 2, -1, 0)]
+        [InlineData(1, 2, -1, 0.25)]       // parabola: r²/(2·R0)
+        [InlineData(1, 2, 0, 0.2679491924311228)] // sphere: R0 − √(R0² − r²)
+        public void ComplexAsphere_SagFollowsTheEvenAsphere(double r, double r0, double kappa, double expected)
+        {
+            Assert.Equal(expected, FX64_ComplexAspheric.Sag(r, r0, kappa, new double[8]), 9);
+        }
+
+        [Fact]
+        public void InsertSun_WritesThePlaceAndTheSunDirection()
+        {
+            ComponentOccurrence occ = Insert("SunLightSource", c => { ((FX64_SunLightSource)c).txtLatitude.Text = "48"; ((FX64_SunLightSource)c).txtDayOfYear.Text = "2024-06-21"; });
+            Assert.Equal(48.0, occ.GetAttribute<double>("FX64_Sun_Latitude"));
+            Assert.Equal("Sun", occ.GetAttribute<string>("FX64_LightSource_Type"));
+            Assert.True(Parameter(occ, "Inclination") > 0);
+        }
+    }
+}
