@@ -28,6 +28,7 @@ namespace Inventor
             Readers.Add(ModelFile.Read);
             Writers.Add(DrawingFile.Write);
             Readers.Add(DrawingFile.Read);
+            Writers.Add(SketchFile.Write); Readers.Add(SketchFile.Read);
         }
 
         internal static DocumentTypeEnum TypeOfExtension(string path)

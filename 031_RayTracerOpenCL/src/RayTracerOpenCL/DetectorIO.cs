@@ -91,7 +91,7 @@ namespace RayTracerOpenCL
 
         public DetectorIO(string folderName)
         {
-            _folderName = folderName;
+            _folderName = folderName.Replace('\\', Path.DirectorySeparatorChar);
         }
         static Func<string, string> er;
 

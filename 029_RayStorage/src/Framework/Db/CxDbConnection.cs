@@ -44,7 +44,10 @@ namespace Framework.Db
             switch (providerType)
             {
                 case NxDataProviderType.SQLite:
-                    return new CxDbConnection(new SqliteConnection(connectionString));
+                    // the file path as the system writes it (backslashes of Windows paths become separators elsewhere)
+                    var builder = new SqliteConnectionStringBuilder(connectionString);
+                    builder.DataSource = builder.DataSource.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+                    return new CxDbConnection(new SqliteConnection(builder.ToString()));
                 default:
                     throw new NotSupportedException(providerType.ToString());
             }
