@@ -16,11 +16,12 @@ namespace Tests.RalneDexGpu
     [Collection("OpenCL")]
     public class GpuRunTests
     {
-        static void Insert(Inventor.Application app, string button, string name)
+        static void Insert(Inventor.Application app, string button, string name, string glass = null)
         {
             app.CommandManager.ControlDefinitions["FX64_LambdaSpect:" + button].Execute();
             var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
             dialog.txtName.Text = name;
+            if (glass != null) dialog.cmbSelectedGlass.Text = glass;
             typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
             dialog.Close();
         }
@@ -46,7 +47,7 @@ namespace Tests.RalneDexGpu
                 var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
                 asm.SaveAs(Path.Combine(folder, "Gpu.iam"), false);
                 Insert(app, "SourceRound", "S1");
-                Insert(app, "SphBiconvex", "L1");
+                Insert(app, "SphBiconvex", "L1", "N-BK7");
                 Insert(app, "DetectorPlanar", "D1");
                 var occs = asm.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().ToList();
                 for (int i = 1; i < 3; i++)
