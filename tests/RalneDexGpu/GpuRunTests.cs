@@ -71,7 +71,7 @@ namespace Tests.RalneDexGpu
                 var rayData = System.Windows.Forms.Application.OpenForms.OfType<SysaTra.frmRayData>().Single();
                 T Field<T>(string name) => (T)typeof(SysaTra.frmRayData).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rayData);
                 Field<TabControl>("tabQuery").SelectedTab = Field<TabPage>("tabCustomSQL");
-                Field<System.Windows.Forms.TextBox>("txtSQL").Text = "SELECT * FROM TRays WHERE stepID = 0";
+                Field<System.Windows.Forms.TextBox>("txtSQL").Text = "SELECT * FROM TRays WHERE stepID = 0 AND waveID >= 0";
                 typeof(SysaTra.frmRayData).GetMethod("cmdFillList_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rayData, new object[] { rayData, EventArgs.Empty });
                 int rows = ((DataView)Field<DataGridView>("dgvTableDisplay").DataSource).Count;
                 rayData.Close();

@@ -780,8 +780,8 @@ namespace RayTracerOpenCL
                     int stepId = 0;
 
                     // GenerateRays fills the device buffers for this pass. The loop below then
-                    // overwrites position, direction, flux and wave id with the caller's rays, and
-                    // keeps the other fields that were generated.
+                    // overwrites position, direction, flux and a given wave id (-1 gives none: the
+                    // pass's own wave stays) with the caller's rays, and keeps the other fields.
                     infrastructure.GenerateRays(portionSize, lightSource.index, lightSource.gridCols, lightSource.gridRows, spectrum, alreadyProcessed, (int)offsetRayId);
                     // GetRays copies only the first portionSize rays, because the device buffer
                     // can be larger than the portion.
@@ -797,7 +797,7 @@ namespace RayTracerOpenCL
                         rays[i].pos = new oclVector(positions[stepAsInt3], positions[stepAsInt3 + 1], positions[stepAsInt3 + 2], 1);
                         rays[i].dir = new oclVector(normals[stepAsInt3], normals[stepAsInt3 + 1], normals[stepAsInt3 + 2], 0/*it is directional vector*/);
                         rays[i].flux = fluxes[i];
-                        rays[i].waveId = waveids[i];
+                        if (waveids[i] >= 0) rays[i].waveId = waveids[i];
                     }
                     AdjustGeneratedRays?.Invoke(lightSource, spectrumLength, spectrum, offsetRayId, rays);
 
