@@ -265,7 +265,9 @@ inline real TMin(vec3 p) { return T_MIN_ABS + T_MIN_REL * fmax(fabs(p.x), fmax(f
 
 inline real RefractiveIndex(Scene* sc, int medium, int waveId)
 {
-    if (medium < 0 || waveId < 0 || sc->wavesCount <= 0) return R(1);
+    if (medium < 0) return R(1);
+    // a ray handed in without a wavelength sees the medium's nominal index
+    if (waveId < 0 || sc->wavesCount <= 0) return sc->media[medium].n;
     return sc->refractiveIndices[medium * sc->wavesCount + waveId];
 }
 
