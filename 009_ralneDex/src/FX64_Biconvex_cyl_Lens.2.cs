@@ -200,6 +200,7 @@ namespace ralneDex {
                 this._modelDiameter.Value = this.txtDiameter.Value;
                 this._modelRadius1.Value = this.txtRadius1.Value;
                 this._modelRadius2.Value = this.txtRadius2.Value;
+                this._modelWidth.Value = this.txtWidth.Value;
                 return _controlParameters;
             }
             // Replacing the list does not rebind the _model fields, which the getter keeps writing

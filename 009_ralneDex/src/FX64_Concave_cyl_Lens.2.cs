@@ -176,11 +176,11 @@ namespace ralneDex
         {
             get
             {
-                // Distance, diameter and radius are re-read from the boxes here; width is kept
-                // current only by its TextChanged handler.
+                // Distance, diameter, radius and width are re-read from the boxes here.
                 this._modelDistance.Value = this.txtDistance.Value;
                 this._modelDiameter.Value = this.txtDiameter.Value;
                 this._modelRadius1.Value = this.txtRadius1.Value;
+                this._modelWidth.Value = this.txtWidth.Value;
 
                 return this._controlParameters;
             }

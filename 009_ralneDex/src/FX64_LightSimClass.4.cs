@@ -484,14 +484,13 @@ namespace ralneDex
 		{
 			if (!ColorToLineSetMap.TryGetValue(color, out var lineGfx))
 			{
-				// Set ids come from the map size (1, 2, 3…), so the map must be emptied whenever
-				// oDataSets is recreated.
-				var count = ColorToLineSetMap.Count + 1;
-				GraphicsCoordinateSet coordSet = oDataSets.CreateCoordinateSet(count);
+				// Each data set takes the next free id of oDataSets (ids are unique across its
+				// coordinate and colour sets).
+				GraphicsCoordinateSet coordSet = oDataSets.CreateCoordinateSet(oDataSets.Count + 1);
 
 				lineGfx = oLineNode.AddLineGraphics();
 				lineGfx.CoordinateSet = coordSet;
-				GraphicsColorSet colSet = oDataSets.CreateColorSet(count);
+				GraphicsColorSet colSet = oDataSets.CreateColorSet(oDataSets.Count + 1);
 				colSet.Add(1, color.R, color.G, color.B);
 				lineGfx.ColorSet = colSet;
 

@@ -274,9 +274,8 @@ namespace ralneDex
                         AddLine(colorMixer.Mix(combined.Item2), combined.Item1);
                     }
                     mixableSegments = null;
-                    // Builds one LineGraphics per distinct colour. colorsetCount starts at 1 and
-                    // is the id of both the coordinate set and the colour set, so each pair gets a
-                    // unique id within DataSets.
+                    // Builds one LineGraphics per distinct colour. Its coordinate set and colour
+                    // set each take the next free id within DataSets.
                     int numLinesets = coordsByColor.Count;
                     foreach (var colorWithCoords in coordsByColor.Keys)
                     {
@@ -284,7 +283,7 @@ namespace ralneDex
                         LightSimProgressEvent.Invoke("Calculate Linesets ", colorsetCount, numLinesets);
                         FX64_LogLightSim.LightSimNotificationEvent.Stop();
                         
-                        oSet = DataSets.CreateCoordinateSet(colorsetCount);
+                        oSet = DataSets.CreateCoordinateSet(DataSets.Count + 1);
                         coords = coordsByColor[colorWithCoords];
                         oCoords = coords.ToArray();
                         oSet.PutCoordinates(ref oCoords);
@@ -293,7 +292,7 @@ namespace ralneDex
 
                         oLineGraphics.CoordinateSet = oSet;
 
-                        oColorSet = DataSets.CreateColorSet(colorsetCount);
+                        oColorSet = DataSets.CreateColorSet(DataSets.Count + 1);
                         // The set holds a single entry, the colour that keys this line set.
                         oColorSet.Add(1, colorWithCoords.R, colorWithCoords.G, colorWithCoords.B);
                         oLineGraphics.ColorSet = oColorSet;
@@ -337,7 +336,7 @@ namespace ralneDex
 
                     oLineGraphics.CoordinateSet = oSet;
 
-                    oColorSet = DataSets.CreateColorSet(1);
+                    oColorSet = DataSets.CreateColorSet(2);
                     oColorSet.Add(1, (byte)argDataSet.InitialSpectrum.SpectrumColor.R, (byte)argDataSet.InitialSpectrum.SpectrumColor.G, (byte)argDataSet.InitialSpectrum.SpectrumColor.B);
                     oLineGraphics.ColorSet = oColorSet;
                     GC.Collect();

@@ -74,7 +74,7 @@ namespace ralneDex
 
                 // A failure while raising the change is logged and does not undo the model update
                 // above.
-                try { ParamsChangedEventHandler(txtHeight); }
+                try { ParamsChangedEventHandler?.Invoke(txtHeight); }
                 catch (Exception ex) { FX64_Utility.LogException(ex); }
             }
         }
@@ -84,7 +84,7 @@ namespace ralneDex
             if (bSettingValues == false && FX64_Utility.validateNumericInput(txtEdgeLength, FX64_Utility.ForeColor))
             {
                 _modelEdgeLength.Value = txtEdgeLength.Value;
-                try { ParamsChangedEventHandler(txtEdgeLength); }
+                try { ParamsChangedEventHandler?.Invoke(txtEdgeLength); }
                 catch (Exception ex) { FX64_Utility.LogException(ex); }
             }
         }

@@ -16,3 +16,14 @@ namespace Inventor
         }
     }
 }
+
+// Stands in for the appearance a new base feature shows in the CAD system (the main add-in's rays
+// as part, 009 ralneDex frmSaveRaysAsPart, compares it with its colour before assigning that):
+// the default appearance until another is assigned.
+namespace Inventor
+{
+    public partial class NonParametricBaseFeature
+    {
+        public NonParametricBaseFeature() { Appearance = new Asset(AssetTypeEnum.kAssetTypeAppearance, "Default", "Default", "Default"); }
+    }
+}

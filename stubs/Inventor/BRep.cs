@@ -1,8 +1,9 @@
 // Stands in for the CAD system's boundary representation and geometry (namespace Inventor):
 // bodies, faces, edges, vertices, their proxies in assemblies, curve/surface geometry and their
-// evaluators. There is no geometry kernel: a body holds the faces something put into it (none for
-// parts built by features), and geometry answers from the values it holds (planes, spheres,
-// cylinders, lines, circles and arcs are evaluated; other shapes keep their data).
+// evaluators. There is no geometry kernel: a body holds the faces something put into it (revolves and
+// extrudes of sketch profiles, a part's file), edges are the boundaries of the faces' meshes, and
+// geometry answers from the values it holds (planes, spheres, cylinders, lines, circles and arcs are
+// evaluated; faces without such a surface answer from their meshes; other shapes keep their data).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,14 +100,15 @@ namespace Inventor
         {
             var face = new Face(this, geometry, pointOnFace);
             faces.Add(face);
+            edgesMade = false;
             return face;
         }
 
         public virtual Faces Faces { get { return new Faces(faces); } }
 
-        public virtual Edges Edges { get { return new Edges(faces.SelectMany(f => f.edges).Distinct()); } }
+        public virtual Edges Edges { get { return new Edges(faces.SelectMany(f => f.EdgeList).Distinct()); } }
 
-        public virtual Vertices Vertices { get { return new Vertices(faces.SelectMany(f => f.edges).SelectMany(e => new[] { e.StartVertex, e.StopVertex }).Where(v => v != null).Distinct()); } }
+        public virtual Vertices Vertices { get { return new Vertices(faces.SelectMany(f => f.EdgeList).SelectMany(e => new[] { e.StartVertex, e.StopVertex }).Where(v => v != null).Distinct()); } }
 
         public FaceShells FaceShells { get { return new FaceShells(faces.Count == 0 ? new FaceShell[0] : new[] { new FaceShell(this) }); } }
 
@@ -215,7 +217,7 @@ namespace Inventor
     {
         internal readonly List<Edge> edges = new List<Edge>();
         internal readonly SurfaceBody body;
-        private readonly object geometry;
+        private object geometry;
         private readonly Point pointOnFace;
         private static int nextKey = 1;
         /// <summary>Triangles of the face, when something gave them (coordinates in cm, indices 1-based).</summary>
@@ -238,7 +240,7 @@ namespace Inventor
 
         internal override Document OwningDocument { get { return body == null ? null : body.OwningDocument; } }
 
-        public virtual object Geometry { get { return geometry; } }
+        public virtual object Geometry { get { PartBuild.Ensure(body?.ComponentDefinition); return geometry; } }
 
         public virtual SurfaceTypeEnum SurfaceType
         {
@@ -263,9 +265,9 @@ namespace Inventor
 
         public new SurfaceBody Parent { get { return SurfaceBody; } }
 
-        public virtual Edges Edges { get { return new Edges(edges); } }
+        public virtual Edges Edges { get { return new Edges(EdgeList); } }
 
-        public virtual EdgeLoops EdgeLoops { get { return new EdgeLoops(edges.Count == 0 ? new EdgeLoop[0] : new[] { new EdgeLoop(Edges) }); } }
+        public virtual EdgeLoops EdgeLoops { get { return new EdgeLoops(LoopsOf(Edges)); } }
 
         public virtual SurfaceEvaluator Evaluator { get { return new SurfaceEvaluator(this); } }
 
@@ -356,7 +358,7 @@ namespace Inventor
 
         public override SurfaceBody SurfaceBody { get { return ContainingOccurrence.ProxyOf(NativeObject.SurfaceBody); } }
 
-        public override Edges Edges { get { return new Edges(NativeObject.edges.Select(e => (Edge)ContainingOccurrence.ProxyOf(e))); } }
+        public override Edges Edges { get { return new Edges(NativeObject.EdgeList.Select(e => (Edge)ContainingOccurrence.ProxyOf(e))); } }
 
         public override Point PointOnFace
         {
@@ -391,14 +393,15 @@ namespace Inventor
     {
         private readonly Edges edges;
 
-        internal EdgeLoop(Edges edges)
+        internal EdgeLoop(Edges edges, bool outer = true)
         {
             this.edges = edges;
+            IsOuterEdgeLoop = outer;
         }
 
         public Edges Edges { get { return edges; } }
 
-        public bool IsOuterEdgeLoop { get { return true; } }
+        public bool IsOuterEdgeLoop { get; private set; }
     }
 
     public partial class Edge : InventorObject
@@ -614,7 +617,7 @@ namespace Inventor
 
     public partial class PartComponentDefinition
     {
-        public override SurfaceBodies SurfaceBodies { get { return new SurfaceBodies(bodies); } }
+        public override SurfaceBodies SurfaceBodies { get { PartBuild.Ensure(this); return new SurfaceBodies(bodies); } }
 
         /// <summary>Adds an empty body to the part (the stand-in's features fill it).</summary>
         internal SurfaceBody AddBody(string name)

@@ -632,7 +632,7 @@ namespace Inventor
                                          c.BasePoint.Y + r * (a.Y * Math.Cos(u) + b.Y * Math.Sin(u)) + n.Y * v,
                                          c.BasePoint.Z + r * (a.Z * Math.Cos(u) + b.Z * Math.Sin(u)) + n.Z * v);
                     }
-                default: return RootOf(geometry) ?? new Point();
+                default: return MeshPointAt(u, v) ?? RootOf(geometry) ?? new Point();
             }
         }
 
@@ -659,7 +659,7 @@ namespace Inventor
                         Vector d = c.BasePoint.VectorTo(p);
                         v = d.DotProduct(n); u = Math.Atan2(d.DotProduct(b), d.DotProduct(a)); return;
                     }
-                default: u = 0; v = 0; return;
+                default: MeshParamsOf(p, out u, out v); return;
             }
         }
 
@@ -695,7 +695,7 @@ namespace Inventor
                         Point ring = Geo.Add(t.CenterPoint, radial, t.MajorRadius);
                         Vector r = ring.VectorTo(p); r.Normalize(); return r;
                     }
-                default: return new Vector(0, 0, 1);
+                default: return MeshNormalAt(p) ?? new Vector(0, 0, 1);
             }
         }
 
@@ -709,9 +709,10 @@ namespace Inventor
         {
             get
             {
-                if (face != null && face.meshCoordinates.Length >= 3)
+                double[] c = null;
+                if (face != null) face.CalculateFacets(0, out int vc, out int fc, out c, out double[] nn, out int[] idx);
+                if (c != null && c.Length >= 3)
                 {
-                    var c = face.meshCoordinates;
                     var box = new Box(new Point(c[0], c[1], c[2]), new Point(c[0], c[1], c[2]));
                     for (int i = 3; i + 2 < c.Length; i += 3) box.Extend(new Point(c[i], c[i + 1], c[i + 2]));
                     return box;
@@ -730,6 +731,8 @@ namespace Inventor
         {
             get
             {
+                Box2d range = MeshParamRange();
+                if (range != null) return range;
                 switch (geometry)
                 {
                     case Sphere _: return new Box2d(new Point2d(-Math.PI, -Math.PI / 2), new Point2d(Math.PI, Math.PI / 2));

@@ -1,9 +1,9 @@
 // Stands in for the CAD system's modelling objects (namespace Inventor): sketches with points,
 // lines, arcs, circles, splines and images; profiles; features (revolve, extrude, sweep, loft,
 // fillet, client, base, decal); work planes/axes/points; assembly constraints and patterns.
-// Plain objects that keep what they are given. A revolve of a sketch profile makes the faces of a
-// body (planes, cylinders, cones, spheres from lines and arcs, with a triangle mesh) so that the
-// suite's geometry queries have something to answer from; other features make no solid.
+// Plain objects that keep what they are given. A revolve or an extrude of a sketch profile makes the
+// faces of a body (planes, cylinders, cones, spheres from lines and arcs, with a triangle mesh) so
+// that the suite's geometry queries have something to answer from; other features make no solid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -803,7 +803,7 @@ namespace Inventor
 
         internal override Document OwningDocument { get { return definition?.Document; } }
 
-        /// <summary>The faces the feature made (none, except a revolve of lines and arcs).</summary>
+        /// <summary>The faces the feature made (those of a revolve or an extrude; none for the others).</summary>
         public Faces Faces { get { return new Faces(definition == null ? new Face[0] : definition.bodies.SelectMany(b => b.faces).Where(f => f.CreatedByFeature == this)); } }
 
         public void Delete(bool RetainConsumedSketches = false, bool RetainDependentFeaturesAndSketches = false, bool RetainDependentWorkFeatures = false)
@@ -945,6 +945,8 @@ namespace Inventor
             feature.definition = definition;
             feature.Parent = definition;
             if (string.IsNullOrEmpty(feature.Name)) feature.Name = baseName + (definition.features.Count(f => f.GetType() == feature.GetType()) + 1);
+            // A feature the code adds itself: the part is modelled by the code from now on, not by its build recipe.
+            if (definition is PartComponentDefinition part && !part.building) part.buildRecipe = null;
             definition.features.Add(feature);
             if (feature is T t) AddItem(t);
             definition.Document.Dirty = true;
@@ -983,7 +985,9 @@ namespace Inventor
 
         public ExtrudeFeature Add(ExtrudeDefinition Definition)
         {
-            return Keep(new ExtrudeFeature { Definition = Definition }, "Extrusion");
+            var feature = Keep(new ExtrudeFeature { Definition = Definition }, "Extrusion");
+            Extrude.MakeFaces(feature);
+            return feature;
         }
     }
 
@@ -1462,8 +1466,9 @@ namespace Inventor
                 object geometry = AnalyticSurface(e, sketch, axisPoint, axis);
                 Face face = body.AddFace(geometry, null);
                 face.CreatedByFeature = feature;
+                face.fromEntity = e;
                 if (e is SketchLine line) face._CreatedFromCurve = line;
-                Mesh(face, curve, axisPoint, axis, feature.Angle);
+                Mesh(face, curve, axisPoint, axis, feature.Angle, Centroid(feature.Profile.entities.Where(x => x != feature.AxisEntity), sketch));
             }
         }
 
@@ -1533,7 +1538,14 @@ namespace Inventor
             return null;
         }
 
-        private static void Mesh(Face face, List<Point> curve, Point axisPoint, Vector axis, double angle)
+        /// <summary>A point inside the profile: the mean of its curves' points.</summary>
+        private static Point Centroid(IEnumerable<SketchEntity> entities, PlanarSketch sketch)
+        {
+            List<Point> pts = entities.Select(e => Sample(e, sketch)).Where(p => p != null).SelectMany(p => p).ToList();
+            return pts.Count == 0 ? new Point() : new Point(pts.Average(p => p.X), pts.Average(p => p.Y), pts.Average(p => p.Z));
+        }
+
+        private static void Mesh(Face face, List<Point> curve, Point axisPoint, Vector axis, double angle, Point inner)
         {
             var coords = new List<double>();
             var normals = new List<double>();
@@ -1565,13 +1577,23 @@ namespace Inventor
             var eval = new SurfaceEvaluator(face.Geometry);
             double[] pts = coords.ToArray(), nrm = null;
             if (face.Geometry != null) eval.GetNormalAtPoint(ref pts, ref nrm);
+            else
+                nrm = MeshNormals.OfTriangles(pts, indices.ToArray(), k =>
+                {
+                    var r = new Matrix();
+                    r.SetToRotation(angle * (k / curve.Count) / steps, axis, axisPoint);
+                    Point q = inner.Copy();
+                    q.TransformBy(r);
+                    return q;
+                });
             face.meshCoordinates = coords.ToArray();
             face.meshNormals = nrm ?? new double[coords.Count];
             face.meshIndices = indices.ToArray();
         }
     }
 
-    /// <summary>Saves what a part's modelling made: sketches are not kept; bodies keep their faces (geometry and mesh).</summary>
+    /// <summary>Saves what a part's modelling made: sketches are not kept; bodies keep their faces (geometry and mesh);
+    /// a part with a build recipe keeps it and is built from it when read (the faces' attributes from the file).</summary>
     internal static class ModelFile
     {
         private static string Numbers(IEnumerable<double> v) { return string.Join(" ", v.Select(x => x.ToString("R", CultureInfo.InvariantCulture))); }
@@ -1634,12 +1656,14 @@ namespace Inventor
                 e.Add(be);
             }
             root.Add(e);
+            if (def.buildRecipe != null) root.Add(new XElement(def.buildRecipe));
         }
 
         internal static void Read(Document doc, XElement root)
         {
             var part = doc as PartDocument;
             XElement e = root.Element("Model");
+            if (part != null && e == null && root.Element("Build") != null) e = new XElement("Model");
             if (part == null || e == null) return;
             var def = part.ComponentDefinition;
             def.WorkPlanes.GetType();
@@ -1657,6 +1681,28 @@ namespace Inventor
             {
                 double[] v = Doubles(w.Value);
                 def.workPoints.Add(new WorkPoint(def, (string)w.Attribute("Name"), new Point(v[0], v[1], v[2])));
+            }
+            if (root.Element("Build") != null)
+            {
+                // A part with a build recipe: its faces come from the recipe; the file's faces give their attributes.
+                PartBuild.Read(def, root.Element("Build"));
+                var built = def.bodies;
+                int bi = 0;
+                foreach (XElement be in e.Elements("Body"))
+                {
+                    if (bi >= built.Count) break;
+                    int fi = 0;
+                    foreach (XElement fe in be.Elements("Face"))
+                        if (fi < built[bi].faces.Count && fe.Element("AttributeSets")?.HasElements == true)
+                        {
+                            Face f = built[bi].faces[fi++];
+                            foreach (AttributeSet old in f.AttributeSets.items.ToList()) old.Delete();
+                            DocumentFile.ReadAttributeSets(f, fe.Element("AttributeSets"));
+                        }
+                        else fi++;
+                    DocumentFile.ReadAttributeSets(built[bi++], be.Element("AttributeSets"));
+                }
+                return;
             }
             var byName = new Dictionary<string, PartFeature>();
             foreach (XElement fe in e.Elements("Feature"))

@@ -71,6 +71,7 @@ namespace Inventor
         private void MarkDirty()
         {
             if (owner != null && owner.definition != null) owner.definition.Document.Dirty = true;
+            if (owner != null && owner.definition is PartComponentDefinition part && part.buildRecipe != null) part.buildDirty = true;
         }
 
         public void Delete()
@@ -242,11 +243,14 @@ namespace Inventor
             return (value / UnitFactor(units)).ToString("R", CultureInfo.InvariantCulture) + (string.IsNullOrEmpty(units) || units == "ul" ? "" : " " + units);
         }
 
-        internal static double Evaluate(string expression, string units, Parameters scope)
+        internal static double Evaluate(string expression, string units, Parameters scope) { return Evaluate(expression, units, scope, null); }
+
+        /// <summary>With a value for the variable t (the stand-in's build curves).</summary>
+        internal static double Evaluate(string expression, string units, Parameters scope, double? t)
         {
             // A lone number is in the parameter's units; inside a longer expression numbers without a unit are plain factors.
             bool lone = System.Text.RegularExpressions.Regex.IsMatch(expression ?? "", @"^\s*[-+]?(\d+\.?\d*|\.\d+)([eE][-+]?\d+)?\s*$");
-            var p = new Parser(expression ?? "", lone ? units : "ul", scope);
+            var p = new Parser(expression ?? "", lone ? units : "ul", scope) { t = t };
             double v = p.Expr();
             p.SkipSpace();
             if (!p.AtEnd) throw new ArgumentException("Invalid expression: " + expression);
@@ -259,6 +263,7 @@ namespace Inventor
             private readonly string units;
             private readonly Parameters scope;
             private int i;
+            internal double? t;
 
             public Parser(string s, string units, Parameters scope) { this.s = s; this.units = units; this.scope = scope; }
 
@@ -352,6 +357,7 @@ namespace Inventor
                     case "sqrt": return Math.Sqrt(Call());
                     case "abs": return Math.Abs(Call());
                 }
+                if (name == "t" && t.HasValue) return t.Value;
                 Parameter p = scope == null ? null : scope.TryGet(name);
                 if (p == null) throw new ArgumentException("Unknown name '" + name + "' in " + s);
                 return (double)p.Value;

@@ -38,6 +38,7 @@ namespace Tests.RalneDexGpu
             closer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => { messages += f.Text + ";"; f.Close(); });
             closer.Start();
             string folder = Path.Combine(Path.GetTempPath(), "gpu-" + Guid.NewGuid().ToString("N"));
+            bool dispersion = false;
             try
             {
                 app.MainFrameHWND = (int)frame.Handle;
@@ -56,32 +57,63 @@ namespace Tests.RalneDexGpu
                     m.SetTranslation(app.TransientGeometry.CreateVector(0, 0, 5 * i));
                     occs[i].Transformation = m;
                 }
-                FX64_Utility.LambdaSpectApplication.GeneralSettings.BSaveGPURays = true;
+                var general = FX64_Utility.LambdaSpectApplication.GeneralSettings;
+                dispersion = general.Dispersion;
+                general.Dispersion = false;
+                general.BSaveGPURays = true;
                 FX64_Utility.LambdaSpectApplication.SimulationSettings.OclSim = true;
 
                 AddInServer.OclInterface.RunCalculation(asm, out _, null, false, false);
 
                 string detectors = Path.Combine(folder, "FX64_OpticItems", "Detectors", "Gpu");
-                string hits = Directory.GetFiles(Path.Combine(detectors, "D1", "GPU"), "hits.dat", SearchOption.AllDirectories).Single();
-                byte[] data = File.ReadAllBytes(hits);
-                Assert.True(Enumerable.Range(0, data.Length / 8).Sum(i => BitConverter.ToDouble(data, 8 * i)) > 0);
+                double Sum(string file)
+                {
+                    byte[] data = File.ReadAllBytes(Directory.GetFiles(Path.Combine(detectors, "D1", "GPU"), file, SearchOption.AllDirectories).Single());
+                    return Enumerable.Range(0, data.Length / 8).Sum(i => BitConverter.ToDouble(data, 8 * i));
+                }
+                Assert.True(Sum("hits.dat") > 0);
                 Assert.Single(Directory.GetFiles(Path.Combine(detectors, "RayData"), "rays.sqlite", SearchOption.AllDirectories));
 
                 app.CommandManager.ControlDefinitions["FX64_LambdaSpect:AnalyseCurrent"].Execute();
+                System.Windows.Forms.Application.DoEvents();
                 var rayData = System.Windows.Forms.Application.OpenForms.OfType<SysaTra.frmRayData>().Single();
                 T Field<T>(string name) => (T)typeof(SysaTra.frmRayData).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rayData);
+                // the stored id tables name the detector
+                Assert.Single(Field<ComboBox>("cmbDetectors_CustomSQL").Items);
+                DataView Query()
+                {
+                    typeof(SysaTra.frmRayData).GetMethod("cmdFillList_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rayData, new object[] { rayData, EventArgs.Empty });
+                    return (DataView)Field<DataGridView>("dgvTableDisplay").DataSource;
+                }
                 Field<TabControl>("tabQuery").SelectedTab = Field<TabPage>("tabCustomSQL");
                 Field<System.Windows.Forms.TextBox>("txtSQL").Text = "SELECT * FROM TRays WHERE stepID = 0 AND waveID >= 0";
-                typeof(SysaTra.frmRayData).GetMethod("cmdFillList_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rayData, new object[] { rayData, EventArgs.Empty });
-                int rows = ((DataView)Field<DataGridView>("dgvTableDisplay").DataSource).Count;
+                Assert.True(Query().Count > 0);
                 rayData.Close();
-                Assert.True(rows > 0);
+
+                // Stored Simulation: the rays of the project's workspace are listed, the first one is picked
+                app.DesignProjectManager.ActiveDesignProject.WorkspacePath = folder;
+                closer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.OfType<ralneDex.Dialogs.frmSelectSqlite>().ToList().ForEach(f =>
+                {
+                    var list = (ListView)typeof(ralneDex.Dialogs.frmSelectSqlite).GetField("lvwResults", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                    list.Items[0].Selected = true;
+                    typeof(ralneDex.Dialogs.frmSelectSqlite).GetMethod("cmdOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
+                });
+                app.CommandManager.ControlDefinitions["FX64_LambdaSpect:AnalyseStored"].Execute();
+                System.Windows.Forms.Application.DoEvents();
+                rayData = System.Windows.Forms.Application.OpenForms.OfType<SysaTra.frmRayData>().Single();
+                // the Limited Number tab, shown first: its fixed number of rays (1000), each with all its segments
+                DataView limited = Query();
+                rayData.Close();
+                Assert.Equal(1000, limited.Cast<DataRowView>().Select(row => row["rayID"]).Distinct().Count());
+                Assert.True(limited.Count > 1000);
+
                 Assert.Equal("", messages);
             }
             finally
             {
                 closer.Dispose();
                 FX64_Utility.LambdaSpectApplication.GeneralSettings.BSaveGPURays = false;
+                FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion = dispersion;
                 FX64_Utility.LambdaSpectApplication.SimulationSettings.OclSim = false;
                 addIn.Deactivate();
                 frame.Dispose();

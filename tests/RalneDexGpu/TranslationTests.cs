@@ -69,6 +69,31 @@ namespace Tests.RalneDexGpu
             Assert.Equal(new[] { 2.0, 1.0 }, new[] { detectorObject.surfaceGeometry.geometry.aperture.ap_x, detectorObject.surfaceGeometry.geometry.aperture.ap_y });
             Assert.Equal(new[] { 10, 20 }, new[] { scene.detectors[0].width, scene.detectors[0].height });
         }
+
+        [Fact]
+        public void ImportAssembly_ComposesSubAssemblyTransforms_AndMeshesFeaturesWithFacets()
+        {
+            var part = new Part { Transformation = new double[] { 1, 0, 0, 1, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 } };
+            part.Faces.Add(PlaneFace("plane", 0));
+            part.Features.Add(new RevolveFeature { IdAttribute = "revolve", VertexCoords = new double[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, VertexIndices = new[] { 0, 1, 2 } });
+            part.Features.Add(new RevolveFeature { IdAttribute = "bare" });
+            var sub = new Assembly { Transformation = new double[] { 1, 0, 0, 0, 0, 1, 0, 5, 0, 0, 1, 0, 0, 0, 0, 1 } };
+            sub.Parts.Add(part);
+            var model = new Assembly();
+            model.SubAssemblies.Add(sub);
+
+            var scene = new SceneDefinition_OpenCL("sub");
+            var detectors = new List<Translation.IdPair>();
+            var lights = new List<Translation.IdPair>();
+            var faces = new List<Translation.IdPair>();
+            var failed = new List<IExportedObject>();
+            Translation.ImportAssembly(ref scene, model, ref detectors, ref lights, ref faces, ref failed, false, true);
+
+            var byId = faces.ToDictionary(pair => pair.faceID, pair => scene.pObjects[(int)pair.objectID]);
+            Assert.Equal(new[] { 1.0, 5.0 }, new[] { byId["plane"].surfaceGeometry.transformation.m.m3, byId["plane"].surfaceGeometry.transformation.m.m7 });
+            Assert.Equal(oclGeometryType.TRI_MESH, byId["revolve"].surfaceGeometry.geometry.type);
+            Assert.Equal("bare", Assert.Single(failed).IdAttribute);
+        }
     }
 
     [Collection("OpenCL")]
@@ -112,6 +137,38 @@ namespace Tests.RalneDexGpu
             tracer.WaitForInitializationToComplete();
             Assert.Contains("No Infrastructure", BaseRayTracer.LastGpuFallbackReason);
             BaseRayTracer.LastGpuFallbackReason = null;
+        }
+
+        [Fact]
+        public void BackgroundRun_OneAtATime_AndClosingItsAssemblyCancelsIt()
+        {
+            var docs = Inventor.Application.Current.Documents;
+            var asm = (Inventor.AssemblyDocument)docs.Add(Inventor.DocumentTypeEnum.kAssemblyDocumentObject, "", false);
+            var other = (Inventor.AssemblyDocument)docs.Add(Inventor.DocumentTypeEnum.kAssemblyDocumentObject, "", false);
+            ralneDex.Classes.FX64_BackgroundSimulation.Begin(asm);
+            try
+            {
+                Assert.Throws<System.InvalidOperationException>(() => ralneDex.Classes.FX64_BackgroundSimulation.Begin(other));
+                ralneDex.Classes.FX64_BackgroundSimulation.DocumentClosing(other);
+                Assert.False(ralneDex.Classes.FX64_BackgroundSimulation.CancelRequested);
+                ralneDex.Classes.FX64_BackgroundSimulation.DocumentClosing(asm);
+                Assert.True(ralneDex.Classes.FX64_BackgroundSimulation.CancelRequested);
+                Assert.False(ralneDex.Classes.FX64_BackgroundSimulation.ReturnToAssembly());
+            }
+            finally
+            {
+                ralneDex.Classes.FX64_BackgroundSimulation.End();
+            }
+            Assert.False(ralneDex.Classes.FX64_BackgroundSimulation.IsRunning);
+        }
+
+        [Fact]
+        public void TheEngineIsTheGpuOnlyWhenOpenClReportsAGpuDevice()
+        {
+            // pocl's CPU device is no GPU: the simulation runs on the CPU engine
+            var settings = new ralneDex.FX64_LightSimSettings { OclSim = true };
+            ralneDex.FX64_SimulationEngine.ApplyTo(settings);
+            Assert.Equal(OpenCLTemplate.CLCalc.FirstGpuName() != "", settings.OclSim);
         }
     }
 }

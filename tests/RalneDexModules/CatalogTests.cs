@@ -51,6 +51,16 @@ namespace Tests.RalneDexModules
             finally { File.Delete(file); }
         }
 
+        // The laser catalogue's table: every shipped laser loads and passes the check Insert makes.
+        [Fact]
+        public void ShippedLaserTableLoadsAndEveryLaserCanBeInserted()
+        {
+            var lasers = CatalogLaser.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Catalog", "Laser", "Thorlabs.tsv"));
+            Assert.Equal(3, lasers.Count);
+            Assert.All(lasers, laser => Assert.Null(laser.Check(false)));
+            Assert.All(lasers, laser => Assert.Equal("Linear", laser.Polarization));
+        }
+
         [Fact]
         public void ABallIsOneArcAcrossBothSurfaces()
         {

@@ -38,6 +38,23 @@ namespace Tests.RalneDexModules
             Assert.Equal(0, Dot(axis.Roll.Plane.Normal, axis.Direction), 9);
         }
 
+        // The system table (OpticalSystem.Apply): the first row docks on the axis at its gap, each
+        // further row at its gap behind the exit of the one in front.
+        [Fact]
+        public void TheSystemTablePutsEachComponentAtItsGap()
+        {
+            string plate = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Optik_Vorlagen_2024", "Plate.ipt");
+            var geometry = Inventor.Application.Current.TransientGeometry;
+            foreach (int i in new[] { 1, 2 })
+                asm.ComponentDefinition.Occurrences.Add(plate, geometry.CreateMatrix()).Name = "P" + i;
+            OpticalAxis axis = OpticalAxis.Create(asm, "Beam", new[] { 0, 0, 1.0 }, new[] { 0, 1.0, 0 }, false);
+            OpticalSystem.Apply(asm, axis.Id, new[] { new SystemRow { Name = "P1", Gap = 30 }, new SystemRow { Name = "P2", Gap = 60 } }, false);
+            var rows = OpticalSystem.Read(asm, axis.Id, false).Rows;
+            Assert.Equal(new[] { "P1", "P2" }, rows.Select(r => r.Name));
+            Assert.Equal(30, rows[0].Entry, 6);
+            Assert.Equal(60, rows[1].Entry - rows[0].Exit, 6);
+        }
+
         [Fact]
         public void MovingKeepsTheAxisAndItsDisplayAndTheMainAxisStays()
         {

@@ -1,14 +1,43 @@
 using System;
+using System.IO;
 using System.Linq;
+using Inventor;
+using ralneDex;
 using ralneDex.Collimator;
 using ralneDex.Fresnel;
 using Xunit;
+using Path = System.IO.Path;
 
 namespace Tests.RalneDexModules
 {
     public class ProfileTests
     {
         const double Pmma = 1.4917;
+
+        // The TIR button's job: Apply builds the revolved part, by default in PMMA from the glass
+        // database, with its front and back faces named.
+        [Fact]
+        public void ATirCollimatorIsBuiltInPmmaByDefault()
+        {
+            var app = Inventor.Application.Current;
+            FX64_Utility.InvApp = app;
+            FX64_Utility.LoadGlassDataBases();
+            string folder = Path.Combine(Path.GetTempPath(), "tir-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            try
+            {
+                asm.SaveAs(Path.Combine(folder, "T.iam"), false);
+                asm.Activate();
+                ComponentOccurrence tir = TirPart.Insert(new TirSpec(), app.TransientGeometry.CreateMatrix());
+                Assert.Equal("PMMA", Extensions.GetAttribute<string>(tir, "FX64_Material", ""));
+                var names = tir.SurfaceBodies.Cast<SurfaceBody>().SelectMany(b => b.Faces.Cast<Face>())
+                    .Select(f => Extensions.GetAttribute<string>(((FaceProxy)f).NativeObject, "FX64_FaceName", "")).ToList();
+                Assert.Contains("Front", names);
+                Assert.Contains("Back", names);
+            }
+            finally { asm.Close(true); try { Directory.Delete(folder, true); } catch { } }
+        }
 
         [Fact]
         public void FresnelGroovesFollowTheFocalLength()

@@ -77,6 +77,33 @@ namespace Tests.RalneDexModules
             Assert.True(traced.PeakFlux > traced.MeanFlux);
         }
 
+        // The job: the report of a laid-out field with its heliostat list is a PDF of its chapters.
+        [Fact]
+        public void FieldReportIsAPdfOfItsChapters()
+        {
+            var f = new FieldDefinition { Count = 20, OptimizeSpacing = false };
+            f.Heliostats = FieldDesigner.Design(f).Heliostats;
+            Assert.Equal(9, Pages(file => SolarReport.Write(file, ReportData.Compute(f), null, true)));
+        }
+
+        internal static int Pages(Action<string> write)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "RalneDexModules_" + Guid.NewGuid().ToString("N") + ".pdf");
+            write(file);
+            string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(file));
+            File.Delete(file);
+            Assert.StartsWith("%PDF-", text);
+            return int.Parse(Regex.Match(text, @"/Type /Pages /Count (\d+)").Groups[1].Value);
+        }
+
+        // Right-aligned values end at the column: a text is as wide as its glyphs at the size in
+        // points ("80.0 m" is 3.06 em of Arial, 27.5 pt at 9 pt).
+        [Fact]
+        public void TextWidthIsThatOfTheGlyphsInPoints()
+        {
+            Assert.InRange(PdfWriter.TextWidth("80.0 m", 9), 26.5, 28.5);
+        }
+
         // Every cross-reference entry points at the start of its object, and startxref at the
         // table.
         [Fact]

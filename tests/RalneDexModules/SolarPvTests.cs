@@ -63,6 +63,15 @@ namespace Tests.RalneDexModules
             Assert.InRange(design.Year.SpecificYield, 1500, 2400);   // kWh/kWp in Seville
         }
 
+        // The job's report: a PDF of the plant's chapters.
+        [Fact]
+        public void GroundPlantReportIsAPdfOfItsChapters()
+        {
+            var f = new PvDefinition { Site = PvSite.Ground, Width = 30, Length = 30 };
+            f.Tables = PvDesigner.Design(f).Field.Tables;
+            Assert.Equal(9, SolarFieldTests.Pages(file => PvReport.Write(file, PvReportData.Compute(f), null)));
+        }
+
         /// <summary>An EnergyPlus file of a year at the site: each hour the generated clear sky
         /// times <paramref name="share"/>, or 9999 (unknown) in the hour given.</summary>
         static string Epw(PvDefinition f, double share, int unknownHour = -1)

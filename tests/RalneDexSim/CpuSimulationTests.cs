@@ -13,6 +13,7 @@ namespace Tests.RalneDexSim
     public class CpuSimulationTests : System.IDisposable
     {
         readonly ralneDex.Dialogs.frmBrowserDialog savedBrowser = FX64_Utility.LambdaSpectApplication.BrowserDialog;
+        readonly long savedPreview = FX64_Utility.LambdaSpectApplication.SimulationSettings.PreviewRayCount;
         readonly Tests.RalneDex.RalneDexFixture fixture;
         static AssemblyDocument scene;
 
@@ -25,6 +26,7 @@ namespace Tests.RalneDexSim
             FX64_Utility.LambdaSpectApplication.BrowserDialog?.Dispose();
             FX64_Utility.LambdaSpectApplication.BrowserDialog = savedBrowser;
             FX64_Utility.LambdaSpectApplication.Detectors.Remove("detector-1");
+            FX64_Utility.LambdaSpectApplication.SimulationSettings.PreviewRayCount = savedPreview;
             scene?.Close(true);
             fixture.Assembly.Activate();
         }
@@ -70,11 +72,12 @@ namespace Tests.RalneDexSim
             return asm;
         }
 
-        [Fact]
-        public void Run_TracesTheSourceRaysOntoTheDetector()
+        /// <summary>A ball source at the origin and a disc detector at height 10, traced on the CPU.</summary>
+        static FX64_SimulationResultData RunScene(out FX64_LightSimClass sim, out ComponentOccurrence detector)
         {
             AssemblyDocument asm = Scene();
-            ComponentOccurrence source = Ball(asm), detector = Disc(asm, 10);
+            ComponentOccurrence source = Ball(asm);
+            detector = Disc(asm, 10);
             source.SurfaceBodies[1].Faces.OfType<FaceProxy>().First(f => f.Geometry is Sphere).SetAttribute("FX64_LightSource_LightFace", "true");
             source.SetAttribute("FX64_LightSource_GUID", "source-1");
             source.SetAttribute("FX64_LightSource_SpectrumName", "550nm");
@@ -85,14 +88,129 @@ namespace Tests.RalneDexSim
             detectorFace.SetAttribute("FX64_LightDetector_GUID", "detector-1");
             FX64_Utility.LambdaSpectApplication.Detectors.Add("detector-1", new FX64_DetectorClass(detectorFace, "Detector 1", "detector-1"));
 
-            var sim = new FX64_LightSimClass(new List<FX64_ILightSource> { new FX64_LightSourceCustom(source) }, new FX64_LightSimSettings());
+            sim = new FX64_LightSimClass(new List<FX64_ILightSource> { new FX64_LightSourceCustom(source) }, new FX64_LightSimSettings());
             FX64_SimulationResultData result = sim.Run(false);
+            FX64_Utility.LambdaSpectApplication.Simulation = sim;
+            FX64_Utility.LambdaSpectApplication.SimulationStepData[asm] = new List<FX64_SimulationResultData> { result };
+            return result;
+        }
 
-            FX64_Beam beam = result.RaytracingData["source-1"];
+        // The rays reach the detector and the preview rays are drawn as client graphics.
+        [Fact]
+        public void Run_TracesTheSourceRaysOntoTheDetector()
+        {
+            FX64_Utility.LambdaSpectApplication.SimulationSettings.PreviewRayCount = 1000;
+            FX64_Beam beam = RunScene(out _, out _).RaytracingData["source-1"];
+            var lines = scene.ComponentDefinition.ClientGraphicsCollection["FX64_LambdaSpectLight_source-1"][1].OfType<LineGraphics>().ToList();
+            Assert.NotEmpty(lines);
+            Assert.All(lines, l => Assert.NotNull(l.ColorSet));
             Assert.NotEmpty(beam.Rays);
             var hits = beam.Rays.SelectMany(r => r.SubRays).Where(s => s.DetectorFaceGUID == "detector-1").ToList();
             Assert.NotEmpty(hits);
             Assert.All(hits, s => Assert.Equal(10, s.EndVertex[2], 6));
+        }
+
+        // The detector window bins every hit into a pixel of its image and totals the power; its
+        // results list has one row per detected ray.
+        [Fact]
+        public void DetectorWindow_BinsTheHitsAndListsTheRays()
+        {
+            FX64_DetectorData data = RunScene(out _, out _).DetectorData["detector-1"];
+            var map = new frmDetectorMap(data);
+            System.Func<string, object> field = name => typeof(frmDetectorMap).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(map);
+            var image = (ralneDex.Controls.DetectorControls.DetectorImageContainer)field("ictDetectorImage");
+            var points = (List<FX64_DetectorDisplayPoint>)field("HeatPoints");
+            Assert.Equal(data.DetectedRays.Count, points.Count);
+            Assert.All(points, p => Assert.InRange(p.X, 0, image.ImageContainerWidth));
+            Assert.All(points, p => Assert.InRange(p.Y, 0, image.ImageContainerHeight));
+            Assert.True(double.Parse(((System.Windows.Forms.Label)field("lblTotalIntensityWatt")).Text) > 0);
+            var results = new frmDetectorResults(data, map);
+            Assert.Equal(data.DetectedRays.Count, results.Controls.OfType<System.Windows.Forms.ListView>().Single().Items.Count);
+        }
+
+        static bool Drawn() => scene.ComponentDefinition.ClientGraphicsCollection.OfType<ClientGraphics>().Any(g => g.ClientId == "FX64_LambdaSpectLight_source-1");
+
+        // Serial simulation: the dialog lists the stored steps; choosing one draws that step's
+        // rays, and the browser's Clean removes them again.
+        [Fact]
+        public void SerialSimulation_ShowsTheChosenStep_AndCleanRemovesIt()
+        {
+            var app = FX64_Utility.LambdaSpectApplication;
+            app.SimulationSettings.PreviewRayCount = 1000;
+            RunScene(out FX64_LightSimClass sim, out _);
+            app.SimulationStepData[scene].Add(sim.Run(false));
+            app.LightSourcesChanged = false;
+            sim.Clean();
+            Assert.False(Drawn());
+            var dialog = new frmSerialSimulation();
+            Assert.Equal(2, dialog.cmbStepSelection.Items.Count);
+            dialog.cmbStepSelection.SelectedIndex = 1;
+            Assert.Equal(1, app.GetSelectedSimulationStepIndex(scene));
+            Assert.True(Drawn());
+            app.BrowserDialog.cmdClean_Click(null, System.EventArgs.Empty);
+            Assert.False(Drawn());
+        }
+
+        // Rays to work features: one work axis per ray segment, one work point per vertex.
+        [Fact]
+        public void RaysToWorkFeatures_AxisPerSegmentPointPerVertex()
+        {
+            FX64_Beam beam = RunScene(out FX64_LightSimClass sim, out _).RaytracingData["source-1"];
+            var def = scene.ComponentDefinition;
+            int axes = def.WorkAxes.Count, points = def.WorkPoints.Count;
+            Transaction t = FX64_Utility.InvApp.TransactionManager.StartTransaction(scene, "rays");
+            sim.CreateWorkFeatures(beam, "source-1", ref t);
+            Assert.Equal(axes + beam.Rays.Sum(r => r.SubRays.Count), def.WorkAxes.Count);
+            Assert.Equal(points + beam.Rays.Sum(r => r.Vertices.Count), def.WorkPoints.Count);
+        }
+
+        // Rays as part: the rays become one solid of thin cylinders in a new part of the assembly.
+        [Fact]
+        public void RaysAsPart_AddsAPartWithTheRays()
+        {
+            FX64_Beam beam = RunScene(out _, out _).RaytracingData["source-1"];
+            foreach (ComponentOccurrence o in scene.ComponentDefinition.Occurrences)
+                ((Document)o.Definition.Document).SaveAs(System.IO.Path.Combine(fixture.Folder, o.Name.Replace(":", "_") + ".ipt"), false);
+            scene.SaveAs(System.IO.Path.Combine(fixture.Folder, "Rays.iam"), false);
+            typeof(frmSaveRaysAsPart).GetMethod("CreateLightRayPart", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(new frmSaveRaysAsPart(), new object[] { beam, 0.01, 0 });
+            ComponentOccurrence part = scene.ComponentDefinition.Occurrences.OfType<ComponentOccurrence>().Single(o => o.Name.StartsWith("LightRayPart_"));
+            Assert.NotEmpty(part.SurfaceBodies[1].Faces.OfType<Face>());
+            Assert.Contains("<Face", System.IO.File.ReadAllText(((Document)part.Definition.Document).FullFileName));
+        }
+
+        // A ray file (Save Rayfile) read back by a ray light source gives the same rays, moved
+        // with the source's occurrence and without their last segment.
+        [Fact]
+        public void RayFile_IsReadBackByTheRayLightSource()
+        {
+            RunScene(out FX64_LightSimClass sim, out ComponentOccurrence holder);
+            var merged = new FX64_Beam();
+            FX64_LightSimClass.MergeBeams(sim.LightSources, ref merged);
+            byte[] file = FX64_Serialization.writeByteArray(new BeamSerialization(merged, "file"));
+            holder.SetAttribute("Ray_Data", file, ValueTypeEnum.kByteArrayType);
+            var raySource = new ralneDex.Classes.FX64_LightSourceRay { LightSourceOccurrence = holder };
+            List<FX64_LightRay> rays = raySource.GetRays(raySource, new FX64_LightSimSettings());
+            Assert.Equal(merged.Rays.Count, rays.Count);
+            for (int i = 0; i < rays.Count; i++)
+            {
+                Assert.Equal(merged.Rays[i].Vertices[0][2] + 10, rays[i].Vertices[0][2], 9);
+                Assert.Equal(merged.Rays[i].Vertices.Count - 1, rays[i].Vertices.Count);
+            }
+        }
+
+        // The animation draws the traced ray paths as client graphics of the assembly.
+        [Fact]
+        public void Animation_DrawsTheRayPaths()
+        {
+            RunScene(out FX64_LightSimClass sim, out _);
+            FX64_Utility.LambdaSpectApplication.AnimationSettings = new ralneDex.Controls.FX64_AnimationSettings();
+            Assert.True(sim.PrepareAnimation(scene));
+            sim.InitializeAnimationClientGraphics();
+            var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(FX64_LightSimClass).GetMethod("DrawAnimation", any).Invoke(sim, new[] { typeof(FX64_LightSimClass).GetField("animationBeam", any).GetValue(sim), typeof(FX64_LightSimClass).GetField("animationData", any).GetValue(sim) });
+            GraphicsNode node = scene.ComponentDefinition.ClientGraphicsCollection["FX64_LambdaSpectAnimation"][1];
+            Assert.NotEmpty(node.OfType<LineGraphics>());
         }
 
         // Inside a glass ball (N-BK7) a ray meeting the surface beyond the critical angle (about

@@ -81,6 +81,23 @@ namespace Tests.RalneDexSim
             Assert.Equal(0.4, (double)intensity.Invoke(null, new object[] { 550e-9, 1e-6, 0.2, true, 0, attributes }), 9);
             Assert.Equal(1.0, (double)intensity.Invoke(null, new object[] { 550e-9, 1e-6, 0.0, false, 1, attributes }), 9);
         }
+        // Gaussian (laser) source rays stay inside the cone of the FWHM angle (20 degrees); a
+        // ray's weight against the axis ray is 0.5 ^ ((angle / (FWHM / 2))^2).
+        [Fact]
+        public void SourceDirections_GaussianWeights()
+        {
+            double cos1 = Math.Cos(20 * Math.PI / 180), cos2 = cos1;
+            var rng = new Random(3);
+            double peak = (double)typeof(FX64_LightSourceCustom).GetMethod("GetFxGaussian", Any).Invoke(null, new object[] { 0.0, 20.0 });
+            for (int n = 0; n < 2000; n++)
+            {
+                FX64_LightSourceCustom.GetVectorGaussian2DA(ref cos1, ref cos2, ref rng, out double[] d, out double weight);
+                double angle = Math.Acos(d[2]) * 180 / Math.PI;
+                Assert.InRange(angle, 0, 20.000001);
+                Assert.Equal(Math.Pow(0.5, Math.Pow(angle / 10, 2)), weight / peak, 6);
+            }
+        }
+
         // Source directions over the full hemisphere: Lambertian rays (intensity by cos theta)
         // have a mean cos theta of 2/3, isotropic ones of 1/2.
         [Theory]

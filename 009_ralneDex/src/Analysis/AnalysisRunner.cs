@@ -14,7 +14,8 @@ namespace ralneDex.Analysis
     /// </summary>
     internal static class AnalysisRunner
     {
-        internal static RayAnalysis Run(AssemblyDocument asm, int rays, string axisId)
+        /// <param name="quiet">as in a series: no message box, so a caller without a user (the HTTP API) is not left waiting on one.</param>
+        internal static RayAnalysis Run(AssemblyDocument asm, int rays, string axisId, bool quiet = false)
         {
             bool german = FX64_Utility.Language == "Deutsch";
             if (rays <= 0)
@@ -23,7 +24,7 @@ namespace ralneDex.Analysis
 
             var request = new AnalysisRequest { Rays = rays };
             global::InventorGeometry.InventorInterface.PendingAnalysis = request;
-            try { AddInServer.OclInterface.RunCalculation(asm, out _, null, false, true); }
+            try { AddInServer.OclInterface.RunCalculation(asm, out _, null, quiet, true); }
             finally { global::InventorGeometry.InventorInterface.PendingAnalysis = null; }
             RayAnalysis result = request.Result
                 ?? throw new InvalidOperationException(german ? "Die Strahlanalyse brachte kein Ergebnis." : Lang.Tr("The ray analysis gave no result."));
@@ -50,8 +51,10 @@ namespace ralneDex.Analysis
                 ?? throw new ArgumentException("the body must be a JSON object");
             var asm = FX64_Utility.InvApp.ActiveDocument as AssemblyDocument
                 ?? throw new InvalidOperationException("no active assembly");
+            // the light sources are collected from the browser, as for POST /simulate
+            FX64_Utility.LambdaSpectApplication?.OpenBrowser();
             int rays = j["rays"] != null ? (int)j["rays"] : new AnalysisRequest().Rays;
-            RayAnalysis result = Run(asm, rays, (string)j["axis"]);
+            RayAnalysis result = Run(asm, rays, (string)j["axis"], quiet: true);
             return JsonSerializer.Serialize(new
             {
                 rays = result.Rays.Count,

@@ -83,7 +83,7 @@ namespace ralneDex.Analysis
                     if (ray.status == Status.processingStarted || ray.status == Status.rayMissedWorldSize || ray.status == Status.traceEvaluatedToBlack ||
                         ray.status == Status.hitObject || ray.status == Status.bouncedNotHit ||
                         ray.status == Status.hitBackface || ray.status == Status.NOpticalInformationNotAvailable ||
-                        ray.status == Status.NNotASimulationRay)
+                        ray.status == Status.NNotASimulationRay || ray.status == Status.NHitDetector)
                     {
                         record.Steps.Add(new RayStep
                         {
@@ -107,6 +107,7 @@ namespace ralneDex.Analysis
                         record.End = ray.status switch
                         {
                             Status.NRayMissedWorldSize => RayEnd.Left,
+                            Status.NHitDetector => RayEnd.Detector,
                             Status.NTraceEvaluatedToBlack => RayEnd.Absorbed,
                             Status.NOpticalInformationNotAvailable or Status.NNotASimulationRay => RayEnd.Other,
                             _ => RayEnd.Limit

@@ -98,7 +98,7 @@ internal sealed class frmLaserCatalog : FX64_WindowsForm
         grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) Insert(); };
         foreach (var box in new[] { txtWavelength, txtBeamX, txtBeamY, txtDivergenceX, txtDivergenceY, txtPower }) box.TextChanged += (s, e) => ShowInfo();
         // The angle only applies to the third polarisation entry.
-        cmbPolarization.SelectedIndexChanged += (s, e) => txtPolarizationAngle.Enabled = cmbPolarization.SelectedIndex == 2;
+        cmbPolarization.SelectedIndexChanged += (s, e) => txtPolarizationAngle.Enabled = cmbPolarization.SelectedIndex == 1;
         cmdDiffraction.Click += (s, e) => SetDiffractionLimit();
         cmdInsert.Click += (s, e) => Insert(); cmdCancel.Click += (s, e) => Close();
         KeyPreview = true; CancelButton = cmdCancel;
@@ -202,7 +202,7 @@ internal sealed class frmLaserCatalog : FX64_WindowsForm
         txtPolarizationAngle.Text = laser.PolarizationAngle.ToString("0.##");
         // Repeated here because setting SelectedIndex to its current value raises no
         // SelectedIndexChanged.
-        txtPolarizationAngle.Enabled = cmbPolarization.SelectedIndex == 2;
+        txtPolarizationAngle.Enabled = cmbPolarization.SelectedIndex == 1;
     }
     /// <summary>
     /// A comma is read as the decimal point, so "632,8" gives 632.8. "1,234.5" becomes "1.234.5"

@@ -133,6 +133,15 @@ namespace ralneDex.Controls
             // Visible at the end throws.
             switch (_occType)
             {
+                case "LS_DetectorSpherical":
+                    // The sphere's only parameter is its diameter: the round template's panel sets it.
+                    FX64_LightSourceTemplate_Round detectorSpherical = new FX64_LightSourceTemplate_Round();
+                    detectorSpherical.MaximumSize = new Size(396, 220);
+                    detectorSpherical.Name = "ctlDetectorSpherical";
+                    Controls.Add(detectorSpherical);
+                    detectorSpherical.Location = pnt;
+                    currentControl = detectorSpherical;
+                    break;
                 case "LS_DetectorPlanar":
                     FX64_DetectorPlanar detectorPlanar = new FX64_DetectorPlanar();
                     // Only some controls get a 396x220 size cap. The others keep their own
@@ -1671,6 +1680,11 @@ namespace ralneDex.Controls
                             (currentControl as FX64_DetectorPlanar).txtWidth.Value = (double)compDef.Parameters.ModelParameters["width"].Value;
                             (currentControl as FX64_DetectorPlanar).txtHeight.Value = (double)compDef.Parameters.ModelParameters["height"].Value;
                         }
+                        break;
+                    case "LS_DetectorSpherical":
+                        // Of the round panel's two values the sphere holds only the diameter.
+                        if (Occurrence != null)
+                            (currentControl as FX64_LightSourceTemplate_Round).txtDiameter.Value = (double)(Occurrence.Definition as PartComponentDefinition).Parameters.ModelParameters["diameter"].Value;
                         break;
                     case "LS_Template_round":
                         if (Occurrence == null)

@@ -19,7 +19,7 @@ namespace ralneDex.FX64_Controls
         {
             if (m.Msg == WM_CREATE)
             {
-                SetWindowTheme(this.Handle, "Explorer", null);
+                try { SetWindowTheme(this.Handle, "Explorer", null); } catch (DllNotFoundException) { } // no uxtheme under Mono
             }
             base.WndProc(ref m);
         }

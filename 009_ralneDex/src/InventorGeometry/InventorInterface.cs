@@ -538,7 +538,8 @@ namespace InventorGeometry
 
                 FX64_Utility.RayTracer = new SeriesRayTracer(configuration);
                 FX64_Utility.RayTracer.WaitForInitializationToComplete();
-                // Show the reason the GPU path could not start before doing any further work
+                // Show the reason the GPU path could not start, and do no further work: there is
+                // no device to trace on
                 if (RayTracerOpenCL.BaseRayTracer.LastGpuFallbackReason != null)
                 {
                     // The reason is cleared after it is read, so the next run does not show it
@@ -546,6 +547,8 @@ namespace InventorGeometry
                     string fallbackReason = RayTracerOpenCL.BaseRayTracer.LastGpuFallbackReason;
                     RayTracerOpenCL.BaseRayTracer.LastGpuFallbackReason = null;
                     FX64_Utility.ShowGpuNotAvailableMessage(fallbackReason);
+                    FX64_SimulationStatus.Show("GPU Simulation Aborted");
+                    return resultset;
                 }
                 FX64_SimulationStatus.Show("Analyse Inventor Assembly");
 
@@ -631,6 +634,11 @@ namespace InventorGeometry
                     {
                         FX64_Utility.Log("BSaveGPURays: SceneOCL.xml dump failed: " + ex.Message);
                     }
+                    // and the id tables, by which the ray analysis finds the faces, detectors and
+                    // lights of the stored ids
+                    FX64_Serialization.writeXML<List<ImportGeometry.Translation.IdPair>>(FaceIdTable, rayStoragePath + @"\SceneFaceIdMap.xml");
+                    FX64_Serialization.writeXML<List<ImportGeometry.Translation.IdPair>>(DetectorIdTable, rayStoragePath + @"\SceneDetectorIdMap.xml");
+                    FX64_Serialization.writeXML<List<ImportGeometry.Translation.IdPair>>(LightSourceIdTable, rayStoragePath + @"\SceneLightSourceIdMap.xml");
                 }
 
                 FX64_SimulationStatus.Show("Start GPU Simulation");

@@ -28,8 +28,8 @@ namespace ralneDex.SolarField
         /// Measured at size 1000 so that a width scales linearly to any size, as width * size /
         /// 1000.
         /// </summary>
-        static readonly Font Regular = new Font("Arial", 1000, FontStyle.Regular, GraphicsUnit.Millimeter);
-        static readonly Font Bold = new Font("Arial", 1000, FontStyle.Bold, GraphicsUnit.Millimeter);
+        static readonly Font Regular = new Font("Arial", 1000, FontStyle.Regular, GraphicsUnit.Pixel);
+        static readonly Font Bold = new Font("Arial", 1000, FontStyle.Bold, GraphicsUnit.Pixel);
 
         readonly List<StringBuilder> _pages = new List<StringBuilder>();
         readonly List<Picture> _pictures = new List<Picture>();
@@ -333,12 +333,12 @@ namespace ralneDex.SolarField
             return text.ToString();
         }
 
-        // Document information as a string in Windows-1252 where the text allows it, else in UTF-16 as hex.
+        // Document information as a string where the text has the same codes in PDFDocEncoding and
+        // Windows-1252 (ASCII and Latin-1 above 160), else in UTF-16 as hex.
         static string InfoString(string text)
         {
-            // Any character without a Windows-1252 code, surrogates included, sends the whole
-            // title to UTF-16.
-            if (text.All(c => Ansi(c) >= 0)) return "(" + Escape(text.Select(c => Ansi(c))) + ")";
+            // Any other character, surrogates included, sends the whole title to UTF-16.
+            if (text.All(c => (c >= 32 && c < 127) || (c > 160 && c <= 255))) return "(" + Escape(text.Select(c => (int)c)) + ")";
 
             StringBuilder hex = new StringBuilder("<FEFF");
             // GetBytes writes no byte order mark, which is why FEFF is prepended by hand.

@@ -60,9 +60,9 @@ namespace ralneDex.SolarField
             // here.
             _dayOnly = true;
             Text = SolarText.T("Photovoltaik: Tagesvideo aufnehmen", Lang.Tr("Photovoltaics: record a day video"));
-            // Position (0, 1) holds the label of the date row, which the main constructor adds
-            // second.
-            table.GetControlFromPosition(0, 1)!.Text = SolarText.T("Tag", Lang.Tr("Day"));
+            // The third control is the label of the date row, which the main constructor adds
+            // second (label and field per row; Mono places the cells only at layout).
+            table.Controls[2].Text = SolarText.T("Tag", Lang.Tr("Day"));
             // Drops the year entry; index 0, the day, stays selected.
             cmbSeries.Items.RemoveAt(1);
             cmbSeries.Enabled = false;   // a day, whatever was chosen for the series

@@ -144,7 +144,8 @@ namespace ralneDex.SolarPv
 
         internal Task Simulate()
         {
-            return FX64_BackgroundSimulation.OnUiThread(SimulateCore);
+            // A Windows Forms loop already brings the awaits back to this thread (Mono has no dispatcher context).
+            return SynchronizationContext.Current is WindowsFormsSynchronizationContext ? SimulateCore() : FX64_BackgroundSimulation.OnUiThread(SimulateCore);
         }
 
         private async Task SimulateCore()

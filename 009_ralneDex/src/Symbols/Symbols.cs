@@ -309,6 +309,9 @@ internal sealed class LensDrawing : IDisposable
         // 400 by 220 drawing units at the 1.15 scale.
         Image = new(460, 253, PixelFormat.Format32bppArgb);
         _g = Graphics.FromImage(Image);
+        // The clip starts as the picture, not the infinite plane: Mono's GDI+ runs out of memory
+        // excluding a body region from an infinite clip (Twice).
+        _g.SetClip(new Rectangle(0, 0, Image.Width, Image.Height));
         _g.Clear(_back);
         _g.SmoothingMode = SmoothingMode.AntiAlias;
         _g.PixelOffsetMode = PixelOffsetMode.HighQuality;

@@ -14,7 +14,7 @@ namespace ImportGeometry
     /// transformation of the assemblies and the part; the points and normals on faces, the
     /// detector rectangles and the triangle meshes are already in assembly space.
     /// </summary>
-    static class Translation
+    public static class Translation
     {
         
         [System.Serializable]

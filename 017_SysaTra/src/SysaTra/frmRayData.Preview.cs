@@ -16,7 +16,7 @@ namespace SysaTra
         private string LimitedRaysQuery()
         {
             string excluded = ExcludedRayIds != null && ExcludedRayIds.Count > 0 ? " WHERE rayID NOT IN (" + string.Join(",", ExcludedRayIds) + ")" : "";
-            string sample = "rayID in (SELECT rayID FROM TRays" + excluded + " ORDER BY RANDOM() LIMIT " + System.Math.Max(0, raycountLimit - RequiredRayCount) + ")";
+            string sample = "rayID in (SELECT DISTINCT rayID FROM TRays" + excluded + " ORDER BY RANDOM() LIMIT " + System.Math.Max(0, raycountLimit - RequiredRayCount) + ")";
             if (RequiredRayIds == null || RequiredRayIds.Count == 0)
                 return "SELECT * FROM TRays WHERE " + sample;
             return "SELECT * FROM TRays WHERE rayID IN (" + string.Join(",", RequiredRayIds.Distinct()) + ") OR " + sample;

@@ -96,6 +96,8 @@ namespace SysaTra
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            // the limit tab, selected first, starts with the query of its settings
+            UpdateQuery();
 
             try
             {
@@ -1008,9 +1010,9 @@ namespace SysaTra
             String originalSQL = "", limitSQL = "";
             if (radRays.Checked)
             {
-                // Rays mode: {0} is the ordering and {1} the limit of the inner rayID selection.
-                // The outer query then returns every segment row of the selected rays.
-                limitSQL = "SELECT * FROM TRays WHERE rayID in (SELECT rayID FROM TRays {0} {1})";
+                // Rays mode: {0} is the ordering and {1} the limit of the inner selection of distinct
+                // rayIDs. The outer query then returns every segment row of the selected rays.
+                limitSQL = "SELECT * FROM TRays WHERE rayID in (SELECT DISTINCT rayID FROM TRays {0} {1})";
             }
             else if (radSegments.Checked)
             {

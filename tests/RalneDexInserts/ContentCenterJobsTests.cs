@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Inventor;
+using ralneDex;
+using ralneDex.Controls;
+using Xunit;
+using TextBox = System.Windows.Forms.TextBox;
+using UnitsOfMeasure = ralneDex.UnitsOfMeasure;
+
+namespace Tests.RalneDexInserts
+{
+    /// <summary>Each content-center key inserted through frmContentCenter with a typed value; editing, achromats, units.</summary>
+    [Collection("ralneDex inserts")]
+    public class ContentCenterJobsTests
+    {
+        readonly RalneDexFixture fx;
+        public ContentCenterJobsTests(RalneDexFixture fixture)
+        {
+            fx = fixture;
+            fx.App.MainFrameHWND = (int)fx.MainFrame.Handle;
+            FX64_Utility.InvApp = fx.App;
+        }
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        static void Insert(frmContentCenter dialog) =>
+            typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+
+        static double Parameter(ComponentOccurrence occ, string name)
+        {
+            Parameters p = occ.Definition is PartComponentDefinition part ? part.Parameters : ((AssemblyComponentDefinition)occ.Definition).Parameters;
+            try { return (double)p.ModelParameters[name].Value; }
+            catch (ArgumentException) { return (double)p.UserParameters[name].Value; }
+        }
+
+        ComponentOccurrence Last(string type) =>
+            fx.Assembly.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().Last(o => o.GetAttribute<string>("FX64_Type") == type);
+
+        [Theory]
+        [InlineData("Convex", "txtRadius1", "radius1", 4.5)]
+        [InlineData("Meniscus", "txtRadius2", "radius2", 5)]
+        [InlineData("Concave", "txtDistance", "distance", 0.4)]
+        [InlineData("Biconcave", "txtRadius2", "radius2", 6)]
+        [InlineData("Biconvex_Cylinder", "txtWidth", "width", 3)]
+        [InlineData("Convex_Cylinder", "txtRadius1", "radius1", 4)]
+        [InlineData("Meniscus_Cylinder", "txtRadius2", "radius2", 5)]
+        [InlineData("Concave_Cylinder", "txtWidth", "width", 2.5)]
+        [InlineData("Biconcave_Cylinder", "txtRadius1", "radius1", 4)]
+        [InlineData("Asphere_simple_convex", "numBFL", "BFL", 3)]
+        [InlineData("Asphere_simple_biconvex", "numFFL", "FFL", 3)]
+        [InlineData("Asphere_complex", "numR0", "R0", 2.5)]
+        [InlineData("Plate", "txtDiameter", "diameter", 3)]
+        [InlineData("Block", "txtDepth", "depth", 0.5)]
+        [InlineData("XCube", "txtEdgeLength", "edgelength", 3)]
+        [InlineData("LensArray_Rect", "txtRadius", "LensRadius", 0.4)]
+        [InlineData("Prism", "txtLength", "length", 2)]
+        [InlineData("Pentaprism", "txtEdge", "edge", 2)]
+        [InlineData("Parabola", "txtFocus", "Focus", 2)]
+        [InlineData("OffAxisParabola", "numDiameter", "Diameter", 5.08)]
+        [InlineData("Ellipse", "txtD1", "D1", 2)]
+        [InlineData("Grating", "txtWidth", "width", 3)]
+        [InlineData("LS_Template_rect", "txtWidth", "width", 0.2)]
+        [InlineData("LS_Template_round", "txtDiameter", "diameter", 0.2)]
+        [InlineData("LS_DetectorPlanar", "txtHeight", "height", 3)]
+        [InlineData("LS_DetectorSpherical", "txtDiameter", "diameter", 4)]
+        public void ContentCenterKey_InsertsPartWithTypedParameter(string key, string box, string parameter, double value)
+        {
+            using (var dialog = new frmContentCenter(key))
+            {
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == box).Text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                dialog.txtName.Text = key + "Job";
+                Insert(dialog);
+            }
+            Assert.Equal(value, Parameter(Last(key), parameter), 6);
+        }
+
+        [Theory]
+        [InlineData("PointLightSource")]
+        [InlineData("SunLightSource")]
+        [InlineData("IESLightSource")]
+        public void LightSourceKey_InsertsSourcePart(string key)
+        {
+            using (var dialog = new frmContentCenter(key))
+            {
+                dialog.txtName.Text = key + "Job";
+                Insert(dialog);
+            }
+            Assert.NotNull(Last(key));
+        }
+
+        [Fact]
+        public void RayLightSourceKey_InsertsSourceHoldingTheRayFile()
+        {
+            // a ray file as "Save Rayfile" writes it: the serialized beam
+            string file = System.IO.Path.GetTempFileName();
+            byte[] rays = FX64_Serialization.writeByteArray(new BeamSerialization(new FX64_Beam(), Guid.NewGuid().ToString()));
+            System.IO.File.WriteAllBytes(file, rays);
+            using (var dialog = new frmContentCenter("RayLightSource"))
+            {
+                ((FX64_RayLightSource)dialog.currentControl).txtRayFilePath.Text = file;
+                dialog.txtName.Text = "RaysJob";
+                Insert(dialog);
+            }
+            ComponentOccurrence occ = Last("RayLightSource");
+            Assert.Equal(file, occ.GetAttribute<string>("Ray_FilePath"));
+            Assert.Equal(rays, occ.GetAttribute<byte[]>("Ray_Data"));
+        }
+
+        [Fact]
+        public void PlateButton_WithSimpleCoating_CoatsEveryFace()
+        {
+            fx.App.CommandManager.ControlDefinitions["FX64_LambdaSpect:Cylinder"].Execute();
+            frmContentCenter dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
+            T Field<T>(string name) => (T)typeof(frmContentCenter).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            dialog.chkCoating.Checked = true;
+            Field<RadioButton>("radSimpleCoating").Checked = true;
+            Field<ralneDex.FX64_Controls.FX64_NumericBox>("txtReflection").Value = 30;
+            Field<ralneDex.FX64_Controls.FX64_NumericBox>("txtAbsorption").Value = 10;
+            dialog.txtName.Text = "CoatedPlate";
+            Insert(dialog);
+            dialog.Close();
+
+            var faces = Last("Plate").SurfaceBodies.Cast<SurfaceBody>().SelectMany(b => b.Faces.Cast<FaceProxy>()).ToList();
+            Assert.NotEmpty(faces);
+            Assert.All(faces, f => Assert.Equal(new[] { 30.0, 60, 10 }, frmOpticCoating.DecodeSimpleCoating(f.GetAttribute<string>("Coating"))));
+        }
+
+        [Fact]
+        public void CustomLightSourceDialog_StoresTypedRayCount()
+        {
+            using (var dialog = new frmContentCenter("LS_Template_rect"))
+            {
+                dialog.txtName.Text = "CustomSource";
+                Insert(dialog);
+            }
+            ComponentOccurrence source = Last("LS_Template_rect");
+            using (var editor = new frmCustomLightSource(source))
+            {
+                editor.Show();
+                editor.txtTotalRays.Text = "500";
+            }
+            Assert.Equal(500.0, source.GetAttribute<double>("FX64_LightSource_TotalRays"));
+        }
+
+        [Fact]
+        public void ScatteringDialog_StoresWeightOnFace()
+        {
+            using (var dialog = new frmContentCenter("Block"))
+            {
+                dialog.txtName.Text = "ScatteringBlock";
+                Insert(dialog);
+            }
+            FaceProxy face = Last("Block").SurfaceBodies[1].Faces.Cast<FaceProxy>().First();
+            // the browser's assignment of scattering to a face
+            FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Scattering);
+            using (var editor = new frmOpticScattering(face))
+            {
+                var slider = (ralneDex.FX64_Controls.FX64_Slider)typeof(frmOpticScattering).GetField("sliScatteringWeight", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                slider.Value = 30;
+                typeof(frmOpticScattering).GetMethod("sliScatteringAngle_Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { slider, null });
+            }
+            Assert.Equal(30, face.GetAttribute<int>("ScatteringWeight"));
+        }
+
+        [Theory]
+        [InlineData("Plate", "txtDiameter", "diameter", 3, "txtDistance", "distance", 0.8)]
+        [InlineData("Biconvex_Cylinder", "txtWidth", "width", 3, "txtDistance", "distance", 0.7)]
+        [InlineData("Concave_Cylinder", "txtWidth", "width", 2.5, "txtDistance", "distance", 0.7)]
+        public void OpenedOnOccurrence_EditsOneParameterAndKeepsTheOthers(string key, string keptBox, string kept, double keptValue, string editBox, string edited, double editedValue)
+        {
+            using (var dialog = new frmContentCenter(key))
+            {
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == keptBox).Text = keptValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                dialog.txtName.Text = key + "Edited";
+                Insert(dialog);
+            }
+            ComponentOccurrence occ = Last(key);
+            using (var editor = new frmContentCenter(occ))
+                All(editor.currentControl).OfType<TextBox>().Single(t => t.Name == editBox).Text = editedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            Assert.Equal(new[] { keptValue, editedValue }, new[] { Parameter(occ, kept), Parameter(occ, edited) });
+        }
+
+        [Fact]
+        public void AchromatButton_InsertsCatalogLensPairWithGlasses()
+        {
+            int before = fx.Assembly.ComponentDefinition.Occurrences.Count;
+            fx.App.CommandManager.ControlDefinitions["FX64_LambdaSpect:Achromat"].Execute();
+            var dialog = System.Windows.Forms.Application.OpenForms.OfType<ralneDex.Dialogs.frmLenses>().Single();
+            var catalog = All(dialog).OfType<FX64_LensCatalogControl>().Single();
+            ListView list = All(catalog).OfType<ListView>().Single();
+            list.Items.Cast<ListViewItem>().Single(i => i.Text == "AC254-100-A").Selected = true;
+            typeof(FX64_LensCatalogControl).GetMethod("lvwLenses_SelectedIndexChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(catalog, new object[] { list, EventArgs.Empty });
+            typeof(FX64_LensCatalogControl).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(catalog, new object[] { catalog, EventArgs.Empty });
+            if (!dialog.IsDisposed) dialog.Close();
+
+            var added = fx.Assembly.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().Skip(before).ToList();
+            Assert.Equal(new[] { "Biconvex", "Meniscus" }, added.Select(o => o.GetAttribute<string>("FX64_Type")));
+            Assert.Equal(new[] { "N-BK7", "N-SF5" }, added.Select(o => o.GetAttribute<string>("FX64_Material")));
+            Assert.Equal(new[] { 6.28, -4.57, 0.4, 2.54 }, new[] { "radius1", "radius2", "distance", "diameter" }.Select(n => Math.Round(Parameter(added[0], n), 6)));
+        }
+
+        [Fact]
+        public void DetectorBoxButton_InsertsSixPlanarDetectorsOfTypedSize()
+        {
+            int before = fx.Assembly.ComponentDefinition.Occurrences.Count;
+            fx.App.CommandManager.ControlDefinitions["FX64_LambdaSpect:DetectorBox"].Execute();
+            var dialog = System.Windows.Forms.Application.OpenForms.OfType<ralneDex.Dialogs.frmDetectorBox>().Single();
+            dialog.txtWidth.Text = "3";
+            dialog.txtHeight.Text = "4";
+            dialog.txtDepth.Text = "5";
+            typeof(ralneDex.Dialogs.frmDetectorBox).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+            dialog.Close();
+
+            var added = fx.Assembly.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().Skip(before).ToList();
+            Assert.Equal(6, added.Count(o => o.GetAttribute<string>("FX64_Type") == "LS_DetectorPlanar"));
+            Assert.Equal(new[] { 3.0, 4 }, new[] { "width", "height" }.Select(n => Parameter(added[0], n)));
+        }
+
+        [Fact]
+        public void LengthBox_ConvertsTypedMillimetresToCentimetres()
+        {
+            var settings = FX64_Utility.LambdaSpectApplication.GeneralSettings;
+            var unit = settings.LengthUnit;
+            settings.LengthUnit = UnitsOfMeasure.LengthUnit.Millimeter;
+            try
+            {
+                using (var box = new ralneDex.FX64_Controls.FX64_NumericBox())
+                {
+                    box.Text = "25";
+                    Assert.Equal(2.5, box.Value, 9);
+                    box.Value = 0.4;
+                    Assert.Equal("4", box.Text);
+                }
+            }
+            finally { settings.LengthUnit = unit; }
+        }
+
+        [Theory]
+        [InlineData("Convex", "txtRadius1", "0.5")]      // radius below half the diameter
+        [InlineData("Concave", "txtRadius1", "0.5")]
+        [InlineData("Meniscus", "txtRadius1", "")]       // empty radius
+        [InlineData("Biconcave", "txtDiameter", "0")]
+        [InlineData("Convex_Cylinder", "txtRadius1", "0.5")]
+        public void LensControl_RefusesImpossibleValue(string key, string box, string text)
+        {
+            using (var dialog = new frmContentCenter(key))
+            {
+                TextBox input = All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == box);
+                input.Text = text;
+                Assert.False(((FX64_IGeometricValidation)dialog.currentControl).validateNumbers(input));
+            }
+        }
+    }
+}
