@@ -205,7 +205,9 @@ namespace ralneDex
         }
 
         /// <summary>
-        /// The light sources of the browser's source folders, in tree order.
+        /// The light sources of the browser's source folders, in tree order: a face source from its
+        /// editor, a component source (IES, point, image) read from its occurrence; then the ray
+        /// sources of the assembly, which the browser does not list. Sun sources are GPU-only.
         /// </summary>
         private List<FX64_ILightSource> CollectLightSources()
         {
@@ -215,12 +217,30 @@ namespace ralneDex
                 ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSource,
                 ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourceIES,
                 ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourceImage,
-                ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourceSun })
+                ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourcePoint })
             {
                 if (!BrowserDialog.trvContentList.Folders.ContainsKey(key)) continue;
                 foreach (var item in BrowserDialog.trvContentList.Folders[key].Items)
-                    if (item.TaggedForm is frmCustomLightSource form && form.LightSource != null) sources.Add(form.LightSource);
+                {
+                    ComponentOccurrence occ = (item.Tag as FX64_OpticalBrowserItem)?.InventorObject as ComponentOccurrence;
+                    try
+                    {
+                        if (item.TaggedForm is frmCustomLightSource form && form.LightSource != null) sources.Add(form.LightSource);
+                        else if (occ != null && key == ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourceIES) sources.Add(new FX64_LightSourceIES(occ));
+                        else if (occ != null && key == ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourcePoint) sources.Add(new FX64_LightSourcePoint(occ));
+                        else if (occ != null && key == ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSourceImage) sources.Add(new FX64_LightSourceImage(occ));
+                    }
+                    catch (Exception ex) { FX64_Utility.LogException(ex); }
+                }
             }
+            if (FX64_Utility.InvApp.ActiveDocument is AssemblyDocument asm)
+                foreach (ComponentOccurrence occ in asm.AttributeManager.FindObjects("FX64_Optic_Attributes", "FX64_LightSource_Type", "Ray").OfType<ComponentOccurrence>())
+                {
+                    if (occ.Suppressed) continue;
+                    var ray = new FX64_LightSourceRay { LightSourceOccurrence = occ };
+                    ray.InitializeFromOccurrence(occ);
+                    sources.Add(ray);
+                }
             return sources;
         }
 

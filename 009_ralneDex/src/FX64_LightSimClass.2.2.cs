@@ -79,7 +79,7 @@ namespace ralneDex
                         return;
                     }
 
-                if (lS is FX64_LightSourceCustom)
+                if (lS is FX64_LightSourceCustom || lS is FX64_LightSourcePoint)
                 {
                     currentBeam = lS.LightBeam;
                     // A custom source without rays is skipped completely and gets no entry in the
@@ -93,7 +93,7 @@ namespace ralneDex
                     if (FX64_Utility.LambdaSpectApplication.GeneralSettings.CalculateSpectrums)
                     {
                         //after spectrumbasedbeamspliting there is only a single subspectrum with a single ray within each subspectrum
-                        if ((lS as FX64_LightSourceCustom).DirType == RayTracerOpenCL.oclLightDistributionType.LASER_BEAM)
+                        if ((lS as FX64_LightSourceCustom)?.DirType == RayTracerOpenCL.oclLightDistributionType.LASER_BEAM)
                         {
                             if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
                                 SplitGaussianBeamForDispersion();

@@ -245,7 +245,7 @@ namespace ralneDex
                 this.LightSourceOccurrence.SetAttribute("FX64_LightSource_SpectrumName", this.LightBeam.InitialSpectrum.Name);
                 // Intensity and ray count are stored as double-typed attributes here.
                 this.LightSourceOccurrence.SetAttribute("FX64_LightSource_Intensity", this.LightBeam.Intensity, ValueTypeEnum.kDoubleType);
-                this.LightSourceOccurrence.SetAttribute("FX64_LightSource_NumberOfPoints", this.LightBeam.TotalRays, ValueTypeEnum.kDoubleType);
+                this.LightSourceOccurrence.SetAttribute("FX64_LightSource_TotalRays", this.LightBeam.TotalRays, ValueTypeEnum.kDoubleType);
                 // The enum name is stored as text. InitializeFromOccurrence compares it with
                 // "Random" when reading it back.
                 this.LightSourceOccurrence.SetAttribute("FX64_PointLightSource_Distribution", this.Distribution.ToString());
@@ -321,7 +321,7 @@ namespace ralneDex
                 lightSourceOccurrence.SetAttribute("FX64_LightSource_GUID", Guid.NewGuid().ToString());
                 lightSourceOccurrence.SetAttribute("FX64_LightSource_SpectrumName", argLightSourceDefinition.SelectedSpectrum.Name);
                 lightSourceOccurrence.SetAttribute("FX64_LightSource_Intensity", argLightSourceDefinition.SelectedLightSource.LightBeam.Intensity);
-                lightSourceOccurrence.SetAttribute("FX64_LightSource_NumberOfPoints", argLightSourceDefinition.SelectedLightSource.LightBeam.TotalRays, ValueTypeEnum.kDoubleType);
+                lightSourceOccurrence.SetAttribute("FX64_LightSource_TotalRays", argLightSourceDefinition.SelectedLightSource.LightBeam.TotalRays, ValueTypeEnum.kDoubleType);
                 lightSourceOccurrence.SetAttribute("FX64_PointLightSource_Distribution", argLightSourceDefinition.SelectedLightSource.Distribution.ToString());
                 // These two type markers identify the occurrence as a point light source.
                 lightSourceOccurrence.SetAttribute("FX64_LightSource_Type", "Point");

@@ -786,3 +786,430 @@ namespace Inventor
         }
     }
 }
+
+namespace Inventor
+{
+    /// <summary>
+    /// A part file's sketches on a face of its first body (&lt;FaceSketch Name Face="n"&gt;, n counted
+    /// from 1) with their images, as the image light source template keeps its "ImageLightsource"
+    /// sketch on the emitting face; and the names of the images of both kinds of sketch (Name
+    /// attribute). An image file named without a folder lies beside the part file.
+    /// </summary>
+    internal static class FaceSketchFile
+    {
+        static XElement Image(SketchImage i)
+        {
+            return new XElement("Image", new XAttribute("Name", i.Name ?? ""), new XAttribute("File", i.ReferencedFileDescriptor.FullFileName ?? ""),
+                new XAttribute("X", i.Position.X.ToString("R", CultureInfo.InvariantCulture)), new XAttribute("Y", i.Position.Y.ToString("R", CultureInfo.InvariantCulture)),
+                new XAttribute("Width", i.Width.ToString("R", CultureInfo.InvariantCulture)), new XAttribute("Height", i.Height.ToString("R", CultureInfo.InvariantCulture)));
+        }
+
+        internal static void Write(Document doc, XElement root)
+        {
+            var def = (doc as PartDocument)?.ComponentDefinition;
+            if (def == null) return;
+            foreach (XElement e in root.Elements("Sketch"))
+            {
+                PlanarSketch s = def.sketches.OfType<PlanarSketch>().FirstOrDefault(x => x.Name == (string)e.Attribute("Name"));
+                if (s == null) continue;
+                var images = e.Elements("Image").ToList();
+                for (int i = 0; i < images.Count && i < s.SketchImages.Count; i++) images[i].SetAttributeValue("Name", s.SketchImages[i + 1].Name);
+            }
+            foreach (PlanarSketch s in def.sketches.OfType<PlanarSketch>())
+            {
+                int face = s.PlanarEntity is Face f && def.bodies.Count > 0 ? def.bodies[0].faces.IndexOf(f) : -1;
+                if (face >= 0)
+                    root.Add(new XElement("FaceSketch", new XAttribute("Name", s.Name), new XAttribute("Face", face + 1), s.SketchImages.Cast<SketchImage>().Select(Image)));
+            }
+        }
+
+        internal static void Read(Document doc, XElement root)
+        {
+            var def = (doc as PartDocument)?.ComponentDefinition;
+            if (def == null) return;
+            string folder = System.IO.Path.GetDirectoryName(doc.FullFileName ?? "") ?? "";
+            Func<string, string> full = file => string.IsNullOrEmpty(file) || System.IO.Path.IsPathRooted(file) ? file : System.IO.Path.Combine(folder, file);
+            foreach (XElement e in root.Elements("Sketch"))
+            {
+                PlanarSketch s = def.sketches.OfType<PlanarSketch>().LastOrDefault(x => x.Name == (string)e.Attribute("Name"));
+                if (s == null) continue;
+                var images = e.Elements("Image").ToList();
+                for (int i = 0; i < images.Count && i < s.SketchImages.Count; i++)
+                {
+                    SketchImage image = s.SketchImages[i + 1];
+                    if (images[i].Attribute("Name") != null) image.Name = (string)images[i].Attribute("Name");
+                    image.ReferencedFileDescriptor.FileDescriptor.ReplaceReference(full(image.ReferencedFileDescriptor.FullFileName));
+                }
+            }
+            foreach (XElement e in root.Elements("FaceSketch"))
+            {
+                int face = (int?)e.Attribute("Face") ?? 1;
+                if (def.bodies.Count == 0 || face < 1 || face > def.bodies[0].faces.Count) continue;
+                PlanarSketch sketch = def.Sketches.Add(def.bodies[0].faces[face - 1]);
+                sketch.Name = (string)e.Attribute("Name");
+                foreach (XElement i in e.Elements("Image"))
+                {
+                    Func<string, double> d = n => double.Parse((string)i.Attribute(n), CultureInfo.InvariantCulture);
+                    SketchImage image = sketch.SketchImages.Add(full((string)i.Attribute("File")), new Point2d(d("X"), d("Y")));
+                    if (i.Attribute("Name") != null) image.Name = (string)i.Attribute("Name");
+                    image.Width = d("Width");
+                    image.Height = d("Height");
+                }
+            }
+        }
+    }
+}
+
+namespace Inventor
+{
+    public partial class Sketches3D
+    {
+        internal ComponentDefinition definition;
+
+        public Sketch3D Add()
+        {
+            var sketch = new Sketch3D { Parent = definition, Name = "3D Sketch" + (definition.sketches3D.Count + 1) };
+            definition.sketches3D.Add(sketch);
+            AddItem(sketch);
+            definition.Document.Dirty = true;
+            return sketch;
+        }
+    }
+
+    /// <summary>The lines and splines of a 3D sketch: lines between two points, splines through their fit points.</summary>
+    public partial class Sketch3DEntities
+    {
+        internal Sketch3D sketch;
+
+        static Point PointOf(object p) { return p is SketchPoint3D s ? s.Geometry : ((Point)p).Copy(); }
+
+        private T Keep<T>(T entity) where T : SketchEntity3D
+        {
+            entity.Parent = sketch;
+            sketch.entities.Add(entity);
+            AddItem(entity);
+            if (sketch.Parent is ComponentDefinition def) def.Document.Dirty = true;
+            return entity;
+        }
+
+        public SketchLine3D AddByTwoPoints(object StartPoint, object EndPoint, bool InferSelection = true)
+        {
+            return Keep(new SketchLine3D { geometry = new LineSegment(PointOf(StartPoint), PointOf(EndPoint)) });
+        }
+
+        public SketchSpline3D Add(ObjectCollection FitPoints)
+        {
+            var points = FitPoints.Cast<object>().Select(PointOf).ToList();
+            return Keep(new SketchSpline3D { geometry = new BSplineCurve { Poles = points.SelectMany(Geo.Xyz).ToArray() } });
+        }
+    }
+
+    public partial class SketchLine3D
+    {
+        public SketchPoint3D StartSketchPoint { get { return new SketchPoint3D(geometry.StartPoint) { Parent = Parent }; } }
+        public SketchPoint3D EndSketchPoint { get { return new SketchPoint3D(geometry.EndPoint) { Parent = Parent }; } }
+    }
+
+    public partial class SketchSpline3D
+    {
+        public SketchPoint3D StartSketchPoint { get { return new SketchPoint3D(geometry.PolePoints.First()) { Parent = Parent }; } }
+        public SketchPoint3D EndSketchPoint { get { return new SketchPoint3D(geometry.PolePoints.Last()) { Parent = Parent }; } }
+    }
+
+    /// <summary>
+    /// A sweep of a profile's circle along its path (lines, splines through their points, arcs):
+    /// the tube's side face and its two end caps as meshes, the circle carried along the path
+    /// without twist.
+    /// </summary>
+    internal static class Sweep
+    {
+        static IEnumerable<Point> Points(object curve)
+        {
+            switch (curve)
+            {
+                case LineSegment l: return new[] { l.StartPoint, l.EndPoint };
+                case BSplineCurve b: return Enumerable.Range(0, 8 * Math.Max(1, b.PolePoints.Length - 1) + 1).Select(i => b.Evaluator.PointAt(i / 8.0));
+                case Arc3d a: return Enumerable.Range(0, 33).Select(i => a.At(a.StartAngle + a.SweepAngle * i / 32));
+                default: return new Point[0];
+            }
+        }
+
+        internal static void MakeFaces(SweepFeature feature, PartFeatureOperationEnum operation)
+        {
+            var part = feature.definition as PartComponentDefinition;
+            PlanarSketch sketch = feature.Definition.Profile?.sketch;
+            SketchCircle circle = feature.Definition.Profile?.entities.OfType<SketchCircle>().FirstOrDefault();
+            if (part == null || sketch == null || circle == null) return;
+            var path = new List<Point>();
+            foreach (PathEntity e in feature.Definition.Path)
+                foreach (Point p in Points(e.Curve))
+                    if (path.Count == 0 || path[path.Count - 1].DistanceTo(p) > 1e-9) path.Add(p);
+            if (path.Count < 2) return;
+            // The path runs from the end nearest the profile.
+            Point center = sketch.SketchToModelSpace(circle.CenterSketchPoint.Geometry);
+            if (path[path.Count - 1].DistanceTo(center) < path[0].DistanceTo(center)) path.Reverse();
+            double r = circle.Radius;
+            const int n = 32;
+            SurfaceBody body = operation == PartFeatureOperationEnum.kNewBodyOperation && part.bodies.Any(b => b.faces.Count > 0)
+                ? part.AddBody("Solid" + (part.bodies.Count + 1))
+                : part.bodies.FirstOrDefault() ?? part.AddBody("Solid1");
+            var rings = new List<Point[]>();
+            var normals = new List<Vector[]>();
+            Vector u = null;
+            for (int i = 0; i < path.Count; i++)
+            {
+                Vector t = path[Math.Max(0, i - 1)].VectorTo(path[Math.Min(path.Count - 1, i + 1)]);
+                t.Normalize();
+                if (u == null) Geo.Basis(t, out u, out Vector _);
+                else { Vector along = t.Copy(); along.ScaleBy(u.DotProduct(t)); u.SubtractVector(along); u.Normalize(); }
+                Vector v = t.CrossProduct(u);
+                v.Normalize();
+                var ring = new Point[n];
+                var ns = new Vector[n];
+                for (int k = 0; k < n; k++)
+                {
+                    double phi = 2 * Math.PI * k / n;
+                    ns[k] = new Vector(u.X * Math.Cos(phi) + v.X * Math.Sin(phi), u.Y * Math.Cos(phi) + v.Y * Math.Sin(phi), u.Z * Math.Cos(phi) + v.Z * Math.Sin(phi));
+                    ring[k] = Geo.Add(path[i], ns[k], r);
+                }
+                rings.Add(ring);
+                normals.Add(ns);
+            }
+            Face side = body.AddFace(null, null);
+            side.CreatedByFeature = feature;
+            side.meshCoordinates = rings.SelectMany(ring => ring.SelectMany(Geo.Xyz)).ToArray();
+            side.meshNormals = normals.SelectMany(ns => ns.SelectMany(Geo.Xyz)).ToArray();
+            var indices = new List<int>();
+            for (int i = 0; i + 1 < rings.Count; i++)
+                for (int k = 0; k < n; k++)
+                {
+                    int a = i * n + k + 1, b = i * n + (k + 1) % n + 1, c = a + n, d = b + n;
+                    indices.AddRange(new[] { a, b, d, a, d, c });
+                }
+            side.meshIndices = indices.ToArray();
+            foreach (bool end in new[] { false, true })
+            {
+                Point[] ring = end ? rings[rings.Count - 1] : rings[0];
+                Vector normal = end ? path[path.Count - 2].VectorTo(path[path.Count - 1]) : path[1].VectorTo(path[0]);
+                normal.Normalize();
+                Face cap = body.AddFace(new Plane(end ? path[path.Count - 1] : path[0], normal.AsUnitVector()), null);
+                cap.CreatedByFeature = feature;
+                cap.fromEntity = end ? "End" : "Start";
+                cap.meshCoordinates = ring.SelectMany(Geo.Xyz).ToArray();
+                cap.meshNormals = ring.SelectMany(p => Geo.Xyz(normal)).ToArray();
+                var t = new List<int>();
+                for (int k = 1; k + 1 < n; k++) t.AddRange(end ? new[] { 1, k + 1, k + 2 } : new[] { 1, k + 2, k + 1 });
+                cap.meshIndices = t.ToArray();
+            }
+        }
+    }
+
+    /// <summary>A part file's 3D sketches (&lt;Sketch3D Name&gt; with &lt;Line Points&gt; and &lt;Spline Points&gt;, x y z of each point).</summary>
+    internal static class Sketch3DFile
+    {
+        static string Text(IEnumerable<Point> points) { return string.Join(" ", points.SelectMany(Geo.Xyz).Select(v => v.ToString("R", CultureInfo.InvariantCulture))); }
+
+        internal static void Write(Document doc, XElement root)
+        {
+            var def = (doc as PartDocument)?.ComponentDefinition;
+            if (def == null) return;
+            foreach (Sketch3D s in def.sketches3D)
+                root.Add(new XElement("Sketch3D", new XAttribute("Name", s.Name ?? ""),
+                    s.entities.OfType<SketchLine3D>().Select(l => new XElement("Line", new XAttribute("Points", Text(new[] { l.geometry.StartPoint, l.geometry.EndPoint })))),
+                    s.entities.OfType<SketchSpline3D>().Select(l => new XElement("Spline", new XAttribute("Points", Text(l.geometry.PolePoints))))));
+        }
+
+        internal static void Read(Document doc, XElement root)
+        {
+            var def = (doc as PartDocument)?.ComponentDefinition;
+            if (def == null) return;
+            foreach (XElement e in root.Elements("Sketch3D"))
+            {
+                Sketch3D sketch = def.Sketches3D.Add();
+                sketch.Name = (string)e.Attribute("Name");
+                foreach (XElement c in e.Elements())
+                {
+                    double[] v = ((string)c.Attribute("Points") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                    var points = new ObjectCollection();
+                    for (int i = 0; i + 2 < v.Length; i += 3) points.Add(new Point(v[i], v[i + 1], v[i + 2]));
+                    if (c.Name.LocalName == "Line" && points.Count == 2) sketch.SketchLines3D.AddByTwoPoints(points[1], points[2]);
+                    else if (c.Name.LocalName == "Spline" && points.Count >= 2) sketch.SketchSplines3D.Add(points);
+                }
+            }
+        }
+    }
+}
+
+namespace Inventor
+{
+    /// <summary>A 3D sketch's curve seen through an occurrence of its part, as picking one in an assembly gives it.</summary>
+    public partial class SketchEntity3DProxy : InventorObject
+    {
+        public ComponentOccurrence ContainingOccurrence { get; internal set; }
+        public SketchEntity3D NativeObject { get; internal set; }
+
+        /// <summary>The curves of the 3D sketches of an occurrence's part, each through the occurrence (for the host's pick list).</summary>
+        public static IEnumerable<SketchEntity3DProxy> Of(ComponentOccurrence occurrence)
+        {
+            if (!(occurrence.Definition is PartComponentDefinition def)) return new SketchEntity3DProxy[0];
+            return def.sketches3D.SelectMany(s => s.entities).Where(e => !(e is SketchPoint3D)).Select(e => new SketchEntity3DProxy { ContainingOccurrence = occurrence, NativeObject = e, Parent = occurrence });
+        }
+
+        public override string ToString()
+        {
+            return ContainingOccurrence.Name + " / " + ((NativeObject.Parent as Sketch3D)?.Name ?? "") + " / " + NativeObject.GetType().Name;
+        }
+    }
+}
+
+namespace Inventor
+{
+    /// <summary>A part's work plane seen through an occurrence (its plane in assembly space when made).</summary>
+    public partial class WorkPlaneProxy : WorkPlane
+    {
+        internal WorkPlaneProxy(ComponentOccurrence occurrence, WorkPlane native)
+            : base((ComponentDefinition)native.Parent, native.Name, native.Origin.Copy(), native.XAxis.Copy(), native.YAxis.Copy())
+        {
+            ContainingOccurrence = occurrence;
+            NativeObject = native;
+            Matrix m = occurrence.Transformation;
+            Origin.TransformBy(m);
+            XAxis.TransformBy(m);
+            YAxis.TransformBy(m);
+        }
+
+        public ComponentOccurrence ContainingOccurrence { get; private set; }
+        public WorkPlane NativeObject { get; private set; }
+    }
+
+    public partial class Parameter
+    {
+        /// <summary>Evaluates the expression again, so a parameter follows the parameters it names.</summary>
+        internal void Reevaluate()
+        {
+            if (expression != null && owner != null) value = ExpressionEvaluator.Evaluate(expression, Units, owner);
+        }
+    }
+
+    public partial class AssemblyConstraint
+    {
+        /// <summary>For mates and flushes of two work planes: whether the offset counts against the first plane's normal (-1) or along it (1); 0 for others.</summary>
+        internal double side;
+    }
+
+    /// <summary>
+    /// The assembly's mates and flushes of work planes with offsets, held on update: the second
+    /// plane's occurrence (unless grounded) moves along the first plane's normal until their
+    /// distance is the offset again; the side of the offset is the one they had when constrained.
+    /// </summary>
+    internal static class ConstraintSolve
+    {
+        static bool Frame(object entity, out Point origin, out Vector normal, out ComponentOccurrence occurrence)
+        {
+            origin = null; normal = null; occurrence = null;
+            var plane = entity as WorkPlane;
+            if (plane == null) return false;
+            if (entity is WorkPlaneProxy proxy) { occurrence = proxy.ContainingOccurrence; plane = proxy.NativeObject; }
+            origin = plane.Origin.Copy();
+            normal = plane.XAxis.CrossProduct(plane.YAxis);
+            normal.Normalize();
+            if (occurrence != null) { Matrix m = occurrence.Transformation; origin.TransformBy(m); normal.TransformBy(m); }
+            return true;
+        }
+
+        static Parameter Offset(AssemblyConstraint c) { return (c as MateConstraint)?.Offset ?? (c as FlushConstraint)?.Offset; }
+
+        internal static void Learn(AssemblyConstraint c)
+        {
+            Parameter offset = Offset(c);
+            if (offset == null || !Frame(c.EntityOne, out Point p1, out Vector n1, out _) || !Frame(c.EntityTwo, out Point p2, out _, out _)) return;
+            double d = p1.VectorTo(p2).DotProduct(n1), v = (double)offset.Value;
+            c.side = Math.Abs(v) > 1e-9 && d * v < 0 ? -1 : 1;
+        }
+
+        internal static void Run(AssemblyComponentDefinition def)
+        {
+            for (int pass = 0; pass < 3; pass++)
+                foreach (Parameter p in def.Parameters.items) p.Reevaluate();
+            for (int pass = 0; pass < 10; pass++)
+            {
+                bool moved = false;
+                foreach (AssemblyConstraint c in def.constraints)
+                {
+                    if (c.side == 0 || c.Suppressed) continue;
+                    if (!Frame(c.EntityOne, out Point p1, out Vector n1, out _) || !Frame(c.EntityTwo, out Point p2, out _, out ComponentOccurrence occurrence)) continue;
+                    if (occurrence == null || occurrence.Grounded) continue;
+                    double delta = c.side * (double)Offset(c).Value - p1.VectorTo(p2).DotProduct(n1);
+                    if (Math.Abs(delta) < 1e-9) continue;
+                    Matrix m = occurrence.Transformation;
+                    Vector t = m.Translation;
+                    n1.ScaleBy(delta);
+                    t.AddVector(n1);
+                    m.SetTranslation(t);
+                    occurrence.Transformation = m;
+                    moved = true;
+                }
+                if (!moved) break;
+            }
+        }
+    }
+}
+
+namespace Inventor
+{
+    /// <summary>A view's picture: the triangles of the shown document's bodies seen from the camera (eye to target, up vector), fitted to the picture, shaded by how squarely they face the eye, farthest first.</summary>
+    internal static class ViewPicture
+    {
+        internal static void Write(View view, string fileName, int width, int height)
+        {
+            IEnumerable<SurfaceBody> bodies = view.Document is PartDocument part ? part.ComponentDefinition.SurfaceBodies.Cast<SurfaceBody>()
+                : view.Document is AssemblyDocument asm ? asm.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().Where(o => o.Visible && !o.Suppressed).SelectMany(o => o.SurfaceBodies.Cast<SurfaceBody>())
+                : new SurfaceBody[0];
+            Vector dir = view.Camera.Eye.VectorTo(view.Camera.Target);
+            if (dir.Length < 1e-12) dir = new Vector(0, 0, -1);
+            dir.Normalize();
+            Vector right = dir.CrossProduct(view.Camera.UpVector.AsVector());
+            if (right.Length < 1e-12) Geo.Basis(dir, out right, out Vector _);
+            right.Normalize();
+            Vector up = right.CrossProduct(dir);
+            var triangles = new List<Tuple<double, double[], int>>();
+            foreach (SurfaceBody b in bodies)
+            {
+                if (!b.Visible) continue;
+                b.CalculateFacets(0.01, out int vc, out int fc, out double[] c, out double[] n, out int[] idx);
+                for (int i = 0; i + 2 < idx.Length; i += 3)
+                {
+                    var p = new[] { idx[i] - 1, idx[i + 1] - 1, idx[i + 2] - 1 }.Select(k => new Point(c[3 * k], c[3 * k + 1], c[3 * k + 2])).ToArray();
+                    Vector normal = p[0].VectorTo(p[1]).CrossProduct(p[0].VectorTo(p[2]));
+                    double shade = normal.Length < 1e-20 ? 0.5 : Math.Abs(normal.DotProduct(dir)) / normal.Length;
+                    var uv = p.SelectMany(q => new[] { q.X * right.X + q.Y * right.Y + q.Z * right.Z, q.X * up.X + q.Y * up.Y + q.Z * up.Z }).ToArray();
+                    double depth = p.Average(q => q.X * dir.X + q.Y * dir.Y + q.Z * dir.Z);
+                    triangles.Add(Tuple.Create(depth, uv, (int)(70 + 170 * shade)));
+                }
+            }
+            string path = Documents.Normalize(fileName);
+            string folder = System.IO.Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(folder)) System.IO.Directory.CreateDirectory(folder);
+            width = Math.Max(1, width); height = Math.Max(1, height);
+            using (var bmp = new System.Drawing.Bitmap(width, height))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bmp))
+                {
+                    g.Clear(System.Drawing.Color.White);
+                    if (triangles.Count > 0)
+                    {
+                        double u0 = triangles.Min(t => Math.Min(t.Item2[0], Math.Min(t.Item2[2], t.Item2[4]))), u1 = triangles.Max(t => Math.Max(t.Item2[0], Math.Max(t.Item2[2], t.Item2[4])));
+                        double v0 = triangles.Min(t => Math.Min(t.Item2[1], Math.Min(t.Item2[3], t.Item2[5]))), v1 = triangles.Max(t => Math.Max(t.Item2[1], Math.Max(t.Item2[3], t.Item2[5])));
+                        double scale = 0.9 * Math.Min(width / Math.Max(u1 - u0, 1e-9), height / Math.Max(v1 - v0, 1e-9));
+                        Func<double, double, System.Drawing.PointF> at = (u, v) => new System.Drawing.PointF((float)(width / 2.0 + (u - (u0 + u1) / 2) * scale), (float)(height / 2.0 - (v - (v0 + v1) / 2) * scale));
+                        foreach (var t in triangles.OrderByDescending(t => t.Item1))
+                            using (var brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(t.Item3, t.Item3, Math.Min(255, t.Item3 + 15))))
+                                g.FillPolygon(brush, new[] { at(t.Item2[0], t.Item2[1]), at(t.Item2[2], t.Item2[3]), at(t.Item2[4], t.Item2[5]) });
+                    }
+                }
+                string ext = System.IO.Path.GetExtension(path).ToLowerInvariant();
+                bmp.Save(path, ext == ".png" ? System.Drawing.Imaging.ImageFormat.Png : ext == ".jpg" || ext == ".jpeg" ? System.Drawing.Imaging.ImageFormat.Jpeg : System.Drawing.Imaging.ImageFormat.Bmp);
+            }
+        }
+    }
+}

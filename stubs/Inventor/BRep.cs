@@ -567,6 +567,8 @@ namespace Inventor
                 case Vertex v: Result = this.ProxyOf(v); break;
                 case SurfaceBodyProxy bp: Result = this.ProxyOf(bp.NativeObject); break;
                 case SurfaceBody b: Result = this.ProxyOf(b); break;
+                case WorkPlaneProxy wpp: Result = new WorkPlaneProxy(this, wpp.NativeObject); break;
+                case WorkPlane wp: Result = new WorkPlaneProxy(this, wp); break;
                 default: Result = Geometry; break;
             }
         }

@@ -29,6 +29,8 @@ namespace Inventor
             Writers.Add(DrawingFile.Write);
             Readers.Add(DrawingFile.Read);
             Writers.Add(SketchFile.Write); Readers.Add(SketchFile.Read);
+            Writers.Add(FaceSketchFile.Write); Readers.Add(FaceSketchFile.Read);
+            Writers.Add(Sketch3DFile.Write); Readers.Add(Sketch3DFile.Read);
         }
 
         internal static DocumentTypeEnum TypeOfExtension(string path)

@@ -457,7 +457,7 @@ namespace Inventor
         public Point2d RootPoint { get; set; }
         public UnitVector2d Direction { get; set; }
 
-        /// <summary>Where the line meets a circle, an arc or another line (points; null when none).</summary>
+        /// <summary>Where the line meets a circle, an arc, another line or a spline (points; null when none).</summary>
         public ObjectsEnumerator IntersectWithCurve(object Curve, double Tolerance = 0)
         {
             var hits = new List<object>();
@@ -488,6 +488,19 @@ namespace Inventor
                 {
                     double t = ((l.RootPoint.X - px) * l.Direction.Y - (l.RootPoint.Y - py) * l.Direction.X) / den;
                     hits.Add(new Point2d(px + t * dx, py + t * dy));
+                }
+            }
+            else if (Curve is BSplineCurve2d spline)
+            {
+                // the spline as the polyline through its points, hits in the curve's order
+                Point2d[] pts = spline.PolePoints;
+                for (int i = 0; i + 1 < pts.Length; i++)
+                {
+                    double ex = pts[i + 1].X - pts[i].X, ey = pts[i + 1].Y - pts[i].Y, den = dx * ey - dy * ex;
+                    if (Math.Abs(den) < 1e-15) continue;
+                    double u = ((pts[i].X - px) * dy - (pts[i].Y - py) * dx) / den;
+                    if (u < 0 || u > 1 || (u == 0 && i > 0)) continue;
+                    hits.Add(new Point2d(pts[i].X + u * ex, pts[i].Y + u * ey));
                 }
             }
             return hits.Count == 0 ? null : new ObjectsEnumerator(hits);
@@ -855,7 +868,12 @@ namespace Inventor
                         if (pts.Length == 1) return pts[0].Copy();
                         int i = Math.Max(0, Math.Min(pts.Length - 2, (int)Math.Floor(t)));
                         double f = t - i;
-                        return Geo.Add(pts[i], pts[i].VectorTo(pts[i + 1]), f);
+                        if (!(curve is BSplineCurve)) return Geo.Add(pts[i], pts[i].VectorTo(pts[i + 1]), f);
+                        // a spline runs smoothly through its points (Catmull-Rom, the ends mirrored)
+                        Point p1 = pts[i], p2 = pts[i + 1];
+                        Point p0 = i > 0 ? pts[i - 1] : Geo.Add(p1, p2.VectorTo(p1), 1), p3 = i + 2 < pts.Length ? pts[i + 2] : Geo.Add(p2, p1.VectorTo(p2), 1);
+                        Func<double, double, double, double, double> cr = (a, b, c, d) => 0.5 * (2 * b + (c - a) * f + (2 * a - 5 * b + 4 * c - d) * f * f + (3 * b - a - 3 * c + d) * f * f * f);
+                        return new Point(cr(p0.X, p1.X, p2.X, p3.X), cr(p0.Y, p1.Y, p2.Y, p3.Y), cr(p0.Z, p1.Z, p2.Z, p3.Z));
                     }
             }
         }

@@ -709,8 +709,8 @@ namespace Inventor
         public string Name { get; set; }
         public bool Visible { get; set; } = true;
 
-        public Sketch3DEntities SketchLines3D { get { return new Sketch3DEntities(entities.OfType<SketchLine3D>()); } }
-        public Sketch3DEntities SketchSplines3D { get { return new Sketch3DEntities(entities.OfType<SketchSpline3D>()); } }
+        public Sketch3DEntities SketchLines3D { get { return new Sketch3DEntities(entities.OfType<SketchLine3D>()) { sketch = this }; } }
+        public Sketch3DEntities SketchSplines3D { get { return new Sketch3DEntities(entities.OfType<SketchSpline3D>()) { sketch = this }; } }
         public Sketch3DEntities SketchArcs3D { get { return new Sketch3DEntities(entities.OfType<SketchArc3D>()); } }
     }
 
@@ -832,7 +832,7 @@ namespace Inventor
 
         public void SetDistanceExtent(object Distance, PartFeatureExtentDirectionEnum ExtentDirection)
         {
-            this.Distance = Distance is string s ? ExpressionEvaluator.Evaluate(s, "cm", null) : Convert.ToDouble(Distance, CultureInfo.InvariantCulture);
+            this.Distance = Distance is string s ? ExpressionEvaluator.Evaluate(s, "cm", (Profile?.sketch?.Parent as PartComponentDefinition)?.Parameters) : Convert.ToDouble(Distance, CultureInfo.InvariantCulture);
             Direction = ExtentDirection;
         }
 
@@ -997,7 +997,9 @@ namespace Inventor
 
         public SweepFeature AddUsingPath(Profile Profile, Path Path, PartFeatureOperationEnum Operation, SweepProfileOrientationEnum ProfileOrientation = SweepProfileOrientationEnum.kNormalToPath, object TaperAngle = null, object TwistAngle = null)
         {
-            return Keep(new SweepFeature { Definition = new SweepDefinition { Path = Path, Profile = Profile } }, "Sweep");
+            SweepFeature feature = Keep(new SweepFeature { Definition = new SweepDefinition { Path = Path, Profile = Profile } }, "Sweep");
+            Sweep.MakeFaces(feature, Operation);
+            return feature;
         }
     }
 
@@ -1145,7 +1147,7 @@ namespace Inventor
         public Parameter Distance { get; internal set; }
     }
 
-    /// <summary>Constraints are kept; no solver moves the occurrences.</summary>
+    /// <summary>Constraints are kept; mates and flushes of work planes are held on update (ConstraintSolve).</summary>
     public partial class AssemblyConstraints : InventorCollection<AssemblyConstraint>
     {
         private readonly AssemblyComponentDefinition definition;
@@ -1181,12 +1183,16 @@ namespace Inventor
 
         public MateConstraint AddMateConstraint(object EntityOne, object EntityTwo, object Offset, InferredTypeEnum EntityOneInferredType = InferredTypeEnum.kNoInference, InferredTypeEnum EntityTwoInferredType = InferredTypeEnum.kNoInference, object BiasPointOne = null, object BiasPointTwo = null)
         {
-            return Keep(new MateConstraint { Offset = Value(Offset, "cm") }, EntityOne, EntityTwo, "Mate");
+            var c = Keep(new MateConstraint { Offset = Value(Offset, "cm") }, EntityOne, EntityTwo, "Mate");
+            ConstraintSolve.Learn(c);
+            return c;
         }
 
         public FlushConstraint AddFlushConstraint(object EntityOne, object EntityTwo, object Offset, object BiasPointOne = null, object BiasPointTwo = null)
         {
-            return Keep(new FlushConstraint { Offset = Value(Offset, "cm") }, EntityOne, EntityTwo, "Flush");
+            var c = Keep(new FlushConstraint { Offset = Value(Offset, "cm") }, EntityOne, EntityTwo, "Flush");
+            ConstraintSolve.Learn(c);
+            return c;
         }
 
         public AngleConstraint AddAngleConstraint(object EntityOne, object EntityTwo, object Angle, AngleConstraintSolutionTypeEnum SolutionType = AngleConstraintSolutionTypeEnum.kDirectedSolution, object ReferenceVectorEntity = null, object BiasPointOne = null, object BiasPointTwo = null)
@@ -1306,7 +1312,7 @@ namespace Inventor
         public WorkAxes WorkAxes { get { EnsureOrigin(); return new WorkAxes(this); } }
         public WorkPoints WorkPoints { get { EnsureOrigin(); return new WorkPoints(this); } }
         public PlanarSketches Sketches { get { return new PlanarSketches(this); } }
-        public Sketches3D Sketches3D { get { return new Sketches3D(sketches3D); } }
+        public Sketches3D Sketches3D { get { return new Sketches3D(sketches3D) { definition = this }; } }
         public PartFeatures Features { get { return new PartFeatures(this); } }
         public WorkSurfaces WorkSurfaces { get; } = new WorkSurfaces();
 

@@ -81,6 +81,7 @@ namespace InventorHost
                 foreach (Inv.ComponentOccurrence o in asm.ComponentDefinition.Occurrences)
                 {
                     if (occurrences) result.Add(o);
+                    if (list.Contains(Inv.SelectionFilterEnum.kSketch3DCurveFilter)) result.AddRange(Inv.SketchEntity3DProxy.Of(o));
                     if (faces)
                         foreach (Inv.SurfaceBody b in o.SurfaceBodies)
                             foreach (Inv.Face f in b.Faces) result.Add(f);

@@ -68,6 +68,33 @@ namespace Tests.RalneDexGpu
             Assert.Equal(20, detectorObject.surfaceGeometry.transformation.m.m11, 9);
             Assert.Equal(new[] { 2.0, 1.0 }, new[] { detectorObject.surfaceGeometry.geometry.aperture.ap_x, detectorObject.surfaceGeometry.geometry.aperture.ap_y });
             Assert.Equal(new[] { 10, 20 }, new[] { scene.detectors[0].width, scene.detectors[0].height });
+            Assert.Equal(pair.objectID, byId["detector"].detectorID);
+        }
+
+        // A spherical face is the cap its circle cuts off on the face's side, not the whole sphere.
+        [Fact]
+        public void ImportAssembly_BoundsASphericalFaceToItsCap()
+        {
+            var part = new Part { Transformation = new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 2, 0, 0, 0, 1 } };
+            var cap = new Face { IdAttribute = "cap", Geometry = new Sphere { CenterPoint = new double[] { 0, 0, 2.58 }, Radius = 2.58, PointOnFace = new double[] { 0, 0, 2 } } };
+            cap.Boundaries.Add(new Circle { Center = new double[] { 0, 0, 0.334 }, AxisVector = new double[] { 0, 0, 1 }, Radius = 1.27 });
+            part.Faces.Add(cap);
+            var model = new Assembly();
+            model.Parts.Add(part);
+            var scene = new SceneDefinition_OpenCL("cap");
+            var detectors = new List<Translation.IdPair>();
+            var lights = new List<Translation.IdPair>();
+            var faces = new List<Translation.IdPair>();
+            var failed = new List<IExportedObject>();
+            Translation.ImportAssembly(ref scene, model, ref detectors, ref lights, ref faces, ref failed, false, true);
+
+            var sphere = scene.pObjects[(int)Assert.Single(faces).objectID];
+            var bound = Assert.Single(scene.bounds.Skip(sphere.boundsStartId).Take(sphere.boundsLength));
+            Assert.Equal(oclGeometryType.PLANE, bound.sgeometry.geometry.type);
+            // the kernel keeps the plane's local z <= 0 (sign 1): the cap's vertex at z 2, not the far pole at 7.16
+            double LocalZ(double z) => bound.sign * (bound.sgeometry.transformation.mi[2, 2] * z + bound.sgeometry.transformation.mi[2, 3]);
+            Assert.True(LocalZ(2) < 0);
+            Assert.True(LocalZ(7.16) > 0);
         }
 
         [Fact]

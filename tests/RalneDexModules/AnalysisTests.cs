@@ -32,6 +32,18 @@ namespace Tests.RalneDexModules
             Assert.Equal(steps, ray.Steps.Count);
         }
 
+        // The kernel reports a ray stopped by a detector on arrival and as ended: one footprint point.
+        [Fact]
+        public void ARayStoppedByADetectorIsOneStepOnIt()
+        {
+            var recorder = new RayRecorder(o => o, new Dictionary<int, double>());
+            recorder.Add(new[] { Report(oclRayStatus.processingStarted, -1, 0), Report(oclRayStatus.hitObject, 1, 8) }, 0);
+            recorder.Add(new[] { Report(oclRayStatus.NHitDetector, 1, 8) }, 1);
+            RayRecord ray = recorder.Result(surface => surface == 1).Single();
+            Assert.Equal(RayEnd.Detector, ray.End);
+            Assert.Equal(1, ray.Steps.Count(step => step.Surface == 1));
+        }
+
         // The analysis asked for over the HTTP API shows no message box (none would be answered):
         // an assembly without a light source and a detector is an error answer at once.
         [Fact]

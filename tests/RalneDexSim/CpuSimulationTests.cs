@@ -95,6 +95,31 @@ namespace Tests.RalneDexSim
             return result;
         }
 
+        // Start with a point source listed in the browser: the application takes it into the run
+        // and its rays reach the detector.
+        [Fact]
+        public void Start_PointSourceOfTheBrowserReachesTheDetector()
+        {
+            AssemblyDocument asm = Scene();
+            var part = (PartDocument)FX64_Utility.InvApp.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", false);
+            ComponentOccurrence source = asm.ComponentDefinition.Occurrences.AddByComponentDefinition(part.ComponentDefinition, FX64_Utility.InvApp.TransientGeometry.CreateMatrix());
+            source.SetAttribute("FX64_LightSource_GUID", "point-1");
+            source.SetAttribute("FX64_LightSource_Type", "Point");
+            source.SetAttribute("FX64_LightSource_SpectrumName", "550nm");
+            source.SetAttribute("FX64_LightSource_TotalRays", 200.0, ValueTypeEnum.kDoubleType);
+            FaceProxy detectorFace = PlaneAt(Disc(asm, 1), 1);
+            detectorFace.SetAttribute("FX64_LightDetector_GUID", "detector-1");
+            var app = FX64_Utility.LambdaSpectApplication;
+            app.Detectors.Add("detector-1", new FX64_DetectorClass(detectorFace, "Detector 1", "detector-1"));
+            app.BrowserDialog.LoadDocumentData();
+            app.LightSourcesChanged = true;
+            app.PrepareSimulation();
+            Assert.Single(app.Simulation.LightSources.OfType<FX64_LightSourcePoint>());
+            FX64_SimulationResultData result = app.StartSimulation(null, false, -1d, "", false);
+            Assert.Equal(200, result.RaytracingData["point-1"].Rays.Count(r => r.Vertices[0][2] == 0));
+            Assert.Contains(result.RaytracingData["point-1"].Rays.SelectMany(r => r.SubRays), s => s.DetectorFaceGUID == "detector-1");
+        }
+
         // The rays reach the detector and the preview rays are drawn as client graphics.
         [Fact]
         public void Run_TracesTheSourceRaysOntoTheDetector()

@@ -80,10 +80,13 @@ namespace ralneDex.Analysis
                         }
                         _rays[key] = record = new RayRecord();
                     }
-                    if (ray.status == Status.processingStarted || ray.status == Status.rayMissedWorldSize || ray.status == Status.traceEvaluatedToBlack ||
+                    // A ray stopped by a detector is reported on it twice: on arrival and as ended
+                    var last = record.Steps.Count > 0 ? record.Steps[record.Steps.Count - 1] : default;
+                    bool arrived = ray.status == Status.NHitDetector && record.Steps.Count > 0 && last.Surface == _surface(ray.objectID) && last.X == ray.pos.x * 10 && last.Y == ray.pos.y * 10 && last.Z == ray.pos.z * 10;
+                    if (!arrived && (ray.status == Status.processingStarted || ray.status == Status.rayMissedWorldSize || ray.status == Status.traceEvaluatedToBlack ||
                         ray.status == Status.hitObject || ray.status == Status.bouncedNotHit ||
                         ray.status == Status.hitBackface || ray.status == Status.NOpticalInformationNotAvailable ||
-                        ray.status == Status.NNotASimulationRay || ray.status == Status.NHitDetector)
+                        ray.status == Status.NNotASimulationRay || ray.status == Status.NHitDetector))
                     {
                         record.Steps.Add(new RayStep
                         {

@@ -3315,8 +3315,10 @@ namespace InventorGeometry
             result.CosThetaMaxY = 1;
             // Deviation half-angles in degrees become cosines. 0° gives exactly 1, and 10° gives
             // 0.985.
-            result.CosThetaMaxX = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationX", 0.0) * Math.PI / 180);
-            result.CosThetaMaxY = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationY", 0.0) * Math.PI / 180);
+            // A source given only its radial deviation (as inserted) has it in both directions.
+            double radial = occ.GetAttribute<double>("FX64_LightSource_RadialDeviation", 0.0);
+            result.CosThetaMaxX = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationX", radial) * Math.PI / 180);
+            result.CosThetaMaxY = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationY", radial) * Math.PI / 180);
 
             // With no deviation in either direction, Point replaces the distribution chosen from
             // DirType.
@@ -3396,8 +3398,10 @@ namespace InventorGeometry
             /* DeviationX && DeviationY */
             result.CosThetaMaxX = 1;
             result.CosThetaMaxY = 1;
-            result.CosThetaMaxX = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationX", 0.0) * Math.PI / 180);
-            result.CosThetaMaxY = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationY", 0.0) * Math.PI / 180);
+            // A source given only its radial deviation (as inserted) has it in both directions.
+            double radial = occ.GetAttribute<double>("FX64_LightSource_RadialDeviation", 0.0);
+            result.CosThetaMaxX = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationX", radial) * Math.PI / 180);
+            result.CosThetaMaxY = Math.Cos(occ.GetAttribute<double>("FX64_LightSource_SquareDeviationY", radial) * Math.PI / 180);
 
             if (result.CosThetaMaxX == 1 && result.CosThetaMaxY == 1)
                 result.DistributionType = GeometryDefinitions.LightSourceEnums.LightDistributionType.Point;

@@ -108,8 +108,10 @@ namespace ImportGeometry
                 var y = detector.RectangleVectorY;
                 var affine = Affine(FrameMatrix(detector.CenterPoint, x, y, Cross(x, y)));
                 int detectorId = scene.detectors.Count;
+                int planeId = scene.pObjects.Count;
                 scene.AddDetector((detector.ExtentsMaxX - detector.ExtentsMinX) / 2, (detector.ExtentsMaxY - detector.ExtentsMinY) / 2, affine, physical, detector.Height, detector.Width);
                 detectorIds.Add(new IdPair(face.IdAttribute, detectorId));
+                faceIds.Add(new IdPair(face.IdAttribute, planeId));
                 return true;
             }
             if (optics?.LightSource is LightSourceCustom light && face.Geometry is GeometryDefinitions.Plane)
@@ -160,6 +162,7 @@ namespace ImportGeometry
                 var affine = new oclAffine();
                 SceneDefinition_OpenCL.InitAffine(center[0], center[1], center[2], ref affine);
                 scene.AddSphere(sphere.Radius, affine, physical);
+                scene.AddBoundToObject(objectId, CircleBounds(face, transformation));
             }
             else if (hasFacets)
                 AddMesh(scene, face, physical);
@@ -281,6 +284,35 @@ namespace ImportGeometry
                 aperture.ap_y = Math.Max(aperture.ap_y, Math.Abs(d[0] * frame[1] + d[1] * frame[5] + d[2] * frame[9]));
             }
             return frame;
+        }
+
+        /// <summary>
+        /// The bound of a face on a closed surface (a sphere): for each circle around it, the half
+        /// space of the circle's plane on the face's side (the side of its facets, else of its
+        /// point on the face), all joined by And. A face without circles stays unbounded.
+        /// </summary>
+        static oclBoundEntity[] CircleBounds(Face face, double[] transformation)
+        {
+            double[] inside = face.Geometry.PointOnFace;
+            var facets = face.VertexCoords;
+            if (facets != null && facets.Length >= 3)
+                inside = Enumerable.Range(0, 3).Select(axis => Enumerable.Range(0, facets.Length / 3).Average(i => facets[3 * i + axis])).ToArray();
+            var bounds = new List<oclBoundEntity>();
+            foreach (var circle in face.Boundaries.OfType<Circle>())
+            {
+                if (inside == null || inside.Length != 3 || circle.AxisVector == null || circle.AxisVector.Length != 3) continue;
+                var center = Transform(transformation, circle.Center, 1);
+                var z = Normalize(Transform(transformation, circle.AxisVector, 0));
+                // the kernel keeps local z <= 0: z points away from the face
+                if ((inside[0] - center[0]) * z[0] + (inside[1] - center[1]) * z[1] + (inside[2] - center[2]) * z[2] > 0)
+                    z = new[] { -z[0], -z[1], -z[2] };
+                var frame = GetPlaneTransformation(new List<double[]>(), z);
+                frame[3] = center[0]; frame[7] = center[1]; frame[11] = center[2];
+                var plane = new oclSurfaceGeometry { transformation = Affine(frame), geometry = new oclGeometry { type = oclGeometryType.PLANE, aperture = new oclAperture { type = oclApertureType.NONE } } };
+                bounds.Add(new oclBoundEntity { sgeometry = plane, obType = oclBoundEntityType.Surface, sign = 1 });
+                if (bounds.Count(bound => bound.obType == oclBoundEntityType.Surface) > 1) bounds.Add(new oclBoundEntity(oclLogicalOperation.And));
+            }
+            return bounds.ToArray();
         }
 
         /// <summary>Light positions on a round face: the circle/ellipse kinds of the rectangle's.</summary>
