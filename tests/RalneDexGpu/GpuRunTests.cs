@@ -54,7 +54,7 @@ namespace Tests.RalneDexGpu
                 for (int i = 1; i < 3; i++)
                 {
                     Matrix m = app.TransientGeometry.CreateMatrix();
-                    m.SetTranslation(app.TransientGeometry.CreateVector(0, 0, 5 * i));
+                    m.SetTranslation(app.TransientGeometry.CreateVector(5 * i, 0, 0));
                     occs[i].Transformation = m;
                 }
                 var general = FX64_Utility.LambdaSpectApplication.GeneralSettings;

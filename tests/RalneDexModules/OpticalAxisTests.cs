@@ -52,6 +52,7 @@ namespace Tests.RalneDexModules
             var rows = OpticalSystem.Read(asm, axis.Id, false).Rows;
             Assert.Equal(new[] { "P1", "P2" }, rows.Select(r => r.Name));
             Assert.Equal(30, rows[0].Entry, 6);
+            Assert.Equal(5, rows[0].Exit - rows[0].Entry, 6);               // the plate's thickness lies along its own X axis
             Assert.Equal(60, rows[1].Entry - rows[0].Exit, 6);
         }
 
