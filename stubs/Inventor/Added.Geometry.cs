@@ -107,7 +107,7 @@ namespace Inventor
                     bool inside = false;
                     foreach (int j in idx)
                     {
-                        if (j == i0 || j == i1 || j == i2) continue;
+                        if (j == i0 || j == i1 || j == i2 || Same(p[j], p[i0]) || Same(p[j], p[i1]) || Same(p[j], p[i2])) continue;
                         if (cross(p[i0], p[i1], p[j]) >= 0 && cross(p[i1], p[i2], p[j]) >= 0 && cross(p[i2], p[i0], p[j]) >= 0) { inside = true; break; }
                     }
                     if (inside) continue;
@@ -125,6 +125,33 @@ namespace Inventor
             }
             if (idx.Count == 3) result.AddRange(idx);
             return result;
+        }
+        /// <summary>Whether the point lies inside the polygon (even-odd rule).</summary>
+        internal static bool Inside(Point2d q, List<Point2d> p)
+        {
+            bool inside = false;
+            for (int i = 0, j = p.Count - 1; i < p.Count; j = i++)
+                if ((p[i].Y > q.Y) != (p[j].Y > q.Y) && q.X < p[j].X + (q.Y - p[j].Y) * (p[i].X - p[j].X) / (p[i].Y - p[j].Y)) inside = !inside;
+            return inside;
+        }
+
+        /// <summary>The counter-clockwise polygon joined to each of its (clockwise) holes by a bridge edge there and back,
+        /// so that ear clipping the result fills the polygon minus the holes.</summary>
+        internal static List<Point2d> Bridge(List<Point2d> outer, List<List<Point2d>> holes)
+        {
+            var p = new List<Point2d>(outer);
+            Func<Point2d, Point2d, Point2d, double> cross = (a, b, c) => (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
+            foreach (List<Point2d> hole in holes.OrderByDescending(h => h.Max(q => q.X)))
+            {
+                int m = hole.IndexOf(hole.OrderByDescending(q => q.X).First());
+                Point2d h0 = hole[m];
+                // The nearest vertex of the polygon whose bridge crosses no edge of it or of a hole.
+                var edges = new[] { p }.Concat(holes).SelectMany(l => l.Select((a, i) => new[] { a, l[(i + 1) % l.Count] })).ToList();
+                Func<Point2d, bool> clear = v => edges.All(e => cross(h0, v, e[0]) * cross(h0, v, e[1]) >= 0 || cross(e[0], e[1], h0) * cross(e[0], e[1], v) >= 0);
+                int k = Enumerable.Range(0, p.Count).OrderBy(i => clear(p[i]) ? 0 : 1).ThenBy(i => p[i].DistanceTo(h0)).First();
+                p.InsertRange(k + 1, hole.Skip(m).Concat(hole.Take(m + 1)).Concat(new[] { p[k] }).ToList());
+            }
+            return p;
         }
     }
 
@@ -148,8 +175,24 @@ namespace Inventor
                 : part.bodies.FirstOrDefault() ?? part.AddBody("Solid1");
             Func<Point2d, double, Point> at = (p, z) => Geo.Add(sketch.SketchToModelSpace(p), n, z);
             Func<double, double, Vector> dir2 = (x, y) => { var v = sketch.xAxis.Copy(); v.ScaleBy(x); var w = sketch.yAxis.Copy(); w.ScaleBy(y); v.AddVector(w); if (v.Length > 0) v.Normalize(); return v; };
-            foreach (List<SketchLoops.Segment> loop in SketchLoops.Of(d.Profile.entities))
+            List<List<SketchLoops.Segment>> loops = SketchLoops.Of(d.Profile.entities);
+            List<List<Point2d>> polygons = loops.Select(SketchLoops.Polygon).ToList();
+            // A loop inside an odd number of the profile's other loops is a hole of the smallest of them: it runs
+            // clockwise (its side faces face into it) and is cut out of that loop's caps.
+            List<int> holeOf = loops.Select((l, i) =>
             {
+                var around = Enumerable.Range(0, loops.Count).Where(j => j != i && polygons[i].All(q => SketchLoops.Inside(q, polygons[j]))).ToList();
+                return around.Count % 2 == 1 ? around.OrderBy(j => SketchLoops.Area(loops[j])).First() : -1;
+            }).ToList();
+            for (int k = 0; k < loops.Count; k++)
+            {
+                List<SketchLoops.Segment> loop = loops[k];
+                bool hole = holeOf[k] >= 0;
+                if (hole)
+                {
+                    loop.Reverse();
+                    foreach (SketchLoops.Segment s in loop) s.Points.Reverse();
+                }
                 foreach (SketchLoops.Segment s in loop)
                 {
                     List<Point2d> pts = s.Points;
@@ -170,7 +213,7 @@ namespace Inventor
                     var indices = new List<int>();
                     for (int i = 0; i < pts.Count; i++)
                     {
-                        // Outward normal: to the right of the counter-clockwise loop.
+                        // Outward normal: to the right of the loop (counter-clockwise, a hole's clockwise).
                         Point2d prev = pts[Math.Max(0, i - 1)], next = pts[Math.Min(pts.Count - 1, i + 1)];
                         Vector out2 = dir2(next.Y - prev.Y, prev.X - next.X);
                         foreach (double z in new[] { z0, z1 })
@@ -190,11 +233,12 @@ namespace Inventor
                     {
                         double[] cs = face.meshCoordinates, nrm = null;
                         new SurfaceEvaluator(geometry).GetNormalAtPoint(ref cs, ref nrm);
-                        face.meshNormals = nrm;
+                        face.meshNormals = hole && geometry is Cylinder ? nrm.Select(x => -x).ToArray() : nrm;
                     }
                     else face.meshNormals = normals.ToArray();
                 }
-                List<Point2d> polygon = SketchLoops.Polygon(loop);
+                if (hole) continue;
+                List<Point2d> polygon = SketchLoops.Bridge(polygons[k], Enumerable.Range(0, loops.Count).Where(j => holeOf[j] == k).Select(j => Enumerable.Reverse(polygons[j]).ToList()).ToList());
                 List<int> tris = SketchLoops.Triangulate(polygon);
                 foreach (double z in new[] { z0, z1 })
                 {

@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using System.Text.Json.Nodes;
+using Inventor;
 using ralneDex;
 using Xunit;
 
@@ -10,24 +13,30 @@ namespace Tests.RalneDexModules
 {
     public class HttpServerTests
     {
-        /// <summary>Sends one request to the server on 127.0.0.1 while this thread pumps the
-        /// messages through which the server reaches the add-in's main thread.</summary>
+        /// <summary>Sends one request to a server started for it.</summary>
         static (HttpStatusCode Status, string Json) Send(HttpRequestMessage request)
         {
             using (var server = new LambdaSpectHttpServer())
             using (var client = new HttpClient())
             {
                 server.Start();
-                Task<HttpResponseMessage> reply = client.SendAsync(request);
-                var until = DateTime.UtcNow.AddSeconds(30);
-                while (!reply.IsCompleted && DateTime.UtcNow < until)
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                    System.Threading.Thread.Sleep(5);
-                }
-                Assert.True(reply.IsCompleted, "no answer");
-                return (reply.Result.StatusCode, reply.Result.Content.ReadAsStringAsync().Result);
+                return Send(client, request);
             }
+        }
+
+        /// <summary>Sends one request to the server on 127.0.0.1 while this thread pumps the
+        /// messages through which the server reaches the add-in's main thread.</summary>
+        static (HttpStatusCode Status, string Json) Send(HttpClient client, HttpRequestMessage request)
+        {
+            Task<HttpResponseMessage> reply = client.SendAsync(request);
+            var until = DateTime.UtcNow.AddSeconds(30);
+            while (!reply.IsCompleted && DateTime.UtcNow < until)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(reply.IsCompleted, "no answer");
+            return (reply.Result.StatusCode, reply.Result.Content.ReadAsStringAsync().Result);
         }
 
         static string Url(string path) => "http://127.0.0.1:" + LambdaSpectHttpServer.Port + path;
@@ -57,6 +66,44 @@ namespace Tests.RalneDexModules
             { Content = new StringContent("[1,2]", Encoding.UTF8, "application/json") };
             var (status, json) = Send(request);
             Assert.Contains("\"error\"", json);
+        }
+
+        // The routes answer from the active assembly: components added by POST /component are
+        // docked by POST /optical/system (the lens's 5 mm thickness lies along its X axis, the
+        // optical axis), and GET /component/../position and GET /scene report them.
+        [Fact]
+        public void TheRoutesBuildAndReportAnOpticalSystem()
+        {
+            var app = Inventor.Application.Current;
+            FX64_Utility.InvApp = app;
+            FX64_Utility.LambdaSpectApplication = FX64_Utility.LambdaSpectApplication ?? new FX64_LambdaSpectApplication();
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "http-" + Guid.NewGuid().ToString("N"));
+            using (var server = new LambdaSpectHttpServer())
+            using (var client = new HttpClient())
+            try
+            {
+                // saved, so the new part files go next to it and not into the working folder
+                asm.SaveAs(System.IO.Path.Combine(folder, "Http.iam"), false);
+                server.Start();
+                JsonNode Call(HttpMethod verb, string path, string body = null) => JsonNode.Parse(Send(client,
+                    new HttpRequestMessage(verb, Url(path)) { Content = body == null ? null : new StringContent(body, Encoding.UTF8, "application/json") }).Json);
+                string lens = (string)Call(HttpMethod.Post, "/component", "{\"type\":\"Biconvex\",\"name\":\"L1\",\"glass\":\"N-BK7\"}")["name"];
+                string det = (string)Call(HttpMethod.Post, "/component", "{\"type\":\"Detector\",\"name\":\"Det\"}")["name"];
+                JsonNode system = Call(HttpMethod.Post, "/optical/system",
+                    "{\"rows\":[{\"name\":\"" + lens + "\",\"distance_mm\":20},{\"name\":\"" + det + "\",\"distance_mm\":50}]}");
+                JsonArray rows = system["rows"].AsArray();
+                Assert.Equal(new[] { lens, det }, rows.Select(r => (string)r["name"]));
+                Assert.Equal(20, (double)rows[0]["entry"], 6);
+                Assert.Equal(5, (double)rows[0]["exit"] - (double)rows[0]["entry"], 6);
+                Assert.Equal((double)rows[0]["exit"] + 50, (double)rows[1]["entry"], 6);
+                JsonNode position = Call(HttpMethod.Get, "/component/" + Uri.EscapeDataString(lens) + "/position");
+                Assert.Equal(new[] { 1.0, 0, 0 }, position["axis"].AsArray().Select(v => (double)v));
+                Assert.True((bool)position["docked"], position.ToJsonString());
+                var scene = Call(HttpMethod.Get, "/scene")["components"].AsArray().Select(c => (string)c["name"]);
+                Assert.Equal(new[] { lens, det }.OrderBy(n => n), scene.OrderBy(n => n));
+            }
+            finally { asm.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
         }
     }
 }
