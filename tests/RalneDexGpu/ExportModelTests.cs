@@ -1,10 +1,14 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Inventor;
 using InventorGeometry;
 using ralneDex;
+using ralneDex.Controls;
 using Xunit;
+using Path = System.IO.Path;
 
 namespace Tests.RalneDexGpu
 {
@@ -53,6 +57,53 @@ namespace Tests.RalneDexGpu
             {
                 addIn.Deactivate();
                 frame.Dispose();
+            }
+        }
+
+        // A round source inserted with only its radial deviation is exported with that deviation in X and Y
+        // (cos 45° both, distribution kept); with no deviation at all it becomes a Point source.
+        [Fact]
+        public void ExportAssembly_GivesARadialOnlySourceItsDeviationInBothDirections()
+        {
+            var app = Inventor.Application.Current;
+            var addIn = new AddInServer();
+            var frame = new Form();
+            string folder = Path.Combine(Path.GetTempPath(), "radial-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            AssemblyDocument asm = null;
+            try
+            {
+                app.MainFrameHWND = (int)frame.Handle;
+                addIn.Activate(new ApplicationAddInSite(app), true);
+                FX64_Utility.InvApp = app;
+                asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+                asm.SaveAs(Path.Combine(folder, "R.iam"), false);
+                asm.Activate();
+                foreach (string name in new[] { "Radial", "None" })
+                {
+                    app.CommandManager.ControlDefinitions["FX64_LambdaSpect:SourceRound"].Execute();
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
+                    dialog.txtName.Text = name;
+                    typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                    dialog.Close();
+                }
+                ComponentOccurrence none = asm.ComponentDefinition.Occurrences[2];
+                none.AttributeSets["FX64_Optic_Attributes"]["FX64_LightSource_RadialDeviation"].Delete();
+
+                GeometryDefinitions.Assembly model = ExportModel.ExportAssembly(asm);
+
+                GeometryDefinitions.LightSourceCustom Source(int i) => (GeometryDefinitions.LightSourceCustom)model.Parts[i].Faces.Select(f => f.OpticalProperties.LightSource).Single(s => s != null);
+                Assert.Equal(Math.Cos(Math.PI / 4), Source(0).CosThetaMaxX, 9);
+                Assert.Equal(Math.Cos(Math.PI / 4), Source(0).CosThetaMaxY, 9);
+                Assert.Equal(GeometryDefinitions.LightSourceEnums.LightDistributionType.Lambertian, Source(0).DistributionType);
+                Assert.Equal(GeometryDefinitions.LightSourceEnums.LightDistributionType.Point, Source(1).DistributionType);
+            }
+            finally
+            {
+                asm?.Close(true);
+                addIn.Deactivate();
+                frame.Dispose();
+                try { Directory.Delete(folder, true); } catch { }
             }
         }
     }
