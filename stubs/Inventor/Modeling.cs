@@ -1124,6 +1124,8 @@ namespace Inventor
         public void Delete()
         {
             if (definition != null) { definition.constraints.Remove(this); definition.Document.Dirty = true; }
+            // the constraint's own model parameter goes with it
+            ((this as MateConstraint)?.Offset ?? (this as FlushConstraint)?.Offset ?? (this as AngleConstraint)?.Angle ?? (this as InsertConstraint)?.Distance)?.Delete();
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Inventor;
 using ralneDex;
 using ralneDex.Optics;
@@ -7,7 +8,7 @@ using Xunit;
 
 namespace Tests.RalneDexModules
 {
-    public class OpticalAxisTests
+    public class OpticalAxisTests : IDisposable
     {
         readonly AssemblyDocument asm;
 
@@ -16,6 +17,17 @@ namespace Tests.RalneDexModules
             FX64_Utility.InvApp = Inventor.Application.Current;
             asm = (AssemblyDocument)Inventor.Application.Current.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
         }
+
+        public void Dispose() => asm.Close(true);
+
+        void AddPlates(params string[] names)
+        {
+            string plate = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Optik_Vorlagen_2024", "Plate.ipt");
+            foreach (string name in names)
+                asm.ComponentDefinition.Occurrences.Add(plate, Inventor.Application.Current.TransientGeometry.CreateMatrix()).Name = name;
+        }
+
+        static JsonNode Json(string answer) => JsonNode.Parse(answer);
 
         static double Dot(UnitVector n, double[] d) => n.X * d[0] + n.Y * d[1] + n.Z * d[2];
 
@@ -69,6 +81,55 @@ namespace Tests.RalneDexModules
             moved.Delete();
             Assert.Null(OpticalAxis.Find(asm, axis.Id, false));
             Assert.Throws<InvalidOperationException>(() => OpticalAxis.Find(asm, OpticalAxis.MainId, false).Delete());
+        }
+
+        // The positioning job as the routes /component/<name>/dock|release|place run it: P2 docks
+        // its gap behind P1's exit, a second Dock with another distance moves it, Release leaves
+        // it free where it lay, and Place puts it at the typed position and angles.
+        [Fact]
+        public void DockChangeGapReleaseAndPlaceMoveOneComponent()
+        {
+            AddPlates("P1", "P2");
+            JsonNode p1 = Json(PositionCommands.Position("P1"));
+            double exit = (double)p1["origin"][0] + (double)p1["interval_midlength_mm"][1];
+            double Entry(JsonNode p) => (double)p["origin"][0] + (double)p["interval_midlength_mm"][0];
+
+            JsonNode p2 = Json(PositionCommands.Dock("P2", "{\"behind\":\"P1\",\"distance_mm\":20}"));
+            Assert.True((bool)p2["docked"]);
+            Assert.Equal("P1", (string)p2["behind"]);
+            Assert.Equal(exit + 20, Entry(p2), 4);
+            Assert.Equal(new[] { 0.0, 0 }, new[] { (double)p2["origin"][1], (double)p2["origin"][2] });
+
+            p2 = Json(PositionCommands.Dock("P2", "{\"behind\":\"P1\",\"distance_mm\":35}"));
+            Assert.Equal(35, (double)p2["distance_mm"], 4);
+            Assert.Equal(exit + 35, Entry(p2), 4);
+
+            JsonNode free = Json(PositionCommands.Release("P2"));
+            Assert.False((bool)free["docked"]);
+            Assert.Equal(Entry(p2), Entry(free), 4);
+
+            JsonNode placed = Json(PositionCommands.Place("P2", "{\"x\":100,\"y\":-20,\"z\":5,\"rz\":90}"));
+            Assert.Equal(new[] { 100.0, -20, 5 }, placed["origin"].AsArray().Select(v => (double)v));
+            Assert.Equal(new[] { 0.0, 1, 0 }, placed["axis"].AsArray().Select(v => (double)v));
+            Assert.False((bool)placed["docked"]);
+        }
+
+        // Dock's refusals, with P2 docked behind P1: a cycle (P1 behind its own follower or behind
+        // itself), both or neither of axis and behind, and a name not directly in the assembly.
+        // A refused Dock changes nothing.
+        [Theory]
+        [InlineData("P1", "{\"behind\":\"P2\"}", typeof(InvalidOperationException))]
+        [InlineData("P1", "{\"behind\":\"P1\"}", typeof(InvalidOperationException))]
+        [InlineData("P1", "{\"axis\":\"main\",\"behind\":\"P2\"}", typeof(ArgumentException))]
+        [InlineData("P1", "{\"distance_mm\":10}", typeof(ArgumentException))]
+        [InlineData("P3", "{\"axis\":\"main\"}", typeof(ArgumentException))]
+        public void DockRefusesCyclesAndUnclearReferences(string name, string body, Type refusal)
+        {
+            AddPlates("P1", "P2");
+            PositionCommands.Dock("P2", "{\"behind\":\"P1\",\"distance_mm\":20}");
+            Assert.Throws(refusal, () => PositionCommands.Dock(name, body));
+            Assert.False((bool)Json(PositionCommands.Position("P1"))["docked"]);
+            Assert.Equal("P1", (string)Json(PositionCommands.Position("P2"))["behind"]);
         }
     }
 }
