@@ -101,7 +101,6 @@ namespace Tests.CalteNix
         [Fact]
         public void RefreshListsTheTextsOfTheDrawingsInTheFolder()
         {
-            // one drawing: with more, the refresh starts the stop helper TORDARIX_TMM_Stop.exe (not in the tree)
             Drawing("Plate.idw", "Screw", "Washer", "Length 25 mm");
 
             frmMain main = StatusOf(dir);
@@ -113,6 +112,27 @@ namespace Tests.CalteNix
             Assert.Equal("Schraube", rows["Screw"]);
             Assert.Equal("Länge 25 mm", rows["Length 25 mm"]);
             Assert.Equal("", rows["Washer"]);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void FolderOfDrawingsIsListedAndTranslatedAll()
+        {
+            // with more than one drawing the refresh and Translate all run beside the stop helper TORDARIX_TMM_Stop.exe
+            Drawing("Plate.idw", "Screw");
+            Drawing("Frame.idw", "Washer");
+            string logs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TranslationLogs");
+            DateTime start = DateTime.Now.AddSeconds(-1);
+
+            frmMain main = StatusOf(dir);
+            Assert.Equal(new[] { "Frame.idw", "Plate.idw" }, Texts(Get<TreeView>(main, "trvBrowser").Nodes[0].Nodes).OrderBy(t => t).ToArray());
+            Call(main, "BatchTranslate", false, true);
+
+            Assert.True(File.Exists(Path.Combine(dir, "Plate_German.idw")));
+            Assert.True(File.Exists(Path.Combine(dir, "Frame_German.idw")));
+            string log = Directory.GetFiles(logs, "*.xml").Single(f => File.GetLastWriteTime(f) >= start);
+            Assert.Equal(2, TORDARIX_Serialization.readXML<LogBatchItem>(log).Drawings.Count);
+            File.Delete(log);
             main.Dispose();
         }
 
