@@ -211,6 +211,15 @@ namespace CalteNix
             base.Dispose(disposing);
         }
 
+        /// <summary>The find box keeps its width: Mono sizes a tool strip text box to its text, 0 px while empty.</summary>
+        private class FindTextBox : ToolStripTextBox
+        {
+            public override Size GetPreferredSize(Size constrainingSize)
+            {
+                return new Size(150, base.GetPreferredSize(constrainingSize).Height);
+            }
+        }
+
         private void InitializeComponent()
         {
             components = new Container();
@@ -226,7 +235,7 @@ namespace CalteNix
             tspLanguages = new ToolStripButton();
             tspClose = new ToolStripButton();
             labFind = new ToolStripLabel();
-            txtFind = new ToolStripTextBox();
+            txtFind = new FindTextBox();
             lvwTranslations = new TORDARIX_ListView();
             clmSource = new ColumnHeader();
             clmTarget = new ColumnHeader();

@@ -168,6 +168,23 @@ namespace Tests.CalteNix
             Assert.False(trans.EntityExists("Part 6", "English"));
         }
 
+        [Fact]
+        public void FindBoxOfTheDatabaseWindowFiltersAsYouType()
+        {
+            Trans trans = Database(new[] { "English", "German" }, new[] { "Screw", "Schraube" }, new[] { "Washer", "Scheibe" }, new[] { "Nut", "Mutter" });
+            TORDARIX_Utility.SourceLanguage = "English";
+            TORDARIX_Utility.TargetLanguage = "German";
+            var window = new frmTranslations(trans, "");
+            window.Show();
+            var find = Get<ToolStripTextBox>(window, "txtFind");
+            Assert.True(find.TextBox.Width >= 150, "find box " + find.TextBox.Width + " px wide");
+            Assert.True(Get<ToolStripButton>(window, "tspClose").Bounds.Left >= find.Bounds.Right);
+
+            find.TextBox.Text = "sch";
+            Assert.Equal(new[] { "Screw", "Washer" }, Get<ListView>(window, "lvwTranslations").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+            window.Close();
+        }
+
         internal static string Translate(Trans trans, string text, string source, string target, out Status status)
         {
             status = Status.Untested;
