@@ -589,7 +589,9 @@ public class EvlaLincontrol : UserControl
         // handle other paths
         else
         {
-            foldernames = sFolderPath.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
+            foldernames = sFolderPath.Split(new string[] { "\\", "/" }, StringSplitOptions.RemoveEmptyEntries);
+            // "/tmp/a" gives the root drive node "/", then "tmp", "a"
+            if (sFolderPath.StartsWith("/")) foldernames = new string[] { "/" }.Concat(foldernames).ToArray();
         }
 
         if (foldernames != null && foldernames.Length > 0)

@@ -29,5 +29,28 @@ namespace Tests.SmallPrograms
             }
             finally { Directory.Delete(dir, true); }
         }
+
+        [Fact]
+        public void SelectedFolder_ExpandsTreeDownToIt()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "evlalin-" + Path.GetRandomFileName(), "a", "b");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                using (var browser = new EvlaLincontrol())
+                {
+                    browser.SetSelelectedPath(dir);
+
+                    TreeNode node = ((TreeView)browser.Controls.Find("trvFolders", true)[0]).Nodes[0];
+                    foreach (string name in new[] { "/" }.Concat(dir.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries)))
+                    {
+                        Assert.True(node.IsExpanded, node.Text);
+                        node = node.Nodes.Cast<TreeNode>().Single(n => n.Text == name);
+                    }
+                    Assert.Equal(dir, ((DirectoryInfo)node.Tag).FullName);
+                }
+            }
+            finally { Directory.Delete(Path.GetDirectoryName(Path.GetDirectoryName(dir)), true); }
+        }
     }
 }
