@@ -21,11 +21,12 @@ namespace Tests.ElnoNo
         static string Text(object form, string control) { return ((Control)Get(form, control)).Text; }
         static void Click(object form, string handler) { form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty }); }
 
-        /// <summary>A system folder with Config\TORDARIX.ini whose [Trial] ServerUrl is the given address.</summary>
+        /// <summary>A system folder with Config\TORDARIX.ini whose [Trial] ServerUrl is the given address, and TMM's Licencing folder.</summary>
         static string SystemDir(string trialUrl = "")
         {
             string dir = Path.Combine(Path.GetTempPath(), "elnono-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "Config"));
+            Directory.CreateDirectory(Path.Combine(dir, "Licencing"));
             File.WriteAllText(Path.Combine(dir, "Config", "TORDARIX.ini"), "[Trial]\r\nServerUrl=" + trialUrl + "\r\n");
             return dir;
         }
@@ -63,12 +64,34 @@ namespace Tests.ElnoNo
             Assert.Equal(new[] { "Module: TORDARIX Plot", "Build: 11.0.3.7", "License: Not available" }, shown);
         }
 
+        [Theory]
+        [InlineData("1 9 2022 1.0.0.0")] // 009's info command; 009 checks Config\FX64.ini [Licencing] LicenceFile
+        [InlineData("3 8 2022 3.1.0.0")] // 027's info command; 027 checks Licencing\TMM.lic
+        public void LicenceWindow_WritesTheLicenceFileItsAddInChecks(string arguments)
+        {
+            string[] args = arguments.Split(' ');
+            string lic = args[0] == "1" ? global::ralneDex.FX64_Utility.LicencePath : global::CalteNix.TORDARIX_Utility.LicencePath;
+            string kept = lic + ".kept";
+            if (File.Exists(lic)) File.Move(lic, kept);
+            try
+            {
+                using (OnOpenForms(f => { if (f is frmSoftwareInformation) f.Close(); }))
+                    typeof(global::ElnoNo.Program).GetMethod("Main", Any).Invoke(null, new object[] { args });
+                Assert.True(File.Exists(lic), lic);
+            }
+            finally
+            {
+                File.Delete(lic);
+                if (File.Exists(kept)) File.Move(kept, lic);
+            }
+        }
+
         [Fact]
         public void ApplyKey_WrongKeyRefusedWithMessage_LicenceFileUnchanged()
         {
             string dir = SystemDir();
             frmSoftwareInformation form = new frmSoftwareInformation(0, 3, 8, "2022", "3.1.0.0", dir);
-            string lic = Path.Combine(dir, "Config", "TMM.lic");
+            string lic = Path.Combine(dir, "Licencing", "TMM.lic");
             byte[] before = File.ReadAllBytes(lic);
             ((TextBox)Get(form, "txtActivationKey")).Text = "ABCD-EFGH-IJKL";
             string message = null;

@@ -26,17 +26,19 @@ namespace ElnoNo.Lic
         }
 
         /// <summary>
-        /// [Licencing] LicenceFile of the ini file (relative to the system folder), else
-        /// Config\&lt;product&gt;.lic, e.g. Config\Plot.lic for module 2.
+        /// The licence file the product's add-in checks: [Licencing] LicenceFile of the ini file
+        /// (relative to the system folder; for LambdaSpect its own Config\FX64.ini), else
+        /// Licencing\TMM.lic for TMM and Config\&lt;product&gt;.lic for the others, e.g.
+        /// Config\Plot.lic for module 2.
         /// </summary>
         public string LicencePath
         {
             get
             {
-                string path = getConfigKey("Licencing", "LicenceFile", CfgPath);
+                string path = getConfigKey("Licencing", "LicenceFile", ModuleID % 50 == 1 ? Path.Combine(Path.Combine(SystemFolder, "Config"), "FX64.ini") : CfgPath);
                 if (path == "")
                 {
-                    path = Path.Combine("Config", ModuleID_to_DisplayName(ModuleID).Replace("TORDARIX ", "") + ".lic");
+                    path = ModuleID % 50 == 3 ? Path.Combine("Licencing", "TMM.lic") : Path.Combine("Config", ModuleID_to_DisplayName(ModuleID).Replace("TORDARIX ", "") + ".lic");
                 }
                 return Path.IsPathRooted(path) ? path : Path.Combine(SystemFolder, path);
             }
