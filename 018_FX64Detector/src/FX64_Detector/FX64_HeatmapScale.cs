@@ -91,10 +91,13 @@ namespace FX64_Detector
 
         /// <summary>
         /// Drawing goes through CreateGraphics instead of the paint event's Graphics, so it happens
-        /// immediately whenever a property changes, not only during OnPaint.
+        /// immediately whenever a property changes, not only during OnPaint. Before the control
+        /// has its window (placed on its parent) nothing is drawn: CreateGraphics would make a
+        /// parentless window, which Mono never maps.
         /// </summary>
         private void DrawValues(GradientProperties spectrum)
         {
+            if (!IsHandleCreated) return;
             Graphics gfx = this.CreateGraphics();
             gfx.Clear(BackColor);
             gfx.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
