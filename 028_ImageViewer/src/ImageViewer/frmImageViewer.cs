@@ -130,9 +130,11 @@ namespace ImageViewer
                 if (sliFrames.Value > currentImages[selectedThumbnailIndex].Value.Count) return;
                 if (currentImages[selectedThumbnailIndex].Value.Count > sliFrames.Value)
                 {
-                    // Image.FromFile keeps the file open while the image lives, and the previous
-                    // image is not disposed here.
+                    // Image.FromFile keeps the file open while the image lives; the previous
+                    // image is disposed here (under Mono its memory does not press the collector).
+                    Image previous = picViewer.BackgroundImage;
                     picViewer.BackgroundImage = Image.FromFile(currentImages[selectedThumbnailIndex].Value[sliFrames.Value]);
+                    previous?.Dispose();
                 }
 
                 if (subtitles != null && subtitles.Count > sliFrames.Value)
@@ -148,7 +150,9 @@ namespace ImageViewer
                     // drawn thumbnail.
                     if (currentImages[i].Value.Count > sliFrames.Value)
                     {
+                        Image previous = thumbnails[i].BackgroundImage;
                         thumbnails[i].BackgroundImage = Image.FromFile(currentImages[i].Value[sliFrames.Value]);                      
+                        previous?.Dispose();
                     }
                 }
             }
