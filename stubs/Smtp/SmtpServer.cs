@@ -1,6 +1,7 @@
 // Stand-in for the SMTP server of the support mail (Config\TORDARIX.ini [Email] Host/Port point here):
-// a small SMTP server on 127.0.0.1 with STARTTLS (own certificate SmtpStandIn.pfx, trusted for the
-// current user at start, in Mono's store) and AUTH, which accepts every mail and stores it in a folder:
+// a small SMTP server on 127.0.0.1 with STARTTLS (own certificate SmtpStandIn.pfx: a server certificate
+// valid for 127.0.0.1 only, not a certificate authority; trusted for the current user at start, in
+// Mono's store) and AUTH, which accepts every mail and stores it in a folder:
 // <n>.eml as received, and the attachments decoded in the folder <n>.
 using System;
 using System.Collections.Generic;
