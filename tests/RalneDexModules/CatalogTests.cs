@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using Inventor;
+using ralneDex;
 using ralneDex.Catalog;
 using Xunit;
+using Path = System.IO.Path;
 
 namespace Tests.RalneDexModules
 {
@@ -27,6 +30,28 @@ namespace Tests.RalneDexModules
                 Assert.False(profile.IsBall);
                 Assert.True(profile.Segments.Max(s => Math.Max(s.Y0, s.Y1)) <= lens.Diameter / 2 + 1e-9);
             }
+        }
+
+        // The catalogue window's Insert of the cemented lens: each element finds its glass in the
+        // shipped glass data and its part carries it.
+        [Fact]
+        public void TheCementedLensIsInsertedWithTheGlassOfEachElement()
+        {
+            var app = Inventor.Application.Current;
+            FX64_Utility.InvApp = app;
+            FX64_Utility.LoadGlassDataBases();
+            string folder = Path.Combine(Path.GetTempPath(), "catalog-" + Guid.NewGuid().ToString("N"));
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            try
+            {
+                asm.SaveAs(Path.Combine(folder, "C.iam"), false);
+                asm.Activate();
+                CatalogLens achromat = CatalogLens.Load(Shipped).Single(l => l.PartNumber == "AC254-100-A");
+                ComponentOccurrence lens = CatalogLensPart.Insert(achromat, app.TransientGeometry.CreateMatrix(), out _);
+                Assert.Equal(new[] { "N-BAF10", "N-SF6HT" }, lens.SubOccurrences.Cast<ComponentOccurrence>()
+                    .Select(o => Extensions.GetAttribute<string>(o, "FX64_Material", "")).OrderBy(g => g));
+            }
+            finally { asm.Close(true); try { Directory.Delete(folder, true); } catch { } }
         }
 
         [Fact]
