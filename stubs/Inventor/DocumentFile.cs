@@ -254,6 +254,8 @@ namespace Inventor
                 foreach (XElement e in root.Element("Occurrences").Elements("Occurrence"))
                 {
                     string file = (string)e.Attribute("File");
+                    // as the CAD system does, a file-resolution handler may send the reference elsewhere
+                    file = Application.Current.FileAccessEvents.Resolve(file) ?? file;
                     if (!System.IO.Path.IsPathRooted(file)) file = System.IO.Path.Combine(folder, file);
                     Document part = Application.Current.Documents.Open(file, false);
                     ComponentOccurrence o = asm.ComponentDefinition.Occurrences.Place(part, MatrixOf((string)e.Attribute("Matrix")), (string)e.Attribute("Name"));

@@ -299,6 +299,6 @@ namespace ralneDex.Samples
         }
 
         bool Inside(string file)
-        { return file.StartsWith(_folder + "\\", StringComparison.OrdinalIgnoreCase); }
+        { return file.StartsWith(_folder + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase); }
     }
 }
