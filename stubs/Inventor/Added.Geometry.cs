@@ -1,6 +1,6 @@
 // Stands in for the CAD system's solid modelling (namespace Inventor), in its plainest form: an
 // extrude of a sketch profile makes the faces of a prism (side faces of its lines/arcs/splines and
-// two caps, with triangle meshes); the edges and vertices of a face are the boundary of its mesh
+// two caps, an open profile none, with triangle meshes); the edges and vertices of a face are the boundary of its mesh
 // (lines, arcs, circles); a part whose file carries a <Build> recipe (sketch entities whose
 // coordinates are expressions of the part's parameters, then revolve/extrude) is rebuilt from the
 // new values when a parameter changes, keeping its face objects and their attributes.
@@ -237,7 +237,8 @@ namespace Inventor
                     }
                     else face.meshNormals = normals.ToArray();
                 }
-                if (hole) continue;
+                // a hole has no caps of its own, nor has an open profile (a surface)
+                if (hole || loop[0].Points[0].DistanceTo(loop[loop.Count - 1].Points.Last()) > 1e-7) continue;
                 List<Point2d> polygon = SketchLoops.Bridge(polygons[k], Enumerable.Range(0, loops.Count).Where(j => holeOf[j] == k).Select(j => Enumerable.Reverse(polygons[j]).ToList()).ToList());
                 List<int> tris = SketchLoops.Triangulate(polygon);
                 foreach (double z in new[] { z0, z1 })

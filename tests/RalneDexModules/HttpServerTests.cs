@@ -105,5 +105,35 @@ namespace Tests.RalneDexModules
             }
             finally { asm.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
         }
+
+        // POST /component of a source or detector: the sizes asked for reach the part's geometry
+        // (across the X axis, the optical axis); the planar detector is its one face.
+        [Theory]
+        [InlineData("RoundLightSource", "\"diameter_mm\":6", 6, 6, 3)]
+        [InlineData("RectLightSource", "\"width_mm\":8,\"height_mm\":4", 8, 4, 6)]
+        [InlineData("Detector", "\"width_mm\":30,\"height_mm\":10", 30, 10, 1)]
+        public void ASourceOrDetectorHasTheSizeAskedFor(string type, string sizes, double width, double height, int faces)
+        {
+            var app = Inventor.Application.Current;
+            FX64_Utility.InvApp = app;
+            FX64_Utility.LambdaSpectApplication = FX64_Utility.LambdaSpectApplication ?? new FX64_LambdaSpectApplication();
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "http-" + Guid.NewGuid().ToString("N"));
+            using (var server = new LambdaSpectHttpServer())
+            using (var client = new HttpClient())
+            try
+            {
+                asm.SaveAs(System.IO.Path.Combine(folder, "Sizes.iam"), false);
+                server.Start();
+                string name = (string)JsonNode.Parse(Send(client, new HttpRequestMessage(HttpMethod.Post, Url("/component"))
+                    { Content = new StringContent("{\"type\":\"" + type + "\",\"params\":{" + sizes + "}}", Encoding.UTF8, "application/json") }).Json)["name"];
+                ComponentOccurrence made = asm.ComponentDefinition.Occurrences.ItemByName[name];
+                Assert.Equal(faces, made.SurfaceBodies[1].Faces.Count);
+                Box box = made.RangeBox;
+                Assert.Equal(width, (box.MaxPoint.Y - box.MinPoint.Y) * 10, 6);
+                Assert.Equal(height, (box.MaxPoint.Z - box.MinPoint.Z) * 10, 6);
+            }
+            finally { asm.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
+        }
     }
 }
