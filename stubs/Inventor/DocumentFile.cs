@@ -31,6 +31,7 @@ namespace Inventor
             Writers.Add(SketchFile.Write); Readers.Add(SketchFile.Read);
             Writers.Add(FaceSketchFile.Write); Readers.Add(FaceSketchFile.Read);
             Writers.Add(Sketch3DFile.Write); Readers.Add(Sketch3DFile.Read);
+            Writers.Add(AssemblyFile.Write); Readers.Add(AssemblyFile.Read);
         }
 
         internal static DocumentTypeEnum TypeOfExtension(string path)

@@ -131,5 +131,38 @@ namespace Tests.RalneDexModules
             Assert.False((bool)Json(PositionCommands.Position("P1"))["docked"]);
             Assert.Equal("P1", (string)Json(PositionCommands.Position("P2"))["behind"]);
         }
+
+        // The assembly saved, closed and opened again: the axis is found again, both docks hold
+        // (their constraints kept), and a changed gap parameter moves the follower by its offset.
+        [Fact]
+        public void AxesAndDocksAreKeptWhenTheAssemblyIsSavedAndOpenedAgain()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "axes-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            string plate = System.IO.Path.Combine(folder, "Plate.ipt");
+            System.IO.File.Copy(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Optik_Vorlagen_2024", "Plate.ipt"), plate);
+            foreach (string name in new[] { "P1", "P2" })
+                asm.ComponentDefinition.Occurrences.Add(plate, Inventor.Application.Current.TransientGeometry.CreateMatrix()).Name = name;
+            OpticalAxis axis = OpticalAxis.Create(asm, "Beam", new[] { 0, 0, 1.0 }, new[] { 0, 1.0, 0 }, false);
+            PositionCommands.Dock("P1", "{\"axis\":\"" + axis.Id + "\",\"distance_mm\":30}");
+            PositionCommands.Dock("P2", "{\"behind\":\"P1\",\"distance_mm\":20}");
+            string file = System.IO.Path.Combine(folder, "Axes.iam");
+            asm.SaveAs(file, false);
+            asm.Close(true);
+
+            var again = (AssemblyDocument)Inventor.Application.Current.Documents.Open(file, false);
+            try
+            {
+                Assert.Equal(new[] { 0, 1.0, 0 }, OpticalAxis.Find(again, axis.Id, false).Direction);
+                ComponentOccurrence p2 = OpticalPlacement.Find(again, "P2");
+                Assert.Equal("30 mm on Beam", OpticalPlacement.Describe(again, OpticalPlacement.Find(again, "P1"), false));
+                Assert.Equal("20 mm behind P1", OpticalPlacement.Describe(again, p2, false));
+                double y = p2.Transformation.Translation.Y;
+                again.ComponentDefinition.Parameters.UserParameters[OpticalPlacement.State(again, p2).Parameter].Expression = "35 mm";
+                again.Update();
+                Assert.Equal(y + 1.5, p2.Transformation.Translation.Y, 6);
+            }
+            finally { again.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
+        }
     }
 }
