@@ -3,7 +3,8 @@
 // fillet, client, base, decal); work planes/axes/points; assembly constraints and patterns.
 // Plain objects that keep what they are given. A revolve or an extrude of a sketch profile makes the
 // faces of a body (planes, cylinders, cones, spheres from lines and arcs, with a triangle mesh) so
-// that the suite's geometry queries have something to answer from; other features make no solid.
+// that the suite's geometry queries have something to answer from; a loft makes the body between its
+// sections (Added.Loft); other features make no solid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -1014,7 +1015,9 @@ namespace Inventor
 
         public LoftFeature Add(LoftDefinition Definition)
         {
-            return Keep(new LoftFeature { Definition = Definition }, "Loft");
+            var feature = Keep(new LoftFeature { Definition = Definition }, "Loft");
+            Loft.MakeFaces(feature);
+            return feature;
         }
     }
 

@@ -135,5 +135,30 @@ namespace Tests.RalneDexModules
             }
             finally { asm.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
         }
+
+        // POST /component/tapered-tower: the loft between its base and top circles is a body of
+        // the asked diameter and height.
+        [Fact]
+        public void ATaperedTowerIsABodyOfItsSize()
+        {
+            var app = Inventor.Application.Current;
+            FX64_Utility.InvApp = app;
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "http-" + Guid.NewGuid().ToString("N"));
+            using (var server = new LambdaSpectHttpServer())
+            using (var client = new HttpClient())
+            try
+            {
+                asm.SaveAs(System.IO.Path.Combine(folder, "Tower.iam"), false);
+                server.Start();
+                string name = (string)JsonNode.Parse(Send(client, new HttpRequestMessage(HttpMethod.Post, Url("/component/tapered-tower"))
+                    { Content = new StringContent("{\"params\":{\"base_diameter_mm\":200,\"top_diameter_mm\":100,\"height_mm\":800}}", Encoding.UTF8, "application/json") }).Json)["name"];
+                Box box = asm.ComponentDefinition.Occurrences.ItemByName[name].RangeBox;
+                Assert.Equal(200, (box.MaxPoint.X - box.MinPoint.X) * 10, 6);
+                Assert.Equal(200, (box.MaxPoint.Y - box.MinPoint.Y) * 10, 6);
+                Assert.Equal(800, (box.MaxPoint.Z - box.MinPoint.Z) * 10, 6);
+            }
+            finally { asm.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
+        }
     }
 }
