@@ -137,7 +137,13 @@ namespace Inventor
             return p;
         }
 
-        internal string NextModelName() { return "d" + nextModel++; }
+        internal string NextModelName()
+        {
+            // past the names in use (read from a file)
+            string name;
+            do name = "d" + nextModel++; while (TryGet(name) != null);
+            return name;
+        }
 
         internal void Remove(Parameter p)
         {

@@ -133,7 +133,8 @@ namespace Tests.RalneDexModules
         }
 
         // The assembly saved, closed and opened again: the axis is found again, both docks hold
-        // (their constraints kept), and a changed gap parameter moves the follower by its offset.
+        // (their constraints kept), a changed gap parameter moves the follower by its offset, and
+        // a new component docks behind the follower.
         [Fact]
         public void AxesAndDocksAreKeptWhenTheAssemblyIsSavedAndOpenedAgain()
         {
@@ -161,6 +162,9 @@ namespace Tests.RalneDexModules
                 again.ComponentDefinition.Parameters.UserParameters[OpticalPlacement.State(again, p2).Parameter].Expression = "35 mm";
                 again.Update();
                 Assert.Equal(y + 1.5, p2.Transformation.Translation.Y, 6);
+                ComponentOccurrence p3 = again.ComponentDefinition.Occurrences.Add(plate, Inventor.Application.Current.TransientGeometry.CreateMatrix());
+                OpticalPlacement.Dock(again, p3, null, p2, 10, false, false);
+                Assert.Equal("10 mm behind P2", OpticalPlacement.Describe(again, p3, false));
             }
             finally { again.Close(true); try { System.IO.Directory.Delete(folder, true); } catch { } }
         }
