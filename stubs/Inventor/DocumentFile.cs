@@ -31,6 +31,7 @@ namespace Inventor
             Writers.Add(SketchFile.Write); Readers.Add(SketchFile.Read);
             Writers.Add(FaceSketchFile.Write); Readers.Add(FaceSketchFile.Read);
             Writers.Add(Sketch3DFile.Write); Readers.Add(Sketch3DFile.Read);
+            Writers.Add(AssemblyFile.Write); Readers.Add(AssemblyFile.Read);
         }
 
         internal static DocumentTypeEnum TypeOfExtension(string path)
@@ -254,6 +255,8 @@ namespace Inventor
                 foreach (XElement e in root.Element("Occurrences").Elements("Occurrence"))
                 {
                     string file = (string)e.Attribute("File");
+                    // as the CAD system does, a file-resolution handler may send the reference elsewhere
+                    file = Application.Current.FileAccessEvents.Resolve(file) ?? file;
                     if (!System.IO.Path.IsPathRooted(file)) file = System.IO.Path.Combine(folder, file);
                     Document part = Application.Current.Documents.Open(file, false);
                     ComponentOccurrence o = asm.ComponentDefinition.Occurrences.Place(part, MatrixOf((string)e.Attribute("Matrix")), (string)e.Attribute("Name"));
