@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Text;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -422,7 +423,7 @@ namespace LorleZa
             if (System.Environment.OSVersion.Platform == PlatformID.Win32NT && System.Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
 
             IntPtr hWnd;
-            hWnd = System.Environment.OSVersion.Platform == PlatformID.Win32NT ? (IntPtr)LorleZa.Program.FindWindow(null, myLng.GetString("ServerCaption")) : (IntPtr)(System.Diagnostics.Process.GetProcessesByName("LorleZa").Length - 1);
+            hWnd = System.Environment.OSVersion.Platform == PlatformID.Win32NT ? (IntPtr)LorleZa.Program.FindWindow(null, myLng.GetString("ServerCaption")) : (IntPtr)(System.Diagnostics.Process.GetProcesses().Count(p => { try { return p.Modules.Cast<System.Diagnostics.ProcessModule>().Any(m => m.ModuleName == "LorleZa.exe"); } catch { return false; } }) - 1);
             if (hWnd == IntPtr.Zero)
             {
                 FX64_Utility.NextLog();

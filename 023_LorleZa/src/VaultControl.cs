@@ -18,7 +18,7 @@ namespace LorleZa
         /// <summary>Downloads the job's drawings (and their references); returns the download folder.</summary>
         internal static string DownloadVaultFiles(ref Job job, string serverJobsFolder, bool showConsole)
         {
-            job = Run("DownloadVaultFiles \"" + serverJobsFolder + "\"", job, showConsole);
+            job = Run("DownloadVaultFiles \"" + serverJobsFolder + (serverJobsFolder.EndsWith("\\") ? "\\" : "") + "\"", job, showConsole);
             return job.DownloadLocation;
         }
 

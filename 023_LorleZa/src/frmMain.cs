@@ -3034,7 +3034,7 @@ namespace LorleZa
                 TORDARIX_Utility.Log("\tHandleAutoConvertSettings");
                 string sConfigPath = string.Empty;
                 string TempDir = string.Empty;
-                TempDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location).ToLower().Replace("job server", "client");
+                TempDir = System.Text.RegularExpressions.Regex.Replace(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "job server", "client", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 TORDARIX_Utility.Log("\tTempPath: " + TempDir);
                 sConfigPath = Path.Combine(TempDir, "BrisaRo.xml");
                 TORDARIX_Utility.Log("\tBrisaRo: " + sConfigPath);
@@ -3289,7 +3289,7 @@ namespace LorleZa
             if (File.Exists(argFileName))
             {
                 object ResultType;
-                GetObjectFromXML(argFileName, out ResultType, this._incomingJob.GetType());
+                GetObjectFromXML(argFileName, out ResultType, typeof(Job));
                 this._incomingJob = (Job)ResultType;
                 if (this._incomingJob != null && !IsPlainJobName(this._incomingJob.JobName))
                 {

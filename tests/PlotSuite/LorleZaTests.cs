@@ -1,7 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
+using Autodesk.DataManagement.Client.Framework.Vault.Library;
 using RalmeNo;
 using Xunit;
 
@@ -53,6 +56,103 @@ namespace Tests.PlotSuite
             finally
             {
                 if (!server.HasExited) server.Kill();
+            }
+        }
+
+        /// <summary>The server started on a fresh exchange folder, once it reports itself in its status folder.</summary>
+        static Process StartServer(out string exchange)
+        {
+            exchange = PlotModelTests.TempDir();
+            FX64_Utility.writeConfigKey("StatusFolder", "LocalServerExchangeDirectory", exchange, FX64_Utility.CfgPath);
+            FX64_Utility.writeConfigKey("StatusFolder", "RemoteServerExchangeDirectory", exchange, FX64_Utility.CfgPath);
+            var server = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleZa.exe")) { UseShellExecute = false });
+            string status = Path.Combine(exchange, "Status", "MessageFile.txt");
+            Assert.True(WaitFor(() => File.Exists(status), 30));
+            return server;
+        }
+
+        static void Stop(Process server, string exchange)
+        {
+            File.WriteAllText(Path.Combine(exchange, "IncomingJobs", "Shutdown.xml"), "");
+            if (!server.WaitForExit(30000)) server.Kill();
+        }
+
+        static Job PdfJob(string name)
+        {
+            var job = new Job { JobName = name, Immediately = true };
+            job.PDFSettings.Activated = true;
+            job.DrawingFiles.Add(new InventorFile(PlotModelTests.SaveDrawing(PlotModelTests.TempDir(), "Drawing1.idw", "A"), 1));
+            return job;
+        }
+
+        [Fact]
+        public void AfterAnUnreadableJobFile_TheNextJobIsConverted()
+        {
+            string exchange;
+            var server = StartServer(out exchange);
+            try
+            {
+                File.WriteAllText(Path.Combine(exchange, "IncomingJobs", "Broken.xml"), "<Job><JobName>");
+                Thread.Sleep(1500);
+                FX64Serialization.writeXML(PdfJob("PdfJob2"), Path.Combine(exchange, "IncomingJobs", "PdfJob2.xml"));
+
+                string log = Path.Combine(exchange, "JobLogs", "PdfJob2.xml");
+                Assert.True(WaitFor(() => Job.UpdateFromJobFile(log) != null, 40));
+                Assert.Equal(Job.EnumJobStatus.Done, Job.UpdateFromJobFile(log).JobStatus);
+            }
+            finally
+            {
+                Stop(server, exchange);
+            }
+        }
+
+        [Fact]
+        public void VaultJob_IsDownloadedConvertedAndCheckedIn()
+        {
+            string vault, exchange;
+            Job job = SolviRoTests.VaultJob(out vault);
+            job.CreatedFromVaultJob = true;
+            job.Immediately = true;
+            job.PDFSettings.Activated = true;
+            var server = StartServer(out exchange);
+            try
+            {
+                FX64Serialization.writeXML(job, Path.Combine(exchange, "IncomingJobs", "VaultJob1.xml"));
+
+                string log = Path.Combine(exchange, "JobLogs", "VaultJob1.xml");
+                Assert.True(WaitFor(() => Job.UpdateFromJobFile(log) != null, 40));
+                var drawing = (VaultFile)Job.UpdateFromJobFile(log).DrawingFiles[0];
+                Assert.Equal(SuccessEnum.Passed, drawing.ExportedFiles.Single().Status);
+                var conn = ConnectionManager.LogIn(vault, "Vault", "", "", AuthenticationFlags.WindowsAuthentication, null).Connection;
+                Assert.NotEqual(-1, conn.WebServiceManager.DocumentService.FindFilesByFoldersNamesAndChecksums(new[] { drawing.FolderID }, new[] { "Drawing1.pdf" }, new[] { -1 }).Single().MasterId);
+            }
+            finally
+            {
+                Stop(server, exchange);
+            }
+        }
+
+        [Fact]
+        public void SecondStart_EndsWhileTheFirstServerRuns()
+        {
+            string exchange;
+            var server = StartServer(out exchange);
+            try
+            {
+                var second = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleZa.exe")) { UseShellExecute = false });
+                try
+                {
+                    Assert.True(second.WaitForExit(20000));
+                    Assert.False(server.HasExited);
+                }
+                finally
+                {
+                    if (!second.HasExited) second.Kill();
+                }
+            }
+            finally
+            {
+                Stop(server, exchange);
             }
         }
     }

@@ -12,7 +12,7 @@ namespace Tests.PlotSuite
     public class SolviRoTests
     {
         /// <summary>A vault (stand-in server folder) holding $/Designs/Drawing1.idw; returns the job for it.</summary>
-        static Job VaultJob(out string server)
+        internal static Job VaultJob(out string server)
         {
             server = PlotModelTests.TempDir();
             Directory.CreateDirectory(Path.Combine(server, "Vault"));

@@ -26,7 +26,7 @@ namespace JalsaTro.Dialogs
             this.addInServer = addIn;
             // The status folder is resolved relative to the add-in assembly, as <assembly
             // dir>\Exchange\Status.
-            AutoConvertWatcher.Path =System.IO.Path.Combine(System.IO.Path.GetDirectoryName(addInServer.Assembly.Location).ToLower(), "Exchange", "Status");
+            AutoConvertWatcher.Path =System.IO.Path.Combine(System.IO.Path.GetDirectoryName(addInServer.Assembly.Location), "Exchange", "Status");
         }
 
         void AutoConvertWatcher_Created(object sender, System.IO.FileSystemEventArgs e)
