@@ -949,9 +949,9 @@ namespace JalsaTro
                 // With CreateJobSubFolder on, each job writes into its own folder named after the
                 // job, under the default target.
                 if (autoConverterSettings.CreateJobSubFolder)
-                    mJob.TargetDirectory = System.IO.Path.Combine(autoConverterSettings.DefaultConverterTarget + "\\", jobName);
+                    mJob.TargetDirectory = System.IO.Path.Combine(System.IO.Path.Combine(System.Environment.CurrentDirectory, autoConverterSettings.DefaultConverterTarget) + "\\", jobName);
                 else
-                    mJob.TargetDirectory = autoConverterSettings.DefaultConverterTarget;
+                    mJob.TargetDirectory = System.IO.Path.Combine(System.Environment.CurrentDirectory, autoConverterSettings.DefaultConverterTarget);
 
                 string conversionfilename = System.IO.Path.Combine(string_incomingDirectory, mJob.JobName + ".xml");
 

@@ -129,6 +129,30 @@ namespace Tests.JalsaTro
         }
 
         [Fact]
+        public void RelativeTarget_FilesGoBelowTheWorkingFolder_AndTheLogListsThem()
+        {
+            string settingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrisaRo.xml"), saved = File.ReadAllText(settingsFile), cwd = System.Environment.CurrentDirectory;
+            var settings = FX64Serialization.readXML<FX64AutoConverterSettings>(settingsFile);
+            settings.DefaultConverterTarget = "Output";
+            FX64Serialization.writeXML(settings, settingsFile);
+            System.Environment.CurrentDirectory = f.Drawings;
+            try
+            {
+                f.OpenDrawing("Rel1");
+                f.Click("PeldaRix:Convert_to_PDF");
+
+                string pdf = ((InventorFile)f.JobLog("Rel1").DrawingFiles[0]).ExportedFiles[0].File.Replace('\\', '/');
+                Assert.StartsWith(Path.Combine(f.Drawings, "Output") + "/", pdf);
+                Assert.True(File.Exists(pdf));
+            }
+            finally
+            {
+                System.Environment.CurrentDirectory = cwd;
+                File.WriteAllText(settingsFile, saved);
+            }
+        }
+
+        [Fact]
         public void ClosingADrawing_AskedYes_QueuesAJobThatClosesItWhenDone()
         {
             Document doc = f.OpenDrawing("Close1");
