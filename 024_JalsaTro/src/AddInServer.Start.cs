@@ -76,9 +76,10 @@ namespace JalsaTro
             userInterfaceEvents = InventorApplication.UserInterfaceManager.UserInterfaceEvents;
             userInterfaceEvents.OnEnvironmentChange += userInterfaceEvents_OnEnvironmentChange;
 
-            // The hidden form receives the server's status messages and shows the popups.
+            // The hidden form receives the server's status messages and shows the popups: it needs
+            // its window handle only, and is not shown, so that it covers nothing of the CAD window.
             dummyForm = new Dialogs.frmDummy(this);
-            dummyForm.Show();
+            IntPtr dummyHandle = dummyForm.Handle;
 
             autoStartServer();
         }
