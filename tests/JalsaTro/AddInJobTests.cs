@@ -175,6 +175,10 @@ namespace Tests.JalsaTro
             Job job = f.JobLog("Close1");
             Assert.NotNull(job);
             Assert.True(job.CloseDocumentWhenDone);
+            // Here the server converts through its own application object, which does not hold the
+            // CAD window's document: the files are written, closing it fails, the job is logged in FailedJobs.
+            Assert.Single(Directory.GetFiles(Path.Combine(f.Exchange, "FailedJobs"), "*_Close1.xml"));
+            Assert.True(File.Exists(((InventorFile)job.DrawingFiles[0]).ExportedFiles[0].File.Replace('\\', '/')));
         }
 
         [Fact]
