@@ -12,17 +12,18 @@ namespace Inventor
         internal PropertySets(_Document document)
         {
             Parent = document;
-            AddItem(new PropertySet(this, "Inventor Summary Information", "Summary Information", "{A0F1E0A4-0001-4C3E-9E16-5D1B0F6E0001}",
+            AddItem(new PropertySet(this, "Inventor Summary Information", "Summary Information", "{A0F1E0A4-0001-4C3E-9E16-5D1B0F6E0001}", new[] { 2, 3, 4, 5, 6, 8, 9, 17 },
                 "Title", "Subject", "Author", "Keywords", "Comments", "Last Saved By", "Revision Number", "Thumbnail"));
-            AddItem(new PropertySet(this, "Inventor Document Summary Information", "Document Summary Information", "{A0F1E0A4-0002-4C3E-9E16-5D1B0F6E0002}",
+            AddItem(new PropertySet(this, "Inventor Document Summary Information", "Document Summary Information", "{A0F1E0A4-0002-4C3E-9E16-5D1B0F6E0002}", new[] { 2, 14, 15 },
                 "Category", "Manager", "Company"));
-            AddItem(new PropertySet(this, "Design Tracking Properties", "Design Tracking Properties", "{A0F1E0A4-0003-4C3E-9E16-5D1B0F6E0003}",
+            AddItem(new PropertySet(this, "Design Tracking Properties", "Design Tracking Properties", "{A0F1E0A4-0003-4C3E-9E16-5D1B0F6E0003}", new[] { 4, 5, 7, 9, 10, 11, 12, 13, 17, 20, 21, 23, 28, 29, 30, 31, 32, 33, 34, 35, 36, 37, 40, 41, 42, 43, 44, 45, 46, 47,
+                48, 49, 50, 51, 52, 56, 55, 57, 58, 59, 60, 61, 62, 63, 64, 65, 66, 67, 68, 69, 70, 71, 72, 73 },
                 "Creation Time", "Part Number", "Project", "Cost Center", "Checked By", "Date Checked", "Engr Approved By", "Engr Date Approved",
                 "User Status", "Material", "Part Property Revision Id", "Catalog Web Link", "Part Icon", "Description", "Vendor", "Document SubType",
                 "Document SubType Name", "Proxy Refresh Date", "Mfg Approved By", "Mfg Date Approved", "Cost", "Standard", "Design Status",
                 "Designer", "Engineer", "Authority", "Parameterized Template", "Template Row", "External Property Revision Id", "Standard Revision",
                 "Manufacturer", "Standards Organization", "Language", "Defer Updates", "Size Designation", "Categories", "Stock Number", "Weld Material", "Mass", "SurfaceArea", "Volume", "Density", "Valid MassProps", "Flat Pattern Width", "Flat Pattern Length", "Flat Pattern Area", "Sheet Metal Rule", "Last Updated With", "Sheet Metal Width", "Sheet Metal Length", "Sheet Metal Area", "Material Identifier", "Appearance", "Flat Pattern Defer Update"));
-            AddItem(new PropertySet(this, "Inventor User Defined Properties", "User Defined Properties", "{A0F1E0A4-0004-4C3E-9E16-5D1B0F6E0004}"));
+            AddItem(new PropertySet(this, "Inventor User Defined Properties", "User Defined Properties", "{A0F1E0A4-0004-4C3E-9E16-5D1B0F6E0004}", new int[0]));
         }
 
         internal override string NameOf(PropertySet item)
@@ -55,7 +56,7 @@ namespace Inventor
 
         public PropertySet Add(string Name, string InternalName = "")
         {
-            var set = new PropertySet(this, Name, Name, string.IsNullOrEmpty(InternalName) ? "{" + Guid.NewGuid().ToString().ToUpper() + "}" : InternalName);
+            var set = new PropertySet(this, Name, Name, string.IsNullOrEmpty(InternalName) ? "{" + Guid.NewGuid().ToString().ToUpper() + "}" : InternalName, new int[0]);
             AddItem(set);
             return set;
         }
@@ -66,14 +67,15 @@ namespace Inventor
         internal readonly PropertySets owner;
         private int nextId = 2;
 
-        internal PropertySet(PropertySets owner, string name, string displayName, string internalName, params string[] standard)
+        internal PropertySet(PropertySets owner, string name, string displayName, string internalName, int[] ids, params string[] standard)
         {
             this.owner = owner;
             Parent = owner.Parent;
             Name = name;
             DisplayName = displayName;
             InternalName = internalName;
-            foreach (string p in standard) AddItem(new Property(this, p, "", nextId++));
+            for (int i = 0; i < standard.Length; i++) AddItem(new Property(this, standard[i], "", ids[i]));
+            if (ids.Length > 0) nextId = ids[ids.Length - 1] + 1;
         }
 
         public string Name { get; private set; }
