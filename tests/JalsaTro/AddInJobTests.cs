@@ -129,6 +129,30 @@ namespace Tests.JalsaTro
         }
 
         [Fact]
+        public void RelativeTarget_FilesGoBelowTheWorkingFolder_AndTheLogListsThem()
+        {
+            string settingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrisaRo.xml"), saved = File.ReadAllText(settingsFile), cwd = System.Environment.CurrentDirectory;
+            var settings = FX64Serialization.readXML<FX64AutoConverterSettings>(settingsFile);
+            settings.DefaultConverterTarget = "Output";
+            FX64Serialization.writeXML(settings, settingsFile);
+            System.Environment.CurrentDirectory = f.Drawings;
+            try
+            {
+                f.OpenDrawing("Rel1");
+                f.Click("PeldaRix:Convert_to_PDF");
+
+                string pdf = ((InventorFile)f.JobLog("Rel1").DrawingFiles[0]).ExportedFiles[0].File.Replace('\\', '/');
+                Assert.StartsWith(Path.Combine(f.Drawings, "Output") + "/", pdf);
+                Assert.True(File.Exists(pdf));
+            }
+            finally
+            {
+                System.Environment.CurrentDirectory = cwd;
+                File.WriteAllText(settingsFile, saved);
+            }
+        }
+
+        [Fact]
         public void ClosingADrawing_AskedYes_QueuesAJobThatClosesItWhenDone()
         {
             Document doc = f.OpenDrawing("Close1");
@@ -151,6 +175,10 @@ namespace Tests.JalsaTro
             Job job = f.JobLog("Close1");
             Assert.NotNull(job);
             Assert.True(job.CloseDocumentWhenDone);
+            // Here the server converts through its own application object, which does not hold the
+            // CAD window's document: the files are written, closing it fails, the job is logged in FailedJobs.
+            Assert.Single(Directory.GetFiles(Path.Combine(f.Exchange, "FailedJobs"), "*_Close1.xml"));
+            Assert.True(File.Exists(((InventorFile)job.DrawingFiles[0]).ExportedFiles[0].File.Replace('\\', '/')));
         }
 
         [Fact]
