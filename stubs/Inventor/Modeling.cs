@@ -1640,6 +1640,7 @@ namespace Inventor
             var part = doc as PartDocument;
             if (part == null) return;
             var def = part.ComponentDefinition;
+            PartBuild.Ensure(def);
             var e = new XElement("Model");
             foreach (WorkPlane w in def.workPlanes.Where(w => !w.IsCoordinateSystemElement))
                 e.Add(new XElement("WorkPlane", new XAttribute("Name", w.Name), Numbers(Geo.Xyz(w.Origin).Concat(Geo.Xyz(w.XAxis)).Concat(Geo.Xyz(w.YAxis)))));

@@ -181,6 +181,10 @@ namespace Tests.RalneDexInserts
             using (var editor = new frmContentCenter(occ))
                 All(editor.currentControl).OfType<TextBox>().Single(t => t.Name == editBox).Text = editedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             Assert.Equal(new[] { keptValue, editedValue }, new[] { Parameter(occ, kept), Parameter(occ, edited) });
+            // the first Save after the edit writes the edited part with the assembly
+            fx.Assembly.Save();
+            var saved = System.Xml.Linq.XDocument.Load(occ.Definition.Document.FullFileName).Descendants("Model").Single(p => (string)p.Attribute("Name") == edited);
+            Assert.Equal(editedValue, (double)saved.Attribute("Value"));
         }
 
         [Fact]
