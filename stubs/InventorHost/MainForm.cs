@@ -230,8 +230,13 @@ namespace InventorHost
             Inv.ControlDefinition def = app.CommandManager.ControlDefinitions.Cast<Inv.ControlDefinition>().FirstOrDefault(d => d.InternalName == internalName);
             if (def == null) { Report("No button " + internalName); return; }
             Report("Click " + def.DisplayName + " (" + internalName + ")");
-            Run(def.Execute);
+            commandsRunning++;
+            try { Run(def.Execute); }
+            finally { commandsRunning--; }
         }
+
+        // an add-in's command may close every open form; the CAD system's window is none of its forms
+        private int commandsRunning;
 
         private sealed class DocumentItem
         {
@@ -384,6 +389,11 @@ namespace InventorHost
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
+            if (commandsRunning > 0)
+            {
+                e.Cancel = true;
+                return;
+            }
             var events = app.ApplicationEvents;
             if (events.RaiseOnQuit(Inv.EventTimingEnum.kBefore) == Inv.HandlingCodeEnum.kEventCanceled)
             {

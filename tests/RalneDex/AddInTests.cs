@@ -100,6 +100,52 @@ namespace Tests.RalneDex
             app.GeneralSettings = settings;
         }
 
+        static System.Collections.Generic.IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        [Fact]
+        public void SettingsButton_OkWithUnitChange_KeepsTheCadWindow()
+        {
+            var settings = FX64_Utility.LambdaSpectApplication.GeneralSettings;
+            var original = settings.LengthUnit;
+            var picker = fx.App.CommandManager.Picker;
+            // the CAD system's window (stand-in) with its ribbon
+            var host = (Form)Activator.CreateInstance(Type.GetType("InventorHost.MainForm, InventorHost", true), fx.App);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmGeneralSettings>().FirstOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                Field<ComboBox>(dialog, "cmbLengthUnits").SelectedItem = original == UnitsOfMeasure.LengthUnit.Millimeter ? UnitsOfMeasure.LengthUnit.Inch : UnitsOfMeasure.LengthUnit.Millimeter;
+                Invoke(dialog, "cmdOK_Click");
+            };
+            try
+            {
+                host.Show();
+                fx.Assembly.Activate();
+                System.Windows.Forms.Application.DoEvents();
+                Button button = All(host).OfType<Button>().Single(b => (string)b.Tag == "FX64_LambdaSpect:Settings");
+                ((TabControl)button.Parent.Parent.Parent.Parent.Parent).SelectedTab = (TabPage)button.Parent.Parent.Parent.Parent;
+                timer.Start();
+                button.PerformClick();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.NotEqual(original, FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit);
+                Assert.True(host.Visible && !host.IsDisposed);
+            }
+            finally
+            {
+                timer.Dispose();
+                settings = FX64_Utility.LambdaSpectApplication.GeneralSettings;
+                settings.LengthUnit = original;
+                FX64_Utility.LambdaSpectApplication.GeneralSettings = settings;
+                // the window took the picker and the interaction and quit events: other tests run without it
+                fx.App.CommandManager.Picker = picker;
+                typeof(CommandManager).GetField("InteractionStarted", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fx.App.CommandManager, null);
+                typeof(Inventor.Application).GetField("QuitRequested", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fx.App, null);
+                host.Dispose();
+            }
+        }
+
         static ComponentOccurrence Insert(string key, Action<Control> type)
         {
             var dialog = new frmContentCenter(key);
