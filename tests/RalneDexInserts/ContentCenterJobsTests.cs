@@ -129,6 +129,23 @@ namespace Tests.RalneDexInserts
         }
 
         [Fact]
+        public void GlassCatalogue_PickedGlassIsTheInsertedLensMaterial()
+        {
+            using (var dialog = new frmContentCenter("Convex"))
+            {
+                dialog.Show();
+                typeof(frmContentCenter).GetMethod("cmdGlasSelector_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                frmOpticMaterial catalogue = System.Windows.Forms.Application.OpenForms.OfType<frmOpticMaterial>().Single();
+                var glass = catalogue.cmbGlass.Items.OfType<OpticData.Glass>().Last(g => dialog.cmbSelectedGlass.Items.OfType<OpticData.Glass>().Any(x => x.Name == g.Name));
+                catalogue.cmbGlass.SelectedItem = glass;
+                catalogue.Close();
+                dialog.txtName.Text = "CatalogueGlass";
+                Insert(dialog);
+                Assert.Equal(glass.Name, Last("Convex").GetAttribute<string>("FX64_Material"));
+            }
+        }
+
+        [Fact]
         public void CustomLightSourceDialog_StoresTypedRayCount()
         {
             using (var dialog = new frmContentCenter("LS_Template_rect"))

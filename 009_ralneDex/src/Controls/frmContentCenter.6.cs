@@ -455,9 +455,9 @@ namespace ralneDex.Controls
         private void cmdGlasSelector_Click(object sender, EventArgs e)
         {
             GlassDetailsForm = new frmOpticMaterial(SelectedGlass);
-            GlassDetailsForm.Show(FX64_Utility.InvMainFrame);
             GlassDetailsForm.Shown += new EventHandler(GlassDetailsForm_Shown);
             GlassDetailsForm.FormClosed += new FormClosedEventHandler(GlassDetailsForm_FormClosed);
+            GlassDetailsForm.Show(FX64_Utility.InvMainFrame);
         }
 
         void GlassDetailsForm_Shown(object sender, EventArgs e)
