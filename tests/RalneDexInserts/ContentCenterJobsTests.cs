@@ -77,6 +77,34 @@ namespace Tests.RalneDexInserts
             Assert.Equal(value, Parameter(Last(key), parameter), 6);
         }
 
+        /// <summary>Each control inside its parent and clear of its siblings, so each box can be reached.</summary>
+        static void AssertLaidOut(Control parent)
+        {
+            var children = parent.Controls.Cast<Control>().ToList();
+            foreach (Control c in children)
+            {
+                Assert.True(new System.Drawing.Rectangle(System.Drawing.Point.Empty, parent.ClientSize).Contains(c.Bounds), c.Name + " lies outside " + parent.Name);
+                Assert.DoesNotContain(children, o => o != c && o.Bounds.IntersectsWith(c.Bounds));
+                if (c is Panel) AssertLaidOut(c);
+            }
+        }
+
+        [Theory]
+        [InlineData("Grating", "txtHeight", "height", 1.5)]
+        [InlineData("Pentaprism", "txtDepth", "depth", 1.5)]
+        public void InsertControl_LaysOutEachBox_TypedValueReachesThePart(string key, string box, string parameter, double value)
+        {
+            using (var dialog = new frmContentCenter(key))
+            {
+                dialog.Show();
+                AssertLaidOut(dialog.currentControl);
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == box).Text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                dialog.txtName.Text = key + "Laid";
+                Insert(dialog);
+            }
+            Assert.Equal(value, Parameter(Last(key), parameter), 6);
+        }
+
         [Theory]
         [InlineData("PointLightSource")]
         [InlineData("SunLightSource")]
@@ -175,11 +203,34 @@ namespace Tests.RalneDexInserts
             FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Scattering);
             using (var editor = new frmOpticScattering(face))
             {
+                editor.Show();
+                AssertLaidOut(editor);
                 var slider = (ralneDex.FX64_Controls.FX64_Slider)typeof(frmOpticScattering).GetField("sliScatteringWeight", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
                 slider.Value = 30;
                 typeof(frmOpticScattering).GetMethod("sliScatteringAngle_Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { slider, null });
             }
             Assert.Equal(30, face.GetAttribute<int>("ScatteringWeight"));
+        }
+
+        [Fact]
+        public void CoatingEditor_LaysOutEachBox_TypedReflectionReachesTheFace()
+        {
+            using (var dialog = new frmContentCenter("Block"))
+            {
+                dialog.txtName.Text = "CoatedBlock";
+                Insert(dialog);
+            }
+            FaceProxy face = Last("Block").SurfaceBodies[1].Faces.Cast<FaceProxy>().First();
+            FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Coating);
+            using (var editor = new frmOpticCoating(face))
+            {
+                editor.Show();
+                AssertLaidOut(editor);
+                All(editor).OfType<RadioButton>().Single(r => r.Name == "radSimpleCoating").Checked = true;
+                All(editor).OfType<TextBox>().Single(t => t.Name == "txtTransmission").Text = "70";
+                All(editor).OfType<TextBox>().Single(t => t.Name == "txtReflection").Text = "20";
+            }
+            Assert.Equal(new[] { 20.0, 70, 10 }, frmOpticCoating.DecodeSimpleCoating(face.GetAttribute<string>("Coating")));
         }
 
         [Theory]
