@@ -1145,6 +1145,7 @@ namespace Inventor
     /// The assembly's mates and flushes of work planes with offsets, held on update: the second
     /// plane's occurrence (unless grounded) moves along the first plane's normal until their
     /// distance is the offset again; the side of the offset is the one they had when constrained.
+    /// Inserts of circular edges are solved as they are made and held on update.
     /// </summary>
     internal static class ConstraintSolve
     {
@@ -1171,6 +1172,33 @@ namespace Inventor
             c.side = Math.Abs(v) > 1e-9 && d * v < 0 ? -1 : 1;
         }
 
+        /// <summary>
+        /// An insert of two circular edges: the second edge's occurrence (unless grounded) moves so that its circle
+        /// lies on the first circle's axis, its plane the distance against that axis from the first's, the axis taken
+        /// along the first part's X axis (its optical axis): a negative distance leaves that gap downstream.
+        /// </summary>
+        static bool Insert(InsertConstraint c)
+        {
+            var one = c.EntityOne as EdgeProxy;
+            var two = c.EntityTwo as EdgeProxy;
+            var first = one?.Geometry as Circle;
+            var second = two?.Geometry as Circle;
+            if (first == null || second == null || two.ContainingOccurrence.Grounded) return false;
+            Vector axis = first.Normal.AsVector(), x = new Vector(1, 0, 0);
+            x.TransformBy(one.ContainingOccurrence.Transformation);
+            axis.ScaleBy((axis.DotProduct(x) < 0 ? 1 : -1) * (double)c.Distance.Value);
+            Point target = first.Center.Copy();
+            target.TranslateBy(axis);
+            Vector move = second.Center.VectorTo(target);
+            if (move.Length < 1e-9) return false;
+            Matrix m = two.ContainingOccurrence.Transformation;
+            Vector t = m.Translation;
+            t.AddVector(move);
+            m.SetTranslation(t);
+            two.ContainingOccurrence.Transformation = m;
+            return true;
+        }
+
         internal static void Run(AssemblyComponentDefinition def)
         {
             for (int pass = 0; pass < 3; pass++)
@@ -1180,6 +1208,7 @@ namespace Inventor
                 bool moved = false;
                 foreach (AssemblyConstraint c in def.constraints)
                 {
+                    if (c is InsertConstraint insert) { if (!c.Suppressed && Insert(insert)) moved = true; continue; }
                     if (c.side == 0 || c.Suppressed) continue;
                     if (!Frame(c.EntityOne, out Point p1, out Vector n1, out _) || !Frame(c.EntityTwo, out Point p2, out _, out ComponentOccurrence occurrence)) continue;
                     if (occurrence == null || occurrence.Grounded) continue;

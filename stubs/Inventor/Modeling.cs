@@ -1149,7 +1149,7 @@ namespace Inventor
         public Parameter Distance { get; internal set; }
     }
 
-    /// <summary>Constraints are kept; mates and flushes of work planes are held on update (ConstraintSolve).</summary>
+    /// <summary>Constraints are kept; mates and flushes of work planes are held on update, inserts of circular edges solved as made (ConstraintSolve).</summary>
     public partial class AssemblyConstraints : InventorCollection<AssemblyConstraint>
     {
         private readonly AssemblyComponentDefinition definition;
@@ -1204,7 +1204,9 @@ namespace Inventor
 
         public InsertConstraint AddInsertConstraint(object EntityOne, object EntityTwo, bool AxesOpposed, object Distance, object BiasPointOne = null, object BiasPointTwo = null)
         {
-            return Keep(new InsertConstraint { Distance = Value(Distance, "cm") }, EntityOne, EntityTwo, "Insert");
+            var c = Keep(new InsertConstraint { Distance = Value(Distance, "cm") }, EntityOne, EntityTwo, "Insert");
+            ConstraintSolve.Run(definition);
+            return c;
         }
     }
 

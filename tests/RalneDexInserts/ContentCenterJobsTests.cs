@@ -222,15 +222,26 @@ namespace Tests.RalneDexInserts
             }
             FaceProxy face = Last("Block").SurfaceBodies[1].Faces.Cast<FaceProxy>().First();
             FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Coating);
-            using (var editor = new frmOpticCoating(face))
+            string lastUsed = new AppSettings().Settings.lastUsedCoating;
+            try
             {
-                editor.Show();
-                AssertLaidOut(editor);
-                All(editor).OfType<RadioButton>().Single(r => r.Name == "radSimpleCoating").Checked = true;
-                All(editor).OfType<TextBox>().Single(t => t.Name == "txtTransmission").Text = "70";
-                All(editor).OfType<TextBox>().Single(t => t.Name == "txtReflection").Text = "20";
+                using (var editor = new frmOpticCoating(face))
+                {
+                    editor.Show();
+                    AssertLaidOut(editor);
+                    All(editor).OfType<RadioButton>().Single(r => r.Name == "radSimpleCoating").Checked = true;
+                    All(editor).OfType<TextBox>().Single(t => t.Name == "txtTransmission").Text = "70";
+                    All(editor).OfType<TextBox>().Single(t => t.Name == "txtReflection").Text = "20";
+                }
+                Assert.Equal(new[] { 20.0, 70, 10 }, frmOpticCoating.DecodeSimpleCoating(face.GetAttribute<string>("Coating")));
             }
-            Assert.Equal(new[] { 20.0, 70, 10 }, frmOpticCoating.DecodeSimpleCoating(face.GetAttribute<string>("Coating")));
+            finally
+            {
+                // the editor keeps its coating as the last used one, which new inserts start from
+                var settings = new AppSettings();
+                settings.Settings.lastUsedCoating = lastUsed;
+                settings.Save();
+            }
         }
 
         [Theory]
@@ -272,6 +283,9 @@ namespace Tests.RalneDexInserts
             Assert.Equal(new[] { "Biconvex", "Meniscus" }, added.Select(o => o.GetAttribute<string>("FX64_Type")));
             Assert.Equal(new[] { "N-BK7", "N-SF5" }, added.Select(o => o.GetAttribute<string>("FX64_Material")));
             Assert.Equal(new[] { 6.28, -4.57, 0.4, 2.54 }, new[] { "radius1", "radius2", "distance", "diameter" }.Select(n => Math.Round(Parameter(added[0], n), 6)));
+            // cemented: the meniscus starts where the biconvex ends (its 4 mm), on the optical axis
+            Vector meniscus = added[1].Transformation.Translation;
+            Assert.Equal(new[] { 0.4, 0, 0 }, new[] { meniscus.X, meniscus.Y, meniscus.Z }.Select(v => Math.Round(v, 4)));
         }
 
         [Fact]
