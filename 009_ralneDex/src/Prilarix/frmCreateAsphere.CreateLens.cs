@@ -19,7 +19,8 @@ namespace ralneDex.Prilarix
 			PartComponentDefinition def = part.ComponentDefinition;
 			PlanarSketch sketch = def.Sketches.Add(def.WorkPlanes["XY Plane"]);
 
-			double aperture = numAperture_1.Value, kappa = numKappa_1.Value, r0 = numRadius_1.Value, dsf = numDSF_1.Value;
+			// The Diameter box holds the diameter; the surfaces are sampled out to the aperture radius.
+			double aperture = numAperture_1.Value / 2, kappa = numKappa_1.Value, r0 = numRadius_1.Value, dsf = numDSF_1.Value;
 			double a1 = numA1_1.Value, a2 = numA2_1.Value, a3 = numA3_1.Value, a4 = numA4_1.Value;
 			double a5 = numA5_1.Value, a6 = numA6_1.Value, a7 = numA7_1.Value, a8 = numA8_1.Value;
 			int samples = (int)numSampleCount_1.Value;
