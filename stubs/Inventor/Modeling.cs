@@ -1152,7 +1152,7 @@ namespace Inventor
         public Parameter Distance { get; internal set; }
     }
 
-    /// <summary>Constraints are kept; mates and flushes of work planes are held on update (ConstraintSolve).</summary>
+    /// <summary>Constraints are kept; mates and flushes of work planes are held on update, inserts of circular edges solved as made (ConstraintSolve).</summary>
     public partial class AssemblyConstraints : InventorCollection<AssemblyConstraint>
     {
         private readonly AssemblyComponentDefinition definition;
@@ -1207,7 +1207,9 @@ namespace Inventor
 
         public InsertConstraint AddInsertConstraint(object EntityOne, object EntityTwo, bool AxesOpposed, object Distance, object BiasPointOne = null, object BiasPointTwo = null)
         {
-            return Keep(new InsertConstraint { Distance = Value(Distance, "cm") }, EntityOne, EntityTwo, "Insert");
+            var c = Keep(new InsertConstraint { Distance = Value(Distance, "cm") }, EntityOne, EntityTwo, "Insert");
+            ConstraintSolve.Run(definition);
+            return c;
         }
     }
 
@@ -1643,6 +1645,7 @@ namespace Inventor
             var part = doc as PartDocument;
             if (part == null) return;
             var def = part.ComponentDefinition;
+            PartBuild.Ensure(def);
             var e = new XElement("Model");
             foreach (WorkPlane w in def.workPlanes.Where(w => !w.IsCoordinateSystemElement))
                 e.Add(new XElement("WorkPlane", new XAttribute("Name", w.Name), Numbers(Geo.Xyz(w.Origin).Concat(Geo.Xyz(w.XAxis)).Concat(Geo.Xyz(w.YAxis)))));

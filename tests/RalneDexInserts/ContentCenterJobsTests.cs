@@ -77,6 +77,34 @@ namespace Tests.RalneDexInserts
             Assert.Equal(value, Parameter(Last(key), parameter), 6);
         }
 
+        /// <summary>Each control inside its parent and clear of its siblings, so each box can be reached.</summary>
+        static void AssertLaidOut(Control parent)
+        {
+            var children = parent.Controls.Cast<Control>().ToList();
+            foreach (Control c in children)
+            {
+                Assert.True(new System.Drawing.Rectangle(System.Drawing.Point.Empty, parent.ClientSize).Contains(c.Bounds), c.Name + " lies outside " + parent.Name);
+                Assert.DoesNotContain(children, o => o != c && o.Bounds.IntersectsWith(c.Bounds));
+                if (c is Panel) AssertLaidOut(c);
+            }
+        }
+
+        [Theory]
+        [InlineData("Grating", "txtHeight", "height", 1.5)]
+        [InlineData("Pentaprism", "txtDepth", "depth", 1.5)]
+        public void InsertControl_LaysOutEachBox_TypedValueReachesThePart(string key, string box, string parameter, double value)
+        {
+            using (var dialog = new frmContentCenter(key))
+            {
+                dialog.Show();
+                AssertLaidOut(dialog.currentControl);
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == box).Text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                dialog.txtName.Text = key + "Laid";
+                Insert(dialog);
+            }
+            Assert.Equal(value, Parameter(Last(key), parameter), 6);
+        }
+
         [Theory]
         [InlineData("PointLightSource")]
         [InlineData("SunLightSource")]
@@ -129,6 +157,23 @@ namespace Tests.RalneDexInserts
         }
 
         [Fact]
+        public void GlassCatalogue_PickedGlassIsTheInsertedLensMaterial()
+        {
+            using (var dialog = new frmContentCenter("Convex"))
+            {
+                dialog.Show();
+                typeof(frmContentCenter).GetMethod("cmdGlasSelector_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                frmOpticMaterial catalogue = System.Windows.Forms.Application.OpenForms.OfType<frmOpticMaterial>().Single();
+                var glass = catalogue.cmbGlass.Items.OfType<OpticData.Glass>().Last(g => dialog.cmbSelectedGlass.Items.OfType<OpticData.Glass>().Any(x => x.Name == g.Name));
+                catalogue.cmbGlass.SelectedItem = glass;
+                catalogue.Close();
+                dialog.txtName.Text = "CatalogueGlass";
+                Insert(dialog);
+                Assert.Equal(glass.Name, Last("Convex").GetAttribute<string>("FX64_Material"));
+            }
+        }
+
+        [Fact]
         public void CustomLightSourceDialog_StoresTypedRayCount()
         {
             using (var dialog = new frmContentCenter("LS_Template_rect"))
@@ -158,11 +203,45 @@ namespace Tests.RalneDexInserts
             FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Scattering);
             using (var editor = new frmOpticScattering(face))
             {
+                editor.Show();
+                AssertLaidOut(editor);
                 var slider = (ralneDex.FX64_Controls.FX64_Slider)typeof(frmOpticScattering).GetField("sliScatteringWeight", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
                 slider.Value = 30;
                 typeof(frmOpticScattering).GetMethod("sliScatteringAngle_Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { slider, null });
             }
             Assert.Equal(30, face.GetAttribute<int>("ScatteringWeight"));
+        }
+
+        [Fact]
+        public void CoatingEditor_LaysOutEachBox_TypedReflectionReachesTheFace()
+        {
+            using (var dialog = new frmContentCenter("Block"))
+            {
+                dialog.txtName.Text = "CoatedBlock";
+                Insert(dialog);
+            }
+            FaceProxy face = Last("Block").SurfaceBodies[1].Faces.Cast<FaceProxy>().First();
+            FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Coating);
+            string lastUsed = new AppSettings().Settings.lastUsedCoating;
+            try
+            {
+                using (var editor = new frmOpticCoating(face))
+                {
+                    editor.Show();
+                    AssertLaidOut(editor);
+                    All(editor).OfType<RadioButton>().Single(r => r.Name == "radSimpleCoating").Checked = true;
+                    All(editor).OfType<TextBox>().Single(t => t.Name == "txtTransmission").Text = "70";
+                    All(editor).OfType<TextBox>().Single(t => t.Name == "txtReflection").Text = "20";
+                }
+                Assert.Equal(new[] { 20.0, 70, 10 }, frmOpticCoating.DecodeSimpleCoating(face.GetAttribute<string>("Coating")));
+            }
+            finally
+            {
+                // the editor keeps its coating as the last used one, which new inserts start from
+                var settings = new AppSettings();
+                settings.Settings.lastUsedCoating = lastUsed;
+                settings.Save();
+            }
         }
 
         [Theory]
@@ -181,6 +260,10 @@ namespace Tests.RalneDexInserts
             using (var editor = new frmContentCenter(occ))
                 All(editor.currentControl).OfType<TextBox>().Single(t => t.Name == editBox).Text = editedValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             Assert.Equal(new[] { keptValue, editedValue }, new[] { Parameter(occ, kept), Parameter(occ, edited) });
+            // the first Save after the edit writes the edited part with the assembly
+            fx.Assembly.Save();
+            var saved = System.Xml.Linq.XDocument.Load(occ.Definition.Document.FullFileName).Descendants("Model").Single(p => (string)p.Attribute("Name") == edited);
+            Assert.Equal(editedValue, (double)saved.Attribute("Value"));
         }
 
         [Fact]
@@ -200,6 +283,9 @@ namespace Tests.RalneDexInserts
             Assert.Equal(new[] { "Biconvex", "Meniscus" }, added.Select(o => o.GetAttribute<string>("FX64_Type")));
             Assert.Equal(new[] { "N-BK7", "N-SF5" }, added.Select(o => o.GetAttribute<string>("FX64_Material")));
             Assert.Equal(new[] { 6.28, -4.57, 0.4, 2.54 }, new[] { "radius1", "radius2", "distance", "diameter" }.Select(n => Math.Round(Parameter(added[0], n), 6)));
+            // cemented: the meniscus starts where the biconvex ends (its 4 mm), on the optical axis
+            Vector meniscus = added[1].Transformation.Translation;
+            Assert.Equal(new[] { 0.4, 0, 0 }, new[] { meniscus.X, meniscus.Y, meniscus.Z }.Select(v => Math.Round(v, 4)));
         }
 
         [Fact]
