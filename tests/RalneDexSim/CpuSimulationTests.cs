@@ -136,7 +136,8 @@ namespace Tests.RalneDexSim
         }
 
         // The detector window bins every hit into a pixel of its image and totals the power; its
-        // results list has one row per detected ray.
+        // heat map shows no power at the bottom of the scale and the most at its top; its results
+        // list has one row per detected ray.
         [Fact]
         public void DetectorWindow_BinsTheHitsAndListsTheRays()
         {
@@ -149,6 +150,14 @@ namespace Tests.RalneDexSim
             Assert.All(points, p => Assert.InRange(p.X, 0, image.ImageContainerWidth));
             Assert.All(points, p => Assert.InRange(p.Y, 0, image.ImageContainerHeight));
             Assert.True(double.Parse(((System.Windows.Forms.Label)field("lblTotalIntensityWatt")).Text) > 0);
+            // the heat map: an empty corner shows the bottom of the scale, the hottest pixel its top
+            var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var heat = (System.Drawing.Bitmap)image.GetType().GetField("coloredImage", any).GetValue(image);
+            var levels = ((byte[,])image.GetType().GetField("baseImageData", any).GetValue(image)).Cast<byte>().ToList();
+            System.Drawing.Bitmap scale = ralneDex.Properties.Resources.HeatSpectrum;
+            Assert.Equal(scale.GetPixel(0, 255), heat.GetPixel(0, 0));
+            int hottest = levels.IndexOf(levels.Max()), height = heat.Height;
+            Assert.Equal(scale.GetPixel(0, 0), heat.GetPixel(hottest / height, hottest % height));
             var results = new frmDetectorResults(data, map);
             Assert.Equal(data.DetectedRays.Count, results.Controls.OfType<System.Windows.Forms.ListView>().Single().Items.Count);
         }

@@ -11,7 +11,7 @@ namespace ralneDex.Classes
     /// <summary>
     /// The image of a detector in the detector window: the power of the sub-rays that ended on
     /// the detector face, binned into the pixels of the image by their face parameters (the
-    /// face's parameter range fills the image, aspect kept), each hit spread over a disc of the
+    /// face's parameter range fills the image, aspect kept), each hit drawn over a disc of the
     /// point size. Intensity images map power to the gradient; true-colour images add the rays'
     /// colours.
     /// </summary>
@@ -76,7 +76,8 @@ namespace ralneDex.Classes
             };
         }
 
-        /// <summary>Spreads each pixel evenly over the disc of the given radius around it (radius 0 keeps the pixels).</summary>
+        /// <summary>Draws each pixel at its full value over the disc of the given radius around it, overlapping discs adding
+        /// up, so the hottest pixel stays at full scale (radius 0 keeps the pixels).</summary>
         private double[,] Spread(double[,] map, int radius)
         {
             if (radius <= 0) return map;
@@ -90,11 +91,11 @@ namespace ralneDex.Classes
                     if (map[x, y] != 0)
                         foreach (int[] o in offsets)
                             if (x + o[0] >= 0 && y + o[1] >= 0 && x + o[0] < _size.Width && y + o[1] < _size.Height)
-                                result[x + o[0], y + o[1]] += map[x, y] / offsets.Length;
+                                result[x + o[0], y + o[1]] += map[x, y];
             return result;
         }
 
-        /// <summary>Power image through the gradient: row 0 of the gradient is no power, its last row full scale (the upper bound).</summary>
+        /// <summary>Power image through the gradient: its bottom row is no power, its top row (row 0) full scale (the upper bound).</summary>
         public void CreateIntensityBitmap(double pointSize, Bitmap gradient, ref Bitmap output, double sumIntensity)
         {
             double[,] power = Spread(_power, (int)pointSize);
@@ -105,7 +106,7 @@ namespace ralneDex.Classes
                     double level = Maxvalue > 0 ? Math.Min(1, power[x, y] / Maxvalue) : 0;
                     output.SetPixel(x, y, gradient == null
                         ? Color.FromArgb((int)(255 * level), (int)(255 * level), (int)(255 * level))
-                        : gradient.GetPixel(0, (int)(level * (gradient.Height - 1))));
+                        : gradient.GetPixel(0, (int)((1 - level) * (gradient.Height - 1))));
                 }
         }
 

@@ -105,12 +105,13 @@ namespace ralneDex.Properties
 
         private static Bitmap Image(string name) => (Bitmap)manager.GetObject(name);
 
-        /// <summary>A vertical scale 16 wide and 256 high: the first colour at the bottom row, the last at the top.</summary>
+        /// <summary>A vertical scale 16 wide and 256 high: the first colour at the bottom row, the last at the top (a gradient
+        /// from point to point: libgdiplus stretches a rectangle's vertical gradient over width plus height).</summary>
         private static Bitmap Scale(params Color[] colors)
         {
             Bitmap bmp = new Bitmap(16, 256);
             using (Graphics g = Graphics.FromImage(bmp))
-            using (LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, 16, 256), colors[colors.Length - 1], colors[0], LinearGradientMode.Vertical))
+            using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, 256), colors[colors.Length - 1], colors[0]))
             {
                 ColorBlend blend = new ColorBlend(colors.Length);
                 for (int i = 0; i < colors.Length; i++)
