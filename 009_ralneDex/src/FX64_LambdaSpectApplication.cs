@@ -304,13 +304,16 @@ namespace ralneDex
         }
 
         /// <summary>
-        /// The document's simulation settings, else a copy of the defaults of the general settings.
+        /// The document's simulation settings, else a copy of the defaults of the general settings;
+        /// either way on the session's engine.
         /// </summary>
         public FX64_LightSimSettings LoadSimulationSettingsFromFile(Document doc)
         {
             string path = SettingsFile(doc, "lssim");
             FX64_LightSimSettings s = (path != null && System.IO.File.Exists(path)) ? FX64_Serialization.readXML<FX64_LightSimSettings>(path) : null;
-            return s ?? new FX64_LightSimSettings(GeneralSettings.SimulationDefaultSettings);
+            s = s ?? new FX64_LightSimSettings(GeneralSettings.SimulationDefaultSettings);
+            FX64_SimulationEngine.ApplyTo(s);
+            return s;
         }
 
         public void SaveSimulationSettingsToFile(Document doc, FX64_LightSimSettings settings)

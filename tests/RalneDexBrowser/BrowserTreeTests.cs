@@ -67,5 +67,22 @@ namespace Tests.RalneDexBrowser
                 .GetMethod("UncheckedInOldBrowser", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { asm });
             Assert.Contains(lamp, off);
         }
+
+        // The classic browser's settings panel shows the engine: pocl's OpenCL device stands in for
+        // the graphics card, so it shows the GPU, and the settings the browser loads for Start run the
+        // OpenCL path.
+        [Fact]
+        public void SettingsPanel_ShowsTheGpuEngine_WithAnOpenClDevice()
+        {
+            Assembly(out _, out _, out _);
+            using (var dialog = new frmBrowserDialog())
+            {
+                FX64_Utility.LambdaSpectApplication.BrowserDialog = dialog;
+                dialog.ctlSimulationSettings.ShowCurrentSettings();
+                dialog.LoadDocumentData();
+                Assert.Equal("GPU", dialog.ctlSimulationSettings.Controls.Find("lblEngine", true).Single().Text);
+                Assert.True(FX64_Utility.LambdaSpectApplication.SimulationSettings.OclSim);
+            }
+        }
     }
 }

@@ -188,14 +188,5 @@ namespace Tests.RalneDexGpu
             }
             Assert.False(ralneDex.Classes.FX64_BackgroundSimulation.IsRunning);
         }
-
-        [Fact]
-        public void TheEngineIsTheGpuOnlyWhenOpenClReportsAGpuDevice()
-        {
-            // pocl's CPU device is no GPU: the simulation runs on the CPU engine
-            var settings = new ralneDex.FX64_LightSimSettings { OclSim = true };
-            ralneDex.FX64_SimulationEngine.ApplyTo(settings);
-            Assert.Equal(OpenCLTemplate.CLCalc.FirstGpuName() != "", settings.OclSim);
-        }
     }
 }

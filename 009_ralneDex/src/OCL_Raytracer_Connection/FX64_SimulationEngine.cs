@@ -10,7 +10,8 @@ namespace ralneDex
     {
         static bool? usesGpu;
 
-        internal static bool UsesGpu => usesGpu ??= OpenCLTemplate.CLCalc.IsGpuAvailable();
+        // Any OpenCL device runs the GPU ray tracer (pocl's CPU device stands in for a graphics card).
+        internal static bool UsesGpu => usesGpu ??= OpenCLTemplate.CLCalc.IsGpuAvailable() || OpenCLTemplate.CLCalc.GetPlatformsString(true).Contains("Device Name:");
 
         internal static string Description(bool german) => UsesGpu
             ? (german ? "Rechnet mit: Grafikkarte (GPU)" : Lang.Tr("Calculates on: graphics card (GPU)"))
