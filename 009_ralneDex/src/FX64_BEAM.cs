@@ -172,8 +172,9 @@ namespace ralneDex
                 _totalRays = LightsourceOccurrence.GetAttribute<double>("FX64_LightSource_TotalRays", 1);
                 _deviationType = (DeviationTypeEnum)LightsourceOccurrence.GetAttribute<int>("FX64_LightSource_DeviationType", 0);
                 _radialDeviationAngle = LightsourceOccurrence.GetAttribute<double>("FX64_LightSource_RadialDeviation", 0);
-                _deviationAngleX = LightsourceOccurrence.GetAttribute<double>("FX64_LightSource_SquareDeviationX", 0);
-                _deviationAngleY = LightsourceOccurrence.GetAttribute<double>("FX64_LightSource_SquareDeviationY", 0);
+                // A source given only its radial deviation (as inserted) has it in both directions, as in the GPU export.
+                _deviationAngleX = LightsourceOccurrence.GetAttribute<double>("FX64_LightSource_SquareDeviationX", _radialDeviationAngle);
+                _deviationAngleY = LightsourceOccurrence.GetAttribute<double>("FX64_LightSource_SquareDeviationY", _radialDeviationAngle);
                 _sunVector = FX64_LightSourceCustom.DoubleArrayFromString(LightsourceOccurrence.GetAttribute<string>("FX64_LightSource_SunVector", "1||0||0"));
                 _debugRayType = GetDebugMethod(LightsourceOccurrence.GetAttribute<int>("FX64_LightSource_DebugRaysType", 0));
                 _extremesAsWorkfeatures = Convert.ToBoolean(LightsourceOccurrence.GetAttribute<string>("FX64_LightSource_ExtremesAsWorkfeatures", "false"));

@@ -61,7 +61,8 @@ namespace Tests.RalneDexGpu
         }
 
         // A round source inserted with only its radial deviation is exported with that deviation in X and Y
-        // (cos 45° both, distribution kept); with no deviation at all it becomes a Point source.
+        // (cos 45° both, distribution kept), and the CPU run spreads its rays the same; with no deviation
+        // at all it becomes a Point source.
         [Fact]
         public void ExportAssembly_GivesARadialOnlySourceItsDeviationInBothDirections()
         {
@@ -79,7 +80,7 @@ namespace Tests.RalneDexGpu
                 asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
                 asm.SaveAs(Path.Combine(folder, "R.iam"), false);
                 asm.Activate();
-                foreach (string name in new[] { "Radial", "None" })
+                void Insert(string name)
                 {
                     app.CommandManager.ControlDefinitions["FX64_LambdaSpect:SourceRound"].Execute();
                     var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
@@ -87,6 +88,21 @@ namespace Tests.RalneDexGpu
                     typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
                     dialog.Close();
                 }
+                Insert("Radial");
+
+                // Start on the CPU reads the same spread through the browser's source editor: 45° both ways,
+                // the rays leave up to 45° off the axis in Y and in Z, not as a parallel beam (before the second source:
+                // the trial simulates one)
+                var application = FX64_Utility.LambdaSpectApplication;
+                asm.ComponentDefinition.Occurrences[1].SetAttribute("FX64_LightSource_TotalRays", 100000.0, ValueTypeEnum.kDoubleType);
+                application.BrowserDialog.LoadDocumentData();
+                var editor = (frmCustomLightSource)application.BrowserDialog.trvContentList.Folders[ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.LightSource].Items[0].TaggedForm;
+                Assert.Equal(new[] { 45.0, 45.0 }, new[] { editor.txtSquareX.Value, editor.txtSquareY.Value });
+                double Angle(FX64_LightRay r, int k) => Math.Atan2(Math.Abs(r.Vertices[1][k] - r.Vertices[0][k]), Math.Abs(r.Vertices[1][0] - r.Vertices[0][0])) * 180 / Math.PI;
+                var rays = application.StartSimulation(null, false, -1d, "", true).RaytracingData.Values.Single().Rays;
+                Assert.All(new[] { 1, 2 }, k => Assert.InRange(rays.Max(r => Angle(r, k)), 30, 45.0001));
+
+                Insert("None");
                 ComponentOccurrence none = asm.ComponentDefinition.Occurrences[2];
                 none.AttributeSets["FX64_Optic_Attributes"]["FX64_LightSource_RadialDeviation"].Delete();
 
