@@ -36,6 +36,24 @@ namespace Tests.SmallPrograms
             finally { if (Directory.Exists(dir)) Directory.Delete(dir, true); }
         }
 
+        // Irradiance with the heat map ticked: an empty cell shows the bottom of the scale (the
+        // gradient's first colour), the hottest cell its top (the last colour).
+        [Fact]
+        public void HeatMap_HottestCellShowsTopOfScale()
+        {
+            var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            using (var window = new frmDetectorOCL(Spot(), null, null, null, -1, -1, "English", false))
+            {
+                System.Func<object, string, object> field = (o, name) => o.GetType().GetField(name, any).GetValue(o);
+                ((System.Windows.Forms.RadioButton)field(window, "optIrradiance")).Checked = true;
+                ((System.Windows.Forms.CheckBox)field(window, "chkHeatmap")).Checked = true;
+                var heat = (Bitmap)((System.Windows.Forms.PictureBox)field(field(window, "ctlImage"), "picDisplay")).Image;
+                Assert.Equal(Color.Blue.ToArgb(), heat.GetPixel(0, 0).ToArgb());
+                Color top = heat.GetPixel(400, 100); // red: the 256 rows end just short of it
+                Assert.True(top.R == 255 && top.G < 8 && top.B == 0, top.ToString());
+            }
+        }
+
         [Fact]
         public void Rotation_TurnsMapClockwise_AndBackToDetectorPixel()
         {

@@ -44,7 +44,7 @@ namespace FX64_Detector
                 Graphics g = Graphics.FromImage(bm);
                 g.FillRectangle(Brushes.White, new Rectangle(0, 0, 1, 256));
 
-                LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, 1, 256), Color.Black, Color.White, 90F);
+                LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, 256), Color.Black, Color.White);
                 ColorBlend cb = new ColorBlend();
                 float[] positions = new float[this.Colors.Count];
                 for (int i = 0; i < this.Colors.Count; i++)
