@@ -272,7 +272,7 @@ namespace GalneTra
                     if (chkNeutral.Checked) { checkedItems.Add(LogTranslationItem.LogTranslationStatus.NeutralText); }
                     if (chkSuccessful.Checked) { checkedItems.Add(LogTranslationItem.LogTranslationStatus.SuccessfulTranslation); }
                     if (chkFailed.Checked) { checkedItems.Add(LogTranslationItem.LogTranslationStatus.TranslationError); }
-                    if (chkMissing.Checked) { checkedItems.Add(LogTranslationItem.LogTranslationStatus.MissingTranslation); }
+                    if (chkMissing.Checked) { checkedItems.Add(LogTranslationItem.LogTranslationStatus.MissingTranslation); checkedItems.Add(LogTranslationItem.LogTranslationStatus.TranslationMissing); }
 
                     displayItems = displayItems.Where(item => checkedItems.Contains(item.translationStatus)).ToList();
                 }
@@ -287,7 +287,7 @@ namespace GalneTra
                     {
                         newLVWitem.ImageIndex = 8;
                     }
-                    if (logTransDisplayItem.translationStatus == LogTranslationItem.LogTranslationStatus.MissingTranslation)
+                    if (logTransDisplayItem.translationStatus == LogTranslationItem.LogTranslationStatus.MissingTranslation || logTransDisplayItem.translationStatus == LogTranslationItem.LogTranslationStatus.TranslationMissing)
                     {
                         newLVWitem.ImageIndex = 9;
                     }
@@ -306,7 +306,7 @@ namespace GalneTra
         {
             chkSuccessful.Text = "Successful (" + displayItems.Count(itm => itm.translationStatus == LogTranslationItem.LogTranslationStatus.SuccessfulTranslation).ToString() + ")";
             chkNeutral.Text = "Neutral (" + displayItems.Count(itm => itm.translationStatus == LogTranslationItem.LogTranslationStatus.NeutralText).ToString() + ")";
-            chkMissing.Text = "Translation Missing (" + displayItems.Count(itm => itm.translationStatus == LogTranslationItem.LogTranslationStatus.MissingTranslation).ToString() + ")";
+            chkMissing.Text = "Translation Missing (" + displayItems.Count(itm => itm.translationStatus == LogTranslationItem.LogTranslationStatus.MissingTranslation || itm.translationStatus == LogTranslationItem.LogTranslationStatus.TranslationMissing).ToString() + ")";
             chkFailed.Text = "Translation Failed (" + displayItems.Count(itm => itm.translationStatus == LogTranslationItem.LogTranslationStatus.TranslationError).ToString() + ")";
         }
 

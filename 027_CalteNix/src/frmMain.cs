@@ -2891,7 +2891,8 @@ namespace CalteNix
             }
             // Setting false starts the stop helper, unless one is already running. It is placed
             // 150 pixels in from the bottom-right corner of the Inventor window. Setting true
-            // kills a helper that is still running and drops the reference to it.
+            // kills a helper that is still running and drops the reference to the helper, ended
+            // or not.
             set
             {
                 if (!value)
@@ -2913,8 +2914,8 @@ namespace CalteNix
                         if (!Stopper.HasExited)
                         {
                             Stopper.Kill();
-                            Stopper = null;
                         }
+                        Stopper = null;
                     }
                 }
             }

@@ -57,7 +57,7 @@ namespace Tests.CalteNix
             tree.SelectedNode = root;
             Assert.Equal(4, details.Items.Count);
             foreach (string box in filters.Take(3)) Get<CheckBox>(viewer, box).Checked = false;
-            Assert.Equal(new[] { "Nut" }, details.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+            Assert.Equal(new[] { "Washer", "Nut" }, details.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
             foreach (string box in filters) Get<CheckBox>(viewer, box).Checked = true;
             viewer.Close();
         }

@@ -137,6 +137,61 @@ namespace Tests.CalteNix
         }
 
         [Fact]
+        public void AfterAStoppedFolderScanASingleDrawingIsListedAndTranslated()
+        {
+            Drawing("Frame.idw", "Washer");
+            string plate = Drawing("Plate.idw", "Screw");
+            // the user presses Stop on the helper while the first drawing of the folder is opened
+            FieldInfo stopper = typeof(frmMain).GetField("Stopper", BindingFlags.NonPublic | BindingFlags.Static);
+            ApplicationEventsSink_OnOpenDocumentEventHandler pressStop = (_Document d, string f, EventTimingEnum t, NameValueMap c, out HandlingCodeEnum h) =>
+            {
+                h = HandlingCodeEnum.kEventNotHandled;
+                var helper = (System.Diagnostics.Process)stopper.GetValue(null);
+                if (helper != null && !helper.HasExited) { helper.Kill(); helper.WaitForExit(); }
+            };
+            addIn.App.ApplicationEvents.OnOpenDocument += pressStop;
+            StatusOf(dir).Dispose();
+            addIn.App.ApplicationEvents.OnOpenDocument -= pressStop;
+            string logs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TranslationLogs");
+            DateTime start = DateTime.Now.AddSeconds(-1);
+
+            frmMain main = StatusOf(plate);
+            Assert.Equal(new[] { "Plate.idw" }, Texts(Get<TreeView>(main, "trvBrowser").Nodes[0].Nodes));
+            Call(main, "BatchTranslate", false, true);
+
+            Assert.True(File.Exists(Path.Combine(dir, "Plate_German.idw")));
+            foreach (string log in Directory.GetFiles(logs, "*.xml").Where(f => File.GetLastWriteTime(f) >= start)) File.Delete(log);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void UntranslatedNoteOfTheBatchLogIsCountedAndListedAsMissingInTheLogViewer()
+        {
+            string plate = Drawing("Plate.idw", "Screw", "Washer");
+            string logs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TranslationLogs");
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            frmMain main = StatusOf(plate);
+            Call(main, "BatchTranslate", false, true);
+            main.Dispose();
+            string log = Directory.GetFiles(logs, "*.xml").Single(f => File.GetLastWriteTime(f) >= start);
+
+            var viewer = new GalneTra.frmLogViewer(log);
+            viewer.Show();
+            foreach (string box in new[] { "chkNeutral", "chkFailed", "chkMissing" }) Get<CheckBox>(viewer, box).Checked = true;
+            Get<CheckBox>(viewer, "chkSuccessful").Checked = false;
+            TreeView tree = Get<TreeView>(viewer, "trvDisplay");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+
+            Assert.Equal("Translation Missing (1)", Get<CheckBox>(viewer, "chkMissing").Text);
+            var listed = Get<ListView>(viewer, "lvwDetails").Items.Cast<ListViewItem>().Where(i => i.SubItems[2].Text == "Inventor.DrawingNote").ToArray();
+            Assert.Equal(new[] { "Washer" }, listed.Select(i => i.Text).ToArray());
+            Assert.Equal(9, listed[0].ImageIndex);
+            Get<CheckBox>(viewer, "chkSuccessful").Checked = true;
+            viewer.Close();
+            File.Delete(log);
+        }
+
+        [Fact]
         public void TranslatedCopyIsWrittenBesideTheDrawingAndLogged()
         {
             string original = Drawing("Plate.idw", "Screw", "Washer");
