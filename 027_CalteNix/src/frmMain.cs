@@ -2832,10 +2832,10 @@ namespace CalteNix
 
                 prgLoadProgress.Visible = false;
 
-                // A stopped batch returns before publishing, and the writer is closed in the
-                // finally block. Otherwise the list is closed first, so the plotter reads a
-                // complete file.
-                if (bStop == true) return;
+                // A stopped batch drops its ended helper and returns before publishing, and the
+                // writer is closed in the finally block. Otherwise the list is closed first, so
+                // the plotter reads a complete file.
+                if (bStop == true) { bStop = true; return; }
                 bStop = true;
 
                 myWriter.Close();

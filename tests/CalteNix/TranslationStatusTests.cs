@@ -160,6 +160,17 @@ namespace Tests.CalteNix
             Call(main, "BatchTranslate", false, true);
 
             Assert.True(File.Exists(Path.Combine(dir, "Plate_German.idw")));
+            main.Dispose();
+
+            // Stop pressed during Translate all of the folder: the next single drawing lists too
+            main = StatusOf(dir);
+            addIn.App.ApplicationEvents.OnOpenDocument += pressStop;
+            Call(main, "BatchTranslate", false, true);
+            addIn.App.ApplicationEvents.OnOpenDocument -= pressStop;
+            main.Dispose();
+            foreach (Document doc in addIn.App.Documents.Cast<Document>().ToList()) doc.Close(true);
+            main = StatusOf(plate);
+            Assert.Equal(new[] { "Plate.idw" }, Texts(Get<TreeView>(main, "trvBrowser").Nodes[0].Nodes));
             foreach (string log in Directory.GetFiles(logs, "*.xml").Where(f => File.GetLastWriteTime(f) >= start)) File.Delete(log);
             main.Dispose();
         }
