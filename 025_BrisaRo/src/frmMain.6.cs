@@ -204,6 +204,29 @@ namespace BrisaRo
             }
         }
 
+        /// <summary>Opens the printer dialog for a new entry; on OK its printer joins the selected configuration and the list.</summary>
+        private void cmdAddPrinter_Click(object sender, EventArgs e)
+        {
+            frmPrinter addPrinterForm = new frmPrinter();
+            if (addPrinterForm.ShowDialog() != DialogResult.OK) return;
+            ((FX64PrinterConfiguration)lvwConfigurations.SelectedItems[0].Tag).Printers.Add(addPrinterForm.NewPrinter);
+            lvwConfigurations_SelectedIndexChanged(sender, e);
+        }
+
+        /// <summary>Edits the selected printer, as a double-click on it does.</summary>
+        private void cmdEditPrinter_Click(object sender, EventArgs e)
+        {
+            if (lvwPrinters.SelectedItems.Count > 0) new frmPrinter(lvwPrinters.SelectedItems[0]).ShowDialog();
+        }
+
+        /// <summary>Removes the selected printer from the selected configuration and the list.</summary>
+        private void cmdDeletePrinter_Click(object sender, EventArgs e)
+        {
+            if (lvwPrinters.SelectedItems.Count == 0) return;
+            ((FX64PrinterConfiguration)lvwConfigurations.SelectedItems[0].Tag).Printers.Remove((Printer)lvwPrinters.SelectedItems[0].Tag);
+            lvwPrinters.SelectedItems[0].Remove();
+        }
+
         #endregion
     }
 }

@@ -483,6 +483,9 @@ namespace BrisaRo
                         PS.DisplayWidth = _newPrinter.PrinterPaperSize.DisplayWidth;
                         lst.Tag = PS;
                     }
+                    // The first row, selected by GetFormats, is let go first: before the list is shown
+                    // nothing holds it to one selection, and OK would take the first selected row.
+                    lvwPrinterFormats.Items[0].Selected = false;
                     lst.Selected = true;
                     //stellt den Eintrag in den sichtbaren Bereich der ListView, falls nicht darstellbar
                     lst.EnsureVisible();
@@ -500,6 +503,7 @@ namespace BrisaRo
                 // GetDrawingFormats.
                 if (lst.Text == _newPrinter.DrawingPaperSize.FormatName)
                 {
+                    lvwDrawingFormats.Items[0].Selected = false;
                     lst.Selected = true;
                     //stellt den Eintrag in den sichtbaren Bereich der ListView, falls nicht darstellbar
                     lst.EnsureVisible();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using RalmeNo;
@@ -50,6 +51,66 @@ namespace Tests.PlotSuite
             var again = new BrisaRo.frmMain(new string[0]);
             Assert.True(Field<RadioButton>(again, "radApplySuffix").Checked);
             Assert.True(Field<CheckBox>(again, "chkCreatePDF").Checked);
+        }
+
+        /// <summary>Clicks a button of the main window and answers the printer dialog it opens (then closed as its OK or Close leaves it).</summary>
+        static void ClickWithPrinterDialog(Form form, string button, Action<Form> answer)
+        {
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "frmPrinter");
+                    if (dialog == null) return;
+                    timer.Stop();
+                    answer(dialog);
+                    if (dialog.Visible) dialog.Close();
+                };
+                timer.Start();
+                Field<Button>(form, button).PerformClick();
+            }
+        }
+
+        static string[] Row(ListView printers, int i)
+        {
+            return printers.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Take(3).Select(c => c.Text).ToArray();
+        }
+
+        [Fact]
+        public void PrinterButtons_AddA3FromThePrinterDialog_EditAndDelete_AreSaved()
+        {
+            var settings = new FX64AutoConverterSettings();
+            settings.PlotterSettings.Configurations.PrinterConfigurations.Add(new FX64PrinterConfiguration { ConfigurationName = "Office", ActiveConfiguration = true });
+            FX64Serialization.writeXML(settings, Settings);
+            var form = new BrisaRo.frmMain(new string[0]);
+            form.Show();
+            Field<RadioButton>(form, "radPrinter").Checked = true;
+            var printers = Field<ListView>(form, "lvwPrinters");
+
+            // Add: the system's first printer (the PDF queue), its A3 paper for DIN A3 sheets, OK
+            ClickWithPrinterDialog(form, "cmdAddPrinter", dialog =>
+            {
+                ListViewItem a3 = Field<ListView>(dialog, "lvwPrinterFormats").Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == "A3");
+                if (a3 == null) return;
+                a3.Selected = true;
+                Field<ListView>(dialog, "lvwDrawingFormats").Items.Cast<ListViewItem>().Single(i => i.Text == "DIN A3").Selected = true;
+                Field<Button>(dialog, "cmdOK").PerformClick();
+            });
+            Assert.Equal(new[] { "PDF", "A3", "DIN A3" }, Row(printers, 0));
+
+            // Edit: the dialog shows the printer as it is; OK keeps its formats
+            printers.Items[0].Selected = true;
+            ClickWithPrinterDialog(form, "cmdEditPrinter", dialog => Field<Button>(dialog, "cmdOK").PerformClick());
+            Assert.Equal(new[] { "PDF", "A3", "DIN A3" }, Row(printers, 0));
+            Assert.True(Save(form));
+            Printer saved = FX64Serialization.readXML<FX64AutoConverterSettings>(Settings).PlotterSettings.Configurations.CurrentConfiguration.Printers.Single();
+            Assert.Equal(420, saved.PrinterPaperSize.Height);
+
+            Field<Button>(form, "cmdDeletePrinter").PerformClick();
+            Assert.Empty(printers.Items);
+            Assert.True(Save(form));
+            Assert.Empty(FX64Serialization.readXML<FX64AutoConverterSettings>(Settings).PlotterSettings.Configurations.CurrentConfiguration.Printers);
+            form.Close();
         }
 
         [Fact]

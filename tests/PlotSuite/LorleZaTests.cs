@@ -133,6 +133,48 @@ namespace Tests.PlotSuite
         }
 
         [Fact]
+        public void PrintJob_A3Drawing_ComesOutOfThePdfQueueWithItsSheetAndTexts()
+        {
+            var job = new Job { JobName = "PrintJob1", Immediately = true };
+            job.Printer.Activated = true;
+            var config = new FX64PrinterConfiguration { ConfigurationName = "Office", ActiveConfiguration = true };
+            config.Printers.Add(new Printer { PrinterName = "PDF", DrawingPaperSize = new FX64PaperSize("DIN A3", 297, 420, "297", "420"), PrinterPaperSize = new FX64PaperSize("A3", 297, 420, "297", "420") });
+            job.Printer.Configurations.PrinterConfigurations.Add(config);
+            var app = Inventor.Application.Current;
+            var doc = (Inventor.DrawingDocument)app.Documents.Add(Inventor.DocumentTypeEnum.kDrawingDocumentObject, "", false);
+            doc.Sheets[1].DrawingNotes.GeneralNotes.AddFitted(app.TransientGeometry.CreatePoint2d(2, 2), "Bracket 7, steel");
+            string drawing = Path.Combine(PlotModelTests.TempDir(), "Bracket.idw");
+            doc.SaveAs(drawing, false);
+            doc.Close(true);
+            job.DrawingFiles.Add(new InventorFile(drawing, 1));
+
+            // the PDF queue (cups-pdf) writes each job into the user's ~/PDF
+            string pdfs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+            string[] before = Directory.Exists(pdfs) ? Directory.GetFiles(pdfs) : new string[0];
+            string exchange;
+            var server = StartServer(out exchange);
+            try
+            {
+                FX64Serialization.writeXML(job, Path.Combine(exchange, "IncomingJobs", "PrintJob1.xml"));
+                Assert.True(WaitFor(() => Job.UpdateFromJobFile(Path.Combine(exchange, "JobLogs", "PrintJob1.xml")) != null, 40));
+            }
+            finally
+            {
+                Stop(server, exchange);
+            }
+            string text = "";
+            Assert.True(WaitFor(() => Directory.Exists(pdfs) && Directory.GetFiles(pdfs).Except(before).Any(f =>
+            {
+                var gs = Process.Start(new ProcessStartInfo("gs", "-q -dNOPAUSE -dBATCH -sDEVICE=txtwrite -sOutputFile=- \"" + f + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                text = gs.StandardOutput.ReadToEnd();
+                gs.WaitForExit();
+                return text.Contains("Bracket 7, steel");
+            }), 30), text);
+            Assert.Contains("Sheet:1 (42 x 29.7 cm)", text);
+            foreach (string f in Directory.GetFiles(pdfs).Except(before)) File.Delete(f);
+        }
+
+        [Fact]
         public void SecondStart_EndsWhileTheFirstServerRuns()
         {
             string exchange;
