@@ -26,6 +26,60 @@ namespace Tests.RalneDexGpu
             dialog.Close();
         }
 
+        /// <summary>A saved assembly in the folder: round source S1, N-BK7 lens L1 and planar detector D1 in a row.</summary>
+        static AssemblyDocument Scene(Inventor.Application app, string folder)
+        {
+            Directory.CreateDirectory(folder);
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            asm.SaveAs(Path.Combine(folder, "Gpu.iam"), false);
+            Insert(app, "SourceRound", "S1");
+            Insert(app, "SphBiconvex", "L1", "N-BK7");
+            Insert(app, "DetectorPlanar", "D1");
+            var occs = asm.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().ToList();
+            for (int i = 1; i < 3; i++)
+            {
+                Matrix m = app.TransientGeometry.CreateMatrix();
+                m.SetTranslation(app.TransientGeometry.CreateVector(5 * i, 0, 0));
+                occs[i].Transformation = m;
+            }
+            return asm;
+        }
+
+        // Start of the classic browser with an OpenCL device (pocl): the OpenCL run alone, so the
+        // detector entry counts its photons and no CPU result is left for the detector window.
+        [Fact]
+        public void BrowserStart_RunsTheOpenCLEngineOnly()
+        {
+            var app = Inventor.Application.Current;
+            var addIn = new AddInServer();
+            var frame = new Form();
+            string folder = Path.Combine(Path.GetTempPath(), "gpu-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                app.MainFrameHWND = (int)frame.Handle;
+                addIn.Activate(new ApplicationAddInSite(app), true);
+                FX64_Utility.InvApp = app;
+                var asm = Scene(app, folder);
+                var detector = asm.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().Last();
+                using (var browser = new ralneDex.Dialogs.frmBrowserDialog())
+                {
+                    FX64_Utility.LambdaSpectApplication.BrowserDialog = browser;
+                    browser.Show();
+                    System.Windows.Forms.Application.DoEvents();
+                    typeof(ralneDex.Dialogs.frmBrowserDialog).GetMethod("cmdStart_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browser, new object[] { browser, EventArgs.Empty });
+                }
+                Assert.True(ralneDex.Classes.FX64_Detectors.TryGetHits(detector, out long hits) && hits > 0);
+                Assert.False(FX64_Utility.LambdaSpectApplication.SimulationStepData.ContainsKey(asm));
+            }
+            finally
+            {
+                FX64_Utility.LambdaSpectApplication.BrowserDialog = null;
+                addIn.Deactivate();
+                frame.Dispose();
+                try { Directory.Delete(folder, true); } catch { }
+            }
+        }
+
         [Fact]
         public void OpenCLRun_WritesDetectorData_AndTheStoredRaysFillTheRayDataGrid()
         {
@@ -44,19 +98,7 @@ namespace Tests.RalneDexGpu
                 app.MainFrameHWND = (int)frame.Handle;
                 addIn.Activate(new ApplicationAddInSite(app), true);
                 FX64_Utility.InvApp = app;
-                Directory.CreateDirectory(folder);
-                var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
-                asm.SaveAs(Path.Combine(folder, "Gpu.iam"), false);
-                Insert(app, "SourceRound", "S1");
-                Insert(app, "SphBiconvex", "L1", "N-BK7");
-                Insert(app, "DetectorPlanar", "D1");
-                var occs = asm.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().ToList();
-                for (int i = 1; i < 3; i++)
-                {
-                    Matrix m = app.TransientGeometry.CreateMatrix();
-                    m.SetTranslation(app.TransientGeometry.CreateVector(5 * i, 0, 0));
-                    occs[i].Transformation = m;
-                }
+                var asm = Scene(app, folder);
                 var general = FX64_Utility.LambdaSpectApplication.GeneralSettings;
                 dispersion = general.Dispersion;
                 general.Dispersion = false;

@@ -17,11 +17,17 @@ namespace ralneDex
             ? (german ? "Rechnet mit: Grafikkarte (GPU)" : Lang.Tr("Calculates on: graphics card (GPU)"))
             : (german ? "Rechnet mit: Prozessor (CPU)" : Lang.Tr("Calculates on: processor (CPU)"));
 
-        /// <summary>Writes the engine into the simulation settings (OclSim).</summary>
+        /// <summary>
+        /// Writes the engine into the simulation settings: OclSim and LambdaSpectSim exclude each
+        /// other, as the settings panel sets them, so a Start runs one engine.
+        /// </summary>
         internal static void ApplyTo(FX64_LightSimSettings settings)
         {
             if (settings != null)
+            {
                 settings.OclSim = UsesGpu;
+                settings.LambdaSpectSim = !UsesGpu;
+            }
         }
     }
 }

@@ -245,9 +245,9 @@ namespace ralneDex.Controls.DetectorControls
                     g.FillRectangle(Brushes.White, new Rectangle(0, 0, 1, 256));
 
 
-                    // At an angle of 90 the brush runs down the 1x256 strip, so c1 is at row 0 and
-                    // c2 at row 255 before the flip below.
-                    LinearGradientBrush br = new LinearGradientBrush(new Rectangle(0, 0, 1, 256), this.c1, this.c2, 90);
+                    // The brush runs down the 1x256 strip from its two end points, so c1 is at
+                    // row 0 and c2 at row 255 before the flip below.
+                    LinearGradientBrush br = new LinearGradientBrush(new Point(0, 0), new Point(0, 256), this.c1, this.c2);
                     ColorBlend blend = new ColorBlend();
 
                     List<Color> myList = new List<Color>() { this.c1 };

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace ralneDex.Controls.DetectorControls
@@ -35,9 +36,9 @@ namespace ralneDex.Controls.DetectorControls
             List<FX64_Detector.GradientProperties> gradients = null;
             if (File.Exists(path)) gradients = FX64_Serialization.readXML<List<FX64_Detector.GradientProperties>>(path);
             if (gradients == null) gradients = new List<FX64_Detector.GradientProperties>();
-            var colors = new List<Color> { lblColor1.BackColor, lblColor2.BackColor };
-            if (chkColor3.Checked) colors.Add(lblColor3.BackColor);
-            if (chkColor4.Checked) colors.Add(lblColor4.BackColor);
+            // The list spreads its colours evenly, so the mixed strip is stored row by row, from
+            // colour 1 (its bottom row) up to colour 2, with colours 3 and 4 where the preview shows them.
+            var colors = Enumerable.Range(0, 256).Select(row => Gradient.GetPixel(0, 255 - row)).ToList();
             selectedname = "Gradient " + (gradients.Count + 1);
             gradients.Add(new FX64_Detector.GradientProperties(selectedname, colors, 256));
             Directory.CreateDirectory(Path.GetDirectoryName(path));
