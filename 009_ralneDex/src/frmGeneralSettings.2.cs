@@ -36,14 +36,7 @@ namespace ralneDex
 			// A missing file or a read that yields null falls back to two built-in spectrum
 			// gradients with 16 and 256 steps.
 			if (File.Exists(path)) gradients = FX64_Serialization.readXML<List<FX64_Detector.GradientProperties>>(path);
-			if (gradients == null)
-			{
-				gradients = new List<FX64_Detector.GradientProperties>()
-				{
-					new FX64_Detector.GradientProperties("Spectrum (16)",new List<Color>{Color.Blue,Color.Cyan,Color.Lime,Color.Yellow,Color.Orange,Color.Red},16),
-					new FX64_Detector.GradientProperties("Spectrum (256)",new List<Color>{Color.Blue,Color.Cyan,Color.Lime,Color.Yellow,Color.Orange,Color.Red},256)
-				};
-			}
+			if (gradients == null) gradients = BuiltInHeatmaps();
 			cmbFilters.Items.AddRange(gradients.ToArray());
 
 			if (FX64_Utility.Language == "Deutsch")
@@ -55,6 +48,16 @@ namespace ralneDex
 				cmbFilters.Items.Add(Lang.Tr("<EDIT LIST>"));
 			}
 			cmbFilters.EndUpdate();
+		}
+
+		/// <summary>The gradients of the list while Data\Heatmaps\Gradients.xml holds none.</summary>
+		internal static List<FX64_Detector.GradientProperties> BuiltInHeatmaps()
+		{
+			return new List<FX64_Detector.GradientProperties>()
+			{
+				new FX64_Detector.GradientProperties("Spectrum (16)",new List<Color>{Color.Blue,Color.Cyan,Color.Lime,Color.Yellow,Color.Orange,Color.Red},16),
+				new FX64_Detector.GradientProperties("Spectrum (256)",new List<Color>{Color.Blue,Color.Cyan,Color.Lime,Color.Yellow,Color.Orange,Color.Red},256)
+			};
 		}
 
 		/// <summary>

@@ -55,8 +55,9 @@ namespace Tests.RalneDex
             Assert.InRange(middle.R, 120, 136);
         }
 
-        // Black → green at 40 → yellow at 70 → white, OK, the new entry picked for the irradiance
-        // plot: the detector picture colours each grey level as the preview showed it.
+        // Black → green at 40 → yellow at 70 → white, OK: the list keeps its built-in spectra, and the
+        // new entry picked for the irradiance plot colours each grey level of the detector picture
+        // as the preview showed it.
         [Fact]
         public void MixedGradient_ColoursTheDetectorPictureAsThePreview()
         {
@@ -78,6 +79,7 @@ namespace Tests.RalneDex
                     preview = (Bitmap)Preview(mixer).Clone();
                     Invoke(mixer, "cmdOK_Click");
                 });
+                Assert.Equal(new[] { "Spectrum (16)", "Spectrum (256)" }, Field<ComboBox>(settings, "cmbFilters").Items.OfType<FX64_Detector.GradientProperties>().Take(2).Select(g => g.Name));
                 Field<RadioButton>(settings, "optPlotIrradiance").Checked = true;
                 Invoke(settings, "cmdOK_Click");
                 Assert.StartsWith("Gradient ", application.GeneralSettings.DetectorOverlay.Name);

@@ -46,7 +46,8 @@ namespace Tests.RalneDexGpu
         }
 
         // Start of the classic browser with an OpenCL device (pocl): the OpenCL run alone, so the
-        // detector entry counts its photons and no CPU result is left for the detector window.
+        // detector entry counts its photons and no CPU result is left for the detector window; a
+        // double-click on the GPU Detectors entry opens the detector window of that run.
         [Fact]
         public void BrowserStart_RunsTheOpenCLEngineOnly()
         {
@@ -67,8 +68,12 @@ namespace Tests.RalneDexGpu
                     browser.Show();
                     System.Windows.Forms.Application.DoEvents();
                     typeof(ralneDex.Dialogs.frmBrowserDialog).GetMethod("cmdStart_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browser, new object[] { browser, EventArgs.Empty });
+                    Assert.True(ralneDex.Classes.FX64_Detectors.TryGetHits(detector, out long hits) && hits > 0);
+                    var entry = browser.trvContentList.Folders[ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Detector_OCL].Items.Single();
+                    typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 60, 10, 0) });
+                    using (var window = System.Windows.Forms.Application.OpenForms.OfType<FX64_Detector.frmDetectorOCL>().Single())
+                        Assert.Contains("Hits: " + hits, ((Label)typeof(FX64_Detector.frmDetectorOCL).GetField("lblInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window)).Text.Split('\n'));
                 }
-                Assert.True(ralneDex.Classes.FX64_Detectors.TryGetHits(detector, out long hits) && hits > 0);
                 Assert.False(FX64_Utility.LambdaSpectApplication.SimulationStepData.ContainsKey(asm));
             }
             finally

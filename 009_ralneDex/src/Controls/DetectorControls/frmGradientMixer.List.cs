@@ -35,7 +35,7 @@ namespace ralneDex.Controls.DetectorControls
             string path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\Data\Heatmaps\Gradients.xml";
             List<FX64_Detector.GradientProperties> gradients = null;
             if (File.Exists(path)) gradients = FX64_Serialization.readXML<List<FX64_Detector.GradientProperties>>(path);
-            if (gradients == null) gradients = new List<FX64_Detector.GradientProperties>();
+            if (gradients == null) gradients = frmGeneralSettings.BuiltInHeatmaps();
             // The list spreads its colours evenly, so the mixed strip is stored row by row, from
             // colour 1 (its bottom row) up to colour 2, with colours 3 and 4 where the preview shows them.
             var colors = Enumerable.Range(0, 256).Select(row => Gradient.GetPixel(0, 255 - row)).ToList();

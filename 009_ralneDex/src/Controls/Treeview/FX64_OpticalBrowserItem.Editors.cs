@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using FX64_Detector;
 using Inventor;
+using ralneDex.Classes;
 using ralneDex.Controls;
 using ralneDex.Controls.Treeview;
 
@@ -45,6 +47,9 @@ namespace ralneDex.Dialogs
                 case FX64_TreeViewFolder.OpticDataTypesEnum.Detector:
                     form = DetectorWindow(target);
                     break;
+                case FX64_TreeViewFolder.OpticDataTypesEnum.Detector_OCL:
+                    if (occurrence != null) form = DetectorWindowOCL(occurrence);
+                    break;
             }
         }
 
@@ -68,6 +73,22 @@ namespace ralneDex.Dialogs
 
             frmDetectorMap window = new frmDetectorMap(detectorData);
             application.DetectorDlg = window;
+            return window;
+        }
+
+        /// <summary>
+        /// The detector window with the detector's newest result, the run its entry counts, in the
+        /// heat-map gradient of the settings; null while the detector has no result.
+        /// </summary>
+        private static Form DetectorWindowOCL(ComponentOccurrence occurrence)
+        {
+            string folder = FX64_Detectors.FindLatestResult(occurrence, out _);
+            RayTracerOpenCL.DetectorData data = folder == null ? null : frmDetectorOCL.LoadDetectorData(folder, true, true);
+            if (data == null) return null;
+            var location = AppSettings.ValidateLocation(new AppSettings().Settings.frmDetectorOCL);
+            frmDetectorOCL window = new frmDetectorOCL(data, occurrence, occurrence.Name, FX64_Utility.LambdaSpectApplication.GeneralSettings.DetectorOverlay, location.X, location.Y,
+                FX64_Utility.Language, FX64_Utility.BackColorStyle == FX64_LambdaSpectApplication.eBackColorStyle.LightBackColor);
+            window.SetAutoView(FX64_DetectorOrientation.TryLoad(folder, out int degrees, out bool mirrored), degrees, mirrored);
             return window;
         }
 
