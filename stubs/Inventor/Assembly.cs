@@ -179,7 +179,7 @@ namespace Inventor
 
         public override ObjectTypeEnum Type { get { return ObjectTypeEnum.kComponentOccurrenceObject; } }
 
-        public string Name
+        public virtual string Name
         {
             get { return name; }
             set
@@ -197,18 +197,21 @@ namespace Inventor
         public DocumentTypeEnum DefinitionDocumentType { get { return DefinitionDocument.DocumentType; } }
 
         /// <summary>Position in the assembly (a copy; set it to move the occurrence).</summary>
-        public Matrix Transformation
+        public virtual Matrix Transformation
         {
             get { return transformation.Copy(); }
             set { transformation = value.Copy(); MarkDirty(); }
         }
+
+        /// <summary>Position in the top assembly, where the faces, edges and vertices seen through the occurrence lie.</summary>
+        internal virtual Matrix InAssembly { get { return Transformation; } }
 
         public void SetTransformWithoutConstraints(Matrix Matrix)
         {
             Transformation = Matrix;
         }
 
-        public bool Suppressed { get; private set; }
+        public virtual bool Suppressed { get; private set; }
 
         public void Suppress(bool SkipDocumentSave = false) { Suppressed = true; MarkDirty(); }
 
@@ -216,7 +219,7 @@ namespace Inventor
 
         private bool visible = true;
 
-        public bool Visible
+        public virtual bool Visible
         {
             get { return visible; }
             set { visible = value; MarkDirty(); }
@@ -230,20 +233,20 @@ namespace Inventor
 
         public bool Excluded { get; set; }
 
-        /// <summary>The occurrences of the definition, when it is an assembly.</summary>
+        /// <summary>The occurrences of the definition, when it is an assembly, seen through this occurrence (one proxy kept per occurrence).</summary>
         public ComponentOccurrencesEnumerator SubOccurrences
         {
             get
             {
                 var list = new List<object>();
                 if (DefinitionDocument is AssemblyDocument a)
-                    foreach (ComponentOccurrence o in a.ComponentDefinition.Occurrences.items) list.Add(o);
+                    foreach (ComponentOccurrence o in a.ComponentDefinition.Occurrences.items) list.Add(Cached(o, () => new ComponentOccurrenceProxy(o, this)));
                 return new ComponentOccurrencesEnumerator(list);
             }
         }
 
-        /// <summary>Occurrence one level up (none: occurrences here are reached from their own assembly).</summary>
-        public ComponentOccurrence ParentOccurrence { get { return null; } }
+        /// <summary>Occurrence one level up (none for an occurrence of the assembly itself).</summary>
+        public ComponentOccurrence ParentOccurrence { get { return (this as ComponentOccurrenceProxy)?.ContainingOccurrence; } }
 
         public ComponentOccurrencesEnumerator OccurrencePath { get { return new ComponentOccurrencesEnumerator(new object[] { this }); } }
 
@@ -271,11 +274,27 @@ namespace Inventor
         }
     }
 
-    /// <summary>An occurrence seen through another occurrence (not made by the stand-in: occurrences are reached from their own assembly).</summary>
+    /// <summary>
+    /// An occurrence of a sub-assembly seen through the occurrence that places it: its attribute sets (and those of its
+    /// faces) belong to the assembly of that occurrence and are saved with it; the rest is the native occurrence's.
+    /// </summary>
     public partial class ComponentOccurrenceProxy : ComponentOccurrence
     {
+        internal ComponentOccurrenceProxy(ComponentOccurrence native, ComponentOccurrence containing) : base(native.owner, native.DefinitionDocument, native.Name)
+        {
+            NativeObject = native;
+            ContainingOccurrence = containing;
+        }
+
         public ComponentOccurrence NativeObject { get; internal set; }
         public ComponentOccurrence ContainingOccurrence { get; internal set; }
+        public override ObjectTypeEnum Type { get { return ObjectTypeEnum.kComponentOccurrenceProxyObject; } }
+        internal override Document OwningDocument { get { return ContainingOccurrence.OwningDocument; } }
+        public override string Name { get { return NativeObject.Name; } set { NativeObject.Name = value; } }
+        public override Matrix Transformation { get { return NativeObject.Transformation; } set { NativeObject.Transformation = value; } }
+        internal override Matrix InAssembly { get { Matrix m = NativeObject.Transformation; m.PreMultiplyBy(ContainingOccurrence.InAssembly); return m; } }
+        public override bool Suppressed { get { return NativeObject.Suppressed; } }
+        public override bool Visible { get { return NativeObject.Visible; } set { NativeObject.Visible = value; } }
     }
 
     /// <summary>A reference from one document to another (by file name).</summary>

@@ -354,7 +354,7 @@ namespace Inventor
 
         internal override Document OwningDocument { get { return ContainingOccurrence.OwningDocument; } }
 
-        public override object Geometry { get { return GeometryTransform.Transformed(NativeObject.Geometry, ContainingOccurrence.Transformation); } }
+        public override object Geometry { get { return GeometryTransform.Transformed(NativeObject.Geometry, ContainingOccurrence.InAssembly); } }
 
         public override SurfaceBody SurfaceBody { get { return ContainingOccurrence.ProxyOf(NativeObject.SurfaceBody); } }
 
@@ -365,7 +365,7 @@ namespace Inventor
             get
             {
                 Point p = NativeObject.PointOnFace;
-                p.TransformBy(ContainingOccurrence.Transformation);
+                p.TransformBy(ContainingOccurrence.InAssembly);
                 return p;
             }
         }
@@ -373,7 +373,7 @@ namespace Inventor
         public override void CalculateFacets(double Tolerance, out int VertexCount, out int FacetCount, out double[] VertexCoordinates, out double[] NormalVectors, out int[] VertexIndices)
         {
             NativeObject.CalculateFacets(Tolerance, out VertexCount, out FacetCount, out VertexCoordinates, out NormalVectors, out VertexIndices);
-            Matrix m = ContainingOccurrence.Transformation;
+            Matrix m = ContainingOccurrence.InAssembly;
             for (int i = 0; i + 2 < VertexCoordinates.Length; i += 3)
             {
                 var p = new Point(VertexCoordinates[i], VertexCoordinates[i + 1], VertexCoordinates[i + 2]);
@@ -468,7 +468,7 @@ namespace Inventor
 
         public override SurfaceBody Parent { get { return NativeObject.Parent == null ? null : ContainingOccurrence.ProxyOf(NativeObject.Parent); } }
 
-        public override object Geometry { get { return GeometryTransform.Transformed(NativeObject.Geometry, ContainingOccurrence.Transformation); } }
+        public override object Geometry { get { return GeometryTransform.Transformed(NativeObject.Geometry, ContainingOccurrence.InAssembly); } }
 
         public override Faces Faces { get { return new Faces(NativeObject.faces.Select(f => (Face)ContainingOccurrence.ProxyOf(f))); } }
 
@@ -517,7 +517,7 @@ namespace Inventor
             get
             {
                 Point p = NativeObject.Point;
-                p.TransformBy(ContainingOccurrence.Transformation);
+                p.TransformBy(ContainingOccurrence.InAssembly);
                 return p;
             }
         }

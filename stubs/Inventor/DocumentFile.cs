@@ -1,8 +1,8 @@
 // Stands in for the CAD system's document files (namespace Inventor): the stand-in's own plain XML
 // format, written by Save/SaveAs and read by Documents.Open. It keeps the document type, the
-// property sets, the attribute sets of the document and of its occurrences, and the occurrences
-// (file, name, transformation, state). Other parts of the stand-in add what they keep through
-// Writers/Readers.
+// property sets, the attribute sets of the document and of its occurrences (their faces' and
+// sub-occurrences' too), and the occurrences (file, name, transformation, state). Other parts of
+// the stand-in add what they keep through Writers/Readers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -200,14 +200,7 @@ namespace Inventor
                         new XAttribute("Suppressed", o.Suppressed),
                         new XAttribute("Visible", o.Visible),
                         new XAttribute("Grounded", o.Grounded));
-                    e.Add(WriteAttributeSets(o));
-                    if (o.DefinitionDocument is PartDocument pd)
-                        foreach (object proxy in o.proxies.Values)
-                            if (proxy is FaceProxy fp && fp.HasAttributeSets && fp.NativeObject.body != null)
-                                e.Add(new XElement("FaceAttributes",
-                                    new XAttribute("Body", pd.ComponentDefinition.bodies.IndexOf(fp.NativeObject.body)),
-                                    new XAttribute("Face", fp.NativeObject.body.faces.IndexOf(fp.NativeObject)),
-                                    WriteAttributeSets(fp)));
+                    e.Add(OccurrenceAttributes(o));
                     occs.Add(e);
                 }
                 root.Add(occs);
@@ -263,20 +256,44 @@ namespace Inventor
                     if ((bool?)e.Attribute("Suppressed") == true) o.Suppress();
                     o.Visible = (bool?)e.Attribute("Visible") ?? true;
                     o.Grounded = (bool?)e.Attribute("Grounded") ?? false;
-                    ReadAttributeSets(o, e.Element("AttributeSets"));
-                    if (part is PartDocument pd)
-                        foreach (XElement fa in e.Elements("FaceAttributes"))
-                        {
-                            int bi = (int)fa.Attribute("Body"), fi = (int)fa.Attribute("Face");
-                            var bodies = pd.ComponentDefinition.bodies;
-                            if (bi >= 0 && bi < bodies.Count && fi >= 0 && fi < bodies[bi].faces.Count)
-                                ReadAttributeSets(o.ProxyOf(bodies[bi].faces[fi]), fa.Element("AttributeSets"));
-                        }
+                    ReadOccurrenceAttributes(o, e);
                 }
 
             foreach (var reader in Readers) reader(doc, root);
             doc.Dirty = false;
             return doc;
+        }
+
+        /// <summary>The attribute sets of an occurrence in its assembly: its own, its faces' and its sub-occurrences'.</summary>
+        private static IEnumerable<XElement> OccurrenceAttributes(ComponentOccurrence o)
+        {
+            yield return WriteAttributeSets(o);
+            foreach (object proxy in o.proxies.Values.ToList())
+                if (o.DefinitionDocument is PartDocument pd && proxy is FaceProxy fp && fp.HasAttributeSets && fp.NativeObject.body != null)
+                    yield return new XElement("FaceAttributes",
+                        new XAttribute("Body", pd.ComponentDefinition.bodies.IndexOf(fp.NativeObject.body)),
+                        new XAttribute("Face", fp.NativeObject.body.faces.IndexOf(fp.NativeObject)),
+                        WriteAttributeSets(fp));
+                else if (proxy is ComponentOccurrenceProxy sub)
+                    yield return new XElement("SubOccurrence", new XAttribute("Name", sub.Name), OccurrenceAttributes(sub));
+        }
+
+        private static void ReadOccurrenceAttributes(ComponentOccurrence o, XElement e)
+        {
+            ReadAttributeSets(o, e.Element("AttributeSets"));
+            if (o.DefinitionDocument is PartDocument pd)
+                foreach (XElement fa in e.Elements("FaceAttributes"))
+                {
+                    int bi = (int)fa.Attribute("Body"), fi = (int)fa.Attribute("Face");
+                    var bodies = pd.ComponentDefinition.bodies;
+                    if (bi >= 0 && bi < bodies.Count && fi >= 0 && fi < bodies[bi].faces.Count)
+                        ReadAttributeSets(o.ProxyOf(bodies[bi].faces[fi]), fa.Element("AttributeSets"));
+                }
+            foreach (XElement se in e.Elements("SubOccurrence"))
+            {
+                ComponentOccurrence sub = o.SubOccurrences.Occurrences.FirstOrDefault(x => x.Name == (string)se.Attribute("Name"));
+                if (sub != null) ReadOccurrenceAttributes(sub, se);
+            }
         }
     }
 }

@@ -373,9 +373,14 @@ namespace Inventor
 
         public string Name { get; set; }
         public ReferencedOLEFileDescriptor ReferencedFileDescriptor { get; private set; }
-        public Point2d Position { get; set; }
-        public double Width { get; set; } = 1;
-        public double Height { get; set; } = 1;
+        private Point2d position;
+        private double width = 1, height = 1;
+        /// <summary>X, Y, width and height as the part file gives them: expressions of the part's parameters (cm), which the image follows.</summary>
+        internal string[] expressions;
+        private double Follow(int i, double value) { return expressions == null ? value : ExpressionEvaluator.Evaluate(expressions[i], "cm", (sketch.Parent as PartComponentDefinition)?.Parameters); }
+        public Point2d Position { get { return expressions == null ? position : new Point2d(Follow(0, 0), Follow(1, 0)); } set { position = value; } }
+        public double Width { get { return Follow(2, width); } set { width = value; } }
+        public double Height { get { return Follow(3, height); } set { height = value; } }
 
         /// <summary>The image's outline: four sketch lines of its rectangle.</summary>
         public ObjectsEnumerator BoundaryGeometry
@@ -1401,11 +1406,11 @@ namespace Inventor
 
         /// <summary>
         /// The faces a ray meets, nearest first, with the hit points: by the triangle meshes of the
-        /// occurrences' faces (faces without a mesh are not hit).
+        /// faces of the leaf occurrences, at any depth (faces without a mesh are not hit).
         /// </summary>
         public void FindUsingRay(Point RayStartPoint, UnitVector RayDirection, double Radius, out ObjectsEnumerator FoundEntities, out ObjectsEnumerator LocationPoints, bool FindFirstOnly = false, object ProxyContext = null)
         {
-            var faces = Occurrences.items.Where(o => !o.Suppressed && o.Visible).SelectMany(o => o.SurfaceBodies.Cast<SurfaceBody>()).SelectMany(b => b.Faces.Cast<Face>());
+            var faces = Occurrences.AllLeafOccurrences.Occurrences.Where(o => !o.Suppressed && o.Visible).SelectMany(o => o.SurfaceBodies.Cast<SurfaceBody>()).SelectMany(b => b.Faces.Cast<Face>());
             RayMesh.Find(faces, RayStartPoint, RayDirection, FindFirstOnly, out FoundEntities, out LocationPoints);
         }
     }

@@ -16,14 +16,109 @@ namespace Tests.RalneDexGpu
     [Collection("OpenCL")]
     public class GpuRunTests
     {
-        static void Insert(Inventor.Application app, string button, string name, string glass = null)
+        static void Insert(Inventor.Application app, string button, string name, string glass = null, Action<Control> control = null)
         {
             app.CommandManager.ControlDefinitions["FX64_LambdaSpect:" + button].Execute();
             var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
             dialog.txtName.Text = name;
+            control?.Invoke(dialog.currentControl);
             if (glass != null) dialog.cmbSelectedGlass.Text = glass;
             typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
             dialog.Close();
+        }
+
+        // A planar detector of 50 × 10 mm 5 cm behind a round source of 40 mm: the ray analysis
+        // counts the hits over the detector's 50 mm and none beyond its 10 mm, also when the
+        // assembly is saved and opened again.
+        [Fact]
+        public void RayAnalysis_CountsTheHitsOnThePlanarDetectorOfTypedSize()
+        {
+            var app = Inventor.Application.Current;
+            var addIn = new AddInServer();
+            var frame = new Form();
+            string folder = Path.Combine(Path.GetTempPath(), "gpu-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                app.MainFrameHWND = (int)frame.Handle;
+                addIn.Activate(new ApplicationAddInSite(app), true);
+                FX64_Utility.InvApp = app;
+                Directory.CreateDirectory(folder);
+                var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+                string file = Path.Combine(folder, "Det.iam");
+                asm.SaveAs(file, false);
+                Insert(app, "SourceRound", "S1", control: c => ((FX64_LightSourceTemplate_Round)c).txtDiameter.Text = "4");
+                Insert(app, "DetectorPlanar", "D1", control: c => { ((FX64_DetectorPlanar)c).txtWidth.Text = "5"; ((FX64_DetectorPlanar)c).txtHeight.Text = "1"; });
+                ComponentOccurrence detector = asm.ComponentDefinition.Occurrences[2];
+                Matrix m = app.TransientGeometry.CreateMatrix();
+                m.SetTranslation(app.TransientGeometry.CreateVector(5, 0, 0));
+                detector.Transformation = m;
+                void Hits(AssemblyDocument a)
+                {
+                    FX64_Utility.LambdaSpectApplication.OpenBrowser();
+                    var points = ralneDex.Analysis.AnalysisRunner.Run(a, 2000, null, true).OnSurface("D1").Points;
+                    Assert.True(points.Max(p => Math.Abs(p.U)) > 20);
+                    Assert.True(points.Max(p => Math.Abs(p.V)) <= 5);
+                }
+                Hits(asm);
+                asm.Save();
+                app.Documents.CloseAll();
+                Hits((AssemblyDocument)app.Documents.Open(file, true));
+            }
+            finally
+            {
+                addIn.Deactivate();
+                frame.Dispose();
+                try { Directory.Delete(folder, true); } catch { }
+            }
+        }
+
+        // The catalogue achromat AC254-100-A (two elements in a sub-assembly) between a parallel
+        // beam of 10 mm and a detector 100 mm behind it: the ray analysis finds its glasses and
+        // brings most rays onto the detector in a spot far smaller than the beam (rms 3.5 mm),
+        // also when the assembly is saved and opened again.
+        [Fact]
+        public void RayAnalysis_FocusesTheBeamThroughTheCatalogueAchromat()
+        {
+            var app = Inventor.Application.Current;
+            var addIn = new AddInServer();
+            var frame = new Form();
+            string folder = Path.Combine(Path.GetTempPath(), "gpu-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                app.MainFrameHWND = (int)frame.Handle;
+                addIn.Activate(new ApplicationAddInSite(app), true);
+                FX64_Utility.InvApp = app;
+                Directory.CreateDirectory(folder);
+                var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+                string file = Path.Combine(folder, "Ach.iam");
+                asm.SaveAs(file, false);
+                Insert(app, "SourceRound", "S1", control: c => ((FX64_LightSourceTemplate_Round)c).txtDiameter.Text = "1");
+                // (almost) no spread: a parallel beam
+                asm.ComponentDefinition.Occurrences[1].SetAttribute("FX64_LightSource_RadialDeviation", 0.01, ValueTypeEnum.kDoubleType);
+                Matrix At(double x) { Matrix m = app.TransientGeometry.CreateMatrix(); m.SetTranslation(app.TransientGeometry.CreateVector(x, 0, 0)); return m; }
+                var achromat = ralneDex.Catalog.CatalogLens.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Catalog", "Thorlabs.tsv")).Single(l => l.PartNumber == "AC254-100-A");
+                ralneDex.Catalog.CatalogLensPart.Insert(achromat, At(2), out _);
+                Insert(app, "DetectorPlanar", "D1");
+                asm.ComponentDefinition.Occurrences[3].Transformation = At(2 + 0.65 + 9.7);
+                void Focus(AssemblyDocument a)
+                {
+                    FX64_Utility.LambdaSpectApplication.OpenBrowser();
+                    var result = ralneDex.Analysis.AnalysisRunner.Run(a, 2000, null, true);
+                    var spot = result.OnSurface("D1");
+                    Assert.True(spot.Points.Count > result.Rays.Count / 2);
+                    Assert.True(spot.RmsRadius < 1, spot.RmsRadius + " mm");
+                }
+                Focus(asm);
+                asm.Save();
+                app.Documents.CloseAll();
+                Focus((AssemblyDocument)app.Documents.Open(file, true));
+            }
+            finally
+            {
+                addIn.Deactivate();
+                frame.Dispose();
+                try { Directory.Delete(folder, true); } catch { }
+            }
         }
 
         [Fact]
