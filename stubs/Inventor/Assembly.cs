@@ -276,7 +276,8 @@ namespace Inventor
 
     /// <summary>
     /// An occurrence of a sub-assembly seen through the occurrence that places it: its attribute sets (and those of its
-    /// faces) belong to the assembly of that occurrence and are saved with it; the rest is the native occurrence's.
+    /// faces) belong to the assembly of that occurrence and are saved with it; its transformation is its placement in
+    /// that assembly (setting it moves the native occurrence in its own); the rest is the native occurrence's.
     /// </summary>
     public partial class ComponentOccurrenceProxy : ComponentOccurrence
     {
@@ -291,7 +292,7 @@ namespace Inventor
         public override ObjectTypeEnum Type { get { return ObjectTypeEnum.kComponentOccurrenceProxyObject; } }
         internal override Document OwningDocument { get { return ContainingOccurrence.OwningDocument; } }
         public override string Name { get { return NativeObject.Name; } set { NativeObject.Name = value; } }
-        public override Matrix Transformation { get { return NativeObject.Transformation; } set { NativeObject.Transformation = value; } }
+        public override Matrix Transformation { get { return InAssembly; } set { NativeObject.Transformation = value; } }
         internal override Matrix InAssembly { get { Matrix m = NativeObject.Transformation; m.PreMultiplyBy(ContainingOccurrence.InAssembly); return m; } }
         public override bool Suppressed { get { return NativeObject.Suppressed; } }
         public override bool Visible { get { return NativeObject.Visible; } set { NativeObject.Visible = value; } }

@@ -110,7 +110,7 @@ namespace Inventor
 
         public virtual Vertices Vertices { get { return new Vertices(faces.SelectMany(f => f.EdgeList).SelectMany(e => new[] { e.StartVertex, e.StopVertex }).Where(v => v != null).Distinct()); } }
 
-        public FaceShells FaceShells { get { return new FaceShells(faces.Count == 0 ? new FaceShell[0] : new[] { new FaceShell(this) }); } }
+        public FaceShells FaceShells { get { return new FaceShells(Faces.Count == 0 ? new FaceShell[0] : new[] { new FaceShell(this) }); } }
 
         public Box RangeBox
         {
@@ -204,11 +204,22 @@ namespace Inventor
 
         public SurfaceBody Parent { get { return body; } }
 
-        /// <summary>Inside/outside test by the body's range box (no solid model here).</summary>
+        /// <summary>Inside/outside test by the body's triangles: a ray from the point crosses them an odd number of times
+        /// when it is inside (by the body's range box when its faces have no triangles; no solid model here).</summary>
         public ContainmentEnum get_IsPointInside(ref double[] Point, bool InsideTestsOnly = false)
         {
-            if (body.faces.Count == 0) return ContainmentEnum.kContainmentOutside;
-            return body.RangeBox.Contains(new Point(Point[0], Point[1], Point[2])) ? ContainmentEnum.kContainmentContained : ContainmentEnum.kContainmentOutside;
+            if (body.Faces.Count == 0) return ContainmentEnum.kContainmentOutside;
+            var p = new Point(Point[0], Point[1], Point[2]);
+            var d = new Vector(0.5362, 0.6247, 0.5677);
+            int triangles = 0, crossings = 0;
+            foreach (Face f in body.Faces)
+            {
+                f.CalculateFacets(0, out int vc, out int fc, out double[] c, out double[] n, out int[] idx);
+                for (int t = 0; t + 2 < idx.Length; t += 3, triangles++)
+                    if (RayMesh.Intersect(p, d, c, idx[t] - 1, idx[t + 1] - 1, idx[t + 2] - 1) > 1e-9) crossings++;
+            }
+            if (triangles == 0) return body.RangeBox.Contains(p) ? ContainmentEnum.kInsideContainment : ContainmentEnum.kContainmentOutside;
+            return crossings % 2 == 1 ? ContainmentEnum.kInsideContainment : ContainmentEnum.kContainmentOutside;
         }
     }
 
@@ -270,6 +281,31 @@ namespace Inventor
         public virtual EdgeLoops EdgeLoops { get { return new EdgeLoops(LoopsOf(Edges)); } }
 
         public virtual SurfaceEvaluator Evaluator { get { return new SurfaceEvaluator(this); } }
+
+        /// <summary>Whether the body lies on the side the surface's own normal points to (at the face's largest triangle),
+        /// so that the face's evaluator turns the normal to point out of the body.</summary>
+        public bool IsParamReversed
+        {
+            get
+            {
+                if (this is FaceProxy proxy) return proxy.NativeObject.IsParamReversed;
+                CalculateFacets(0, out int vc, out int fc, out double[] c, out double[] n, out int[] idx);
+                if (Geometry == null || idx.Length < 3 || SurfaceBody == null) return false;
+                Point centre = null;
+                double largest = 0;
+                for (int t = 0; t + 2 < idx.Length; t += 3)
+                {
+                    Point a = new Point(c[3 * idx[t] - 3], c[3 * idx[t] - 2], c[3 * idx[t] - 1]), b = new Point(c[3 * idx[t + 1] - 3], c[3 * idx[t + 1] - 2], c[3 * idx[t + 1] - 1]), d = new Point(c[3 * idx[t + 2] - 3], c[3 * idx[t + 2] - 2], c[3 * idx[t + 2] - 1]);
+                    double area = a.VectorTo(b).CrossProduct(a.VectorTo(d)).Length;
+                    if (area > largest) { largest = area; centre = new Point((a.X + b.X + d.X) / 3, (a.Y + b.Y + d.Y) / 3, (a.Z + b.Z + d.Z) / 3); }
+                }
+                if (centre == null) return false;
+                double[] p = Geo.Xyz(centre).ToArray(), normal = null;
+                new SurfaceEvaluator(Geometry).GetNormalAtPoint(ref p, ref normal);
+                double[] outside = { p[0] + 1e-5 * normal[0], p[1] + 1e-5 * normal[1], p[2] + 1e-5 * normal[2] };
+                return SurfaceBody.FaceShells[1].get_IsPointInside(ref outside) == ContainmentEnum.kInsideContainment;
+            }
+        }
 
         public virtual Point PointOnFace
         {

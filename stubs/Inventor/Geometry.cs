@@ -758,9 +758,11 @@ namespace Inventor
         {
             int n = Points.Length / 3;
             Normals = new double[n * 3];
+            bool reversed = face != null && face.IsParamReversed;
             for (int i = 0; i < n; i++)
             {
                 Vector v = NormalAt(new Point(Points[3 * i], Points[3 * i + 1], Points[3 * i + 2]));
+                if (reversed) v.ScaleBy(-1);
                 Normals[3 * i] = v.X; Normals[3 * i + 1] = v.Y; Normals[3 * i + 2] = v.Z;
             }
         }
@@ -769,9 +771,11 @@ namespace Inventor
         {
             int n = Params.Length / 2;
             Normals = new double[n * 3];
+            bool reversed = face != null && face.IsParamReversed;
             for (int i = 0; i < n; i++)
             {
                 Vector v = NormalAt(PointAt(Params[2 * i], Params[2 * i + 1]));
+                if (reversed) v.ScaleBy(-1);
                 Normals[3 * i] = v.X; Normals[3 * i + 1] = v.Y; Normals[3 * i + 2] = v.Z;
             }
         }

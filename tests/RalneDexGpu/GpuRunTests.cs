@@ -131,12 +131,13 @@ namespace Tests.RalneDexGpu
             }
         }
 
-        // The catalogue achromat AC254-100-A (two elements in a sub-assembly) between a parallel
-        // beam of 10 mm and a detector 100 mm behind it: the ray analysis finds its glasses and
-        // brings most rays onto the detector in a spot far smaller than the beam (rms 3.5 mm),
-        // also when the assembly is saved and opened again.
+        // The catalogue achromat AC254-100-A (two cemented elements in a sub-assembly) between a
+        // parallel beam of 10 mm and a detector at its back focus, 69.6 mm behind it (from the
+        // row's radii and glasses): the ray analysis and the CPU simulation find its glasses,
+        // join the cemented faces and bring the beam to a spot far smaller than the beam
+        // (rms 3.5 mm), also when the assembly is saved and opened again.
         [Fact]
-        public void RayAnalysis_FocusesTheBeamThroughTheCatalogueAchromat()
+        public void RayAnalysisAndCpuSimulation_FocusTheBeamThroughTheCatalogueAchromat()
         {
             var app = Inventor.Application.Current;
             var addIn = new AddInServer();
@@ -152,25 +153,33 @@ namespace Tests.RalneDexGpu
                 string file = Path.Combine(folder, "Ach.iam");
                 asm.SaveAs(file, false);
                 Insert(app, "SourceRound", "S1", control: c => ((FX64_LightSourceTemplate_Round)c).txtDiameter.Text = "1");
-                // (almost) no spread: a parallel beam
+                // (almost) no spread: a parallel beam; the CPU simulation traces 2000 x its debug share of rays
                 asm.ComponentDefinition.Occurrences[1].SetAttribute("FX64_LightSource_RadialDeviation", 0.01, ValueTypeEnum.kDoubleType);
+                asm.ComponentDefinition.Occurrences[1].SetAttribute("FX64_LightSource_TotalRays", 2000.0, ValueTypeEnum.kDoubleType);
                 Matrix At(double x) { Matrix m = app.TransientGeometry.CreateMatrix(); m.SetTranslation(app.TransientGeometry.CreateVector(x, 0, 0)); return m; }
                 var achromat = ralneDex.Catalog.CatalogLens.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Catalog", "Thorlabs.tsv")).Single(l => l.PartNumber == "AC254-100-A");
                 ralneDex.Catalog.CatalogLensPart.Insert(achromat, At(2), out _);
                 Insert(app, "DetectorPlanar", "D1");
-                asm.ComponentDefinition.Occurrences[3].Transformation = At(2 + 0.65 + 9.7);
-                void Focus(AssemblyDocument a)
+                asm.ComponentDefinition.Occurrences[3].Transformation = At(2 + 0.325 + 6.96);
+                void Focus(AssemblyDocument a, bool cpu)
                 {
                     FX64_Utility.LambdaSpectApplication.OpenBrowser();
                     var result = ralneDex.Analysis.AnalysisRunner.Run(a, 2000, null, true);
                     var spot = result.OnSurface("D1");
-                    Assert.True(spot.Points.Count > result.Rays.Count / 2);
-                    Assert.True(spot.RmsRadius < 1, spot.RmsRadius + " mm");
+                    Assert.True(spot.Points.Count > result.Rays.Count * 3 / 4, spot.Points.Count + " of " + result.Rays.Count);
+                    Assert.True(spot.RmsRadius < 0.2, spot.RmsRadius + " mm");
+                    if (!cpu) return;
+                    var sim = new FX64_LightSimClass(new System.Collections.Generic.List<FX64_ILightSource> { new FX64_LightSourceCustom(a.ComponentDefinition.Occurrences[1]) }, new FX64_LightSimSettings());
+                    var hits = sim.Run(false).RaytracingData.Values.SelectMany(r => r.Rays).SelectMany(r => r.SubRays).Where(r => !string.IsNullOrEmpty(r.DetectorFaceGUID)).Select(r => r.EndVertex).ToList();
+                    Assert.NotEmpty(hits);
+                    double y = hits.Average(h => h[1]), z = hits.Average(h => h[2]);
+                    double rms = 10 * Math.Sqrt(hits.Average(h => (h[1] - y) * (h[1] - y) + (h[2] - z) * (h[2] - z)));
+                    Assert.True(rms < 0.1, rms + " mm");
                 }
-                Focus(asm);
+                Focus(asm, false);
                 asm.Save();
                 app.Documents.CloseAll();
-                Focus((AssemblyDocument)app.Documents.Open(file, true));
+                Focus((AssemblyDocument)app.Documents.Open(file, true), true);
             }
             finally
             {

@@ -97,10 +97,12 @@ namespace Tests.RalneDexGpu
             Assert.True(LocalZ(7.16) > 0);
         }
 
+        // A part of a sub-assembly carries its placement in the top assembly (its occurrence
+        // proxy's), so the sub-assembly's transformation is not applied to it again.
         [Fact]
-        public void ImportAssembly_ComposesSubAssemblyTransforms_AndMeshesFeaturesWithFacets()
+        public void ImportAssembly_PlacesSubAssemblyPartsByTheirOwnTransform_AndMeshesFeaturesWithFacets()
         {
-            var part = new Part { Transformation = new double[] { 1, 0, 0, 1, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 } };
+            var part = new Part { Transformation = new double[] { 1, 0, 0, 1, 0, 1, 0, 5, 0, 0, 1, 0, 0, 0, 0, 1 } };
             part.Faces.Add(PlaneFace("plane", 0));
             part.Features.Add(new RevolveFeature { IdAttribute = "revolve", VertexCoords = new double[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, VertexIndices = new[] { 0, 1, 2 } });
             part.Features.Add(new RevolveFeature { IdAttribute = "bare" });

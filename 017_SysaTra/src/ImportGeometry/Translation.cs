@@ -10,8 +10,8 @@ namespace ImportGeometry
     /// <summary>
     /// Turns the exported model (GeometryDefinitions) into the GPU ray tracer's scene. Matrices are
     /// double[16], row by row, translation in elements 3, 7 and 11 (an empty array is the identity).
-    /// Part-space data (plane roots, sphere centres, face outlines) go through the compound
-    /// transformation of the assemblies and the part; the points and normals on faces, the
+    /// Part-space data (plane roots, sphere centres, face outlines) go through the part's
+    /// transformation, its placement in the top assembly; the points and normals on faces, the
     /// detector rectangles and the triangle meshes are already in assembly space.
     /// </summary>
     public static class Translation
@@ -77,7 +77,9 @@ namespace ImportGeometry
             double[] transformation = MultiplyMatrix(parent, model.Transformation);
             foreach (var part in model.Parts)
             {
-                double[] partTransformation = MultiplyMatrix(transformation, part.Transformation);
+                // a part's transformation is its placement in the top assembly (that of a part
+                // in a sub-assembly comes from its occurrence proxy)
+                double[] partTransformation = MultiplyMatrix(Identity, part.Transformation);
                 foreach (var face in part.Faces)
                 {
                     if (!ImportFace(scene, face, partTransformation, detectorIds, lightSourceIds, faceIds, useTriangles))

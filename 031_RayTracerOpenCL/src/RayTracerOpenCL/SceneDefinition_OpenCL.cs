@@ -1850,6 +1850,7 @@ namespace RayTracerOpenCL
                         localBox = GetLocalExtents_Infinite();
                         break;
                     case oclGeometryType.TRI_MESH:
+                    case oclGeometryType.GEOMETRY_NONE:
                         localBox = GetLocalExtents_Infinite();
                         break;
                     default:
