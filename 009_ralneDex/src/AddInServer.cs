@@ -1222,8 +1222,9 @@ namespace ralneDex
                         {
                             // Reset the cursor.
                             Cursor.Current = Cursors.Default;
-                            // This early return skips both transaction.End and the stopper cleanup
-                            // below, so the transaction stays open.
+                            // The transaction is aborted before this early return, which skips the
+                            // stopper cleanup below.
+                            transaction.Abort();
                             return;
                         }
                         // This creates the features for one beam.
