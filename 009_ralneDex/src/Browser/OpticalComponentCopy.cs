@@ -174,8 +174,12 @@ namespace ralneDex.Browser
                             continue;
                         // no++ is read before it is incremented. For Lens7.ipt with a.png then
                         // b.jpg, the targets are Lens7.png and Lens7_2.jpg.
-                        string target = Path.ChangeExtension(file, null) + (no++ == 0 ? "" : "_" + no)
-                                        + Path.GetExtension(old);
+                        // A target name that already exists is passed over for the next suffix.
+                        string target;
+                        do
+                            target = Path.ChangeExtension(file, null) + (no++ == 0 ? "" : "_" + no)
+                                     + Path.GetExtension(old);
+                        while (File.Exists(target));
                         File.Copy(old, target, false);
                         // The copied file does not stay read-only when its source picture was.
                         File.SetAttributes(target, FileAttributes.Normal);
