@@ -96,7 +96,7 @@ internal sealed class frmLaserCatalog : FX64_WindowsForm
         grid.SelectionChanged += (s, e) => TakeSelected();
         // Double-clicks on the header (RowIndex -1) are ignored.
         grid.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) Insert(); };
-        foreach (var box in new[] { txtWavelength, txtBeamX, txtBeamY, txtDivergenceX, txtDivergenceY, txtPower }) box.TextChanged += (s, e) => ShowInfo();
+        foreach (var box in new[] { txtName, txtWavelength, txtBeamX, txtBeamY, txtDivergenceX, txtDivergenceY, txtPower, txtHousingDiameter, txtHousingLength, txtPolarizationAngle }) box.TextChanged += (s, e) => ShowInfo();
         // The angle only applies to the third polarisation entry.
         cmbPolarization.SelectedIndexChanged += (s, e) => txtPolarizationAngle.Enabled = cmbPolarization.SelectedIndex == 1;
         cmdDiffraction.Click += (s, e) => SetDiffractionLimit();
@@ -111,9 +111,15 @@ internal sealed class frmLaserCatalog : FX64_WindowsForm
             _template = CatalogLaserPart.Read(_occurrence);
         }
         // This order matters. Show fills the fields while _filling is set, so TextChanged does not
-        // validate half-filled values, and grid selection is ignored. One ShowInfo then checks the
-        // finished form.
-        Show(_template); ApplyFilter(); _filling = false; ShowInfo();
+        // validate half-filled values, and grid selection is ignored. _filling stays set until the
+        // form is shown; one ShowInfo then checks the finished form.
+        Show(_template); ApplyFilter();
+    }
+
+    protected override void OnShown(EventArgs e)
+    {
+        base.OnShown(e);
+        grid.ClearSelection(); _filling = false; ShowInfo();
     }
 
     protected override void OnKeyDown(KeyEventArgs e)
