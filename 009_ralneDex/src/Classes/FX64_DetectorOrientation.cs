@@ -63,13 +63,13 @@ namespace ralneDex.Classes
                 else
                 {
                     // The view direction is the normal on the side of the light, taken from the detector.
-                    double dot = normal[0] * (detM.m3 - lightM.m3) +
-                                 normal[1] * (detM.m7 - lightM.m7) +
-                                 normal[2] * (detM.m11 - lightM.m11);
+                    double dot = normal[0] * (lightM.m3 - detM.m3) +
+                                 normal[1] * (lightM.m7 - detM.m7) +
+                                 normal[2] * (lightM.m11 - detM.m11);
                     if (Math.Abs(dot) < 1e-6)
                         return false; // The light lies on the plane, so there is no view direction.
                     // The sign of dot picks the normal. Example: with normal (0,0,1), the detector
-                    // at z=0 and the light at z=-5, dot is 5 and the normal stays as it is.
+                    // at z=0 and the light at z=-5, dot is -5 and the normal is flipped.
                     toLight = dot > 0 ? normal :
                         new double[] { -normal[0], -normal[1], -normal[2] };
                 }
