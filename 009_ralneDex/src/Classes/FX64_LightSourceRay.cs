@@ -58,9 +58,9 @@ namespace ralneDex.Classes
 
         public void InitializeFromOccurrence(Inventor.ComponentOccurrence sourceOccurrence)
         {
-            // The null check below skips deserialisation only when the stored value is null. A
-            // missing attribute passes this empty array on.
-            byte[] beamSerialized = new byte[] { };
+            // The null check below skips deserialisation when the stored value is null. A
+            // missing attribute leaves it null as well.
+            byte[] beamSerialized = null;
             if ((sourceOccurrence.AttributeSets.get_NameIsUsed("FX64_Optic_Attributes"))
                 && (sourceOccurrence.AttributeSets.get_Item("FX64_Optic_Attributes")
                 .get_NameIsUsed("Ray_Data")))
