@@ -122,6 +122,7 @@ namespace ralneDex.Controls.DetectorControls
                 GetOverlayValues(gradientOverlay, ref OverlayValues);
 
                 ///Add Color Map to image
+                coloredImage = null;
                 OverlayColorMap(baseImageData, OverlayValues, ref coloredImage);
 
                 picDisplay.Image = coloredImage;
@@ -209,6 +210,7 @@ namespace ralneDex.Controls.DetectorControls
         private void DrawCrossHairs(Bitmap coloredImage, int X, int Y)
         {
             ///Draw Crosshairs
+            Bitmap oldCrossHairImage = crossHairImage;
             crossHairImage = new Bitmap(coloredImage);
 
             // One loop covers both lines, so it runs to the larger dimension and each branch
@@ -243,15 +245,17 @@ namespace ralneDex.Controls.DetectorControls
 
             if (MaxFlux != 0)
             {
-                // The intensity is treated here as a 0..1 fraction spread between MinFlux and
+                // The intensity is divided by MaxValue to give a 0..1 fraction spread between MinFlux and
                 // MaxFlux, so flux is only shown when MaxFlux is non-zero.
-                intensity = MinFlux + ((MaxFlux - MinFlux) * intensity);
+                intensity = MinFlux + ((MaxFlux - MinFlux) * (MaxValue != 0 ? intensity / MaxValue : 0));
                 string_value = "Flux: " + intensity.ToString();
             }
 
             lblCoords.Text = "Model: X: " + Math.Round(modelCoords[0], 3) + " Y: " + Math.Round(modelCoords[1], 3) + " Z: " + Math.Round(modelCoords[2], 3) + Environment.NewLine + string_value;
 
             picDisplay.Image = crossHairImage;
+            if (oldCrossHairImage != null)
+                oldCrossHairImage.Dispose();
             picDisplay.Invalidate();
         }
 
@@ -315,37 +319,37 @@ namespace ralneDex.Controls.DetectorControls
         {
             // Each graphics object is deleted only if it exists and is then set to null, so a
             // later check of the box builds them again through InitInventorGraphics.
+            if (oLG != null)
+            {
+                oLG.Delete();
+                oLG= null;
+            }
             if (oLN != null)
             {
                 oLN.Visible = false;
                 oLN.Delete();
                 oLN = null;
             }
-            if (oDS != null)
-            {
-                oDS.Delete();
-                oDS = null;
-            }
             if (oCS != null)
             {
                 oCS.Delete();
                 oCS = null;
+            }
+            if (oColS != null)
+            {
+                oColS.Delete();
+                oColS = null;
+            }
+            if (oDS != null)
+            {
+                oDS.Delete();
+                oDS = null;
             }
             PointCoords = null;
             if (oCG != null)
             {
                 oCG.Delete();
                 oCG = null;
-            }
-            if (oLG != null)
-            {
-                oLG.Delete();
-                oLG= null;
-            }
-            if (oColS != null)
-            {
-                oColS.Delete();
-                oColS = null;
             }
             try {
                 FX64_Utility.InvApp.ActiveView.Update();
@@ -398,9 +402,9 @@ namespace ralneDex.Controls.DetectorControls
         private void UpdateSidePanels(ref Bitmap bmpHorizontal, ref Bitmap bmpVertical, ref byte[] lineValuesHorizontal, ref byte[] lineValuesVertical)
         {
             #region Horizontal
-            // The strip bitmaps are created once at the size of the first image and reused after
-            // that, so they are not resized for a later image.
-            if (bmpHorizontal == null)
+            // The strip bitmaps are created at the current image size and made again when a later
+            // image has another size.
+            if (bmpHorizontal == null || bmpHorizontal.Width != imageWidth)
                 bmpHorizontal = new Bitmap(imageWidth, 100);
 
             g = Graphics.FromImage(bmpHorizontal);
@@ -423,7 +427,7 @@ namespace ralneDex.Controls.DetectorControls
             #endregion
 
             #region Vertical
-            if (bmpVertical == null)
+            if (bmpVertical == null || bmpVertical.Height != imageHeight)
                 bmpVertical = new Bitmap(100, imageHeight);
 
             g = Graphics.FromImage(bmpVertical);
