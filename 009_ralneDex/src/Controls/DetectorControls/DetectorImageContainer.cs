@@ -208,7 +208,7 @@ namespace ralneDex.Controls.DetectorControls
                 }
 
                 // Get conversion factor to get the real color values
-                double ColorConversionfactor = 256.0 / MaxPixelValue;
+                double ColorConversionfactor = MaxPixelValue == 0 ? 0 : 256.0 / MaxPixelValue;
 
                 for (int XCoord = 0; XCoord < image.Width; XCoord++)
                 {
@@ -258,6 +258,7 @@ namespace ralneDex.Controls.DetectorControls
         {
             // The crosshair is drawn on a copy, so coloredImage stays unmarked and each cursor
             // move starts again from the clean colour map.
+            Bitmap previousCrossHairImage = crossHairImage;
             crossHairImage = new Bitmap(coloredImage);
 
             //Draw crosshairs
@@ -289,9 +290,10 @@ namespace ralneDex.Controls.DetectorControls
             string strIntensity = "Intensity: " + iValue;
             if (MaxFlux != 0)
             {
-                // When a flux range is set, the intensity is mapped linearly into it. For example,
-                // with MinFlux 2, MaxFlux 10 and an intensity of 0.5, the result is 6.
-                iValue = MinFlux + (MaxFlux - MinFlux) * iValue;
+                // When a flux range is set, the intensity as a fraction of MaxValue is mapped
+                // linearly into it. For example, with MinFlux 2, MaxFlux 10 and half of MaxValue,
+                // the result is 6.
+                iValue = MinFlux + (MaxFlux - MinFlux) * (MaxValue != 0 ? iValue / MaxValue : 0);
                 strIntensity = "Flux: " + iValue;
             }
 
@@ -299,6 +301,7 @@ namespace ralneDex.Controls.DetectorControls
 
 
             picDisplay.Image = crossHairImage;
+            previousCrossHairImage?.Dispose();
             picDisplay.Invalidate();
         }
 
@@ -363,6 +366,12 @@ namespace ralneDex.Controls.DetectorControls
         public void ClearInventorCoords()
         {
             //Clear intenventor coords
+            if (oLG != null)
+            {
+                oLG.Delete();
+                oLG = null;
+            }
+
             if (oLN != null)
             {
                 // The node is hidden before it is deleted. Every reference is nulled so that the
@@ -372,16 +381,22 @@ namespace ralneDex.Controls.DetectorControls
                 oLN = null;
             }
             
-            if (oDS != null)
-            {
-                oDS.Delete();
-                oDS = null;
-            }
-
             if (oCS != null)
             {
                 oCS.Delete();
                 oCS = null;
+            }
+
+            if (oColS != null)
+            {
+                oColS.Delete();
+                oColS = null;
+            }
+
+            if (oDS != null)
+            {
+                oDS.Delete();
+                oDS = null;
             }
 
             PointCoords = null;
@@ -390,18 +405,6 @@ namespace ralneDex.Controls.DetectorControls
             {
                 oCG.Delete();
                 oCG = null;
-            }
-
-            if (oLG != null)
-            {
-                oLG.Delete();
-                oLG = null;
-            }
-
-            if (oColS != null)
-            {
-                oColS.Delete();
-                oColS = null;
             }
 
             try
@@ -446,13 +449,19 @@ namespace ralneDex.Controls.DetectorControls
 
         private void UpdateSidePanels(ref Bitmap bmpHorizontal, ref Bitmap bmpVertical, ref byte[] lineValuesHorizontal, ref byte[] lineValuesVertical)
         {
-            // The profile bitmaps are created once, at the image size current at that moment, and
-            // are then redrawn in place.
-            if (bmpHorizontal == null)
+            // The profile bitmaps are created at the current image size, recreated when that size
+            // changes, and are otherwise redrawn in place.
+            if (bmpHorizontal == null || bmpHorizontal.Width != imageWidth)
+            {
+                bmpHorizontal?.Dispose();
                 bmpHorizontal = new Bitmap(imageWidth, 100);
+            }
 
-            if (bmpVertical == null)
+            if (bmpVertical == null || bmpVertical.Height != imageHeight)
+            {
+                bmpVertical?.Dispose();
                 bmpVertical = new Bitmap(100, imageHeight);
+            }
 
             g = Graphics.FromImage(bmpHorizontal);
 
@@ -484,9 +493,8 @@ namespace ralneDex.Controls.DetectorControls
 
         private void OverlayColorMap(byte[,] baseImageData, Color[] OverlayValues, ref Bitmap coloredImage)
         {
-            // This is allocated only once; later calls repaint the existing bitmap.
-            if (coloredImage == null)
-                coloredImage = new Bitmap(imageWidth, imageHeight);
+            // A new bitmap of the current image size is allocated on each call.
+            coloredImage = new Bitmap(imageWidth, imageHeight);
 
             for (int i = 0; i < imageWidth; i++)
             {
