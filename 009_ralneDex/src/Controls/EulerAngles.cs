@@ -55,7 +55,7 @@ namespace ralneDex.Controls
             {
                 Y1 = -Math.Asin(_matrix.Cell[3, 1]);
                 X1 = Math.Atan2(_matrix.Cell[3, 2] / Math.Cos(Y1), _matrix.Cell[3, 3] / Math.Cos(Y1));
-                Y2 = Math.PI - X1;
+                Y2 = Math.PI - Y1;
                 X2 = Math.Atan2(_matrix.Cell[3, 2] / Math.Cos(Y2), _matrix.Cell[3, 3] / Math.Cos(Y2));
                 Z1 = Math.Atan2(_matrix.Cell[2, 1] / Math.Cos(Y1), _matrix.Cell[1, 1] / Math.Cos(Y1));
                 Z2 = Math.Atan2(_matrix.Cell[2, 1] / Math.Cos(Y2), _matrix.Cell[1, 1] / Math.Cos(Y2));
