@@ -227,6 +227,8 @@ namespace ralneDex.Controls
                 }
                 catch (Exception ex)
                 {
+                    lblSave.Location = new Point(685, 0);
+                    lblStopCamera.Location = new Point(-1000, -1000);
                     TORDARIX_Utility.Log(ex.ToString());
                 }
             }
@@ -375,6 +377,7 @@ namespace ralneDex.Controls
             if (TORDARIX_Utility.LambdaSpectApplication.AssemblyDirty) return false;
             TORDARIX_Utility.Log("bAnimationInvalidated ? " + bAnimationInvalidated);
             if (bAnimationInvalidated) return false;
+            if (bDocumentChanged) return false;
             return true;
         }
 
