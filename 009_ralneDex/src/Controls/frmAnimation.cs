@@ -207,6 +207,8 @@ namespace ralneDex.Controls
             }
             catch (Exception ex)
             {
+                lblSave.Location = new Point((FX64_Controls.FX64_Fonts.Fit(this,685)), 0);
+                lblStopCamera.Location = new Point(-1000, -1000);
                 TORDARIX_Utility.Log(ex.ToString());
             }
           
@@ -470,8 +472,8 @@ namespace ralneDex.Controls
         // Check if existing animation is valid and up-to-date
         private bool GetAnimationUpToDate()
         {
-            // Up to date means a live animation thread, a clean assembly and no settings change
-            // since the thread was built. Any failing check makes PlayAnimation rebuild.
+            // Up to date means a live animation thread, a clean assembly and no settings or
+            // active document change since the thread was built. Any failing check makes PlayAnimation rebuild.
             TORDARIX_Utility.Log("GetAnimationUpToDate()");
 
             TORDARIX_Utility.Log("currentAnimation == null ? " + (currentAnimation == null).ToString());
@@ -487,6 +489,9 @@ namespace ralneDex.Controls
 
             TORDARIX_Utility.Log("bAnimationInvalidated ? " + bAnimationInvalidated.ToString());
             if (bAnimationInvalidated)
+                return false;
+
+            if (bDocumentChanged)
                 return false;
 
             return true;
@@ -559,9 +564,9 @@ namespace ralneDex.Controls
                     TORDARIX_Utility.LogException( ex,"Abort", "frmAnimation.cs", 470);
                 }
             
-                // Messages are pumped while waiting, for at most 200 cycles. The bound counts pump
-                // iterations, not time. The reference is dropped below whether or not the thread
-                // has ended.
+                // Messages are pumped while waiting, quickly for the first 200 cycles and then with
+                // a short join per cycle until the thread has ended. The reference is dropped below
+                // only after that.
                 if (currentAnimation != null && currentAnimation.IsAlive)
                 {
                     TORDARIX_Utility.Log("Waiting for animation thread to stop");
@@ -572,6 +577,12 @@ namespace ralneDex.Controls
                     while (currentAnimation.IsAlive && waitCount < maxWaitCycles)
                     {
                         System.Windows.Forms.Application.DoEvents();
+                        waitCount++;
+                    }
+                    while (currentAnimation.IsAlive)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        currentAnimation.Join(1);
                         waitCount++;
                     }
                     
