@@ -29,6 +29,7 @@ public partial class frmContentCenter : FX64_WindowsForm, FX64_ILocalizable, FX6
         // data included, can be undone in one step.
         Inventor.Transaction ASMOccAdd = FX64_Utility.InvApp.TransactionManager.StartTransaction(FX64_Utility.InvApp.ActiveDocument, "LS Insert Occurrence");
 		FX64_Utility.Log("TemplateFolder: " + FX64_Utility.TemplateFolder);
+		bool transactionClosed = false;
 		try
 		{      
             // If the active document is not an assembly, asmDoc is null and the FullFileName
@@ -697,13 +698,20 @@ public partial class frmContentCenter : FX64_WindowsForm, FX64_ILocalizable, FX6
             // Ending the transaction commits everything since StartTransaction as one undo step
             // named "LS Insert Occurrence", including the browser data saved above.
             ASMOccAdd.End();
+            transactionClosed = true;
 		}
 		catch (Exception exception4)
 		{
 			FX64_Utility.Log("Exception in Insert Occurrence - Transaction aborted: " + exception4);
 			// Any exception that reaches here rolls back every change made inside the transaction,
 			// so a half-built occurrence does not stay in the assembly.
+			transactionClosed = true;
 			ASMOccAdd.Abort();
+		}
+		finally
+		{
+			if (!transactionClosed)
+				ASMOccAdd.Abort();
 		}
 		#endregion Transaction
 	}
