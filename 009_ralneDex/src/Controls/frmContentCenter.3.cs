@@ -401,8 +401,15 @@ namespace ralneDex.Controls
 			{
 				// Prevents text changes made during Transform from starting another transform.
 				bSettingValues = true;
-				Transform(sender as TextBox);
-				bSettingValues = false;
+				try
+				{
+					Transform(sender as TextBox);
+				}
+				finally
+				{
+					bSettingValues = false;
+					FX64_Utility.IgnoreSelectSetEvents = false;
+				}
 			}
 		}
 	}
