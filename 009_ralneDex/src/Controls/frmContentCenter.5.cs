@@ -425,7 +425,12 @@ namespace ralneDex.Controls
             {
                 // Absorption is whatever reflection and transmission leave of 100 percent. For
                 // example, R=30 and T=60 give 40.
-                double absorption = 100 - (Convert.ToDouble(txtReflection.Text) + Convert.ToDouble(txtTransmission.Text));
+                double reflection, transmission;
+                if (!double.TryParse(txtReflection.Text, out reflection) || !double.TryParse(txtTransmission.Text, out transmission))
+                {
+                    return;
+                }
+                double absorption = 100 - (reflection + transmission);
                 // A sum outside 0..100 marks all three fields red and puts "?" into absorption.
                 if (absorption >= 0 && absorption <= 100)
                 {
@@ -492,7 +497,12 @@ namespace ralneDex.Controls
                 {
                     // A simple coating is built from reflection and absorption. Transmission is
                     // not passed and follows from the other two.
-                    coating = new FX64_Coating(Convert.ToDouble(txtReflection.Text), Convert.ToDouble(this.txtAbsorption.Text));
+                    double reflection, absorption;
+                    if (!double.TryParse(txtReflection.Text, out reflection) || !double.TryParse(this.txtAbsorption.Text, out absorption))
+                    {
+                        return;
+                    }
+                    coating = new FX64_Coating(reflection, absorption);
                 }
 
                 foreach (FaceProxy face in allFaces)
