@@ -538,6 +538,8 @@ namespace ralneDex.Controls
 
             #endregion
 
+            bool transactionClosed = false;
+
             try
             {
                 Inventor.AssemblyDocument oAsmDoc = (AssemblyDocument)FX64_Utility.InvApp.ActiveDocument;
@@ -1137,10 +1139,17 @@ namespace ralneDex.Controls
                 // The transaction is committed only after creation and browser handling have both
                 // finished.
                 myTransaction.End();
+                transactionClosed = true;
             }
             catch
             {
+                transactionClosed = true;
                 myTransaction.Abort();
+            }
+            finally
+            {
+                if (!transactionClosed)
+                    myTransaction.Abort();
             }
         }
 
@@ -1180,6 +1189,7 @@ namespace ralneDex.Controls
             }
             catch
             {
+                FX64_Utility.IgnoreSelectSetEvents = false;
             }
         }
 
@@ -1649,9 +1659,15 @@ namespace ralneDex.Controls
                 {
                     bSettingValues = true;
 
-                    Transform(sender as TextBox);
-
-                    bSettingValues = false;
+                    try
+                    {
+                        Transform(sender as TextBox);
+                    }
+                    finally
+                    {
+                        bSettingValues = false;
+                        FX64_Utility.IgnoreSelectSetEvents = false;
+                    }
                 }
             }
         }
@@ -2576,7 +2592,10 @@ namespace ralneDex.Controls
             {
                 // Absorption is what remains of 100 %. For example, R 1.5 and T 98.5 give A 0. R
                 // 10 and T 95 give -5, which marks all three boxes red and shows "?".
-                double result = 100 - (Convert.ToDouble(txtReflection.Text) + Convert.ToDouble(txtTransmission.Text));
+                double reflection, transmission;
+                if (!double.TryParse(txtReflection.Text, out reflection) || !double.TryParse(txtTransmission.Text, out transmission))
+                    return;
+                double result = 100 - (reflection + transmission);
 
                 if (result >= 0 && result <= 100)
                 {
@@ -2642,6 +2661,8 @@ namespace ralneDex.Controls
                 {
                     // The simple coating is rebuilt from the box texts on every change and written
                     // to every face.
+                    if (txtAbsorption.Text == "?")
+                        return;
                     coating = new FX64_Coating(double.Parse(txtReflection.Text), double.Parse(txtAbsorption.Text));
                 }
 
