@@ -541,6 +541,10 @@ namespace ralneDex.Controls
 					{
 						_selectedSpectrum = cmbSelectedSpectrum.Items.OfType<OpticData.FX64_Spectrum>()
 							.FirstOrDefault(s => s.Name == value.Name);
+						if (_selectedSpectrum != null)
+						{
+							cmbSelectedSpectrum.SelectedItem = _selectedSpectrum;
+						}
 					}
 				}
 				catch (Exception exp)
