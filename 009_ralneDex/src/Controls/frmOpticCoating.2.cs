@@ -37,7 +37,9 @@ namespace ralneDex.Controls
             DisplayDataInControl(Data);
             // Called once by hand because the radio buttons may not raise CheckedChanged during
             // load; it sets panel enablement and draws the first chart.
+            bInitializingValues = true;
             radCoating_CheckedChanged(null, null);
+            bInitializingValues = false;
         }
 
         private void DisplayDataInControl(object argData)
@@ -199,6 +201,7 @@ namespace ralneDex.Controls
                         catch
                         {
                             trans.Abort();
+                            trans = null;
                             FX64_Utility.Log("Exception in FX64_OpticCoatingControl > saveCoatingToObject > dlgCoating = new iLLumina.Dialogs.frmCoatingCreator");
                         }
                     }
@@ -206,7 +209,8 @@ namespace ralneDex.Controls
             }
             catch
             {
-                trans.Abort();
+                trans?.Abort();
+                trans = null;
                 FX64_Utility.Log("Exception in FX64_OpticCoatingControl > saveCoatingToObject");
             }
 
@@ -215,7 +219,7 @@ namespace ralneDex.Controls
             settings.Settings.lastUsedCoating = tempLastUsedCoating;
             settings.Save();
 
-            trans.End();
+            trans?.End();
 
             // reselect face/edge if empty
             if (FX64_Utility.InvApp != null)
@@ -340,7 +344,7 @@ namespace ralneDex.Controls
                 return;
             }
 
-            if ((sender as FX64_NumericBox).ValidNumber)
+            if ((sender as FX64_NumericBox).ValidNumber && txtReflection.ValidNumber && txtTransmission.ValidNumber)
             {
                 // Absorption is always derived as 100 − (R + T). For example, R 1.5 and T 90 give
                 // A 8.5. Sums above 100 or below 0 mark all three fields red and write nothing.
@@ -402,6 +406,12 @@ namespace ralneDex.Controls
             if (radSimpleCoating.Checked)
             {
                 CoatingItems = new List<FX64_CoatingItem>();
+
+                double absorptionValue;
+                if (!double.TryParse(txtAbsorption.Text, out absorptionValue))
+                {
+                    return;
+                }
 
                 // A simple coating is drawn as a flat line with the same values at 380 and 780 nm.
                 CoatingItems.Add(new FX64_CoatingItem(380.0, Convert.ToDouble(txtReflection.Text), Convert.ToDouble(txtAbsorption.Text)));
