@@ -223,6 +223,7 @@ namespace ralneDex.Controls
                         {
                             FX64_Utility.LogException(exCoating);
                             xferKey.Abort();
+                            xferKey = null;
                             FX64_Utility.Log("Exception in FX64_OpticCoatingControl > saveCoatingToObject > dlgCoating = new ralneDex.Dialogs.frmCoatingCreator");
                         }
                     }
@@ -231,7 +232,8 @@ namespace ralneDex.Controls
             catch (System.Exception ex)
             {
                 FX64_Utility.LogException(ex);
-                xferKey.Abort();
+                xferKey?.Abort();
+                xferKey = null;
                 FX64_Utility.Log("Exception in FX64_OpticCoatingControl > saveCoatingToObject");
             }
 
@@ -239,7 +241,7 @@ namespace ralneDex.Controls
             settings.Settings.lastUsedCoating = lastUsedCoating;
             settings.Save();
             // transaction beenden und
-            xferKey.End();
+            xferKey?.End();
 
             // Position restore
             if (FX64_Utility.InvApp != null)
@@ -382,8 +384,8 @@ namespace ralneDex.Controls
             if (bInitializingValues)
                 return;
 
-            // Reacts only while the changed box holds a valid number.
-            if ((sender as FX64_NumericBox).ValidNumber)
+            // Reacts only while the changed box, reflection and transmission hold valid numbers.
+            if ((sender as FX64_NumericBox).ValidNumber && txtReflection.ValidNumber && txtTransmission.ValidNumber)
             {
                 // Absorption is what R and T leave of 100 %. For example, R 1.5 and T 98.5 give 0,
                 // while R 60 and T 50 give -10, which is shown as "?" in red and not saved.
@@ -437,6 +439,8 @@ namespace ralneDex.Controls
 
             if (radSimpleCoating.Checked)
             {
+                if (!double.TryParse(txtAbsorption.Text, out _))
+                    return;
                 _data = new List<OpticData.FX64_CoatingItem>();
                 // A simple coating is drawn as two points at 380 and 780 nm with equal values,
                 // which gives a flat line across the visible range.
