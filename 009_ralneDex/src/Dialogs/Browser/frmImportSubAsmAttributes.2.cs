@@ -133,14 +133,15 @@ namespace ralneDex.Dialogs.Browser
                         {
                             ComponentOccurrence componentOcc = proxyObject as ComponentOccurrence;
                             ComponentOccurrence target = null;
-                            // Only direct sub-occurrences are searched. The first one sharing the
-                            // source's definition is used, so identical siblings after it get
-                            // nothing, and a source without a match is skipped.
+                            // Only direct sub-occurrences are searched. The one whose native
+                            // occurrence is the source is used, and a source without a match is
+                            // skipped.
                             foreach (ComponentOccurrence subOccTarget in selected.SubOccurrences)
                             {
                                 try
                                 {
-                                    if (subOccTarget.Definition.Equals(componentOcc.Definition))
+                                    if (subOccTarget is ComponentOccurrenceProxy
+                                        && (subOccTarget as ComponentOccurrenceProxy).NativeObject.Equals(componentOcc))
                                     {
                                         target = subOccTarget;
                                         break;
@@ -191,15 +192,15 @@ namespace ralneDex.Dialogs.Browser
                         {
                             FaceProxy face = proxyObject as FaceProxy;
                             // The face's grandparent is taken as its occurrence. If it is not one,
-                            // componentOcc is null, the comparison below throws inside the try,
-                            // and no target is found.
+                            // componentOcc is null and no target is found.
                             ComponentOccurrence componentOcc = face.Parent.Parent as ComponentOccurrence;
                             ComponentOccurrence target = null;
                             foreach (ComponentOccurrence subOccTarget in selected.SubOccurrences)
                             {
                                 try
                                 {
-                                    if (subOccTarget.Definition.Equals(componentOcc.Definition))
+                                    if (subOccTarget is ComponentOccurrenceProxy
+                                        && (subOccTarget as ComponentOccurrenceProxy).NativeObject.Equals(componentOcc))
                                     {
                                         target = subOccTarget;
                                         break;
