@@ -128,7 +128,7 @@ public class frmImportSubAsmAttributes : FX64_Controls.FX64_WindowsForm, FX64_IL
                 {
                     // Source occurrences come from the sub-assembly's own document. Targets are
                     // found among the selected occurrence's direct sub occurrences by equal
-                    // Definition.
+                    // Definition and Name.
                     if (attributeObject is Inventor.ComponentOccurrence sourceCompOcc)
                     {
                         // this attribute set is on a part or sub assembly occurrence
@@ -139,12 +139,11 @@ public class frmImportSubAsmAttributes : FX64_Controls.FX64_WindowsForm, FX64_IL
                             try
                             {
                                 // definitions are equal if they reference the same physical document
-                                if ((superOccs.Definition).Equals(sourceCompOcc.Definition))
+                                if ((superOccs.Definition).Equals(sourceCompOcc.Definition) && superOccs.Name == sourceCompOcc.Name)
                                 {
                                     // definitions are the same
                                     destCompOcc = superOccs as Inventor.ComponentOccurrence;
-                                    // Only the first occurrence with that definition is used.
-                                    // Further instances of the same part get nothing.
+                                    // The occurrence with that definition and name is used.
                                     break;
                                 }
                             }
@@ -219,7 +218,7 @@ public class frmImportSubAsmAttributes : FX64_Controls.FX64_WindowsForm, FX64_IL
                                 try
                                 {
                                     // definitions are equal if they reference the same physical document
-                                    if ((superOccs.Definition).Equals(sourceCompOcc.Definition))
+                                    if ((superOccs.Definition).Equals(sourceCompOcc.Definition) && superOccs.Name == sourceCompOcc.Name)
                                     {
                                         // definitions are the same
                                         destCompOcc = superOccs;
