@@ -1101,7 +1101,8 @@ namespace ralneDex.Dialogs
 		{
 			// Switches between a height of 100 and the full view height, depending on whether the
 			// captured height still equals the current view height.
-			this.Height = (iCurrentHeight == InvApp.ActiveView.Height ? 100 : InvApp.ActiveView.Height);
+			iCurrentHeight = (iCurrentHeight == InvApp.ActiveView.Height ? 100 : InvApp.ActiveView.Height);
+			this.Height = iCurrentHeight;
 		}
 		private void tordaRix_ButtonMiddle1_Click(object sender, EventArgs e)
 		{
