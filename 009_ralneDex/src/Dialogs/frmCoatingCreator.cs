@@ -702,7 +702,7 @@ namespace ralneDex.Dialogs
 
                 foreach (string line in cb.Split(
                              new string[] { "\r\n" },
-                             1000,
+                             int.MaxValue,
                              StringSplitOptions.RemoveEmptyEntries))
                 {
                     splits = line.Split(new string[] { "\t", " ", ";" }, StringSplitOptions.RemoveEmptyEntries);
