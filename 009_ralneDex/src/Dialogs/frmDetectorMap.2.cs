@@ -269,7 +269,10 @@ namespace ralneDex.Dialogs
                 {
                     // Each point adds its byte intensity into one cell per pixel; a cell that sums
                     // above 255 means overlapping hits would saturate, so the code rescales below.
-                    heatMap[(int)point.X + this.ictDetectorImage.ImageContainerWidth * (int)point.Y] += point.Intensity;
+                    // A hit on the face's maximum edge maps to the last pixel of that row or column.
+                    int cellX = Math.Min((int)point.X, this.ictDetectorImage.ImageContainerWidth - 1);
+                    int cellY = Math.Min((int)point.Y, this.ictDetectorImage.ImageContainerHeight - 1);
+                    heatMap[cellX + this.ictDetectorImage.ImageContainerWidth * cellY] += point.Intensity;
                 }
                 if (heatMap.Max() > byte.MaxValue)
                 {
