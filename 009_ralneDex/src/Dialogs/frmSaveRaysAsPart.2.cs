@@ -149,9 +149,12 @@ namespace ralneDex.Dialogs
                             try
                             {
                                 myNewCompOcc.Delete();
-                                System.IO.File.Delete(myDoc.FullFileName);
+                                string createdFile = myDoc.FullFileName;
+                                myDoc.Close(true);
+                                System.IO.File.Delete(createdFile);
                             }
                             catch { }
+                            t.Abort();
                             return;
                         }
 
@@ -221,6 +224,8 @@ namespace ralneDex.Dialogs
 
                     // Any body still open for this colour becomes a base feature. If no sub-ray
                     // matched this colour, OnBodyDef is null at this point.
+                    if (OnBodyDef != null)
+                    {
                     var entityCollection = FX64_Utility.InvApp.TransientObjects.CreateObjectCollection(Missing.Value);
                     entityCollection.Add(OnBodyDef);
 
@@ -231,6 +236,7 @@ namespace ralneDex.Dialogs
                     var ÜberFeature = (myNewCompOcc.Definition as PartComponentDefinition).Features.NonParametricBaseFeatures.AddByDefinition(nonParametricBaseFeatureDefinition);
                     if (ÜberFeature.Appearance.DisplayName != colorAsset.DisplayName)
                         ÜberFeature.Appearance = colorAsset;
+                    }
 
                     // The body is reset so the next colour starts a fresh solid.
                     OnBodyDef = null;
