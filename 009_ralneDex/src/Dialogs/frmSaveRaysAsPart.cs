@@ -145,9 +145,10 @@ public class frmSaveRaysAsPart : FX64_Controls.FX64_WindowsForm, FX64_IFormWithS
 						// occurrence and the saved part file are then removed.
 						if (killerProcess == null || killerProcess.HasExited)
 						{
-							try { invNewOccurrence.Delete(); System.IO.File.Delete(invNewPartDocument.FullFileName); }
+							try { invNewOccurrence.Delete(); invNewPartDocument.Close(true); System.IO.File.Delete(argFullFileName); }
 							catch (Exception knownEx) { FX64_Utility.LogException(knownEx); }
 
+							invTransaction.Abort();
 							return;
 						}
 
@@ -209,6 +210,8 @@ public class frmSaveRaysAsPart : FX64_Controls.FX64_WindowsForm, FX64_IFormWithS
 
 					// The rest of this colour's body becomes one feature. The reset below makes
 					// the next colour start empty.
+					if (combinedSurfaceBody != null)
+					{
 					Inventor.ObjectCollection invObjColl = FX64_Utility.InvApp.TransientObjects.CreateObjectCollection();
 					invObjColl.Add(combinedSurfaceBody);
 					Inventor.NonParametricBaseFeatureDefinition invNonParaFeatureDef = (invNewOccurrence.Definition as Inventor.PartComponentDefinition).Features.NonParametricBaseFeatures.CreateDefinition();
@@ -218,6 +221,7 @@ public class frmSaveRaysAsPart : FX64_Controls.FX64_WindowsForm, FX64_IFormWithS
 					Inventor.NonParametricBaseFeature invNonParaFeature = (invNewOccurrence.Definition as Inventor.PartComponentDefinition).Features.NonParametricBaseFeatures.AddByDefinition(invNonParaFeatureDef);
 					if (invNonParaFeature.Appearance.DisplayName != newAsset.DisplayName)
 						invNonParaFeature.Appearance = newAsset;
+					}
 					combinedSurfaceBody = null;
 
 				}
