@@ -118,10 +118,18 @@ namespace ralneDex.Dialogs
                 // txtDigits is the number of decimal places both areas are rounded to before they
                 // are compared. With 3, the areas 12.34567 and 12.3462 both become 12.346 and
                 // count as equal.
-                int round = Convert.ToInt32(txtDigits.Text);
+                if (!int.TryParse(txtDigits.Text, out int round) || round < 0 || round > 15)
+                {
+                    MessageBox.Show(lblDigits.Text + ": " + txtDigits.Text);
+                    return;
+                }
                 // This limit is in degrees. AngleTo returns radians, so the result is converted
                 // before the comparison.
-                double maxdegDiff = Convert.ToDouble(txtAngle.Text);
+                if (!double.TryParse(txtAngle.Text, out double maxdegDiff))
+                {
+                    MessageBox.Show(lblAngle.Text + " " + txtAngle.Text);
+                    return;
+                }
                 double[] normal = new double[3];
 
                 foreach (ComponentOccurrence Occ in asmDef.Occurrences)
@@ -177,6 +185,7 @@ namespace ralneDex.Dialogs
         {
             FaceProxy.PointOnFace.GetPointData(ref point);
             FaceProxy.Evaluator.GetParamAtPoint(ref point, ref parameters, ref MaxDeviation, ref parameters, ref sn);
+            normal = new double[3];
             FaceProxy.Evaluator.GetNormal(ref parameters, ref normal);
 
             return normal;
