@@ -146,10 +146,13 @@ public class frmSearchResults : FX64_WindowsForm, FX64_IFormWithSettings, FX64_I
 		}
 		if (chkGeometry.Checked)
 		{
-			// The text must parse as an integer from 0 to 15; Convert and Math.Round throw
-			// otherwise.
-			int num = Convert.ToInt32(((Control)txtDigits).Text);
-			double num2 = Convert.ToDouble(((Control)txtAngle).Text);
+			// The digits must be an integer from 0 to 15 and the angle a number; other input
+			// is reported and the search stops.
+			if (!int.TryParse(((Control)txtDigits).Text, out var num) || num < 0 || num > 15 || !double.TryParse(((Control)txtAngle).Text, out var num2))
+			{
+				MessageBox.Show("Invalid input: digits must be a whole number from 0 to 15 and the angle must be a number.");
+				return;
+			}
 			double[] normal = new double[3];
 			foreach (object occurrence in componentDefinition.Occurrences)
 			{
