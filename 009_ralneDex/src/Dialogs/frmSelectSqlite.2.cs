@@ -67,6 +67,7 @@ namespace ralneDex.Dialogs
             if (files == null || files.Length == 0)
             {
                 cmdOK.Enabled = false;
+                this.lvwResults.Items.Clear();
                 this.lvwResults.Items.Add("No stored ray databases found in the active Inventor Project!");
             }
             else
@@ -97,6 +98,7 @@ namespace ralneDex.Dialogs
                 this.lvwResults.Items.Clear();
                 this.lvwResults.Items.AddRange(items);
                 this.lvwResults.EndUpdate();
+                cmdOK.Enabled = true;
             }
         }
 
