@@ -60,6 +60,7 @@ namespace ralneDex.Dialogs
             if(files == null || files.Length == 0)
             {
                 cmdOK.Enabled = false;
+                lvwResults.Items.Clear();
                 lvwResults.Items.Add("No stored ray databases found in the active Inventor Project!");
                 return;
             }
@@ -83,6 +84,7 @@ namespace ralneDex.Dialogs
             lvwResults.Items.Clear();
             lvwResults.Items.AddRange(items);
             lvwResults.EndUpdate(); 
+            cmdOK.Enabled = true;
         }
 
         /// <summary>
