@@ -339,7 +339,7 @@ namespace ralneDex
             {
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
-                    om(sender as Control);
+                    om?.Invoke(sender as Control);
                 }
             }
         } //FX64_UserControlMouseUp
@@ -632,8 +632,7 @@ namespace ralneDex
                     objects.Add(sketch.SketchSplines.Add(upperPath, SplineFitMethodEnum.kSmoothSplineFit));
                 else
                 {
-                    undoPoint.Abort();
-                    return;
+                    throw new InvalidOperationException("Upper lens profile could not be created.");
                 }
 
                 if (lowerPath != null)
@@ -645,8 +644,7 @@ namespace ralneDex
                 }
                 else
                 {
-                    undoPoint.Abort();
-                    return;
+                    throw new InvalidOperationException("Lower lens profile could not be created.");
                 }
 
                 // This joins the first points of both paths, which lie on the axis at y = 0; added
@@ -662,6 +660,7 @@ namespace ralneDex
             catch
             {
                 undoPoint.Abort();
+                throw;
             }
         } //CreateBiconvexAsphere
 
@@ -750,7 +749,7 @@ namespace ralneDex
                 lowerAspherePath.Add(sketch.SketchPoints.Add(mSketch, false));
 
                 x = 0;
-                for (int i = 0; i < pathRes; i++)
+                for (int i = 0; i < t2.Count; i++)
                 {
                     x = x + rUnit;
 
