@@ -497,8 +497,7 @@ namespace ralneDex
                     coll.Add(sketch.SketchSplines.Add(upperPath, Inventor.SplineFitMethodEnum.kSmoothSplineFit));
                 else
                 {
-                    transaction.Abort();
-                    return;
+                    throw new InvalidOperationException("Upper lens profile could not be created.");
                 }
 
                 if (lowerPath != null)
@@ -511,8 +510,7 @@ namespace ralneDex
                 }
                 else
                 {
-                    transaction.Abort();
-                    return;
+                    throw new InvalidOperationException("Lower lens profile could not be created.");
                 }
 
                 // Axis line on y = 0 from the lower apex to the upper apex. It must stay the last
@@ -531,6 +529,7 @@ namespace ralneDex
             {
                 FX64_Utility.LogException(ex);
                 transaction.Abort();
+                throw;
             }
         }
 
@@ -618,7 +617,7 @@ namespace ralneDex
                 // one.
                 yRad = 0.0;
 
-                for (int i = 0; i < sampleRadiusCount; i++)
+                for (int i = 0; i < zHgtLower.Count; i++)
                 {
                     yRad += yRadStep;
 
