@@ -255,7 +255,7 @@ namespace ralneDex
             {
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
-                    ParamsChangedEventHandler.Invoke(sender as Control);                  
+                    ParamsChangedEventHandler?.Invoke(sender as Control);                  
                 } 
             }
 
@@ -457,8 +457,7 @@ namespace ralneDex
                 }
                 else
                 {
-                    creation.Abort();
-                    return;
+                    throw new InvalidOperationException("Lens profile could not be created.");
                 }
 
                 // Create a point for the other end of the line.
@@ -484,6 +483,7 @@ namespace ralneDex
             {
                 FX64_Utility.LogException(e);
                 creation.Abort();
+                throw;
             }
         }
 
