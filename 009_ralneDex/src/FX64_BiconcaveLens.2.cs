@@ -360,7 +360,7 @@ namespace ralneDex
             // the box accepts it.
             if (currentVal != (sender as FX64_NumericBox).Value)
             {
-                if ((sender as FX64_NumericBox).validateNumericInput())
+                if ((sender as FX64_NumericBox).validateNumericInput() && ParamsChangedEventHandler != null)
                 {
                     ParamsChangedEventHandler(sender as Control);
                 }
