@@ -321,10 +321,10 @@ namespace ralneDex
 		private void FX64_UserControlMouseUp(object sender, MouseEventArgs args)
 		{
 			// Listeners are notified only if the value moved and the box accepts its input. This
-			// path calls the delegate without a guard.
+			// path calls the delegate only when a listener has subscribed.
 			if (currentVal != (sender as FX64_Controls.FX64_NumericBox).Value && (sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
 			{
-				_paramsChanged(sender as Control);
+				_paramsChanged?.Invoke(sender as Control);
 			}
 		}
 
