@@ -320,7 +320,7 @@ namespace ralneDex
             // accepts it.
             if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                this.ParamsChangedEventHandler(sender as Control);
+                if (this.ParamsChangedEventHandler != null) this.ParamsChangedEventHandler(sender as Control);
             }
         }
 
