@@ -274,7 +274,7 @@ namespace ralneDex
             {
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
-                    this.pc(sender as Control);
+                    this.pc?.Invoke(sender as Control);
                 }
             }
         }
