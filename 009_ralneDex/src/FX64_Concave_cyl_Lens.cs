@@ -195,11 +195,12 @@ namespace ralneDex
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public List<FX64_Parameter> ControlParameters
         {
-            // Copies the current distance, diameter and radius box values into the model before
-            // returning. The caller gets the list instance itself.
+            // Copies the current distance, diameter, radius and width box values into the model
+            // before returning. The caller gets the list instance itself.
             get
             {
                 _modelDistance.Value = txtDistance.Value;
+                _modelWidth.Value = txtWidth.Value;
                 _modelDiameter.Value = txtDiameter.Value;
                 _modelRadius1.Value = txtRadius1.Value;
 
@@ -283,7 +284,7 @@ namespace ralneDex
             // not update the model.
             if (currentVal != (sender as FX64_Controls.FX64_NumericBox).Value && (sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
             {
-                ParamsChangedEventHandler(sender as Control);
+                ParamsChangedEventHandler?.Invoke(sender as Control);
             }
         }
         #endregion
