@@ -43,8 +43,9 @@ namespace ralneDex {
             string path = FilePath(asmDoc);
             if (path != null && System.IO.File.Exists(path)) {
                 try {
-                    // A file that fails to parse or is not a JSON object yields a fresh empty
-                    // root, and the next Save writes that root over the file.
+                    // A file that is not a JSON object yields a fresh empty root, and the next
+                    // Save writes that root over the file. A file that cannot be read or parsed
+                    // makes Load throw, so the stored file is kept.
                     var root = JsonNode.Parse(System.IO.File.ReadAllText(path, System.Text.Encoding.UTF8)) as JsonObject;
                     if (root != null) {
                         // Guarantees the array, so callers can cast root["configurations"]
@@ -54,6 +55,7 @@ namespace ralneDex {
                     }
                 } catch (Exception ex) {
                     FX64_Utility.Log("FX64_Configurations.Load: " + ex.Message);
+                    throw;
                 }
             }
             return new JsonObject {
@@ -308,8 +310,9 @@ namespace ralneDex {
                 throw new InvalidOperationException("no simulation results found - run a simulation first");
 
             string dst = ResultFolder(asmDoc, (string)cfg["id"]);
-            // Existing stored results are removed before the new ones are collected.
-            if (System.IO.Directory.Exists(dst)) System.IO.Directory.Delete(dst, true);
+            // New results are collected in a staging folder and replace the stored ones only when complete.
+            string stage = dst + ".tmp";
+            if (System.IO.Directory.Exists(stage)) System.IO.Directory.Delete(stage, true);
 
             var detectors = new JsonArray();
             foreach (string partDir in System.IO.Directory.GetDirectories(detRoot)) {
@@ -331,7 +334,7 @@ namespace ralneDex {
                 if (latest == null) continue;
                 // The copy keeps the part\backend\timestamp layout, and the JSON records the same
                 // three names, so ShowResult can rebuild the path.
-                CopyDirectory(latest, System.IO.Path.Combine(dst, part, backend, System.IO.Path.GetFileName(latest)));
+                CopyDirectory(latest, System.IO.Path.Combine(stage, part, backend, System.IO.Path.GetFileName(latest)));
                 detectors.Add(new JsonObject { ["part"] = part, ["backend"] = backend, ["timestamp"] = System.IO.Path.GetFileName(latest) });
             }
             // With no detector result at all the call fails.
@@ -356,10 +359,12 @@ namespace ralneDex {
                 if (latestRay == null)
                     warnings.Add("no rays.sqlite found (simulate with the option 'Save Rays')");
                 else {
-                    CopyDirectory(latestRay, System.IO.Path.Combine(dst, "RayData", System.IO.Path.GetFileName(latestRay)));
+                    CopyDirectory(latestRay, System.IO.Path.Combine(stage, "RayData", System.IO.Path.GetFileName(latestRay)));
                     result["rays"] = new JsonObject { ["timestamp"] = System.IO.Path.GetFileName(latestRay) };
                 }
             }
+            if (System.IO.Directory.Exists(dst)) System.IO.Directory.Delete(dst, true);
+            System.IO.Directory.Move(stage, dst);
             return result;
         }
 
