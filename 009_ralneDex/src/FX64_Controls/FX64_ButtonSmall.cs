@@ -216,6 +216,8 @@ namespace ralneDex.FX64_Controls
             }
             catch (Exception ex)
             {
+                if (SuppressInventorSelectSetChanges)
+                    FX64_Utility.IgnoreSelectSetEvents = false;
                 FX64_Utility.LogException(ex);
                 MessageBox.Show(ex.ToString());
                 base.OnClick(e);
@@ -235,21 +237,21 @@ namespace ralneDex.FX64_Controls
                 {
                     this.ForeColor = System.Drawing.SystemColors.ControlDark;
                     this.BackColor = FX64_Utility.DarkBackground;
-                    normal = StandardImage_Dark;
-                    hover = HoverImage_Dark;
+                    normal = StandardImage_Dark ?? normal;
+                    hover = HoverImage_Dark ?? hover;
                 }
                 else
                 {
                     // Style 0 takes the dark artwork and any other value the light artwork.
                     if ((int)FX64_Utility.BackColorStyle == 0)
                     {
-                        normal = StandardImage_Dark;
-                        hover = HoverImage_Dark;
+                        normal = StandardImage_Dark ?? normal;
+                        hover = HoverImage_Dark ?? hover;
                     }
                     else
                     {
-                        normal = StandardImage_Light;
-                        hover = HoverImage_Light;
+                        normal = StandardImage_Light ?? normal;
+                        hover = HoverImage_Light ?? hover;
                     }
                 }
 
@@ -275,8 +277,8 @@ namespace ralneDex.FX64_Controls
             ForeColor = transparent ? SystemColors.ControlDark : Fore;
             if (transparent) BackColor = Back;
             bool dark = transparent || Style == FX64_LambdaSpectApplication.eBackColorStyle.DarkBackColor;
-            normal = dark ? StandardImage_Dark : StandardImage_Light;
-            hover = dark ? HoverImage_Dark : HoverImage_Light;
+            normal = (dark ? StandardImage_Dark : StandardImage_Light) ?? normal;
+            hover = (dark ? HoverImage_Dark : HoverImage_Light) ?? hover;
             foreColor = ForeColor;
             Selected = _selected;
             Invalidate();
