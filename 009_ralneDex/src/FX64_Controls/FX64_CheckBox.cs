@@ -22,25 +22,30 @@ namespace ralneDex.FX64_Controls
             // guarded handler keeps that handler's setting.
             bool previousIgnoreSelectSetEvents = FX64_Utility.IgnoreSelectSetEvents;
             FX64_Utility.IgnoreSelectSetEvents = true;
-            selectedComponent = null;
-            if (FX64_Utility.InvApp != null && FX64_Utility.InvApp.ActiveDocument != null && ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Count > 0)
-                selectedComponent = ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet[1];
-
-            base.OnCheckedChanged(e);
-
-            if (FX64_Utility.InvApp != null && FX64_Utility.InvApp.ActiveDocument != null && ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Count == 0 && selectedComponent != null)
+            try
             {
-                try
+                selectedComponent = null;
+                if (FX64_Utility.InvApp != null && FX64_Utility.InvApp.ActiveDocument != null && ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Count > 0)
+                    selectedComponent = ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet[1];
+
+                base.OnCheckedChanged(e);
+
+                if (FX64_Utility.InvApp != null && FX64_Utility.InvApp.ActiveDocument != null && ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Count == 0 && selectedComponent != null)
                 {
-                    ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Select(selectedComponent);
-                }
-                catch(Exception ex)
-                {
-                    FX64_Utility.LogException(ex);
+                    try
+                    {
+                        ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Select(selectedComponent);
+                    }
+                    catch(Exception ex)
+                    {
+                        FX64_Utility.LogException(ex);
+                    }
                 }
             }
-
-            FX64_Utility.IgnoreSelectSetEvents = previousIgnoreSelectSetEvents;
+            finally
+            {
+                FX64_Utility.IgnoreSelectSetEvents = previousIgnoreSelectSetEvents;
+            }
         }
 
         public FX64_CheckBox()
