@@ -61,6 +61,8 @@ namespace ralneDex.FX64_Controls
         {
             bool bIgnoreSelectSetEvents = FX64_Utility.IgnoreSelectSetEvents;
             FX64_Utility.IgnoreSelectSetEvents = true;
+            try
+            {
 
             selectedComponent = null;
             if (!(FX64_Utility.InvApp == null))
@@ -94,7 +96,11 @@ namespace ralneDex.FX64_Controls
             }
 
 
-            FX64_Utility.IgnoreSelectSetEvents = bIgnoreSelectSetEvents;
+            }
+            finally
+            {
+                FX64_Utility.IgnoreSelectSetEvents = bIgnoreSelectSetEvents;
+            }
         }
         #endregion 
         #region "Cleanup"
