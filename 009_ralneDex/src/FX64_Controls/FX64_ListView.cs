@@ -93,6 +93,10 @@ namespace ralneDex.FX64_Controls
 				{
 					ColumnToSort = itemX.SubItems.Count - 1;
 				}
+				if (ColumnToSort >= itemY.SubItems.Count)
+				{
+					ColumnToSort = itemY.SubItems.Count - 1;
+				}
 				string textX = itemX.SubItems[ColumnToSort].Text;
 				string textY = itemY.SubItems[ColumnToSort].Text;
 				if (Microsoft.VisualBasic.Information.IsNumeric(textX) && Microsoft.VisualBasic.Information.IsNumeric(textY))
@@ -273,7 +277,10 @@ namespace ralneDex.FX64_Controls
 			{
 				Point point = PointToClient(new Point(drgevent.X, drgevent.Y));
 				ListViewItem itemAt = GetItemAt(point.X, point.Y);
-				Graphics graphics = CreateGraphics();
+				using (Graphics graphics = CreateGraphics())
+				using (Pen pen = new Pen(m_lineColor, 2f))
+				using (SolidBrush brush = new SolidBrush(m_lineColor))
+				{
 				if (itemAt == null)
 				{
 					drgevent.Effect = DragDropEffects.Move;
@@ -285,14 +292,14 @@ namespace ralneDex.FX64_Controls
 					itemAt = base.Items[base.Items.Count - 1];
 					if (base.View == View.Details || base.View == View.List)
 					{
-						graphics.DrawLine(new Pen(m_lineColor, 2f), new Point(itemAt.Bounds.X, itemAt.Bounds.Y + itemAt.Bounds.Height), new Point(itemAt.Bounds.X + base.Bounds.Width, itemAt.Bounds.Y + itemAt.Bounds.Height));
-						graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+						graphics.DrawLine(pen, new Point(itemAt.Bounds.X, itemAt.Bounds.Y + itemAt.Bounds.Height), new Point(itemAt.Bounds.X + base.Bounds.Width, itemAt.Bounds.Y + itemAt.Bounds.Height));
+						graphics.FillPolygon(brush, new Point[3]
 						{
 							new Point(itemAt.Bounds.X, itemAt.Bounds.Y + itemAt.Bounds.Height - 5),
 							new Point(itemAt.Bounds.X + 5, itemAt.Bounds.Y + itemAt.Bounds.Height),
 							new Point(itemAt.Bounds.X, itemAt.Bounds.Y + itemAt.Bounds.Height + 5)
 						});
-						graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+						graphics.FillPolygon(brush, new Point[3]
 						{
 							new Point(base.Bounds.Width - 4, itemAt.Bounds.Y + itemAt.Bounds.Height - 5),
 							new Point(base.Bounds.Width - 9, itemAt.Bounds.Y + itemAt.Bounds.Height),
@@ -301,14 +308,14 @@ namespace ralneDex.FX64_Controls
 					}
 					else
 					{
-						graphics.DrawLine(new Pen(m_lineColor, 2f), new Point(itemAt.Bounds.X + itemAt.Bounds.Width, itemAt.Bounds.Y), new Point(itemAt.Bounds.X + itemAt.Bounds.Width, itemAt.Bounds.Y + itemAt.Bounds.Height));
-						graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+						graphics.DrawLine(pen, new Point(itemAt.Bounds.X + itemAt.Bounds.Width, itemAt.Bounds.Y), new Point(itemAt.Bounds.X + itemAt.Bounds.Width, itemAt.Bounds.Y + itemAt.Bounds.Height));
+						graphics.FillPolygon(brush, new Point[3]
 						{
 							new Point(itemAt.Bounds.X + itemAt.Bounds.Width - 5, itemAt.Bounds.Y),
 							new Point(itemAt.Bounds.X + itemAt.Bounds.Width + 5, itemAt.Bounds.Y),
 							new Point(itemAt.Bounds.X + itemAt.Bounds.Width, itemAt.Bounds.Y + 5)
 						});
-						graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+						graphics.FillPolygon(brush, new Point[3]
 						{
 							new Point(itemAt.Bounds.X + itemAt.Bounds.Width - 5, itemAt.Bounds.Y + itemAt.Bounds.Height),
 							new Point(itemAt.Bounds.X + itemAt.Bounds.Width + 5, itemAt.Bounds.Y + itemAt.Bounds.Height),
@@ -327,14 +334,14 @@ namespace ralneDex.FX64_Controls
 				m_previousItem = itemAt;
 				if (base.View == View.Details || base.View == View.List)
 				{
-					graphics.DrawLine(new Pen(m_lineColor, 2f), new Point(itemAt.Bounds.X, itemAt.Bounds.Y), new Point(itemAt.Bounds.X + base.Bounds.Width, itemAt.Bounds.Y));
-					graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+					graphics.DrawLine(pen, new Point(itemAt.Bounds.X, itemAt.Bounds.Y), new Point(itemAt.Bounds.X + base.Bounds.Width, itemAt.Bounds.Y));
+					graphics.FillPolygon(brush, new Point[3]
 					{
 						new Point(itemAt.Bounds.X, itemAt.Bounds.Y - 5),
 						new Point(itemAt.Bounds.X + 5, itemAt.Bounds.Y),
 						new Point(itemAt.Bounds.X, itemAt.Bounds.Y + 5)
 					});
-					graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+					graphics.FillPolygon(brush, new Point[3]
 					{
 						new Point(base.Bounds.Width - 4, itemAt.Bounds.Y - 5),
 						new Point(base.Bounds.Width - 9, itemAt.Bounds.Y),
@@ -343,14 +350,14 @@ namespace ralneDex.FX64_Controls
 				}
 				else
 				{
-					graphics.DrawLine(new Pen(m_lineColor, 2f), new Point(itemAt.Bounds.X, itemAt.Bounds.Y), new Point(itemAt.Bounds.X, itemAt.Bounds.Y + itemAt.Bounds.Height));
-					graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+					graphics.DrawLine(pen, new Point(itemAt.Bounds.X, itemAt.Bounds.Y), new Point(itemAt.Bounds.X, itemAt.Bounds.Y + itemAt.Bounds.Height));
+					graphics.FillPolygon(brush, new Point[3]
 					{
 						new Point(itemAt.Bounds.X - 5, itemAt.Bounds.Y),
 						new Point(itemAt.Bounds.X + 5, itemAt.Bounds.Y),
 						new Point(itemAt.Bounds.X, itemAt.Bounds.Y + 5)
 					});
-					graphics.FillPolygon(new SolidBrush(m_lineColor), new Point[3]
+					graphics.FillPolygon(brush, new Point[3]
 					{
 						new Point(itemAt.Bounds.X - 5, itemAt.Bounds.Y + itemAt.Bounds.Height),
 						new Point(itemAt.Bounds.X + 5, itemAt.Bounds.Y + itemAt.Bounds.Height),
@@ -369,6 +376,7 @@ namespace ralneDex.FX64_Controls
 					}
 				}
 				itemAt.EnsureVisible();
+				}
 			}
 			drgevent.Effect = DragDropEffects.Move;
 			base.OnDragOver(drgevent);
