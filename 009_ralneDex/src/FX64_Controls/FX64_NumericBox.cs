@@ -215,16 +215,16 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
                 // Whole-number mode, where the step grows with the starting value. For example, a
                 // start of 200 gives a modifier of 4, so 10 px to the right adds 40 and gives 240.
                 // A start of 0 uses a modifier of 0.1.
-                modifier = this.startvalue / 50.0;
+                modifier = Math.Abs(this.startvalue) / 50.0;
                 if (modifier == 0.0)
                 {
                     modifier = 0.1;
                 }
 
                 increment = (e.X - this.iStartLeft) * modifier;
-                // Increments in [0, 1) become 1 and those in (-1, 0) become -1, so rounding to 0
-                // digits still moves the value. An offset of 0 therefore adds 1.
-                if (increment < 1.0 && increment >= 0.0)
+                // Increments in (0, 1) become 1 and those in (-1, 0) become -1, so rounding to 0
+                // digits still moves the value. An offset of 0 keeps the start value.
+                if (increment < 1.0 && increment > 0.0)
                 {
                     increment = 1.0;
                 }
@@ -245,7 +245,7 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
 
                 if (this.ValueRestriction != NumberValidationEnum.AnyNumber)
                 {
-                    this.EnforceValueRestrictions(ref this.newValue, this.dValue);
+                    this.EnforceValueRestrictions(ref this.newValue, this.ToDisplayValue(this.dValue));
                 }
             }
             else
@@ -262,7 +262,7 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
 
                 if (this.ValueRestriction != NumberValidationEnum.AnyNumber)
                 {
-                    this.EnforceValueRestrictions(ref this.newValue, this.dValue);
+                    this.EnforceValueRestrictions(ref this.newValue, this.ToDisplayValue(this.dValue));
                 }
             }
 
@@ -339,6 +339,27 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
 
 
     /// <summary>
+    /// Returns a stored value in the unit shown in the box.
+    /// </summary>
+    private double ToDisplayValue(double value)
+    {
+        if (this._parameterType != ParameterTypeEnum.Length)
+        {
+            return value;
+        }
+
+        try
+        {
+            return UnitsOfMeasure.ConvertUnit(value, UnitsOfMeasure.LengthUnit.Centimeter, FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit);
+        }
+        catch (Exception ex)
+        {
+            FX64_Utility.LogException(ex);
+            return value;
+        }
+    }
+
+    /// <summary>
     /// Selects all text without calling the base handler.
     /// </summary>
     protected override void OnMouseDoubleClick(MouseEventArgs e)
@@ -373,9 +394,8 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
 
         if (FX64_Utility.IsNumeric(this.sText) && (Control.ModifierKeys & Keys.Alt) != 0)
         {
-            this.dValue = Convert.ToDouble(this.sText, NumberFormatInfo.InvariantInfo);
+            this.startvalue = Convert.ToDouble(this.sText, NumberFormatInfo.InvariantInfo);
             this.iStartLeft = e.X;
-            this.startvalue = this.dValue;
             this.Cursor = Cursors.NoMoveHoriz;
 
             // Ctrl picks fine mode (0.002 per pixel) unless IsInteger is set, which always gives
@@ -390,7 +410,7 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
             }
 
             // Rewriting the text runs OnTextChanged with the parsed start value.
-            this.Text = this.dValue.ToString();
+            this.Text = this.startvalue.ToString();
         }
     }
 
@@ -404,6 +424,7 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
         var restoreIgnoreEvents = FX64_Utility.IgnoreSelectSetEvents;
         FX64_Utility.IgnoreSelectSetEvents = true;
 
+        bool hadFocus = this.Focused;
         this.selStart = base.SelectionStart;
         this.selLength = this.SelectionLength;
 
@@ -494,7 +515,10 @@ public class FX64_NumericBox : TextBox, FX64_IStaticColor
         try
         {
             // Writing Text moves the caret; focus and the saved selection are put back.
-            this.Focus();
+            if (hadFocus)
+            {
+                this.Focus();
+            }
             base.Select(this.selStart, this.selLength);
         }
         catch (Exception ex)
