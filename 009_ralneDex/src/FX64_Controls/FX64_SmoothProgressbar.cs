@@ -201,8 +201,6 @@ namespace ralneDex.FX64_Controls
                     DrawBorder(g); break;
                 case BorderStyle.None: break;
             }
-
-            g.Dispose();
         }
         #endregion
 
@@ -263,8 +261,8 @@ namespace ralneDex.FX64_Controls
         }
 
         /// <summary>
-        /// The value is clamped into min..max. Then only the strip between the old and new fill
-        /// edges is invalidated instead of the whole control.
+        /// The value is clamped into min..max. Then the whole control is invalidated, because the
+        /// centred percentage text changes with every value.
         /// </summary>
         public int Value
         {
@@ -330,7 +328,7 @@ namespace ralneDex.FX64_Controls
 
                 // The strip spans the full height because both gradient halves change.
                 InvalidatedRectangle.Height = this.Height;
-                Invalidate(InvalidatedRectangle);
+                Invalidate();
             }
         }
         #endregion
