@@ -29,6 +29,9 @@ namespace ralneDex.FX64_Controls
         protected override void OnTextChanged(EventArgs e)
         {
             bool bIgnoreSelectSetEvents = FX64_Utility.IgnoreSelectSetEvents;
+            bool bHadFocus = this.Focused;
+            int iSelStart = this.SelectionStart;
+            int iSelLength = this.SelectionLength;
             FX64_Utility.IgnoreSelectSetEvents = true;
 
             selectedComponent = null;
@@ -62,10 +65,13 @@ namespace ralneDex.FX64_Controls
             }
             try
             {
-                // Putting focus back and the caret at the end lets typing continue after the CAD
+                // Putting focus and the caret back where they were lets typing continue after the CAD
                 // window may have taken focus during the selection restore.
-                this.Focus();
-                this.Select(this.Text.Length, 0);
+                if (bHadFocus)
+                {
+                    this.Focus();
+                    this.Select(iSelStart, iSelLength);
+                }
             }catch { }
 
             FX64_Utility.IgnoreSelectSetEvents = bIgnoreSelectSetEvents;
