@@ -66,14 +66,14 @@ namespace ralneDex.FX64_Controls
         }
 
         /// <summary>
-        /// Sums offsets up to, but not including, the Form, giving a position relative to the
-        /// form's client area.
+        /// Sums offsets up to, but not including, this panel or the Form, giving a position
+        /// relative to this panel's client area.
         /// </summary>
         private double GetLocationY(Control ctl)
         {
             double y = ctl.Location.Y;
 
-            while (ctl.Parent != null && !(ctl.Parent is Form))
+            while (ctl.Parent != null && ctl.Parent != this && !(ctl.Parent is Form))
             {
                 ctl = ctl.Parent;
                 y += ctl.Location.Y;
@@ -86,7 +86,7 @@ namespace ralneDex.FX64_Controls
         {
             double x = ctl.Location.X;
 
-            while (ctl.Parent != null && !(ctl.Parent is Form))
+            while (ctl.Parent != null && ctl.Parent != this && !(ctl.Parent is Form))
             {
                 ctl = ctl.Parent;
                 x += ctl.Location.X;
@@ -113,7 +113,7 @@ namespace ralneDex.FX64_Controls
                         // read-only boxes and boxes outside this panel's size are skipped.
                         this.orderedByLocation = this.allTextboxes.OrderBy(tb => GetLocationY(tb))
                                         .ThenBy(tb => GetLocationX(tb))
-                                        .Where(tb => tb.Visible && tb.Enabled && GetLocationY(tb) < this.Size.Height && GetLocationY(tb) > 0 && GetLocationX(tb) < this.Size.Width && GetLocationX(tb) > 0 && !tb.ReadOnly);
+                                        .Where(tb => tb.Visible && tb.Enabled && GetLocationY(tb) < this.Size.Height && GetLocationY(tb) >= 0 && GetLocationX(tb) < this.Size.Width && GetLocationX(tb) >= 0 && !tb.ReadOnly);
 
                         this.tempList = orderedByLocation.ToList();
                         var controlIndex = tempList.IndexOf(ctl);
@@ -196,9 +196,8 @@ namespace ralneDex.FX64_Controls
                 this.ContextMenuStrip.ForeColor = foreColor;
                 this.ContextMenuStrip.BackColor = this.BackColor;
 
-                // The cast assumes every menu entry is a ToolStripMenuItem; a separator would
-                // throw here.
-                foreach (ToolStripMenuItem tsMenuItem in this.ContextMenuStrip.Items)
+                // Every menu entry, separators included, gets the theme colours.
+                foreach (ToolStripItem tsMenuItem in this.ContextMenuStrip.Items)
                 {
                     tsMenuItem.ForeColor = foreColor;
                     tsMenuItem.BackColor = this.BackColor;
@@ -278,7 +277,7 @@ namespace ralneDex.FX64_Controls
                     control.ContextMenuStrip.ForeColor = foreColor;
                     control.ContextMenuStrip.BackColor = control.BackColor;
 
-                    foreach (ToolStripMenuItem tsMenuItem in control.ContextMenuStrip.Items)
+                    foreach (ToolStripItem tsMenuItem in control.ContextMenuStrip.Items)
                     {
                         tsMenuItem.ForeColor = foreColor;
                         tsMenuItem.BackColor = control.BackColor;
