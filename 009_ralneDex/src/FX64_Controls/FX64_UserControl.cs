@@ -69,7 +69,7 @@ namespace ralneDex.FX64_Controls
         }
 
         /// <summary>
-        /// Offsets are summed up to, but not including, the Form, so boxes in different containers
+        /// Offsets are summed up to, but not including, this panel, so boxes in different containers
         /// compare in one coordinate space. A box at Y 10 inside a panel at Y 40 gives 50.
         /// </summary>
         private double GetLocationY(Control ctl)
@@ -77,7 +77,7 @@ namespace ralneDex.FX64_Controls
 
             double y = ctl.Location.Y;
 
-            while (ctl.Parent != null && !(ctl.Parent is Form))
+            while (ctl.Parent != null && ctl.Parent != this && !(ctl.Parent is Form))
             {
                 ctl = ctl.Parent;
                 y += ctl.Location.Y;
@@ -91,7 +91,7 @@ namespace ralneDex.FX64_Controls
 
             double x = ctl.Location.X;
 
-            while (ctl.Parent != null && !(ctl.Parent is Form))
+            while (ctl.Parent != null && ctl.Parent != this && !(ctl.Parent is Form))
             {
                 ctl = ctl.Parent;
                 x += ctl.Location.X;
@@ -118,7 +118,7 @@ namespace ralneDex.FX64_Controls
                         //Also, we filter in only those text boxes that are visible, enabled etc..
                         orderedByLocation =
                             allTextboxes.OrderBy(tb => GetLocationY(tb)).ThenBy(tb => GetLocationX(tb)).Where(
-                            tb => tb.Visible && tb.Enabled && GetLocationY(tb) < this.Size.Height && GetLocationY(tb) > 0 && GetLocationX(tb) < this.Size.Width && GetLocationY(tb) > 0 && !tb.ReadOnly);
+                            tb => tb.Visible && tb.Enabled && GetLocationY(tb) < this.Size.Height && GetLocationY(tb) >= 0 && GetLocationX(tb) < this.Size.Width && GetLocationY(tb) >= 0 && !tb.ReadOnly);
                         tempList = orderedByLocation.ToList<TextBox>();
                         // A box that was filtered out gives -1. The index computed from it is
                         // discarded by the Contains check below.
