@@ -83,6 +83,10 @@ namespace ralneDex.FX64_Controls
         private void Apply_Click(object sender, EventArgs e)
         {
             Inventor.Document doc = (Inventor.Document)FX64_Utility.InvApp.ActiveDocument;
+            if (doc == null)
+            {
+                return;
+            }
             // The style is added to the active document before the try, so it is created even when
             // assigning it below fails.
             Inventor.RenderStyle renderStyle = doc.RenderStyles.Add(Guid.NewGuid().ToString());
@@ -154,7 +158,7 @@ namespace ralneDex.FX64_Controls
                 // The assembly returns a FaceProxy. dynamic defers binding, and NativeObject gives
                 // the underlying face in the part, which receives the style.
                 dynamic bodyProxy = (FX64_Utility.InvApp.ActiveDocument as Inventor.AssemblyDocument).ComponentDefinition.Occurrences[1].SurfaceBodies[1].Faces[1] as Inventor.FaceProxy;
-                (bodyProxy.NativeObject as Inventor.Face).SetRenderStyle(Inventor.StyleSourceTypeEnum.kOccurrenceOverrideStyleSource, renderStyle);
+                (bodyProxy.NativeObject as Inventor.Face).SetRenderStyle(Inventor.StyleSourceTypeEnum.kOverrideRenderStyle, renderStyle);
             }
             catch (Exception exc)
             {
