@@ -248,7 +248,7 @@ namespace ralneDex
 
 		private void FX64_UserControlMouseUp(object sender, MouseEventArgs args)
 		{
-			if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
+			if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput() && ParamsChangedEventHandler != null)
 				ParamsChangedEventHandler(sender as Control);
 		}
 
