@@ -371,7 +371,7 @@ namespace ralneDex
             // validateNumbers is not run here.
             if (currentVal != (sender as FX64_NumericBox).Value)
             {
-                if ((sender as FX64_NumericBox).validateNumericInput())
+                if ((sender as FX64_NumericBox).validateNumericInput() && this.ParamsChangedEventHandler != null)
                     this.ParamsChangedEventHandler((Control)sender);
             }
         }
