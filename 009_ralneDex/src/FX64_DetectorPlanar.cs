@@ -217,7 +217,7 @@ namespace ralneDex
 			{
 				if ((sender as FX64_NumericBox).validateNumericInput())
 				{
-					ParamsChangedEventHandler.Invoke(sender as System.Windows.Forms.Control);
+					ParamsChangedEventHandler?.Invoke(sender as System.Windows.Forms.Control);
 				}
 			}
 		}
@@ -303,9 +303,13 @@ namespace ralneDex
 			// of the value. Example: 2.5 gives 1, 0.125 gives 3.
 			num3 = (num5 = BitConverter.GetBytes(decimal.GetBits((decimal)num)[3])[2]);
 			num4 = (num5 = BitConverter.GetBytes(decimal.GetBits((decimal)num2)[3])[2]);
-			// Both numbers are scaled by the larger of the two scales, so neither keeps a fraction
-			// before the integer Euclid loop.
+			// Both numbers are scaled by the larger of the two scales, lowered where needed so the
+			// larger number still fits in an int, before the integer Euclid loop.
 			num3 = ((num3 <= num4) ? num4 : num3);
+			while (num3 > 0 && num * Math.Pow(10.0, num3) >= int.MaxValue)
+			{
+				num3--;
+			}
 			if (num3 > 0)
 			{
 				num *= Math.Pow(10.0, num3);
