@@ -368,9 +368,10 @@ namespace ralneDex
             // box validates it.
             if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                // This call is not guarded, unlike the TextChanged handlers, so it needs at least
-                // one attached listener.
-                ph(sender as Control);
+                // Listeners are called only when at least one is attached.
+                Templates.FX64_Template_ParamsChangedEventHandler handler = ph;
+                if (handler != null)
+                    handler(sender as Control);
             }
         }
 
