@@ -223,7 +223,7 @@ namespace ralneDex
             if ( currentVal != (sender as FX64_NumericBox).Value)
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
-                    this.pi.Invoke(sender as Control);
+                    if (this.pi != null) this.pi.Invoke(sender as Control);
                 }
         }
         #endregion
