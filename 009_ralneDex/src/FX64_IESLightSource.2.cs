@@ -31,6 +31,10 @@ namespace ralneDex
                 // is not reset here; the next mouse-down on the list clears it. Indices beyond the
                 // current item count throw, which FillControls swallows.
                 bCheckingItems = true;
+                foreach (ListViewItem item in lvwHorAngles.Items)
+                {
+                    item.Checked = false;
+                }
                 for (int i = 0; i < value.Length; i++)
                 {
                     lvwHorAngles.Items[value[i]].Checked = true;
@@ -57,10 +61,10 @@ namespace ralneDex
             GetIESFiles();
             bInitializingValues = false;
         }
-        public FX64_IESLightSource(Inventor.ComponentOccurrence Data)
+        public FX64_IESLightSource(Inventor.ComponentOccurrence Data) : this()
         {
             bInitializingValues = true;
-            // This constructor neither runs InitializeComponent nor fills the file list before
+            // The parameterless constructor runs InitializeComponent and fills the file list before
             // FillControls uses the controls.
             SelectedLightSource = new FX64_LightSourceIES(Data);
             FillControls(SelectedLightSource);
@@ -617,10 +621,10 @@ namespace ralneDex
                 for (int j = 0; j < ies.VerticalAngles.Count; j++)
                 {
                     // Maps a (vertical, horizontal) angle pair onto the flat 361 x 181 grid as
-                    // vertical + 181 * horizontal, truncated to int. Example: vertical 90 and
+                    // vertical + 181 * horizontal, each truncated to int. Example: vertical 90 and
                     // horizontal 45 give index 90 + 8145 = 8235. Angles outside 0..180 vertical or
                     // 0..360 horizontal would land outside the array.
-                    outValues[(int)(ies.VerticalAngles[j] + 181d * ies.HorizontalAngles[i])] = ies.CandelaValues[i][j];
+                    outValues[(int)ies.VerticalAngles[j] + 181 * (int)ies.HorizontalAngles[i]] = ies.CandelaValues[i][j];
                 }
             }
             System.Text.StringBuilder str = new System.Text.StringBuilder();
@@ -637,6 +641,7 @@ namespace ralneDex
                 str.Append(Environment.NewLine);
             }
 
+            System.IO.Directory.CreateDirectory("c:\\temp");
             System.IO.File.WriteAllText("c:\\temp\\IES.txt", str.ToString());
         }
 
