@@ -64,7 +64,7 @@ namespace ralneDex
 
      
         public FX64_IESLightSource(Inventor.ComponentOccurrence Data)
-            : base ()
+            : this ()
         {
             bInitializingValues = true;
 
@@ -602,10 +602,10 @@ namespace ralneDex
       {
         for (int v = 0; v < myIES.VerticalAngles.Count; v++)
         {
-          // Each file angle is cast to an int after the offset is added, so fractional angles are
-          // truncated. For example, vertical 2.5 at horizontal 10 lands in cell (int)(2.5 + 1810)
+          // Each file angle is cast to an int before the offset is added, so fractional angles are
+          // truncated. For example, vertical 2.5 at horizontal 10 lands in cell 2 + 1810
           // = 1812. Angles outside 0..360 horizontal or 0..180 vertical index out of range.
-          myValues[(int)(myIES.VerticalAngles[v] + 181 * myIES.HorizontalAngles[h])] = myIES.CandelaValues[h][v];
+          myValues[(int)myIES.VerticalAngles[v] + 181 * (int)myIES.HorizontalAngles[h]] = myIES.CandelaValues[h][v];
         }
       }
       StringBuilder sb = new StringBuilder();
@@ -621,6 +621,7 @@ namespace ralneDex
          sb.Append(Environment.NewLine);
       }
 
+      System.IO.Directory.CreateDirectory(@"c:\temp");
       System.IO.File.WriteAllText(@"c:\temp\IES.txt", sb.ToString());
     }
 
@@ -749,8 +750,12 @@ namespace ralneDex
       set
       {
         // Leaves bCheckingItems true, so these check changes never trigger a save. Indices refer
-        // to the currently loaded angle list, and earlier checks are not cleared.
+        // to the currently loaded angle list, and earlier checks are cleared first.
         bCheckingItems = true;
+        foreach (ListViewItem itm in lvwHorAngles.Items)
+        {
+          itm.Checked = false;
+        }
         for (int i = 0; i<value.Length ; i++)
         {
           lvwHorAngles.Items[value[i]].Checked = true;
