@@ -167,7 +167,7 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
     {
         if (currentVal != (sender as FX64_Controls.FX64_NumericBox).Value && (sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
         {
-            this.ParamsChangedEventHandler((sender as Control));
+            this.ParamsChangedEventHandler?.Invoke((sender as Control));
         }
     }
 
@@ -259,9 +259,9 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
                 }
 
             }
+            numPixelSize.TextChanged += new System.EventHandler(this.numPixelSize_TextChanged);
             // imgPath is the sketch's file when a part was found, otherwise the picked file.
             SelectedImagePath = imgPath;
-            numPixelSize.TextChanged += new System.EventHandler(this.numPixelSize_TextChanged);
             txtHeight.TextChanged += new System.EventHandler(this.txtHeight_TextChanged);
         }
     }
@@ -326,6 +326,8 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
             } else
             {
                 bChanging = true;
+                try
+                {
                 // With an image, height sets the pixel size and width follows. For example, 8 cm
                 // over 400 px gives 0.2 mm, and 500 px then gives 10 cm.
                 this.numPixelSize.Value = (this.txtHeight.Value*10) / selectedImage.Height;
@@ -336,7 +338,11 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
                 ParamsChangedEventHandler(txtHeight);
                 this._modelWidth.Value = this.txtWidth.Value;
                 ParamsChangedEventHandler(txtWidth);
+                }
+                finally
+                {
                 bChanging = false;
+                }
             }
 
             
@@ -351,6 +357,8 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
         if (selectedImage !=null && this.numPixelSize.validateNumericInput())
         {
             bChanging                          = true;
+            try
+            {
             // Both sizes scale from the pixel size, so width and height keep the image aspect
             // ratio.
             this.txtHeight.Value               = selectedImage.Height * numPixelSize.Value/10;
@@ -359,7 +367,11 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
             ParamsChangedEventHandler(txtHeight);
             this._modelWidth.Value = this.txtWidth.Value;
             ParamsChangedEventHandler(txtWidth);
+            }
+            finally
+            {
             bChanging = false;
+            }
 
         }
     }
@@ -386,6 +398,8 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
             else
             {
                 bChanging = true;
+                try
+                {
                 // Width sets the pixel size and height follows, mirroring txtHeight_TextChanged.
                 this.numPixelSize.Value = (this.txtWidth.Value*10) / selectedImage.Width;
                 this.txtHeight.Value = selectedImage.Height * numPixelSize.Value/10;
@@ -393,7 +407,11 @@ public class FX64_ImageLightSource:ralneDex.FX64_Controls.FX64_UserControlMouseE
                 ParamsChangedEventHandler(txtHeight);
                 this._modelWidth.Value = this.txtWidth.Value;
                 ParamsChangedEventHandler(txtWidth);
+                }
+                finally
+                {
                 bChanging = false;
+                }
             }
 
 
