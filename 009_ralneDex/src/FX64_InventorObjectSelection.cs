@@ -128,8 +128,9 @@ namespace ralneDex
                     else
                         angle = (oFace.EdgeLoops[1].Edges[4].Geometry as LineSegment).Direction.AngleTo(
                             (oFace.EdgeLoops[1].Edges[1].Geometry as LineSegment).Direction);
-                    // This passes only when the angle is an exact multiple of π/2.
-                    if (angle % (Math.PI / 2) != 0)
+                    // This passes only when the angle is a multiple of π/2, within a small tolerance.
+                    var remainder = angle % (Math.PI / 2);
+                    if (Math.Min(remainder, Math.PI / 2 - remainder) > 1e-9)
                         return false;
                 }
                 return true;
