@@ -33,7 +33,7 @@ namespace ralneDex.FX64_InventorTypeWrapper
             ReferenceKey = (byte[])info.GetValue("ReferenceKey", typeof(byte[]));
             ContextData = (byte[])info.GetValue("ContextData", typeof(byte[]));
             obj = GetObjectFromKey(ReferenceKey, ContextData);
-            return null;
+            return obj;
         }
 
         private void GetReferenceKey(FaceProxy InventorFaceProxy, out byte[] ReferenceKey, out byte[] ContextData)
@@ -93,7 +93,7 @@ namespace ralneDex.FX64_InventorTypeWrapper
             ReferenceKey = (byte[])info.GetValue("ReferenceKey", typeof(byte[]));
             ContextData = (byte[])info.GetValue("ContextData", typeof(byte[]));
             obj = GetObjectFromKey(ReferenceKey, ContextData);
-            return null;
+            return obj;
         }
 
         private void GetReferenceKey(ComponentOccurrence InventorComponentOccurrence, out byte[] ReferenceKey, out byte[] ContextData)
