@@ -32,7 +32,7 @@ namespace ralneDex.FX64_InventorTypeWrapper
             ReferenceKey = (byte[])info.GetValue("ReferenceKey", typeof(byte[]));
             ContextData = (byte[])info.GetValue("ContextData", typeof(byte[]));
             obj = GetObjectFromKey(ReferenceKey, ContextData);
-            return null;
+            return obj;
         }
         
          private void GetReferenceKey(Inventor.FaceProxy InventorFaceProxy, out byte[] ReferenceKey, out byte[] ContextData)
