@@ -96,7 +96,7 @@ namespace ralneDex
             // Width and height must each be a whole number of pitches, to within 1e-08 of the
             // nearest integer. For example, 2.0 / 0.2 = 10 passes and 2.0 / 0.3 = 6.67 fails.
             // Convert.ToInt32 rounds to the nearest integer.
-            if (!(txtHeight.Value / txtCell.Value).WithinTolerance(Convert.ToInt32(txtHeight.Value / txtCell.Value), 1e-08) || !(txtWidth.Value / txtCell.Value).WithinTolerance(Convert.ToInt32(txtWidth.Value / txtCell.Value), 1e-08))
+            if (txtCell.Value == 0 || !(txtHeight.Value / txtCell.Value).WithinTolerance(Convert.ToInt32(txtHeight.Value / txtCell.Value), 1e-08) || !(txtWidth.Value / txtCell.Value).WithinTolerance(Convert.ToInt32(txtWidth.Value / txtCell.Value), 1e-08))
             {
                 lblErrors.Text = "invalid row/column count. height and width must be multiples of facet distance";
                 lastInput.ForeColor = Color.Red;
@@ -301,9 +301,9 @@ namespace ralneDex
                     {
                     }
                 }
+                else
+                    txtCell.Value = _lensColumnOffset.Value;
             }
-            else
-                txtCell.Value = _lensColumnOffset.Value;
 		}
 		#endregion
 
@@ -326,13 +326,16 @@ namespace ralneDex
 		{
 			get
 			{
-				// The getter copies the box values into the parameters first. The returned list
-				// reflects what is shown, even when a handler returned early.
-				_modelDepth.Value = txtDepth.Value;
-				_modelHeight.Value = txtHeight.Value;
-				_modelWidth.Value = txtWidth.Value;
-				_lensRowOffset.Value = _lensColumnOffset.Value = txtCell.Value;
-				_lensRadius.Value = txtRadius.Value;
+				// The getter copies the box values into the parameters first, unless a geometry
+				// error is shown.
+				if (string.IsNullOrEmpty(lblErrors.Text))
+				{
+					_modelDepth.Value = txtDepth.Value;
+					_modelHeight.Value = txtHeight.Value;
+					_modelWidth.Value = txtWidth.Value;
+					_lensRowOffset.Value = _lensColumnOffset.Value = txtCell.Value;
+					_lensRadius.Value = txtRadius.Value;
+				}
 				return _controlParameters;
 			}
 			set
