@@ -275,13 +275,15 @@ namespace ralneDex
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public List<FX64_Parameter> ControlParameters {
 			get { 
-				// Copies whatever the boxes hold at the time of the call before returning the
-				// list.
-				this._modelDepth.Value = this.txtDepth.Value;
-				this._modelHeight.Value = this.txtHeight.Value;
-				this._modelWidth.Value = this.txtWidth.Value;
-				this._lensRowOffset.Value =  this._lensColumnOffset.Value = this.txtCell.Value;
-				this._lensRadius.Value = this.txtRadius.Value;
+				// Copies what the boxes hold at the time of the call, unless a geometry error is
+				// shown, before returning the list.
+				if (string.IsNullOrEmpty(this.lblErrors.Text)) {
+					this._modelDepth.Value = this.txtDepth.Value;
+					this._modelHeight.Value = this.txtHeight.Value;
+					this._modelWidth.Value = this.txtWidth.Value;
+					this._lensRowOffset.Value =  this._lensColumnOffset.Value = this.txtCell.Value;
+					this._lensRadius.Value = this.txtRadius.Value;
+				}
 
 				return _controlParameters; 
 			}
