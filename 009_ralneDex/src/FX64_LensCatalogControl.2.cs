@@ -176,6 +176,7 @@ namespace ralneDex
 			try
 			{
 				lvwLenses.Items.Clear();
+				_selectedLens = null;
 				// Clear runs before BeginUpdate. EndUpdate in finally is reached on every path,
 				// including when SelectedItem is not a LensManufacturer.
 				lvwLenses.BeginUpdate();
@@ -201,9 +202,9 @@ namespace ralneDex
 		{
 			try
 			{
-				// This handler is wired to Click. A click that leaves no row selected throws on
-				// SelectedItems[0]; the exception is logged and the previous selection is kept.
-				_selectedLens = lvwLenses.SelectedItems[0].Tag as OpticData.Lens;
+				// This handler is wired to SelectedIndexChanged. When no row is selected the
+				// stored lens is cleared.
+				_selectedLens = lvwLenses.SelectedItems.Count > 0 ? lvwLenses.SelectedItems[0].Tag as OpticData.Lens : null;
 			}
 			catch
 			{
@@ -391,7 +392,7 @@ namespace ralneDex
 			this.lvwLenses.TabIndex = 112;
 			this.lvwLenses.UseCompatibleStateImageBehavior = false;
 			this.lvwLenses.View = System.Windows.Forms.View.Details;
-			this.lvwLenses.Click += new System.EventHandler(this.lvwLenses_SelectedIndexChanged);
+			this.lvwLenses.SelectedIndexChanged += new System.EventHandler(this.lvwLenses_SelectedIndexChanged);
 			// 
 			// clmName
 			// 
