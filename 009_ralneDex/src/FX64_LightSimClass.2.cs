@@ -514,6 +514,11 @@ namespace ralneDex
                 }
                 // A sun source always drops its beam, so it is rebuilt through InitializeBeam.
                 if (ls is FX64_LightSourceSun) ls.LightBeam = null;
+                if (ls.LightBeam == null && isCustomBitmapByPixel && !ls.InitializeBeam(this))
+                {
+                    LightSimNotificationEvent("Aborted during Initialization");
+                    return false;
+                }
                 if (ls.LightBeam != null | isCustomBitmapByPixel)
                 {
                     LightSimNotificationEvent("Initializing rays of source " + ls.LightSourceOccurrence.Name);
