@@ -402,6 +402,7 @@ namespace ralneDex
                         {
                             Classes.FX64_LogLightSim.CalculateNextDirection.LogException();
                         }
+                        bMainDirectionIsTransmission = FX64_Math.AngleTo(exitVector, normalVector) < Math.PI / 2;
                     }
                     //if colors are calculated
                     if (FX64_Utility.LambdaSpectApplication.GeneralSettings.CalculateColors == true)
@@ -812,7 +813,7 @@ namespace ralneDex
                             if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
                             {
                                 initialSubRay.SubRayColorID = initialSubRay.SubRaySpectrumID = spectrumID = currentBeam.AddSubRaySpectrum(FX64_Beam.AdjustSpectrumIntensities(CalculateGratingIntensity(wavelength, gX, keyValuePairx.Value, true, keyValuePairx.Key, faceAttributes) * CalculateGratingIntensity(wavelength, gY, keyValuePairy.Value, false, keyValuePairy.Key, faceAttributes) * A, GetOriginalSpectrum(myRay)));
-                                currentBeam.SubRaySpectrums[myRay.SubRays[myRay.SubRays.Count - 1].SubRaySpectrumID].UseOverrideColor = false;
+                                currentBeam.SubRaySpectrums[initialSubRay.SubRaySpectrumID].UseOverrideColor = false;
                             }
                             else
                             {
