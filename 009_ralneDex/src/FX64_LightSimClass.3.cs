@@ -246,7 +246,7 @@ namespace ralneDex
 			else
 			{
 				//The current occurrence was not found in the optical browser
-				if (FX64_Utility.LambdaSpectApplication.GeneralSettings.TreatInventorGlassAsLSGlass == true && (occ.Definition as PartComponentDefinition).Material.InternalName == "1:Glass\n")
+				if (FX64_Utility.LambdaSpectApplication.GeneralSettings.TreatInventorGlassAsLSGlass == true && (occ.Definition as PartComponentDefinition).Material.InternalName == "1:Glass")
 				{
 					//Material is set to LambdaSpect glass due to its selection in Material Editor -> use this material
 
