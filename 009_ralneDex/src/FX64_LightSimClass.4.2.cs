@@ -592,15 +592,14 @@ namespace ralneDex
                 }
                 else
                 {
-                    // Corner-cube custom sources take the ray-list path even without a prepared
-                    // beam.
+                    // Corner-cube custom sources skip the sub-ray spectrum reset below.
                     foundSourceEndlessRay = lightsrc is FX64_LightSourceCustom && ((FX64_LightSourceCustom)lightsrc).DirType == oclLightDistributionType.CornerCube;
 
                     // The sun beam is cleared each run so it always goes through InitializeBeam
                     // instead of reusing old rays.
                     if (lightsrc is FX64_LightSourceSun)
                         lightsrc.LightBeam = null;
-                    if (lightsrc.LightBeam != null || foundSourceEndlessRay)
+                    if (lightsrc.LightBeam != null)
                     {
                         wy.Invoke("Initializing rays of source " + lightsrc.LightSourceOccurrence.Name);
                         // A null ray list from GetRays is treated as cancellation during
