@@ -29,7 +29,12 @@ namespace ralneDex
 				asm = FX64_Utility.InvApp.ActiveDocument as Inventor.AssemblyDocument;
 			}
 
-			// Callers must have an assembly document active; asm is used without a null check.
+			if (asm == null)
+			{
+				FX64_LogLightSim.DeleteClientGraphics.Stop();
+				return;
+			}
+
 			if (asm.GraphicsDataSetsCollection.Count > 0)
 			{
 				foreach (Inventor.GraphicsDataSets clientGfx in asm.GraphicsDataSetsCollection.OfType<Inventor.GraphicsDataSets>().Where(a => a.ClientId.Contains("FX64_LambdaSpectLight_") || a.ClientId.Contains("IntersectionPoints_")))
@@ -367,7 +372,7 @@ namespace ralneDex
 							}
 							// The whole subray fits into the current frame's leftover, so the
 							// budget shrinks and the frame is not advanced.
-							deltaOld -= FX64_Math.PointDistance(StartVertex, EndVertex) / subray.SurroundingMediumRefractiveIndex;
+							deltaOld -= FX64_Math.PointDistance(StartVertex, EndVertex) * subray.SurroundingMediumRefractiveIndex;
 							continue;
 						}
 					}
