@@ -225,7 +225,7 @@ namespace ralneDex
                     {
                         // This cast assumes a part occurrence. For a subassembly, Definition is
                         // not a PartComponentDefinition, and the null reference throws here.
-                        if ((occ.Definition as Inventor.PartComponentDefinition).Material.InternalName == "1:Glass\n")
+                        if ((occ.Definition as Inventor.PartComponentDefinition).Material.InternalName == "1:Glass")
                         {
                             occ.SetAttribute("FX64_Material", FX64_Utility.LambdaSpectApplication.GeneralSettings.DefaultGlassName, ValueTypeEnum.kStringType);
                             // The default glass is looked up here directly across all
