@@ -104,7 +104,7 @@ namespace ralneDex
                 TimeStepsCounter++;
             }
             FX64_Utility.Log("AllStepCoordsSortedByColor sum " + AllStepCoordsSortedByColor.Sum(item => item.Value.Sum(subitem => subitem.Value.Count)));
-            StepCoordsSortedByColor?.Clear();
+            StepCoordsSortedByColor = null;
             ColorsByID.Clear();
 
             ColorToLineSetMap = new Dictionary<Color, LineGraphics>();
@@ -213,7 +213,7 @@ namespace ralneDex
                     if (i < impLength)
                     {
                         tempIncrementList = new List<int>();
-                        for (int j = 0; j <= i; j++)
+                        for (int j = 0; j <= i && j < count; j++)
                         {
                             tempIncrementList.Add(j);
                         }
