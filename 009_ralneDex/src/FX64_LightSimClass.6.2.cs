@@ -103,10 +103,9 @@ namespace ralneDex
             FX64_Utility.Log("AllStepCoordsSortedByColor sum " + AllStepCoordsSortedByColor.Sum(item => item.Value.Sum(subitem => subitem.Value.Count)));
 
             // StepCoordsSortedByColor still references the last step's dictionary, which is also
-            // stored in AllStepCoordsSortedByColor. Clearing it empties that last step, so the
-            // final frame draws no segments. With empty AnimationData it is null here and this
-            // throws.
-            StepCoordsSortedByColor.Clear();
+            // stored in AllStepCoordsSortedByColor. Only the reference is dropped, so the last
+            // step keeps its segments.
+            StepCoordsSortedByColor = null;
             ColorsByID.Clear();
             ColorToLineSetMap = new Dictionary<Color, LineGraphics>();
             // Colours are collected after duplicate removal. A colour that survives in no step
@@ -244,7 +243,7 @@ namespace ralneDex
                     if (j < stepsPerCycle)
                     {
                         IndicesToInclude = new List<int>();
-                        for (int k = 0; k <= j; k++)
+                        for (int k = 0; k <= j && k < numberOfSteps; k++)
                             IndicesToInclude.Add(k);
                     }
                     else if (totalLoopCount < j + stepsPerCycle)
