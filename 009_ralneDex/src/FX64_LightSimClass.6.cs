@@ -163,7 +163,7 @@ namespace ralneDex
                         Wave theWave = null;
                         foreach (int subRayColorID in subRayColorIDs)
                         {
-                            if (argDataSet.SubRaySpectrums[subRayColorID].SpectrumType == FX64_Spectrum.eSpectrumType.monochromatic)
+                            if (argDataSet.SubRaySpectrums.ContainsKey(subRayColorID) && argDataSet.SubRaySpectrums[subRayColorID].SpectrumType == FX64_Spectrum.eSpectrumType.monochromatic)
                             {
                                 // check supposed to be monochromatic
                                 theWave = argDataSet.SubRaySpectrums[subRayColorID].Waves.FirstOrDefault(w => w.Intensity > 0);
@@ -174,7 +174,7 @@ namespace ralneDex
                                     // top. Example: minL 400, maxL 700 and a wave of 550 give
                                     // 127.5, which Convert.ToInt32 rounds to even (128), so row
                                     // 127 is used.
-                                    colorBySubRayColorID.Add(subRayColorID, colormap.GetPixel(0, 255 - Convert.ToInt32((theWave.Length - minL) * 255 / (maxL - minL))));
+                                    colorBySubRayColorID.Add(subRayColorID, colormap.GetPixel(0, 255 - (maxL > minL ? Convert.ToInt32((theWave.Length - minL) * 255 / (maxL - minL)) : 0)));
                                 }
                             else
                                 {
