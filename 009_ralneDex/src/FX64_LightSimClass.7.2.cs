@@ -157,9 +157,9 @@ namespace ralneDex
 
                         foreach (int colorKey in allColorIDs)
                         {
-                            // The indexer throws if a color ID used by a sub ray has no spectrum
-                            // entry; unlike the branch below, there is no ContainsKey check here.
-                            if (argDataSet.SubRaySpectrums[colorKey].SpectrumType == FX64_Spectrum.eSpectrumType.monochromatic)
+                            // A color ID used by a sub ray without a spectrum entry is drawn
+                            // white.
+                            if (argDataSet.SubRaySpectrums.ContainsKey(colorKey) && argDataSet.SubRaySpectrums[colorKey].SpectrumType == FX64_Spectrum.eSpectrumType.monochromatic)
                             {
                                 argRefWave = argDataSet.SubRaySpectrums[colorKey].Waves.FirstOrDefault(w => w.Intensity > 0);
                                 if (argRefWave != null)
