@@ -364,6 +364,7 @@ namespace ralneDex
                 {
                     FX64_LogLightSim.CalculateNextDirection.LogException();
                 }
+                bMainDirectionIsTransmission = FX64_Math.AngleTo(exitVector, normalVector) < Math.PI / 2;
             }
 
             #region end of calculation
@@ -763,7 +764,7 @@ namespace ralneDex
                             if (FX64_Utility.LambdaSpectApplication.GeneralSettings.Dispersion)
                             {
                                 initialSubRay.SubRaySpectrumID = initialSubRay.SubRayColorID = currentBeam.AddSubRaySpectrum(FX64_Beam.AdjustSpectrumIntensities(CalculateGratingIntensity(wavelength, xUnitCell, orderX.Value, true, orderX.Key, faceAttributes) * CalculateGratingIntensity(wavelength, yUnitCell, orderY.Value, false, orderY.Key, faceAttributes) * Factor, GetOriginalSpectrum(myRay)));
-                                currentBeam.SubRaySpectrums[myRay.SubRays[myRay.SubRays.Count - 1].SubRaySpectrumID].UseOverrideColor = false;
+                                currentBeam.SubRaySpectrums[initialSubRay.SubRaySpectrumID].UseOverrideColor = false;
                             }
                             else
                             {
