@@ -1560,6 +1560,9 @@ namespace ralneDex
 
             returnParams = new double[0];
 
+            // Only a stopper passed in by the caller has a standard input to write to.
+            bool stopperInputAvailable = CalculationStopper != null;
+
             //Get CalculationStopper if none is given
             if (CalculationStopper == null) CalculationStopper = Process.GetProcesses().FirstOrDefault(p => p.ProcessName == "CalculationStopper");
 
@@ -1630,7 +1633,7 @@ namespace ralneDex
 
                     testParam = new double[2];
 
-                    if (CalculationStopper != null) CalculationStopper.StandardInput.WriteLine($"{numberOfPoints};0;Create Rays");
+                    if (CalculationStopper != null && stopperInputAvailable) CalculationStopper.StandardInput.WriteLine($"{numberOfPoints};0;Create Rays");
 
                     counter = 0;
 
@@ -1687,7 +1690,7 @@ namespace ralneDex
                                     // The stopper process reads lines of the form
                                     // "target;done;label" on its standard input, and the same
                                     // format is used for every progress message.
-                                    CalculationStopper.StandardInput.WriteLine($"{numberOfPoints};{NumberOfFoundValues};Create Rays");
+                                    if (stopperInputAvailable) CalculationStopper.StandardInput.WriteLine($"{numberOfPoints};{NumberOfFoundValues};Create Rays");
                                     System.Threading.Thread.Sleep(50);
                                     if (CalculationStopper.HasExited) return false;
                                 }
@@ -1778,7 +1781,7 @@ namespace ralneDex
                     {
                         if (CalculationStopper != null)
                         {
-                            CalculationStopper.StandardInput.WriteLine($"{returnParams.Length};{i};Randomize Rays");
+                            if (stopperInputAvailable) CalculationStopper.StandardInput.WriteLine($"{returnParams.Length};{i};Randomize Rays");
                             System.Threading.Thread.Sleep(50);
                             if (CalculationStopper.HasExited) return false;
                         }
@@ -1844,7 +1847,7 @@ namespace ralneDex
                     {
                         if (CalculationStopper != null)
                         {
-                            CalculationStopper.StandardInput.WriteLine($"{numberOfPoints};{i};Create Random Rays");
+                            if (stopperInputAvailable) CalculationStopper.StandardInput.WriteLine($"{numberOfPoints};{i};Create Random Rays");
                             System.Threading.Thread.Sleep(50);
                             if (CalculationStopper.HasExited) return false;
                         }
