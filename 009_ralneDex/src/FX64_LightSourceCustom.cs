@@ -1616,6 +1616,7 @@ namespace ralneDex
 				flag3 = FX64_LightSourceCustom.CheckForEllipse(lightFace, ref array, ref ellipseRadiusX, ref ellipseRadiusY, ref ellipseRotation);
 			}
 			returnParams = new double[0];
+			bool stopperInputRedirected = CalculationStopper != null;
 			if (CalculationStopper == null)
 			{
 				// Without a passed stopper, a running process named "CalculationStopper" is picked
@@ -1687,7 +1688,7 @@ namespace ralneDex
 					if (CalculationStopper != null)
 					{
 						// Progress lines written to the stopper take the form "total;done;label".
-						CalculationStopper.StandardInput.WriteLine(numberOfPoints + ";" + 0 + ";" + "Create Rays");
+						if (stopperInputRedirected) CalculationStopper.StandardInput.WriteLine(numberOfPoints + ";" + 0 + ";" + "Create Rays");
 					}
 
 					counter = 0L;
@@ -1738,7 +1739,7 @@ namespace ralneDex
 									num5 = counter / 2L;
 									if (CalculationStopper != null)
 									{
-										CalculationStopper.StandardInput.WriteLine(numberOfPoints + ";" + num5 + ";" + "Create Rays");
+										if (stopperInputRedirected) CalculationStopper.StandardInput.WriteLine(numberOfPoints + ";" + num5 + ";" + "Create Rays");
 										Thread.Sleep(50);
 										if (CalculationStopper.HasExited)
 										{
@@ -1828,7 +1829,7 @@ namespace ralneDex
 						{
 							if (CalculationStopper != null)
 							{
-								CalculationStopper.StandardInput.WriteLine(returnParams.Length + ";" + i + ";" + "Randomize Rays");
+								if (stopperInputRedirected) CalculationStopper.StandardInput.WriteLine(returnParams.Length + ";" + i + ";" + "Randomize Rays");
 								Thread.Sleep(50);
 								if (CalculationStopper.HasExited)
 								{
@@ -1893,7 +1894,7 @@ namespace ralneDex
 						{
 							if (CalculationStopper != null)
 							{
-								CalculationStopper.StandardInput.WriteLine(numberOfPoints + ";" + j + ";" + "Create Random Rays");
+								if (stopperInputRedirected) CalculationStopper.StandardInput.WriteLine(numberOfPoints + ";" + j + ";" + "Create Random Rays");
 								Thread.Sleep(50);
 								if (CalculationStopper.HasExited)
 								{
