@@ -226,7 +226,7 @@ namespace ralneDex
                     {
                         ExportModel.ConvertCoordsTypeBtoTypeC(iesData.HorizontalAngles[horizontalIndex], iesData.VerticalAngles[verticalIndex], out double hAngleC, out double vAngleC);
 
-                        combineddatapoints.Add(new double[] { hAngleC, vAngleC, iesData.CandelaValues[verticalIndex][horizontalIndex] });
+                        combineddatapoints.Add(new double[] { hAngleC, vAngleC, iesData.CandelaValues[horizontalIndex][verticalIndex] });
 
                     }
                 }
