@@ -219,7 +219,7 @@ namespace ralneDex
             // and fails on any other sender.
             if (this.currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                this.paramsChangedHandler.Invoke(sender as Control);
+                this.paramsChangedHandler?.Invoke(sender as Control);
             }
         }
         
