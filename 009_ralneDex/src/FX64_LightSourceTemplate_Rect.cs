@@ -231,7 +231,7 @@ public class FX64_LightSourceTemplate_Rect : FX64_UserControlMouseEvents, FX64_I
             // that leaves it equal raises nothing.
             if ((sender as FX64_NumericBox).validateNumericInput())
             {
-                ParamsChangedEventHandler(sender as Control);
+                ParamsChangedEventHandler?.Invoke(sender as Control);
             }
         }
     }
