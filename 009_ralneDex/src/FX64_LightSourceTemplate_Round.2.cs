@@ -191,8 +191,8 @@ namespace ralneDex
             // a sender that is not an FX64_NumericBox causes a null reference.
             if (this.currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                // Not guarded, so with no subscriber this call throws.
-                this.paramsChangedHandler.Invoke(sender as Control);
+                // Skipped when there is no subscriber.
+                this.paramsChangedHandler?.Invoke(sender as Control);
             }
         }
 
