@@ -197,7 +197,7 @@ public class FX64_LightSourceTemplate_Round : FX64_UserControlMouseEvents, FX64_
             // validates.
             if ((sender as FX64_NumericBox).validateNumericInput())
             {
-                ParamsChangedEventHandler(sender as Control);
+                ParamsChangedEventHandler?.Invoke(sender as Control);
             }
         }
     }
