@@ -385,7 +385,9 @@ namespace ralneDex
 			if(currentVal!= (sender as FX64_Controls.FX64_NumericBox).Value)
 				if((sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
 			{
-				pp((Control)sender);
+				FX64_Template_ParamsChangedEventHandler handler = pp;
+				if (handler != null)
+					handler((Control)sender);
 			}
 			
 		}
