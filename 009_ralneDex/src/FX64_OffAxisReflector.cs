@@ -261,7 +261,8 @@ namespace ralneDex
 			// accepts its input.
 			if (currentVal != (sender as FX64_Controls.FX64_NumericBox).Value && (sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
 			{
-				ou.Invoke(sender as System.Windows.Forms.Control);
+				Templates.FX64_Template_ParamsChangedEventHandler handler = ou;
+				if (handler != null) handler.Invoke(sender as System.Windows.Forms.Control);
 			}
 		}
 
