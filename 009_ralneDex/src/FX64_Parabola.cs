@@ -218,7 +218,7 @@ namespace ralneDex
             // valid. Unlike the TextChanged path, this call is not wrapped in a try block.
             if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                pr(sender as Control);
+                pr?.Invoke(sender as Control);
             }
         }
         #endregion
