@@ -160,6 +160,10 @@ namespace ralneDex
                     else
                     {
                         _selectedSpectrum = cmbSelectedSpectrum.Items.OfType<OpticData.FX64_Spectrum>().FirstOrDefault(s => s.Name == value.Name);
+                        if (_selectedSpectrum != null)
+                        {
+                            cmbSelectedSpectrum.SelectedItem = _selectedSpectrum;
+                        }
                     }
                 }
                 catch (Exception ex)
