@@ -196,7 +196,7 @@ namespace ralneDex
             if (currentVal != senderBox.Value)
             {
                 if (senderBox.validateNumericInput())
-                    this.ParamsChangedEventHandler(sender as Control);
+                    this.ParamsChangedEventHandler?.Invoke(sender as Control);
 
             }
         }
