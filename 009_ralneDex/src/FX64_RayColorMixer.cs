@@ -87,7 +87,7 @@ namespace ralneDex
                 Color color;
                 // Duplicate ids and ids without a colour are skipped entirely, so they neither set
                 // the first colour nor trigger mixing.
-                if (!_ids.Add(id) || !_mixer._colors.TryGetValue(id, out color))
+                if (!_mixer._colors.TryGetValue(id, out color) || !_ids.Add(id))
                 {
                     return;
                 }
