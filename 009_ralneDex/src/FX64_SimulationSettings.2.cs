@@ -251,7 +251,7 @@ namespace ralneDex
 
             // The CPU and debug estimate is a percentage of the total. At 10% of 50000, it is
             // 5000.
-            int debugNumberRays = Convert.ToInt32(FX64_Utility.LambdaSpectApplication.GeneralSettings.DebugRaysPercentage * 0.01 * allRays);
+            long debugNumberRays = Convert.ToInt64(FX64_Utility.LambdaSpectApplication.GeneralSettings.DebugRaysPercentage * 0.01 * allRays);
 
             // The "###" grouping separates digits with spaces. A value of 0 formats as an empty
             // string.
