@@ -1747,13 +1747,16 @@ namespace ralneDex
 
                 if (argType == "LS_DetectorPlanar")
                 {
-                    string sGuidString = Guid.NewGuid().ToString();
+                    FaceProxy detectorFace = occ.SurfaceBodies[1].Faces[1] as FaceProxy;
+                    string sGuidString = detectorFace != null ? GetAttribute<string>(detectorFace.AttributeSets, "FX64_LightDetector_GUID", "") : "";
+                    if (string.IsNullOrEmpty(sGuidString))
+                        sGuidString = Guid.NewGuid().ToString();
                     string sDetectorName = string.Format("{0} / {1}", occ.Name, sGuidString);
                     SaveAttribute(occ, "FX64_LightDetector_Name", sDetectorName);
                     SaveAttribute(occ, "FX64_LightDetector_GUID", sGuidString);
 
-                    FaceProxy detectorFace = occ.SurfaceBodies[1].Faces[1] as FaceProxy;
-                    LambdaSpectApplication.Detectors.Add(sGuidString, new FX64_DetectorClass(detectorFace, sDetectorName, sGuidString));
+                    if (!LambdaSpectApplication.Detectors.ContainsKey(sGuidString))
+                        LambdaSpectApplication.Detectors.Add(sGuidString, new FX64_DetectorClass(detectorFace, sDetectorName, sGuidString));
                 }
 
                 if (argType.Contains("Grating"))
@@ -2631,6 +2634,8 @@ namespace ralneDex
 
             foreach (OccurrencePattern pattern in (InvApp.ActiveDocument as AssemblyDocument).ComponentDefinition.OccurrencePatterns)
             {
+                if (!pattern.OccurrencePatternElements.OfType<OccurrencePatternElement>().Any(el => el.Occurrences.OfType<ComponentOccurrence>().Any(o => o == ownerOccurrence)))
+                    continue;
                 foreach (OccurrencePatternElement element in pattern.OccurrencePatternElements)
                 {
                     // The first occurrence of each pattern element receives the copied attributes.
@@ -3147,6 +3152,8 @@ namespace ralneDex
                         break;
 
                     case FX64_TreeViewFolder.OpticDataTypesEnum.LightSource:
+                        if (trvContentList == null)
+                            return;
                         InvApp.ActiveDocument.SelectSet.Clear();
                         selection = new FX64_InventorObjectSelection();
 
@@ -3267,9 +3274,10 @@ namespace ralneDex
             try
             {
                 var vbaProject = InvApp.VBAProjects.OfType<InventorVBAProject>().FirstOrDefault(proj => proj.Name == project);
-                if (vbaProject != null && vbaProject.InventorVBAComponents.OfType<InventorVBAComponent>().FirstOrDefault(comp => comp.Name == module) != null)
+                InventorVBAComponent vbaComponent = vbaProject != null ? vbaProject.InventorVBAComponents.OfType<InventorVBAComponent>().FirstOrDefault(comp => comp.Name == module) : null;
+                if (vbaComponent != null)
                 {
-                    InventorVBAMember inventorVBAMember = vbaProject.InventorVBAComponents.OfType<InventorVBAMember>().FirstOrDefault(member => member.Name == method);
+                    InventorVBAMember inventorVBAMember = vbaComponent.InventorVBAMembers.OfType<InventorVBAMember>().FirstOrDefault(member => member.Name == method);
                     if (inventorVBAMember != null)
                     {
                         // The single Missing argument fills the member's optional parameter. true
@@ -3562,7 +3570,7 @@ namespace ralneDex
                 }
                 else
                 {
-                    ImageSize = new Size(Convert.ToInt32((height / LambdaSpectApplication.SimulationSettings.DetectorResolution) * 10), Convert.ToInt32((width / LambdaSpectApplication.SimulationSettings.DetectorResolution) * 10));
+                    ImageSize = new Size(Convert.ToInt32((width / LambdaSpectApplication.SimulationSettings.DetectorResolution) * 10), Convert.ToInt32((height / LambdaSpectApplication.SimulationSettings.DetectorResolution) * 10));
                     // DetectorResolution is stored at ten times the pixel size used here. For
                     // example, a setting of 0.5 gives pixels 0.05 units wide.
                     oldResolution = LambdaSpectApplication.SimulationSettings.DetectorResolution / 10.0;
