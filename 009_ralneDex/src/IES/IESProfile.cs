@@ -77,6 +77,11 @@ PhotometricType photmetric_Type = PhotometricType.TypeC;
         private void ReadIesFile()
         {
             StreamReader reader = null;
+            _verticalAngles = new List<double>();
+            _horizontalAngles = new List<double>();
+            _candelaValues = new List<List<double>>();
+            VerticalAngleCount = -1;
+            HorizontalAngleCount = -1;
             try
             {
                 reader = new StreamReader(filePath);
