@@ -169,7 +169,7 @@ namespace ralneDex.IES
             double[] SortedSections = null;
 
             // The 180 plane is drawn only when the file contains it. Its candela values are taken
-            // from data row sectionNumber, which is row 1, not the row found for 180.
+            // from the data row found for 180.
             if (data.HorizontalAngles.Contains(180))
             {
                 SortedSections = new double[] { 0, 180 };
@@ -181,9 +181,10 @@ namespace ralneDex.IES
             double[] newDirection = null;
             for (int sectionNumber = 0; sectionNumber < SortedSections.Length; sectionNumber++)
             {
+                int dataRow = sectionNumber == 0 ? 0 : data.HorizontalAngles.ToList().IndexOf(180);
                 for (int count = 0; count < data.VerticalAngles.Count; count++)
                 {
-                    newDirection = TORDARIX_Math.SphericalToCartesian(data.VerticalAngles[count] / 180 * Math.PI, SortedSections[sectionNumber] / 180 * Math.PI, directionIntensity * data.CandelaValues[sectionNumber][count]);
+                    newDirection = TORDARIX_Math.SphericalToCartesian(data.VerticalAngles[count] / 180 * Math.PI, SortedSections[sectionNumber] / 180 * Math.PI, directionIntensity * data.CandelaValues[dataRow][count]);
                     // A zero length has no direction, so no axis can be made for a zero candela
                     // sample.
                     if (TORDARIX_Math.GetVectorLength(newDirection) == 0)
