@@ -124,6 +124,7 @@ namespace InventorGeometry
             {
                 LsSpectrums = GetAllLambdaSpectSpectrums(InventorAssembly);
                 tempAsm.AllWavelengths.AddRange(GetAllDistinctWavelengths(LsSpectrums));
+                tempAsm.AllWavelengths = tempAsm.AllWavelengths.Distinct().ToList();
                 tempAsm.AllUsedSpectrums.AddRange(GetAllUsedSpectrums(LsSpectrums, tempAsm.AllWavelengths));
             }
             else // Export single wavelength as one spectrum only
@@ -138,6 +139,7 @@ namespace InventorGeometry
 
                 LsSpectrums = GetAllLambdaSpectSpectrums(InventorAssembly, true);
                 tempAsm.AllWavelengths.AddRange(GetAllDistinctWavelengths(LsSpectrums));
+                tempAsm.AllWavelengths = tempAsm.AllWavelengths.Distinct().ToList();
                 tempAsm.AllUsedSpectrums.AddRange(GetAllUsedSpectrums(LsSpectrums, tempAsm.AllWavelengths));
             }
 
@@ -806,7 +808,7 @@ namespace InventorGeometry
                                     (tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString())
                                      || tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim())))
                                 {
-                                    optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                                    optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
                                 }
                             }
 
@@ -1201,7 +1203,7 @@ namespace InventorGeometry
                                 occAttributes["FX64_Material"].Value.ToString() != "" &&
                                 (tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()) || tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim())))
             {
-                optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
             }
 
             optparameters.Coating = CreateCoating(faceAttributes);
@@ -1238,7 +1240,7 @@ namespace InventorGeometry
                                 occAttributes["FX64_Material"].Value.ToString() != "" &&
                                 (tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()) || tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim())))
             {
-                optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
             }
 
             optparameters.Coating = CreateCoating(faceAttributes);
@@ -1444,7 +1446,7 @@ namespace InventorGeometry
                                     occAttributes["FX64_Material"].Value.ToString() != "" &&
                                     (tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()) || tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim())))
                 {
-                    optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                    optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
                 }
 
                 optparameters.Coating = CreateCoating(faceAttributes);
@@ -1525,7 +1527,7 @@ namespace InventorGeometry
                                 occAttributes["FX64_Material"].Value.ToString() != "" &&
                                 (tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()) || tempAsm.AllUsedMaterials.Any(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim())))
             {
-                optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                optparameters.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
             }
 
             optparameters.Coating = CreateCoating(faceAttributes);
@@ -3234,8 +3236,8 @@ namespace InventorGeometry
                     // is shown.
                     if (height < 1 || width < 1)
                     {
-                        result.Detector.Height = height < 1 ? 1 : result.Detector.Height;
-                        result.Detector.Width = width < 1 ? 1 : result.Detector.Width;
+                        result.Detector.Height = height < 1 ? 1 : Convert.ToInt32(height);
+                        result.Detector.Width = width < 1 ? 1 : Convert.ToInt32(width);
                         System.Windows.Forms.MessageBox.Show(FX64_Utility.InvMainFrame, Lang.Tr("Selected Detector resolution is invalid within the context of this scene. The resulting image height/width would be less than 1 pixel. Detector height and/or width was set to 1 pixel instead!"), "FX64 LambdaSpect Scene Translation", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                     }
                     else if (height > 4096 || width > 4096)
