@@ -370,7 +370,7 @@ namespace InventorGeometry
                 // Each CPU ray occupies 8 doubles (x, y, z, nx, ny, nz, flux, wave id), so 800
                 // doubles give a global work size of 100. Only the ray count of the first light
                 // source's entry in the dictionary sets this size.
-                ksSettings.globalWorkSize = new int[] { CpuGeneratedRays[0].Length / 8 };
+                ksSettings.globalWorkSize = new int[] { CpuGeneratedRays.Values.First().Length / 8 };
 
                 foreach (KeyValuePair<int, double[]> kvp in CpuGeneratedRays)
                 {
@@ -1373,9 +1373,9 @@ namespace InventorGeometry
                                 iImage.Text = "Raytracing Scene: " + ralneDex.FX64_Utility.InvApp.ActiveDocument.DisplayName + " Detector: " + faceOcc.Name;
                                 iImage.Show(ralneDex.FX64_Utility.InvMainFrame);
 
-                                // Returning here stops the loop at the first detector without a
-                                // "Detector" sketch, so later images are not shown.
-                                return;
+                                // Continuing here moves on to the next detector, so later
+                                // images are still shown.
+                                continue;
                             }
                             else
                             {
@@ -1404,10 +1404,10 @@ namespace InventorGeometry
         private void GetTotalRaycount(GeometryDefinitions.Assembly Scene, ref long raycount)
         {
             // Custom, IES and image light sources are summed separately by their ray counts. Faces
-            // whose OpticalProperties are null would throw here.
-            raycount = raycount + Scene.Parts.SelectMany(pt => pt.Faces).Where(fc => fc.OpticalProperties.LightSource != null && fc.OpticalProperties.LightSource.LightSourceType == LightSourceEnums.LightSourceTypesEnum.lightSourceCustom).Sum(fc => ((fc.OpticalProperties.LightSource as LightSourceCustom).RaysCount));
-            raycount = raycount + Scene.Parts.SelectMany(pt => pt.Faces).Where(fc => fc.OpticalProperties.LightSource != null && fc.OpticalProperties.LightSource.LightSourceType == LightSourceEnums.LightSourceTypesEnum.lightSourceIes).Sum(fc => ((fc.OpticalProperties.LightSource as LightSourceIES).RaysCount));
-            raycount = raycount + Scene.Parts.SelectMany(pt => pt.Faces).Where(fc => fc.OpticalProperties.LightSource != null && fc.OpticalProperties.LightSource.LightSourceType == LightSourceEnums.LightSourceTypesEnum.lightSourceImage).Sum(fc => ((fc.OpticalProperties.LightSource as LightSourceImage).RayCount));
+            // whose OpticalProperties are null are skipped.
+            raycount = raycount + Scene.Parts.SelectMany(pt => pt.Faces).Where(fc => fc.OpticalProperties != null && fc.OpticalProperties.LightSource != null && fc.OpticalProperties.LightSource.LightSourceType == LightSourceEnums.LightSourceTypesEnum.lightSourceCustom).Sum(fc => ((fc.OpticalProperties.LightSource as LightSourceCustom).RaysCount));
+            raycount = raycount + Scene.Parts.SelectMany(pt => pt.Faces).Where(fc => fc.OpticalProperties != null && fc.OpticalProperties.LightSource != null && fc.OpticalProperties.LightSource.LightSourceType == LightSourceEnums.LightSourceTypesEnum.lightSourceIes).Sum(fc => ((fc.OpticalProperties.LightSource as LightSourceIES).RaysCount));
+            raycount = raycount + Scene.Parts.SelectMany(pt => pt.Faces).Where(fc => fc.OpticalProperties != null && fc.OpticalProperties.LightSource != null && fc.OpticalProperties.LightSource.LightSourceType == LightSourceEnums.LightSourceTypesEnum.lightSourceImage).Sum(fc => ((fc.OpticalProperties.LightSource as LightSourceImage).RayCount));
             foreach (GeometryDefinitions.Assembly asm in Scene.SubAssemblies)
             {
                 GetTotalRaycount(asm, ref raycount);
