@@ -574,10 +574,10 @@ namespace InventorGeometry
                 if (CpuGeneratedRays != null)
                 {
                     // Each CPU ray takes 8 doubles, so Length / 8 is a ray count; 8,000 doubles
-                    // are 1,000 rays. The work size follows the CPU rays of light source 0, and
-                    // each CPU light's ray count is set from its own array.
+                    // are 1,000 rays. The work size follows the CPU rays of the lowest-numbered
+                    // CPU light source, and each CPU light's ray count is set from its own array.
                     settings.localWorkSize = new int[1] { 1 };
-                    settings.globalWorkSize = new int[1] { CpuGeneratedRays[0].Length / 8 };
+                    settings.globalWorkSize = new int[1] { CpuGeneratedRays.OrderBy(r => r.Key).First().Value.Length / 8 };
                     foreach (var rayItem in CpuGeneratedRays)
                     {
                         var tempLight = scene_OCL.lights[rayItem.Key];
@@ -896,9 +896,9 @@ namespace InventorGeometry
                         RayTracerOpenCL.DetectorData data = null;
                         if (detectorForm.cadObject != null && detectorForm.cadObject is ComponentOccurrence)
                         {
-                            // Loads from the path without a time stamp, which is where the data of
-                            // a run without ray storage was saved above.
-                            data = frmDetectorOCL.LoadDetectorData(FX64_Utility.CreateDetectorPath(detectorForm.cadObject as ComponentOccurrence, true, ""), true, true);
+                            // Loads the latest saved result of the detector, the same one its view
+                            // orientation is read from.
+                            data = frmDetectorOCL.LoadDetectorData(FX64_Detectors.FindLatestResult(detectorForm.cadObject as ComponentOccurrence, out _), true, true);
                             bool autoViewKnown = FX64_DetectorOrientation.TryLoad(FX64_Detectors.FindLatestResult(detectorForm.cadObject as ComponentOccurrence, out _), out int autoViewDegrees, out bool autoViewMirrored);
                             detectorForm.SetAutoView(autoViewKnown, autoViewDegrees, autoViewMirrored);
                         }
@@ -2271,7 +2271,7 @@ namespace InventorGeometry
                             if (doc.ComponentDefinition.Sketches.OfType<PlanarSketch>().FirstOrDefault(pS => pS.Name == "Detector") == null)
                             {
                                 new frmDisplayDummy(new System.Drawing.Bitmap(faceImage.path)) { Text = "Raytracing Scene: " + FX64_Utility.InvApp.ActiveDocument.DisplayName + " Detector: " + faceOcc.Name }.Show(FX64_Utility.InvMainFrame);
-                                return;
+                                continue;
                             }
                             si = doc.ComponentDefinition.Sketches["Detector"].SketchImages[(object)1];
                             doc.ComponentDefinition.Sketches["Detector"].Edit();
