@@ -144,7 +144,7 @@ namespace InventorGeometry
 
                 // Set up the color binding.
                 tg0.ColorSet = gcs2;
-                tg0.ColorBinding = ColorBindingEnum.kPerItemColors;
+                tg0.ColorBinding = ColorBindingEnum.kPerVertexColors;
                 // The triangle index set is reused for colors, so colors are looked up with the
                 // same vertex numbers as the coordinates.
                 tg0.ColorIndexSet = gis;
