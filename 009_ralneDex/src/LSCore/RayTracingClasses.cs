@@ -28,18 +28,16 @@ namespace LSCore
             Vector3D vNormal = new Vector3D(); 
             double OriginDistance = 0; 
 
-            // The direction is scaled in place, so the caller's vector grows by 1000 on every
+            // The direction is scaled into a local copy by 1000 on every
             // call; the segment end is origin plus this scaled direction.
-            direction.x = direction.x * 1000;
-            direction.y = direction.y * 1000;
-            direction.z = direction.z * 1000;
+            Vector3D scaled = new Vector3D(direction.x * 1000, direction.y * 1000, direction.z * 1000);
 
 
             // Plane test works on a finite segment, so a hit farther than the scaled direction
             // length from the origin is not found.
             Vector3D[] Line = new Vector3D[]
             {
-                origin,new Vector3D(origin.x+direction.x,origin.y+direction.y,origin.z+direction.z)
+                origin,new Vector3D(origin.x+scaled.x,origin.y+scaled.y,origin.z+scaled.z)
             };
 
             vNormal = vPoly.GetNormalVector();
