@@ -294,7 +294,7 @@ namespace ralneDex.LightGuide
         {
           // A rebuild first removes the old sweep, profile and plane of either language. The lists
           // are copied before deleting so the collections are not changed while being walked.
-          sweep.Delete(false, false, false);
+          sweep.Delete(true, false, false);
           foreach (Inventor.PlanarSketch profile in definition.Sketches.OfType<Inventor.PlanarSketch>().Where(s => s.Name == "Lichtleiter Profil" || s.Name == "Light guide profile").ToList()) profile.Delete();
           foreach (Inventor.WorkPlane plane in definition.WorkPlanes.OfType<Inventor.WorkPlane>().Where(w => w.Name == "Lichtleiter Ebene" || w.Name == "Light guide plane").ToList()) plane.Delete(false);
         }
