@@ -121,7 +121,7 @@ namespace ralneDex
             height = Math.Asin(sindec * sinlat + cosdec * coslha * coslat);
             // Inclination is measured from the zenith in degrees, after adding refraction to the
             // true altitude.
-            Inclination = 90 - (height + Refraction(height)) * (180 / Math.PI);
+            Inclination = 90 - (height + Refraction(height * (180 / Math.PI))) * (180 / Math.PI);
         }
 
         private double DK = 0;
