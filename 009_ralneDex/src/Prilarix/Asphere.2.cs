@@ -444,8 +444,8 @@ namespace ralneDex.Prilarix
 
                             Line2d aLine = oTG.CreateLine2d((answer[answer.Count - 1][answer[answer.Count - 1].Count] as SketchPoint).Geometry, oTG.CreateUnitVector2d(1, 0));
                             // With a negative radius the circle lies on the other side, so the
-                            // offset is used without negation.
-                            SketchPoint aPoint4 = sketch.SketchPoints.Add(oTG.CreatePoint2d(GetSphereOffset(aCircle, aLine), (answer[answer.Count - 1][answer[answer.Count - 1].Count] as SketchPoint).Geometry.Y), false);
+                            // signed X of the nearer hit is used without negation.
+                            SketchPoint aPoint4 = sketch.SketchPoints.Add(oTG.CreatePoint2d(aLine.IntersectWithCurve(aCircle).Cast<Point2d>().OrderBy(pt => Math.Abs(pt.X)).First().X, (answer[answer.Count - 1][answer[answer.Count - 1].Count] as SketchPoint).Geometry.Y), false);
                             SketchLines.Add(sketch.SketchLines.AddByTwoPoints(answer[answer.Count - 1][answer[answer.Count - 1].Count], aPoint4));
 
                             cPoint = sketch.SketchPoints.Add(oTG.CreatePoint2d(-sphereRadius - Math.Abs(dsf) * 2, 0), false);
