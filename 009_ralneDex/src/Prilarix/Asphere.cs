@@ -468,7 +468,8 @@ namespace ralneDex.Prilarix
                             Circle2d circle = transGeo.CreateCircle2d(transGeo.CreatePoint2d(-sphereRadius - Math.Abs(dsf) * 2, 0), Math.Abs(sphereRadius));
                             Line2d verticalLine = transGeo.CreateLine2d((splines[splines.Count - 1][splines[splines.Count - 1].Count] as SketchPoint).Geometry,
                                 transGeo.CreateUnitVector2d(1, 0));
-                            SketchPoint bottomPoint2 = sketch.SketchPoints.Add(transGeo.CreatePoint2d(GetSphereOffset(circle, verticalLine),
+                            SketchPoint bottomPoint2 = sketch.SketchPoints.Add(transGeo.CreatePoint2d(circle.Center.X - Math.Sqrt(circle.Radius * circle.Radius
+                                - Math.Pow((splines[splines.Count - 1][splines[splines.Count - 1].Count] as SketchPoint).Geometry.Y, 2)),
                                 (splines[splines.Count - 1][splines[splines.Count - 1].Count] as SketchPoint).Geometry.Y));
                             SketchLines.Add(sketch.SketchLines.AddByTwoPoints(splines[splines.Count - 1][splines[splines.Count - 1].Count] as SketchPoint, bottomPoint2));
 
