@@ -212,14 +212,14 @@ namespace ralneDex.Prilarix
 
                         // Step per pixel is 1/50 of the starting value, e.g. 200 gives 4 per
                         // pixel; a start of 0 uses 0.1.
-                        modifier = startvalue / 50;
+                        modifier = Math.Abs(startvalue) / 50;
                         if (modifier == 0)
                             modifier = 0.1;
                         increment = (e.X - iStartLeft) * modifier;
 
                         // Any step below magnitude 1 is pushed to ±1 so integer dragging always
                         // moves, even for small start values.
-                        if (increment < 1 && increment >= 0)
+                        if (increment < 1 && increment > 0)
                             increment = 1;
                         else if (increment > -1 && increment < 0)
                             increment = -1;
@@ -350,17 +350,16 @@ namespace ralneDex.Prilarix
             {
                 if ((ModifierKeys & Keys.Alt) != 0)
                 {
-                    dValue = double.Parse(txt);
-                    number = dValue.ToString().Split(new char[] { cSep });
+                    startvalue = double.Parse(txt);
+                    number = startvalue.ToString().Split(new char[] { cSep });
                     iStartLeft = e.X;
-                    startvalue = dValue;
                     this.Cursor = Cursors.NoMoveHoriz;
 
                     // Ctrl+Alt on a non-integer box picks fine mode and shows two decimals; Text
                     // is rewritten in either mode.
                     if ((ModifierKeys & Keys.Control) != 0 && !this.IsInteger)
                     {
-                        txt = string.Format("{0:0.00}", dValue);
+                        txt = string.Format("{0:0.00}", startvalue);
                         iExponent = 2;
                     }
                     else
@@ -419,7 +418,8 @@ namespace ralneDex.Prilarix
             // Restore Cursor Position
             try
             {
-                this.Focus();
+                if (this.ContainsFocus)
+                    this.Focus();
                 this.Select(selStart, selLength);
             }
             catch
