@@ -275,15 +275,15 @@ namespace ralneDex.Prilarix
                     // The step scales with the start value. For example, a start of 200 gives 4
                     // per pixel, so 10 pixels adds 40 and gives 240. A start of 0 falls back to
                     // 0.1 per pixel.
-                    this.modifier = this.startvalue / 50.0;
+                    this.modifier = Math.Abs(this.startvalue) / 50.0;
                     if (this.modifier == 0.0)
                     {
                         this.modifier = 0.1;
                     }
                     this.increment = (double)(e.X - this.iStartLeft) * this.modifier;
-                    // Steps smaller than one whole unit are pushed to plus or minus 1, so a
-                    // whole-number drag always moves by at least 1.
-                    if (this.increment < 1.0 && this.increment >= 0.0)
+                    // Nonzero steps smaller than one whole unit are pushed to plus or minus 1, so
+                    // a whole-number drag away from the press point always moves by at least 1.
+                    if (this.increment < 1.0 && this.increment > 0.0)
                     {
                         this.increment = 1.0;
                     }
@@ -403,10 +403,9 @@ namespace ralneDex.Prilarix
             this.txt = this.txt.Replace(',', this.cSep);
             if (FX64_Utility.IsNumeric(this.txt) && (Control.ModifierKeys & Keys.Alt) != 0)
             {
-                this.dValue = double.Parse(this.txt);
-                this.number = this.dValue.ToString().Split(this.cSep);
+                this.startvalue = double.Parse(this.txt);
+                this.number = this.startvalue.ToString().Split(this.cSep);
                 this.iStartLeft = e.X;
-                this.startvalue = this.dValue;
                 this.Cursor = Cursors.NoMoveHoriz;
                 // Holding Ctrl selects fine mode, but IsInteger always forces whole-number steps.
                 if ((Control.ModifierKeys & Keys.Control) == Keys.None || this.IsInteger)
@@ -415,7 +414,7 @@ namespace ralneDex.Prilarix
                 }
                 else
                 {
-                    this.txt = string.Format("{0:0.00}", this.dValue);
+                    this.txt = string.Format("{0:0.00}", this.startvalue);
                     this.iExponent = 2;
                 }
                 // Writing back the normalised text runs OnTextChanged, which updates dValue.
@@ -464,7 +463,8 @@ namespace ralneDex.Prilarix
             {
                 // Assigning Text resets the caret, so focus and the saved selection are put back
                 // afterwards.
-                base.Focus();
+                if (base.ContainsFocus)
+                    base.Focus();
                 base.Select(this.selStart, this.selLength);
             }
             catch (Exception e1)
