@@ -289,6 +289,10 @@ namespace ralneDex.Prilarix
 			// as gives null when the active document is not an assembly, so this handler needs an
 			// open assembly.
 			Inventor.AssemblyDocument assemblyDocument = FX64_Utility.InvApp.ActiveDocument as Inventor.AssemblyDocument;
+			if (assemblyDocument == null)
+			{
+				return;
+			}
 			// double.Parse follows the current culture, which is also the culture that writes the
 			// text back into this box further down.
 			double angle = double.Parse(numSWA_Init_1.Text);
@@ -331,6 +335,10 @@ namespace ralneDex.Prilarix
 		{
 			// This needs an assembly as the active document, the same as Run.
 			Inventor.AssemblyDocument assemblyDocument = FX64_Utility.InvApp.ActiveDocument as Inventor.AssemblyDocument;
+			if (assemblyDocument == null)
+			{
+				return;
+			}
 			string path = CreateLens();
 			// The matrix from CreateMatrix is the identity, so the lens is placed at the assembly
 			// origin.
