@@ -70,22 +70,6 @@ internal static class SolarScene
          }
       }
 
-      // While only the solution changed, keep the existing graphics nodes
-      // and put the new values in without one visible blink of the tower.
-      var existing=FindData( assembly, FluxId );
-      // Fast path: only the colours are replaced. The coordinates from the earlier build stay, so
-      // it is taken only while the vertex count matches the colour set with id 2.
-      if ( existing!=null && existing.get_ItemById( 2 ) is GraphicsColorSet cs
-           && cs.Count==vertices && FindGraphics( assembly, FluxId )!=null )
-      {
-         cs.PutColors( ref colors );
-         return;
-      }
-
-      // Both the graphics and the data set go, so no half of an earlier build survives the
-      // rebuild.
-      Delete( assembly, FluxId );
-
       // Facets sit outside the receiver surface by 2 cm or 0.4 % of its radius, whichever is more.
       // Example: radius 8 m gives 3.2 cm.
       double radius=grid.Radius+Math.Max( 0.02, grid.Radius*0.004 );
@@ -105,6 +89,24 @@ internal static class SolarScene
             points[ i+2 ]=height*100;
          }
       }
+
+      // While only the solution changed, keep the existing graphics nodes
+      // and put the new values in without one visible blink of the tower.
+      var existing=FindData( assembly, FluxId );
+      // Fast path: colours and coordinates are replaced in place, so it is taken only while the
+      // vertex count matches the colour set with id 2.
+      if ( existing!=null && existing.get_ItemById( 2 ) is GraphicsColorSet cs
+           && cs.Count==vertices && FindGraphics( assembly, FluxId )!=null
+           && existing.get_ItemById( 1 ) is GraphicsCoordinateSet set )
+      {
+         set.PutCoordinates( ref points );
+         cs.PutColors( ref colors );
+         return;
+      }
+
+      // Both the graphics and the data set go, so no half of an earlier build survives the
+      // rebuild.
+      Delete( assembly, FluxId );
 
       // Each band between two rings has one quad per column, drawn as two triangles of three
       // indices each.
