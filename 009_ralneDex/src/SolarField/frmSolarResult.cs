@@ -58,6 +58,7 @@ namespace ralneDex.SolarField
         private bool _dayShown;
         private DateTime _time;
         private CancellationTokenSource _stop;
+        private TaskCompletionSource<bool> _ended;
 
         private static Button Command(string name)
         {
@@ -159,19 +160,22 @@ namespace ralneDex.SolarField
         /// <summary>Open the window and run a simulation for the field's date
         /// and time. Earlier windows of this kind are closed first, so two
         /// results do not compete for the receiver.</summary>
-        internal static Task Open(FieldDefinition field)
+        internal static async Task Open(FieldDefinition field)
         {
             // Closing earlier windows cancels their simulations and day curves through their
             // _closing tokens.
+            List<Task> ending = new List<Task>();
             foreach (frmSolarResult open in System.Windows.Forms.Application.OpenForms
                 .OfType<frmSolarResult>().ToList())
             {
+                if (open._stop != null) ending.Add(open._ended.Task);
                 open.Close();
             }
             frmSolarResult result = new frmSolarResult(field);
             result.Show(FX64_Utility.InvMainFrame);
+            await Task.WhenAll(ending);
             // The returned task is the first simulation of the new window.
-            return result.Simulate();
+            await result.Simulate();
         }
 
         protected override void OnShown(EventArgs e)
@@ -216,6 +220,7 @@ namespace ralneDex.SolarField
             // Closing the window is a stop: the linked token fires on either.
             CancellationTokenSource stop = CancellationTokenSource.CreateLinkedTokenSource(_closing.Token);
             _stop = stop;
+            _ended = new TaskCompletionSource<bool>();
             string summary = "";
             try
             {
@@ -270,6 +275,7 @@ namespace ralneDex.SolarField
             finally
             {
                 FX64_BackgroundSimulation.End();
+                _ended.TrySetResult(true);
                 // Cleared before Running(false), so Preview and Restore are allowed again.
                 _stop = null;
                 stop.Dispose();
