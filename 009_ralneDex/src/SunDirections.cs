@@ -97,7 +97,7 @@ namespace ralneDex
 
 			height = Math.Asin((sindec * sinlat) + (cosdec * coslha * coslat));
 
-			Inclination = 90 - (height + Refraction(height)) / (Math.PI / 180);
+			Inclination = 90 - (height + Refraction(height / (Math.PI / 180))) / (Math.PI / 180);
 
 		}
 
