@@ -377,8 +377,7 @@ namespace ralneDex
 				}
 				else
 				{
-					tra.Abort();
-					return;
+					throw new InvalidOperationException("Fit points could not be created.");
 				}
 
 				// Drops the last fit point onto Y = 0 so the spline, this line and the closing
@@ -398,6 +397,7 @@ namespace ralneDex
 			catch
 			{
 				tra.Abort();
+				throw;
 			}
 		}
 
