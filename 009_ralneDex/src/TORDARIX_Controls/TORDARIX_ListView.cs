@@ -150,7 +150,10 @@ namespace ralneDex.TORDARIX_Controls
 
                 // Drawing goes onto the window surface, not through OnPaint, so any repaint wipes
                 // it; the marker is redrawn on every DragOver event.
-                Graphics g = CreateGraphics();
+                using (Graphics g = CreateGraphics())
+                using (Pen pen = new Pen(m_lineColor, 2))
+                using (SolidBrush brush = new SolidBrush(m_lineColor))
+                {
 
                 // Pointer below the last row: the marker goes under the last row, matching the
                 // append done on drop.
@@ -169,14 +172,14 @@ namespace ralneDex.TORDARIX_Controls
                     // item.
                     if (View == View.Details || View == View.List)
                     {
-                        g.DrawLine(new Pen(m_lineColor, 2), new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height), new Point(dragToItem.Bounds.X + Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
-                        g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                        g.DrawLine(pen, new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height), new Point(dragToItem.Bounds.X + Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
+                        g.FillPolygon(brush, new Point[] { 
                                                                                         new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height - 5), 
                                                                                         new Point(dragToItem.Bounds.X + 5 , dragToItem.Bounds.Y + dragToItem.Bounds.Height), 
                                                                                         new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height + 5) 
                                                                                   });
 
-                        g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                        g.FillPolygon(brush, new Point[] { 
                                                                                         new Point(Bounds.Width - 4, dragToItem.Bounds.Y + dragToItem.Bounds.Height - 5), 
                                                                                         new Point(Bounds.Width - 9 , dragToItem.Bounds.Y + dragToItem.Bounds.Height), 
                                                                                         new Point(Bounds.Width - 4, dragToItem.Bounds.Y + dragToItem.Bounds.Height + 5) 
@@ -184,14 +187,14 @@ namespace ralneDex.TORDARIX_Controls
                     }
                     else
                     {
-                        g.DrawLine(new Pen(m_lineColor, 2), new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y), new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
+                        g.DrawLine(pen, new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y), new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
 
-                        g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                        g.FillPolygon(brush, new Point[] { 
                                                                                         new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width - 5, dragToItem.Bounds.Y), 
                                                                                         new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width + 5 , dragToItem.Bounds.Y), 
                                                                                         new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y + 5) 
                                                                                   });
-                        g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                        g.FillPolygon(brush, new Point[] { 
                                                                                         new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width - 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height), 
                                                                                         new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width + 5 , dragToItem.Bounds.Y + dragToItem.Bounds.Height), 
                                                                                         new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height - 5) 
@@ -210,14 +213,14 @@ namespace ralneDex.TORDARIX_Controls
                 // Marker at the top edge of the hovered row.
                 if (View == View.Details || View == View.List)
                 {
-                    g.DrawLine(new Pen(m_lineColor, 2), new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y), new Point(dragToItem.Bounds.X + Bounds.Width, dragToItem.Bounds.Y));
-                    g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                    g.DrawLine(pen, new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y), new Point(dragToItem.Bounds.X + Bounds.Width, dragToItem.Bounds.Y));
+                    g.FillPolygon(brush, new Point[] { 
                                                                                 new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y - 5), 
                                                                                 new Point(dragToItem.Bounds.X + 5 , dragToItem.Bounds.Y), 
                                                                                 new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + 5) 
                                                                           });
 
-                    g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                    g.FillPolygon(brush, new Point[] { 
                                                                                 new Point(Bounds.Width - 4, dragToItem.Bounds.Y - 5), 
                                                                                 new Point(Bounds.Width - 9 , dragToItem.Bounds.Y), 
                                                                                 new Point(Bounds.Width - 4, dragToItem.Bounds.Y + 5) 
@@ -225,13 +228,13 @@ namespace ralneDex.TORDARIX_Controls
                 }
                 else
                 {
-                    g.DrawLine(new Pen(m_lineColor, 2), new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y), new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
-                    g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                    g.DrawLine(pen, new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y), new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
+                    g.FillPolygon(brush, new Point[] { 
                                                                                 new Point(dragToItem.Bounds.X - 5, dragToItem.Bounds.Y), 
                                                                                 new Point(dragToItem.Bounds.X + 5 , dragToItem.Bounds.Y), 
                                                                                 new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + 5) 
                                                                           });
-                    g.FillPolygon(new SolidBrush(m_lineColor), new Point[] { 
+                    g.FillPolygon(brush, new Point[] { 
                                                                                 new Point(dragToItem.Bounds.X - 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height), 
                                                                                 new Point(dragToItem.Bounds.X + 5 , dragToItem.Bounds.Y + dragToItem.Bounds.Height), 
                                                                                 new Point(dragToItem.Bounds.X , dragToItem.Bounds.Y + dragToItem.Bounds.Height - 5) 
@@ -252,6 +255,7 @@ namespace ralneDex.TORDARIX_Controls
                 // Scrolls the hovered row into view, which lets a drag reach rows outside the
                 // visible area.
                 dragToItem.EnsureVisible();
+                }
             }
 
             drgevent.Effect = DragDropEffects.Move;
@@ -452,8 +456,8 @@ namespace ralneDex.TORDARIX_Controls
 
                 // Clamping writes through to SortColumn, so it stays lowered for later comparisons
                 // and for the next header click, which then counts as a new column.
-                if (ColumnToSort >= listviewX.SubItems.Count)
-                    ColumnToSort = listviewX.SubItems.Count - 1;
+                if (ColumnToSort >= Math.Min(listviewX.SubItems.Count, listviewY.SubItems.Count))
+                    ColumnToSort = Math.Min(listviewX.SubItems.Count, listviewY.SubItems.Count) - 1;
 
                 // Numbers compare by value and text case-insensitively: "9" sorts before "10" here
                 // but after it as text. Parsing follows the current culture.
