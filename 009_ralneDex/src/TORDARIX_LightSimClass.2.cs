@@ -388,8 +388,11 @@ namespace ralneDex
             myNormal = TORDARIX_Utility.InvApp.TransientGeometry.CreateVector(0, 0, 0);
             myNormal.PutVectorData(ref argNormalVector);
             // Rotates the +Z hemisphere onto argNormalVector, using the cross product of the two
-            // vectors as the rotation axis.
-            myMatrix.SetToRotateTo(originVector, myNormal, originVector.CrossProduct(myNormal));
+            // vectors as the rotation axis, or the X axis when that product is zero.
+            var rotationAxis = originVector.CrossProduct(myNormal);
+            if (rotationAxis.Length == 0)
+                rotationAxis = TORDARIX_Utility.InvApp.TransientGeometry.CreateVector(1, 0, 0);
+            myMatrix.SetToRotateTo(originVector, myNormal, rotationAxis);
             double[] temporary = new double[3];
             for (int i = 0; i < argCount / 2; i++)
             {
