@@ -26,6 +26,11 @@ namespace ralneDex
             Inventor.AssemblyDocument oAssemblyDocument = null;
             if (TORDARIX_Utility.InvApp.ActiveDocument is Inventor.AssemblyDocument)
                 oAssemblyDocument = (Inventor.AssemblyDocument)TORDARIX_Utility.InvApp.ActiveDocument;
+            if (oAssemblyDocument == null)
+            {
+                Classes.TORDARIX_LogLightSim.DeleteClientGraphics.Stop();
+                return;
+            }
             Inventor.GraphicsDataSets oGfxSet;
             Inventor.ClientGraphics oClientGraphics;
             // Only graphics whose client ID carries the light or intersection prefix are removed,
@@ -165,10 +170,10 @@ namespace ralneDex
         }
         private bool CreateIncrementalAnimationData(TORDARIX_Beam argOriginalDataset, ref Dictionary<int, List<AnimationStepElement>> animationData)
         {
-            // The total time is the longest ray's sum of sub-ray length divided by the surrounding
-            // refractive index. Sub-rays with an index of zero add nothing, so that division never
-            // runs. Example: sub-rays of length 6 at n=1 and 4 at n=2 give 6 + 2 = 8.
-            double TimeLength = argOriginalDataset.Rays.Max(r => r.SubRays.Sum(sr => sr.SurroundingMediumRefractiveIndex != 0.0 ? (sr.Length / sr.SurroundingMediumRefractiveIndex) : 0.0));
+            // The total time is the longest ray's sum of sub-ray length times the surrounding
+            // refractive index. Sub-rays with an index of zero add nothing.
+            // Example: sub-rays of length 6 at n=1 and 4 at n=2 give 6 + 8 = 14.
+            double TimeLength = argOriginalDataset.Rays.Max(r => r.SubRays.Sum(sr => sr.SurroundingMediumRefractiveIndex != 0.0 ? (sr.Length * sr.SurroundingMediumRefractiveIndex) : 0.0));
             // Frame width in time. Example: TimeLength 12 with FrameCount 4 gives DeltaT 3, so the
             // loop below makes keys 0 to 3.
             double DeltaT = TimeLength / AnimationSettings.FrameCount;
@@ -379,7 +384,7 @@ namespace ralneDex
                                     animationData.Add(key, new List<AnimationStepElement>());
                                 animationData[key].Add(new AnimationStepElement(subRay.SubRayColorID, vertex, highVertex));
                             }
-                            localTime -= GeometryDefinitions.TORDARIX_Math.PointDistance(vertex, highVertex) / subRay.SurroundingMediumRefractiveIndex;
+                            localTime -= GeometryDefinitions.TORDARIX_Math.PointDistance(vertex, highVertex) * subRay.SurroundingMediumRefractiveIndex;
                             // The remainder of the frame outlasts the whole segment. The leftover
                             // carries to the next sub-ray, and no full pulses are cut here.
                             continue;// next subRay                                        
