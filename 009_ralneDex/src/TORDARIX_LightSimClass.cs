@@ -614,7 +614,7 @@ namespace ralneDex
                     // of all light sources together, and iCountRayObjects is not reset between
                     // sources, so progress runs across the whole simulation rather than per
                     // source.
-                    IterateRayCollection(currentBeam, currentBeamLength, lS, currentBeam.Rays, ref splitRays, ref bAbort, 0, ref iCountRayObjects, LightSources.Sum(ls => ls.LightBeam.Rays.Count));
+                    IterateRayCollection(currentBeam, currentBeamLength, lS, currentBeam.Rays, ref splitRays, ref bAbort, 0, ref iCountRayObjects, LightSources.Sum(ls => ls.LightBeam.Rays?.Count ?? 0));
                     if (bAbort)
                     {
                         _resultData = null;
@@ -656,7 +656,7 @@ namespace ralneDex
             ShowDetectorHits(true);
             _resultData.DetectorData = _detectorData;
 
-            if (animationfolder != "" && _resultData.CpuDetectorData == null || _resultData.CpuDetectorData.Count == 0)
+            if (animationfolder != "" && (_resultData.CpuDetectorData == null || _resultData.CpuDetectorData.Count == 0))
                 _resultData.CpuDetectorData = new List<TORDARIX_SimulationResultData.TORDARIX_DetectorImage>();
 
             TORDARIX_DetectorData tmp;
