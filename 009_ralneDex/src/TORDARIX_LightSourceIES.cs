@@ -242,7 +242,7 @@ namespace ralneDex
                             //numHor equal to col count
                             double coordTheta, coordPhi;
                             InventorGeometry.ExportModel.ConvertCoordsTypeBtoTypeC(iesData.HorizontalAngles[j], iesData.VerticalAngles[i], out coordTheta, out coordPhi);
-                            tmpTheta.Add(new double[] { coordTheta, coordPhi, iesData.CandelaValues[i][j] });
+                            tmpTheta.Add(new double[] { coordTheta, coordPhi, iesData.CandelaValues[j][i] });
                         }
                     }
                     // Every Type B sample gets an equal share of 2π, whatever its angle. For
@@ -283,19 +283,19 @@ namespace ralneDex
                         for (int i = 0; i < iesData.VerticalAngles.Count; i++)
                         {
                             // The candela table is indexed [plane][vertical]. Here j indexes the
-                            // selected-plane column, so the row used is j, not SelectedPlanes[j].
-                            if (iesData.CandelaValues[j][i] > candelaThreshold)
+                            // selected-plane column, so the row used is SelectedPlanes[j].
+                            if (iesData.CandelaValues[SelectedPlanes[j]][i] > candelaThreshold)
                             {
                                 vector = TORDARIX_Math.SphericalToCartesian(iesData.VerticalAngles[i] / 180 * Math.PI, columns[j] / 180 * Math.PI, 1);
                                 vector = TORDARIX_Math.TransformVector(vector, m);
                                 newRay = new TORDARIX_IES_LightRay(argSrc.LightBeam);
                                 newRay.Direction = vector;
                                 newRay.Vertices.Add(startVertex);
-                                newRay.CandelaValue = iesData.CandelaValues[j][i];
+                                newRay.CandelaValue = iesData.CandelaValues[SelectedPlanes[j]][i];
                                 // The solid angle depends on the vertical spacing at i and on how
                                 // many planes were selected.
                                 newRay.SolidAngle = TORDARIX_IES_LightRay.GetSolidAngle(iesData.VerticalAngles, i, columns.Length);
-                                newRay.StartLumen = iesData.CandelaValues[j][i] * newRay.SolidAngle;
+                                newRay.StartLumen = iesData.CandelaValues[SelectedPlanes[j]][i] * newRay.SolidAngle;
                                 rays.Add(newRay);
                             }
                         }
