@@ -101,7 +101,7 @@ namespace ralneDex
             this.SetStyleToControl();
         }
 
-        public TORDARIX_RayLightSource(ComponentOccurrence Data)
+        public TORDARIX_RayLightSource(ComponentOccurrence Data) : this()
         {
             this.LightSourceRay = new TORDARIX_LightSourceRay();
             this.LightSourceRay.InitializeFromOccurrence(Data);
