@@ -278,7 +278,7 @@ namespace ralneDex
             OpticData.TORDARIX_Spectrum returnValue = new OpticData.TORDARIX_Spectrum(inputColor.R + " " + inputColor.G + " " + inputColor.B);
             double[] waveArray = new double[20];
 
-            if (bNormalize)
+            if (bNormalize && outputPower.Max() > 0)
             {
                 // normalize
                 var factor = 100 / outputPower.Max();
