@@ -112,6 +112,7 @@ namespace ralneDex
             this.Controls.Add(this.txtWidth);
             this.Controls.Add(this.txtHeight);
             this.Controls.Add(this.txtDepth);
+            this.Controls.Add(this.lblDimensions);
             this.DoubleBuffered = true;
             this.Font = new System.Drawing.Font("Calibri", 8.25F);
             this.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
