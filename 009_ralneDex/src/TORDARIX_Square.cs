@@ -248,9 +248,11 @@ namespace ralneDex
             {
                 if (((TORDARIX_NumericBox)sender).validateNumericInput())
                 {
-                    // Unlike the TextChanged handlers this call is not guarded, so it throws if
-                    // nobody subscribed.
-                    this.ControlValueChanged((Control)sender);
+                    // Unlike the TextChanged handlers this call checks for a subscriber instead of
+                    // catching the failure.
+                    TORDARIX_Template_ParamsChangedEventHandler handler = this.ControlValueChanged;
+                    if (handler != null)
+                        handler((Control)sender);
                 }
             }
         }
