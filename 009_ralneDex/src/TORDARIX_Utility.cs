@@ -2912,7 +2912,7 @@ namespace ralneDex
                 }
                 else
                 {
-                    newSize = new System.Drawing.Size(Convert.ToInt32(Height / LambdaSpectApplication.SimulationSettings.DetectorResolution * 10), Convert.ToInt32(Width / LambdaSpectApplication.SimulationSettings.DetectorResolution * 10));
+                    newSize = new System.Drawing.Size(Convert.ToInt32(Width / LambdaSpectApplication.SimulationSettings.DetectorResolution * 10), Convert.ToInt32(Height / LambdaSpectApplication.SimulationSettings.DetectorResolution * 10));
                     resolution = LambdaSpectApplication.SimulationSettings.DetectorResolution / 10;
                 }
                 if (newSize.Height == 0 || newSize.Width == 0)
