@@ -1135,15 +1135,15 @@ namespace ralneDex
                 {
                     // Coefficients of exactly 1 mean no absorption and are left out. The plotted
                     // value is 1 minus the coefficient, so 0.95 is shown as 0.05. If every
-                    // coefficient is 1, the list is empty and Max throws.
+                    // coefficient is 1, the list is empty and the X range stays 380 to 780 nm.
                     if (item.Coefficient != 1)
                     {
                         pointlist.Add(new PointPair(item.WaveLength, 1 - item.Coefficient, 0d, Glass));
                     }
                 }
 
-                var MaxX = pointlist.Max(pair => pair.X);
-                var MinX = pointlist.Min(pair => pair.X);
+                var MaxX = pointlist.Count > 0 ? pointlist.Max(pair => pair.X) : 780d;
+                var MinX = pointlist.Count > 0 ? pointlist.Min(pair => pair.X) : 380d;
 
                 var Stp = 50d;
 
@@ -1284,9 +1284,9 @@ namespace ralneDex
                     curve.Line.IsVisible = false;
                     // The symbol is picked by the manufacturer's position in GlassData, not by its
                     // place in ChosenMfgs, so a manufacturer keeps the same marker whether it is
-                    // shown alone or under "All". Every manufacturer in GlassData needs an entry
-                    // in MultiMfgDisplaySymbols, which holds ten.
-                    curve.Symbol = MultiMfgDisplaySymbols[FX64_Utility.GlassData.IndexOf(mfg)];
+                    // shown alone or under "All". MultiMfgDisplaySymbols holds ten, so from the
+                    // eleventh manufacturer on the markers repeat.
+                    curve.Symbol = MultiMfgDisplaySymbols[FX64_Utility.GlassData.IndexOf(mfg) % MultiMfgDisplaySymbols.Count];
                     MaxMinForRange_XAxis.AddRange(plAbbe);
                 }
 
@@ -1451,7 +1451,7 @@ namespace ralneDex
                 }
                 LineItem curve = myPane.AddCurve(mfg.Name, plAbbe, Color.Black);
                 curve.Line.IsVisible = false;
-                curve.Symbol = MultiMfgDisplaySymbols[FX64_Utility.GlassData.IndexOf(mfg)];
+                curve.Symbol = MultiMfgDisplaySymbols[FX64_Utility.GlassData.IndexOf(mfg) % MultiMfgDisplaySymbols.Count];
                 MaxMinForRange_XAxis.AddRange(plAbbe);
             }
 
@@ -1551,7 +1551,7 @@ namespace ralneDex
                 }
                 LineItem curve = myPane.AddCurve(mfg.Name, plAbbe, Color.Black);
                 curve.Line.IsVisible = false;
-                curve.Symbol = MultiMfgDisplaySymbols[FX64_Utility.GlassData.IndexOf(mfg)];
+                curve.Symbol = MultiMfgDisplaySymbols[FX64_Utility.GlassData.IndexOf(mfg) % MultiMfgDisplaySymbols.Count];
                 MaxMinForRange_XAxis.AddRange(plAbbe);
             }
 
