@@ -58,7 +58,7 @@ namespace ralneDex
                 // Modify selected spectrum
                 case DialogMode.Edit:
                     txtName.Text = selectedSpectrum.Name;
-                    currentSpectrum = selectedSpectrum;
+                    currentSpectrum = FX64_Utility.DeepClone<FX64_Spectrum>(selectedSpectrum);
                     break;
 
                 // New spectrum based on a copy of the selected one
@@ -169,6 +169,7 @@ namespace ralneDex
             try
             {
                 StepLength = Convert.ToDouble(txtIncrement.Text);
+                if (!(StepLength > 0)) throw new FormatException();
             }
             catch
             {
@@ -396,10 +397,12 @@ public void LoadSettings()
                 {
                     return candidate.Name == currentSpectrum.Name;
                 });
+            FX64_Spectrum removedSpec = null;
+            string previousName = currentSpectrum.Name;
             if (spec != null)
                 
                 if (mode == DialogMode.Edit)
-                {FX64_Utility.Spectrums.Remove(spec); }
+                {FX64_Utility.Spectrums.Remove(spec); removedSpec = spec; }
 
             currentSpectrum.Name = txtName.Text;
 
@@ -434,6 +437,8 @@ public void LoadSettings()
                 }
                 else
                 {
+                    if (removedSpec != null) FX64_Utility.Spectrums.Add(removedSpec);
+                    currentSpectrum.Name = previousName;
                     return;
                 }
             }
@@ -483,9 +488,9 @@ public void LoadSettings()
             {
                 spectraltext = Clipboard.GetText(TextDataFormat.Text);
                 Dictionary<double, double> curveData = new Dictionary<double, double>();
-                // The text is split on CRLF only, into at most 1000 pieces. Blank lines are
+                // The text is split on CRLF only. Blank lines are
                 // dropped.
-                foreach (string line in spectraltext.Split(new string[] { "\r\n" }, 1000, StringSplitOptions.RemoveEmptyEntries))
+                foreach (string line in spectraltext.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // With StringSplitOptions.None, two adjacent separators produce an empty
                     // token, so index 1 is then empty and conversion fails. A repeated wavelength
