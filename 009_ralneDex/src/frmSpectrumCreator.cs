@@ -26,6 +26,9 @@ namespace ralneDex
         private bool bDirty = false;
         private bool bInit = false;
         DialogMode mode;
+        private List<Wave> originalWaves = null;
+        private bool originalUseOverrideColor = false;
+        private FX64_Color originalOverrideColor = null;
         private System.ComponentModel.IContainer components = null;
 
         public frmSpectrumCreator(DialogMode mode, FX64_Spectrum selectedSpectrum)
@@ -36,12 +39,16 @@ namespace ralneDex
             bInit = true;
 
             // Edit works on the passed instance itself, so grid and color changes reach that
-            // object directly. New and EditCopy work on a copy under a suffixed name.
+            // object directly; they are undone when the dialog closes without saving. New and
+            // EditCopy work on a copy under a suffixed name.
             switch (mode)
             {
                 case DialogMode.Edit:
                     txtName.Text = selectedSpectrum.Name;
                     currentSpectrum = selectedSpectrum;
+                    originalWaves = selectedSpectrum.Waves.Select(w => new Wave(w.Length, w.Intensity)).ToList();
+                    originalUseOverrideColor = selectedSpectrum.UseOverrideColor;
+                    originalOverrideColor = selectedSpectrum.OverrideColor;
                     break;
 
                 case DialogMode.New:
@@ -128,7 +135,7 @@ namespace ralneDex
             try { maxW = (double)(Convert.ToDouble(txtMaxWave.Text)); }
             catch (Exception ex) { FX64_Utility.LogException(ex); MessageBox.Show(FX64_Utility.LambdaSpectApplication.rm.GetString("msgMaxWLnumeric")); txtMaxWave.Select(); return; }
 
-            try { increment = (double)(Convert.ToDouble(txtIncrement.Text)); }
+            try { increment = (double)(Convert.ToDouble(txtIncrement.Text)); if (!(increment > 0)) throw new FormatException(); }
             catch (Exception ex) { FX64_Utility.LogException(ex); MessageBox.Show(FX64_Utility.LambdaSpectApplication.rm.GetString("msgIncrementNumeric")); txtIncrement.Select(); return; }
 
             // Reversed bounds are swapped and written back to the text boxes so the user sees the
@@ -150,7 +157,7 @@ namespace ralneDex
 
             // Points start at min and advance by step up to and including max when it is reached
             // exactly. For example, 380 to 780 by 5 gives 81 points, all with intensity 0. step
-            // must be greater than zero or the loop never ends.
+            // must be greater than zero.
             for (double i = min; i <= max; i += step)
             {
                 l.Add(new Wave(i, 0.0));
@@ -257,7 +264,15 @@ namespace ralneDex
             if ((bDirty) && (MessageBox.Show(this, FX64_Utility.LambdaSpectApplication.rm.GetString("msgCloseWithoutSaving"), "FX64 LambdaSpect Custom Spectrum", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No))
                 e.Cancel = true;
             else
+            {
                 base.OnClosing(e);
+                if (!e.Cancel && (DialogResult != DialogResult.OK) && (originalWaves != null))
+                {
+                    currentSpectrum.Waves = originalWaves;
+                    currentSpectrum.UseOverrideColor = originalUseOverrideColor;
+                    currentSpectrum.OverrideColor = originalOverrideColor;
+                }
+            }
         }
 
         #region Language
@@ -302,8 +317,13 @@ namespace ralneDex
             FX64_Spectrum existingItem = FX64_Utility.Spectrums.FirstOrDefault(spec => spec.Name == currentSpectrum.Name);
 
             // Remove "old" Item if edit
+            FX64_Spectrum removedItem = null;
+            string oldName = currentSpectrum.Name;
             if ((existingItem != null) && (mode == DialogMode.Edit))
+            {
+                removedItem = existingItem;
                 FX64_Utility.Spectrums.Remove(existingItem);
+            }
 
             // In Edit mode the entry was already removed under its original name before the name
             // from the text box is applied. A rename therefore replaces the entry, and keeping the
@@ -321,7 +341,12 @@ namespace ralneDex
                 if (MessageBox.Show(questiontext, "FX64 LambdaSpect", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     FX64_Utility.Spectrums.Remove(existingItem);
                 else
+                {
+                    currentSpectrum.Name = oldName;
+                    if (removedItem != null)
+                        FX64_Utility.Spectrums.Add(removedItem);
                     return;
+                }
             }
 
             currentSpectrum.IsCustomSpectrum = true;
@@ -369,12 +394,12 @@ namespace ralneDex
             {
                 String cb = Clipboard.GetText();
                 Dictionary<double, double> importdata = new Dictionary<double, double>();
-                // Text is split on CRLF into at most 1000 pieces, and each row is split on a
+                // Text is split on CRLF, and each row is split on a
                 // single tab, space or semicolon. Empty fields are kept, so two separators in a
                 // row leave an empty second field that fails to convert. Wavelengths become
                 // dictionary keys, so a repeated wavelength throws and the whole clipboard import
                 // is rejected. Numbers are parsed with the current culture.
-                foreach (var element in cb.Split(new String[] { "\r\n" }, 1000, StringSplitOptions.RemoveEmptyEntries)) importdata.Add(Convert.ToDouble(element.Split(new string[] { "\t", " ", ";" }, StringSplitOptions.None)[0]), Convert.ToDouble(element.Split(new string[] { "\t", " ", ";" }, StringSplitOptions.None)[1]));
+                foreach (var element in cb.Split(new String[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries)) importdata.Add(Convert.ToDouble(element.Split(new string[] { "\t", " ", ";" }, StringSplitOptions.None)[0]), Convert.ToDouble(element.Split(new string[] { "\t", " ", ";" }, StringSplitOptions.None)[1]));
                 // This factor maps the largest imported intensity to 100. For example, a peak of
                 // 0.8 gives a factor of 125, so a value of 0.4 becomes 50. File import does not
                 // scale.
