@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -90,18 +91,30 @@ namespace CalculationStopper
 			t.Interval = 1;
 			t.Tick += t_Tick;
 			t.Start();
+			System.Threading.Thread reader = new System.Threading.Thread(ReadInput);
+			reader.IsBackground = true;
+			reader.Start();
 		}
 
 		/// <summary>
-		/// ReadLine blocks the UI thread until the host writes a full line or closes the stream.
-		/// Each tick handles at most one line; null (end of stream) is ignored.
+		/// Lines are read on a background thread and queued, so the UI thread never waits for input.
+		/// Each tick handles at most one queued line; end of stream simply ends the reader.
 		/// </summary>
 		void t_Tick(object sender, EventArgs e)
 		{
 			string input = null;
-			if ((input = Console.In.ReadLine()) != null)
+			if (lines.TryDequeue(out input))
 			{
 				ProcessInput(input);
+			}
+		}
+
+		private void ReadInput()
+		{
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+			{
+				lines.Enqueue(line);
 			}
 		}
 
@@ -294,6 +307,7 @@ namespace CalculationStopper
 
         IContainer components = null;
         private System.Windows.Forms.Timer t;
+        private readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
 
 	}
 }
