@@ -169,7 +169,7 @@ namespace CalculationStopper
             }
 
             // Dispose
-            g.Dispose();
+            brush.Dispose();
         }
 
         #endregion
@@ -180,7 +180,7 @@ namespace CalculationStopper
             get { return min; }
             set 
             {
-                if (value < 0) { min = 0; }; if (value > max) { min = value; min = value; }
+                if (value < 0) { min = 0; } else { min = value; } if (min > max) { max = min; }
                 if (val < min) { val = min; }
                 Invalidate();
             }
@@ -203,9 +203,9 @@ namespace CalculationStopper
         {
             get 
             { return val; }
-            // Values outside Minimum..Maximum are clamped, not rejected. Only the strip between
-            // the old and new fill edges is invalidated. At width 289, going from 40 to 50 of 100
-            // repaints x 115, width 29, full height. A fill under one pixel counts as 1.
+            // Values outside Minimum..Maximum are clamped, not rejected. The whole control is
+            // invalidated so the centered text stays current. At width 289, going from 40 to 50
+            // of 100 moves the fill edge from x 115 to x 144. A fill under one pixel counts as 1.
             set 
             {
                 int oldValue = val;
@@ -250,7 +250,7 @@ namespace CalculationStopper
                     updateRect.Width = r2.Width - r1.Width;
                 }
                 updateRect.Height = Height;
-                Invalidate(updateRect);
+                Invalidate();
             }
         }
         #endregion
