@@ -95,9 +95,18 @@ namespace RayTracerData
         y = ymin + i * dy;
         // r here is already the squared radius, matching the r2 argument of GetZComponent.
         r = x * x + y * y;
-        // This overload takes no A_even, so the sampled heights are those of the plain conicoid
-        // without the correction terms.
+        // This overload takes no A_even, so the even correction terms in r^4, r^6 and so on are
+        // added to the plain conicoid height here.
         z = SurfaceIntersection.GetZComponent(r_curv, kappa, r);
+        if (A_even != null)
+        {
+          double rPow = r * r;
+          for (int k = 0; k < A_even.Length; k++)
+          {
+            z += A_even[k] * rPow;
+            rPow *= r;
+          }
+        }
         if (z < minZ)
         {
           minZ = z;
