@@ -16,8 +16,8 @@ namespace RayTracerData
 
         public BMPFileHeader(int rows, int cols)
         {
-            // 10 rows by 10 cols gives 54 + 10 * 10 * 32 = 3254.
-            bfSize = bfOffBits + rows * cols * 32;
+            // 10 rows by 10 cols gives 54 + 10 * 10 * 4 = 454.
+            bfSize = bfOffBits + rows * cols * 4;
         }
 
         public void Write(BinaryWriter w)
