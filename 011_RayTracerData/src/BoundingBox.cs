@@ -35,6 +35,7 @@ namespace RayTracerData
 		public Box (Box box)
 			: this(box.minExtents, box.maxExtents, true)
 		{
+			empty = box.empty;
 		}
 		public Box (double x1, double x2, double y1, double y2, double z1, double z2)
 			: this (new Vector (Math.Min (x1, x2), Math.Min (y1, y2), Math.Min (z1, z2)), new Vector (Math.Max (x1, x2), Math.Max (y1, y2), Math.Max (z1, z2)), true)
@@ -165,6 +166,7 @@ namespace RayTracerData
 		/// bounding box for set of trajectories using their respective bounding boxes.</para></remarks>
 		public void Resize (Box boxToCover)
 		{
+			if (boxToCover.empty) return;
 			// if the present box is empty - just copy the values
 			if (empty) Set (boxToCover);
 			else {
@@ -255,10 +257,10 @@ namespace RayTracerData
 		/// <returns>Combined <c>Box</c></returns>
 		public static Box operator+ (Box a, Box b)
 		{
-			// The result's empty flag stays true from the default constructor even though its
-			// extents are filled, and the operands' own empty flags are not consulted, so an empty
-			// operand still adds its stored extents.
+			// The result is empty only when both operands are; otherwise the operands' own empty
+			// flags are not consulted, so an empty operand still adds its stored extents.
 			Box combined = new Box ();
+			combined.empty = a.empty && b.empty;
 			for (int i = 0; i < 3; ++i) {
 				combined.minExtents[i] = Math.Min (a.minExtents[i], b.minExtents[i]);
 				combined.maxExtents[i] = Math.Max (a.maxExtents[i], b.maxExtents[i]);
@@ -273,8 +275,9 @@ namespace RayTracerData
 		/// <returns>Combined <c>Box</c></returns>
 		public static Box operator* (Box a, Box b)
 		{
-			// As with operator+, a non-disjoint result keeps the empty flag of a new Box.
+			// A non-disjoint result is empty only when either operand is empty.
 			Box combined = new Box ();
+			combined.empty = a.empty || b.empty;
 			for (int i = 0; i < 3; ++i) {
 				combined.minExtents[i] = Math.Max (a.minExtents[i], b.minExtents[i]);
 				combined.maxExtents[i] = Math.Min (a.maxExtents[i], b.maxExtents[i]);
