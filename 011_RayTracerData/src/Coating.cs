@@ -90,7 +90,7 @@ namespace RayTracerData
 		}
 
 		public override string ASAPListedString(string coatingName) {
-			string listFormat = "{1} {2}  '" + coatingName + "'";
+			string listFormat = "{0} {1}  '" + coatingName + "'";
 			return Format(listFormat);
 		}
 		public override string GetPythonFormat() {
