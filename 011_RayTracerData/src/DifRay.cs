@@ -600,6 +600,8 @@ namespace RayTracerData
 			this.sourceId = original.sourceId;
 			this.propagatedTimes = original.propagatedTimes;
 			this.generation = original.generation;
+			this.startposition = original.Startposition;
+			this.startdirection = original.Startdirection;
 			this.diftype = original.diftype;
 			this.rayHistory = original.RayHistory;
 			this.rayType = original.RayType;
