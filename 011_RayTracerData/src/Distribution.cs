@@ -528,8 +528,8 @@ namespace RayTracerData
         {
             CultureInfo provider = CultureInfo.InvariantCulture;
             TextWriter f;
-            int nW = (int)pixels.X;
-            int nH = (int)pixels.Y;
+            int nW = XPix;
+            int nH = YPix;
             // The format is chosen from the file extension, compared without regard to case.
             // Numbers are always written with the invariant culture so the decimal separator is a
             // dot.
