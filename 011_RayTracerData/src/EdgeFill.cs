@@ -17,7 +17,7 @@ namespace RayTracerData
         /// </summary>
         public override void GetDerivativesLocal(double u, double v, int noBezier, List<EdgeSpline> ess, ref Vector du, ref Vector dv)
         {
-            du = Vector.Ez;
+            du = Vector.Ex;
         }
 
         public override DifVector GetNormalLocal(DifVector position, Difvar u, Difvar v, int noBezier, List<EdgeSpline> ess)
