@@ -245,7 +245,7 @@ namespace RayTracerData
         {
             get
             {
-                return transformation.ApplyTransformation(Vector.Ex, false);
+                return transformation.ApplyTransformation(Vector.Ez, false);
             }
         }
 
@@ -587,8 +587,8 @@ namespace RayTracerData
         /// <param name="ess">The list of edge splines (it is held by the optical component</param>
         public override Vector GetNormalLocal(Vector position, double u, double v, int noBezier, List<EdgeSpline> ess)
         {
-            if (noBezier < 0 || noBezier >= ess.Count)
-                throw new Exception("Number of Bezier point noBezier has to be an integer in the interval [0," + (ess.Count - 1) + "]");
+            if (noBezier < 0 || noBezier >= ess[edgeSplineId].Points2D.Length)
+                throw new Exception("Number of Bezier point noBezier has to be an integer in the interval [0," + (ess[edgeSplineId].Points2D.Length - 1) + "]");
 
             if (u < 0.0 || u > 1.0 || v < 0.0 || v > 1.0)
                 throw new Exception("Curve parameter u and v have to be in the interval [0,1]");
@@ -607,9 +607,8 @@ namespace RayTracerData
             double yr = 0;
 
             #region Getx-y"
-            // Only EdgeSweepPoint's position on the spline list (ess.Count) is range-checked
-            // above; the Points2D/Weights arrays read here are taken as being at least as long as
-            // noBezier + 2, otherwise the index throws.
+            // noBezier is range-checked above against the number of spline points; the
+            // Points2D/Weights arrays read here are indexed from it.
             Point[] points = ess[edgeSplineId].Points2D;
             double[] weights = ess[edgeSplineId].Weights;
 
@@ -618,18 +617,18 @@ namespace RayTracerData
             // segment wraps back to points[0], so the outline is treated as closed.
             if (weights[noBezier] == 1)
             {
-                if (noBezier < ess.Count - 1)
+                if (noBezier < points.Length - 1)
                     RTMath.LineBezier2.Line(points[noBezier].X, points[noBezier + 1].X, points[noBezier].Y, points[noBezier + 1].Y, u, ref xr, ref yr);
-                else if (noBezier == ess.Count - 1)
+                else if (noBezier == points.Length - 1)
                     RTMath.LineBezier2.Line(points[noBezier].X, points[0].X, points[noBezier].Y, points[0].Y, u, ref xr, ref yr);
                 else
                     throw new Exception("Bezier number is not valid");
             }
             else if (weights[noBezier] == 2)
             {
-                if (noBezier < ess.Count - 2)
+                if (noBezier < points.Length - 2)
                     RTMath.LineBezier2.BezierCurve2(points[noBezier].X, points[noBezier + 1].X, points[noBezier + 2].X, points[noBezier].Y, points[noBezier + 1].Y, points[noBezier + 2].Y, weights[noBezier + 1], u, ref xr, ref yr);
-                else if (noBezier == ess.Count - 2)
+                else if (noBezier == points.Length - 2)
                     RTMath.LineBezier2.BezierCurve2(points[noBezier].X, points[noBezier + 1].X, points[0].X, points[noBezier].Y, points[noBezier + 1].Y, points[0].Y, weights[noBezier + 1], u, ref xr, ref yr);
                 else
                     throw new Exception("Bezier number is not valid");
@@ -644,18 +643,18 @@ namespace RayTracerData
 
             if (weights[noBezier] == 1)
             {
-                if (noBezier < ess.Count - 1)
+                if (noBezier < points.Length - 1)
                     RTMath.LineBezier2.LineGradient(points[noBezier].X, points[noBezier + 1].X, points[noBezier].Y, points[noBezier + 1].Y, u, ref xs, ref ys);
-                else if (noBezier == ess.Count - 1)
+                else if (noBezier == points.Length - 1)
                     RTMath.LineBezier2.LineGradient(points[noBezier].X, points[0].X, points[noBezier].Y, points[0].Y, u, ref xs, ref ys);
                 else
                     throw new Exception("Bezier number is not valid");
             }
             else if (weights[noBezier] == 2)
             {
-                if (noBezier < ess.Count - 2)
+                if (noBezier < points.Length - 2)
                     RTMath.LineBezier2.BezierCurve2Gradient(points[noBezier].X, points[noBezier + 1].X, points[noBezier + 2].X, points[noBezier].Y, points[noBezier + 1].Y, points[noBezier + 2].Y, weights[noBezier + 1], u, ref xs, ref ys);
-                else if (noBezier == ess.Count - 2)
+                else if (noBezier == points.Length - 2)
                     RTMath.LineBezier2.BezierCurve2Gradient(points[noBezier].X, points[noBezier + 1].X, points[0].X, points[noBezier].Y, points[noBezier + 1].Y, points[0].Y, weights[noBezier + 1], u, ref xs, ref ys);
                 else
                     throw new Exception("Bezier number is not valid");
@@ -850,18 +849,18 @@ namespace RayTracerData
                 yobar = 0;
                 if (weights[tNoBezier[i]] == 1)
                 {
-                    if (tNoBezier[i] < ess.Count - 1)
+                    if (tNoBezier[i] < points.Length - 1)
                         RTMath.LineBezier2.Line(points[tNoBezier[i]].X, points[tNoBezier[i] + 1].X, points[tNoBezier[i]].Y, points[tNoBezier[i] + 1].Y, tu[i], ref xobar, ref yobar);
-                    else if (tNoBezier[i] == ess.Count - 1)
+                    else if (tNoBezier[i] == points.Length - 1)
                         RTMath.LineBezier2.Line(points[tNoBezier[i]].X, points[0].X, points[tNoBezier[i]].Y, points[0].Y, tu[i], ref xobar, ref yobar);
                     else
                         throw new Exception("Bezier number is not valid");
                 }
                 else if (weights[tNoBezier[i]] == 2)
                 {
-                    if (tNoBezier[i] < ess.Count - 2)
+                    if (tNoBezier[i] < points.Length - 2)
                         RTMath.LineBezier2.BezierCurve2(points[tNoBezier[i]].X, points[tNoBezier[i] + 1].X, points[tNoBezier[i] + 2].X, points[tNoBezier[i]].Y, points[tNoBezier[i] + 1].Y, points[tNoBezier[i] + 2].Y, weights[tNoBezier[i] + 1], tu[i], ref xobar, ref yobar);
-                    else if (tNoBezier[i] == ess.Count - 2)
+                    else if (tNoBezier[i] == points.Length - 2)
                         RTMath.LineBezier2.BezierCurve2(points[tNoBezier[i]].X, points[tNoBezier[i] + 1].X, points[0].X, points[tNoBezier[i]].Y, points[tNoBezier[i] + 1].Y, points[0].Y, weights[tNoBezier[i] + 1], tu[i], ref xobar, ref yobar);
                     else
                         throw new Exception("Bezier number is not valid");
@@ -1037,13 +1036,13 @@ namespace RayTracerData
             Difvar dz_dx_a4 = 1 + dz_dx_a0;
             dz_dx_a4 = Difvar.Pow(dz_dx_a4, 2);
             Difvar dz_dx_a5 = r * r * dz_dx_a4;
-            Difvar dz_dx_a = (dz_dx_a1 - dz_dx_a3) / dz_dx_a5;
+            Difvar dz_dx_a = (dz_dx_a1 + dz_dx_a3) / dz_dx_a5;
 
             dz_dx_a += dz_dx;
 
             Difvar dz_dy_a1 = 2 * y * r * (1 + dz_dx_a0);
             Difvar dz_dy_a3 = rho_sq * cr * y * dz_dx_a2;
-            Difvar dz_dy_a = (dz_dy_a1 - dz_dy_a3) / dz_dx_a5;
+            Difvar dz_dy_a = (dz_dy_a1 + dz_dy_a3) / dz_dx_a5;
 
             dz_dy_a += dz_dy;
 
@@ -1075,7 +1074,7 @@ namespace RayTracerData
             // phi is the cone radius interpolated linearly between ra at za and rb at zb. za must
             // differ from zb, otherwise the division fails.
             Difvar phi = ((rb * (position.Z - za) + ra * (zb - position.Z)) / (zb - za));
-            Difvar temp1 = phi * (rb - ra) / (zb - za);
+            Difvar temp1 = -phi * (rb - ra) / (zb - za);
             DifVector dn = new DifVector(position.X, position.Y, temp1);
             return dn;
         }
