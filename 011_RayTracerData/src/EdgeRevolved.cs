@@ -383,7 +383,7 @@ namespace RayTracerData
                         noBezier[shift_index] = noBez[i];
                         shift_index++;
                     }
-                    else if (rotationAngle < 1e-10 && d <= d_dash)
+                    else if (rotationAngle < 1e-10 && (d >= d_dash || d_dash >= (2 * Math.PI)))
                     {
                         tau[shift_index] = dtau[i];
                         t_curve[shift_index] = dt_curve[i];
