@@ -876,9 +876,9 @@ namespace RayTracerData
             var rayStPoint = transformedRay.Position;
             var rayUnitvecDir = transformedRay.Direction.Unit;
 
-            // The dot products mix the raw direction and the unit direction. The unit direction
+            // The dot products use the unit direction. The unit direction
             // dotted with itself is about 1 in the denominator.
-            double dotRayDir_rayStPt = Vector.Dot(transformedRay.Direction, rayStPoint);  //dot = dot product
+            double dotRayDir_rayStPt = Vector.Dot(rayUnitvecDir, rayStPoint);  //dot = dot product
             double dotPt_rayUnitvecDir = Vector.Dot(originalPoint, rayUnitvecDir);
             double dotDirUnitvec = Vector.Dot(rayUnitvecDir, rayUnitvecDir);
 
@@ -1210,9 +1210,8 @@ namespace RayTracerData
                         double phi_tmp2 = (transformedRay.Position + transformedRay.Direction.Unit * tauGlobal2).Z;
 
                         Insert1Solution(tauGlobal, tp[0], phi_tmp, cntSols, cntHits, ref tau, ref tcurve, ref sol_phi, ref noBezier);
-                        // Both inserts use the same count, so the second overwrites the first slot
-                        // instead of adding a new one.
-                        Insert1Solution(tauGlobal2, tp[1], phi_tmp2, cntSols, cntHits, ref tau, ref tcurve, ref sol_phi, ref noBezier);
+                        // The second insert sees one more stored entry, so it adds a new slot.
+                        Insert1Solution(tauGlobal2, tp[1], phi_tmp2, cntSols + 1, cntHits, ref tau, ref tcurve, ref sol_phi, ref noBezier);
 
                         GetLowerBoundsForPhi(ePoints[currentEdgePointIndex].Point, ePoints[currentEdgePointIndex + 1].Point, ePoints[nextIndex].Point, tp, ePoints[currentEdgePointIndex + 1].ConnectionFactor,
                                                 ref boundsPhi, ref cntSols, true);
@@ -1352,11 +1351,11 @@ namespace RayTracerData
             to.isPolygon = isPolygon;
             to.isFlat = isFlat;
             to.isAligned = isAligned;
-            // The same EdgePoint objects are shared between the two splines, not copied. The
+            // Each EdgePoint is copied, so the two splines do not share points. The
             // transformation, id and groupId are left as they are in the target.
             to.ePoints.Clear();
             for (int i = 0; i < ePoints.Count; ++i)
-                to.ePoints.Add(ePoints[i]);
+                to.ePoints.Add(new EdgePoint(ePoints[i]));
             return SizeOf();
         }
         #endregion
