@@ -58,7 +58,7 @@ namespace RayTracerData
                     break;
             }
             // Width is colPixels*zoom and height is rowPixels*zoom. DoubleToString scales samples
-            // to 0..65535 independently of maxInt.
+            // to 0..maxInt.
             tw.WriteLine(_st + "\n" + (colPixels*zoom) + " " + (rowPixels*zoom) + "\n" + maxInt);
         }
 
@@ -95,13 +95,13 @@ namespace RayTracerData
             {
                 case PlotColorScale.GrayScale:
                     GrayScale gray = new GrayScale(min, max);
-                    return gray.IntToString(val, 0, 65535);
+                    return gray.IntToString(val, 0, maxInt);
                 case PlotColorScale.ColorScale_Matlab:
                     ColorScaleMatlab matlab = new ColorScaleMatlab(min, max);
-                    return matlab.Int3ToString(val, 0, 65535);
+                    return matlab.Int3ToString(val, 0, maxInt);
                 case PlotColorScale.ColorScale_CGA:
                     ColorScaleCGA cga = new ColorScaleCGA(0, 15);
-                    string res = cga.Int3ToString(val, 0, 65535);
+                    string res = cga.Int3ToString(val, 0, maxInt);
                     return res;
             }
 
