@@ -75,9 +75,9 @@ namespace RayTracerData
                     else return val;
                 case PointPropertyOutputFunctionType.Min:
                     // Min only replaces when val is positive and strictly smaller than the
-                    // existing value. An empty existing value of zero or less is therefore never
-                    // replaced.
-                    if (val <= 0.0 || val >= existingValueProperty) return existingValueProperty;
+                    // existing value. An empty existing value of zero or less is replaced by any
+                    // positive val.
+                    if (val <= 0.0 || (existingValueProperty > 0.0 && val >= existingValueProperty)) return existingValueProperty;
                     else return val;
                 case PointPropertyOutputFunctionType.Max:
                     if (val <= 0.0 || val < existingValueProperty)
