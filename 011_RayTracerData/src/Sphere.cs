@@ -23,12 +23,15 @@ namespace RayTracerData
 			Difvar c = DifVector.Dot(transformedRay.Position, transformedRay.Position) - Radius * Radius;
 			Difvar d = b * b - a * c;
 
-			// A discriminant within 1e-14 of zero is handled as a grazing ray and gives a count of
-			// one.
+			// A discriminant within 1e-14 of zero is handled as a grazing ray and gives at most
+			// one hit.
 			if (Difvar.Abs(d) < 1e-14) {
-				if (b > 1e-10)
-					results[0] = b;
-				return 1;
+				Difvar t = -b / a;
+				if (t > 1e-10) {
+					results[0] = t;
+					return 1;
+				}
+				return 0;
 			} else if (d < 0)
 				return 0;
 
