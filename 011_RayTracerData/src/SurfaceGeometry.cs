@@ -94,9 +94,9 @@ namespace RayTracerData
     }
     public double EvaluateFunction(DifVector position)
     {
-      // Unlike the double overload, this passes false as the second argument to the inverse
+      // Like the double overload, this passes true as the second argument to the inverse
       // transformation.
-      DifVector result = Transformation.ApplyTransformationInverse(position, false);
+      DifVector result = Transformation.ApplyTransformationInverse(position, true);
       return EvaluateFunctionLocal(result);
     }
 
