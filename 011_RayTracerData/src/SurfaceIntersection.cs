@@ -86,12 +86,17 @@ namespace RayTracerData
       int val = 0;
       sqdis = b * b - a * c;
 
-      // When the discriminant is near zero the ray is treated as tangent and one hit is reported.
+      // When the discriminant is near zero the ray is treated as tangent and one hit is reported
+      // if it lies ahead of the origin.
       if (Math.Abs(sqdis) < 1.0E-14)
       {
-        if (b > 1.0E-10)
-          results[0] = b; // Tangent
-        return 1;
+        t = -b / a;
+        if (t > 1.0E-10)
+        {
+          results[0] = t; // Tangent
+          return 1;
+        }
+        return 0;
       }
       else if (sqdis < 0.0)
       {
@@ -200,11 +205,11 @@ namespace RayTracerData
         }
 
         double v = k1 * pw / (R * R);
-        // Outside the conic's domain the square root would be imaginary. The whole intersection
-        // then reports no hits, including any roots already accepted.
+        // Outside the conic's domain the square root would be imaginary. That candidate is then
+        // skipped.
         if (1 - v < 1e-10)
         {
-          return 0;
+          continue;
         }
         rsq = Math.Sqrt(1 - k1 * pw / (R * R));
 
@@ -394,7 +399,7 @@ namespace RayTracerData
 
       // This gives the surface height at radius² r2 and keeps the same sign convention as
       // AsphereFunction.
-      return -c - corr + c * sqrt;
+      return c + corr - c * sqrt;
     }
     #endregion
 
@@ -429,11 +434,11 @@ namespace RayTracerData
       double xz = 1 + bottom;
       xz = Math.Pow(xz, 2);
       double denom = r_v * r_v * xz;
-      double numX = (xnum - xden) / denom;
+      double numX = (xnum + xden) / denom;
       numX += topX;
       double ynum = 2 * y * r_v * (1 + bottom);
       double yden = r * r_v3 * y * powerTerm;
-      double numY = (ynum - yden) / denom;
+      double numY = (ynum + yden) / denom;
       numY += topY;
       // The z component is fixed at -1; x and y are slopes of the sag, and the vector is not
       // normalised.
