@@ -339,5 +339,38 @@ namespace Tests.RalneDexInserts
                 Assert.False(((FX64_IGeometricValidation)dialog.currentControl).validateNumbers(input));
             }
         }
+
+        [Fact]
+        public void CoatingEditor_SumOverHundred_SwitchingChartModeShowsQuestionMark()
+        {
+            using (var dialog = new frmContentCenter("Block"))
+            {
+                dialog.txtName.Text = "OverBlock";
+                Insert(dialog);
+            }
+            FaceProxy face = Last("Block").SurfaceBodies[1].Faces.Cast<FaceProxy>().First();
+            FX64_Utility.InitializeNewItem(face, ralneDex.Controls.Treeview.FX64_TreeViewFolder.OpticDataTypesEnum.Coating);
+            string lastUsed = new AppSettings().Settings.lastUsedCoating;
+            try
+            {
+                using (var editor = new frmOpticCoating(face))
+                {
+                    editor.Show();
+                    All(editor).OfType<RadioButton>().Single(r => r.Name == "radSimpleCoating").Checked = true;
+                    All(editor).OfType<TextBox>().Single(t => t.Name == "txtTransmission").Text = "50";
+                    All(editor).OfType<TextBox>().Single(t => t.Name == "txtReflection").Text = "60";
+                    RadioButton mode = All(editor).OfType<RadioButton>().First(r => (r.Name == "radTransmission" || r.Name == "radAbsorption") && !r.Checked);
+                    mode.Checked = true;
+                    Assert.Equal("?", All(editor).OfType<TextBox>().Single(t => t.Name == "txtAbsorption").Text);
+                }
+            }
+            finally
+            {
+                var settings = new AppSettings();
+                settings.Settings.lastUsedCoating = lastUsed;
+                settings.Save();
+            }
+        }
+
     }
 }
