@@ -372,5 +372,24 @@ namespace Tests.RalneDexInserts
             }
         }
 
+        [Fact]
+        public void OpenedOnOccurrence_SumOverHundred_TickingSimpleCoatingWritesNothing()
+        {
+            using (var dialog = new frmContentCenter("Block"))
+            {
+                dialog.txtName.Text = "OverTickBlock";
+                Insert(dialog);
+            }
+            ComponentOccurrence occ = Last("Block");
+            using (var editor = new frmContentCenter(occ))
+            {
+                All(editor).OfType<RadioButton>().Single(r => r.Name == "radSimpleCoating").Checked = true;
+                All(editor).OfType<TextBox>().Single(t => t.Name == "txtTransmission").Text = "50";
+                All(editor).OfType<TextBox>().Single(t => t.Name == "txtReflection").Text = "60";
+                All(editor).OfType<CheckBox>().Single(c => c.Name == "chkCoating").Checked = true;
+                Assert.Equal("?", All(editor).OfType<TextBox>().Single(t => t.Name == "txtAbsorption").Text);
+            }
+            Assert.All(occ.SurfaceBodies[1].Faces.Cast<FaceProxy>(), f => Assert.Null(f.GetAttribute<string>("Coating")));
+        }
     }
 }
