@@ -270,5 +270,20 @@ namespace Tests.RalneDexSim
             Assert.Equal(transmitted, (bool)args[8]);
             Assert.Equal(transmitted, exit[0] * x + exit[1] * height > 0);
         }
+
+        // After the image area grows, a gradient change draws the heat map again at the new size.
+        [Fact]
+        public void DetectorWindow_GrownImageArea_RedrawsTheWholeMap()
+        {
+            FX64_DetectorData data = RunScene(out _, out _).DetectorData["detector-1"];
+            var map = new frmDetectorMap(data);
+            var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var image = (ralneDex.Controls.DetectorControls.DetectorImageContainer)typeof(frmDetectorMap).GetField("ictDetectorImage", any).GetValue(map);
+            var gradients = (System.Windows.Forms.ComboBox)typeof(frmDetectorMap).GetField("cmbGradients", any).GetValue(map);
+            image.Size = new System.Drawing.Size(image.Width + 40, image.Height + 30);
+            gradients.SelectedItem = gradients.Items.Cast<FX64_Gradient>().First(g => g.GradientIndex != 3 && g != gradients.SelectedItem);
+            var heat = (System.Drawing.Bitmap)image.GetType().GetField("coloredImage", any).GetValue(image);
+            Assert.Equal(new System.Drawing.Size(image.ImageContainerWidth, image.ImageContainerHeight), heat.Size);
+        }
     }
 }
