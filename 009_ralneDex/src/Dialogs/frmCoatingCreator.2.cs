@@ -665,8 +665,7 @@ namespace ralneDex.Dialogs
                 string[] valueArr = new string[0];
                 double[] extractValues = new double[0];
 
-                // The count limit of 1000 means the 1000th entry holds all remaining text unsplit.
-                foreach (string line in clipboardValues.Split(new string[] { "\r\n" }, 1000,
+                foreach (string line in clipboardValues.Split(new string[] { "\r\n" }, int.MaxValue,
                                                     StringSplitOptions.RemoveEmptyEntries))
                 {
                     valueArr = line.Split(new string[] { "\t", " ", ";" }, StringSplitOptions.RemoveEmptyEntries);
