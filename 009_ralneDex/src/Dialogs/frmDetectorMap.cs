@@ -236,8 +236,9 @@ namespace ralneDex.Dialogs
                 double[] accumulateIntensity = new double[ictDetectorImage.ImageContainerWidth * ictDetectorImage.ImageContainerHeight];
                 foreach (FX64_DetectorDisplayPoint ddp in HeatPoints)
                 {
-                    accumulateIntensity[(int)ddp.X + ictDetectorImage.ImageContainerWidth *
-                        (int)ddp.Y] += ddp.Intensity;
+                    // A hit on the face's maximum edge maps to the last pixel of that row or column.
+                    accumulateIntensity[Math.Min((int)ddp.X, ictDetectorImage.ImageContainerWidth - 1) + ictDetectorImage.ImageContainerWidth *
+                        Math.Min((int)ddp.Y, ictDetectorImage.ImageContainerHeight - 1)] += ddp.Intensity;
                 }
                 if (accumulateIntensity.Max() > 255)
                 {
