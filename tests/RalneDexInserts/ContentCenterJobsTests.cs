@@ -391,5 +391,25 @@ namespace Tests.RalneDexInserts
             }
             Assert.All(occ.SurfaceBodies[1].Faces.Cast<FaceProxy>(), f => Assert.Null(f.GetAttribute<string>("Coating")));
         }
+
+        // A custom spectrum opened with the light source's Edit: Create empty replaces its waves in
+        // the editor, and Cancel leaves the spectrum with the waves it had.
+        [Fact]
+        public void SpectrumEditor_CancelKeepsTheEditedSpectrumsWaves()
+        {
+            var spectrum = new OpticData.FX64_Spectrum("CancelledEdit") { IsCustomSpectrum = true };
+            spectrum.Waves = new List<OpticData.Wave> { new OpticData.Wave(500, 50), new OpticData.Wave(600, 100) };
+            var editor = new frmSpectrumCreator(frmSpectrumCreator.DialogMode.Edit, spectrum);
+            editor.Show();
+            Control Box(string name) => (Control)typeof(frmSpectrumCreator).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+            void Click(string name) => typeof(frmSpectrumCreator).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { editor, EventArgs.Empty });
+            Box("txtMinWave").Text = "380";
+            Box("txtMaxWave").Text = "780";
+            Box("txtIncrement").Text = "100";
+            Click("cmdCreateEmpty_Click");
+            Assert.Equal(5, spectrum.Waves.Count);
+            Click("cmdCancel_Click");
+            Assert.Equal(new[] { 500.0, 50, 600, 100 }, spectrum.Waves.SelectMany(w => new[] { w.Length, w.Intensity }));
+        }
     }
 }
