@@ -411,5 +411,28 @@ namespace Tests.RalneDexInserts
             Click("cmdCancel_Click");
             Assert.Equal(new[] { 500.0, 50, 600, 100 }, spectrum.Waves.SelectMany(w => new[] { w.Length, w.Intensity }));
         }
+
+        // The coating editor's clipboard import of a fine-step table of more than 1000 lines
+        // takes every line.
+        [Fact]
+        public void CoatingEditor_ImportsAClipboardTableOfMoreThan1000Lines()
+        {
+            var coating = new OpticData.FX64_Coating("ClipboardCoating", new List<OpticData.FX64_CoatingItem> { new OpticData.FX64_CoatingItem(400, 10, 80) });
+            string boxes = "";
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => { boxes += f.Text; f.Close(); });
+            closer.Start();
+            try
+            {
+                Clipboard.SetText(string.Join("\r\n", Enumerable.Range(0, 1200).Select(i => (300 + i) + "\t10\t80")));
+                using (var editor = new ralneDex.Dialogs.frmCoatingCreator(coating, ralneDex.Dialogs.frmCoatingCreator.DialogMode.Edit))
+                {
+                    typeof(ralneDex.Dialogs.frmCoatingCreator).GetMethod("cmdImportClipboard_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { editor, EventArgs.Empty });
+                    Assert.Equal(1200, editor.CurrentCoating.CoatingData.Count);
+                }
+            }
+            finally { closer.Dispose(); }
+            Assert.Equal("", boxes);
+        }
     }
 }
