@@ -84,5 +84,27 @@ namespace Tests.RalneDexBrowser
                 Assert.True(FX64_Utility.LambdaSpectApplication.SimulationSettings.OclSim);
             }
         }
+
+        // Import attributes of a sub-assembly holding two instances of one part, each with its own
+        // material: each instance of the placed sub-assembly gets its own.
+        [Fact]
+        public void ImportAttributes_GivesEachInstanceOfAPartItsOwnValues()
+        {
+            var app = Inventor.Application.Current;
+            FX64_Utility.InvApp = app;
+            FX64_Utility.LambdaSpectApplication = new FX64_LambdaSpectApplication();
+            var part = (PartDocument)app.Documents.Add(DocumentTypeEnum.kPartDocumentObject, "", false);
+            var sub = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", false);
+            sub.ComponentDefinition.Occurrences.AddByComponentDefinition(part.ComponentDefinition, app.TransientGeometry.CreateMatrix()).SetAttribute("FX64_Material", "N-BK7");
+            sub.ComponentDefinition.Occurrences.AddByComponentDefinition(part.ComponentDefinition, app.TransientGeometry.CreateMatrix()).SetAttribute("FX64_Material", "N-SF5");
+            var asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+            ComponentOccurrence placed = asm.ComponentDefinition.Occurrences.AddByComponentDefinition(sub.ComponentDefinition, app.TransientGeometry.CreateMatrix());
+            using (var dialog = new ralneDex.Dialogs.Browser.frmImportSubAsmAttributes())
+            {
+                dialog.Show();
+                typeof(ralneDex.Dialogs.Browser.frmImportSubAsmAttributes).GetMethod("cmdImport_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, System.EventArgs.Empty });
+            }
+            Assert.Equal(new[] { "N-BK7", "N-SF5" }, placed.SubOccurrences.OfType<ComponentOccurrence>().Select(o => o.GetAttribute<string>("FX64_Material")));
+        }
     }
 }
