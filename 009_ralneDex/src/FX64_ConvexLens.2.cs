@@ -328,7 +328,7 @@ namespace ralneDex
             // accepts its input.
             if (currentVal != (sender as FX64_Controls.FX64_NumericBox).Value && (sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
             {
-                pe.Invoke(sender as Control);
+                pe?.Invoke(sender as Control);
             }
         }
         #endregion
