@@ -383,7 +383,7 @@ namespace ralneDex
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
                     // Call upstairs
-                    ParamsChangedEventHandler(sender as Control);
+                    ParamsChangedEventHandler?.Invoke(sender as Control);
                 }
             }
         }
