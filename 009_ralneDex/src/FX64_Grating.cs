@@ -177,7 +177,7 @@ namespace ralneDex
             if (currentVal != (sender as FX64_NumericBox).Value)
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
-                    ParamsChangedEventHandler((Control)sender);
+                    ParamsChangedEventHandler?.Invoke((Control)sender);
                 }
         }
 
