@@ -331,7 +331,7 @@ namespace ralneDex
             // The change is reported only when the value differs and passes the box's own check.
             if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                ParamsChangedEventHandler(sender as Control);
+                ParamsChangedEventHandler?.Invoke(sender as Control);
             }
         }
 
