@@ -181,7 +181,7 @@ namespace ralneDex
         {
             if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                ParamsChangedEventHandler(sender as Control);
+                ParamsChangedEventHandler?.Invoke(sender as Control);
             }
         }
 
