@@ -205,7 +205,7 @@ namespace ralneDex
             // Notifies listeners only for a changed, valid value. Exceptions here are not caught.
             if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
             {
-                pu(sender as Control);
+                pu?.Invoke(sender as Control);
             }
         }
         #endregion
