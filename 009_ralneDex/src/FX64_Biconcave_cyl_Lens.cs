@@ -303,7 +303,7 @@ public class FX64_Biconcave_cyl_Lens : FX64_UserControlMouseEvents, FX64_IContro
 	{
 		if (currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
 		{
-			ParamsChangedEventHandler(sender as Control);
+			ParamsChangedEventHandler?.Invoke(sender as Control);
 		}
 	}
 
