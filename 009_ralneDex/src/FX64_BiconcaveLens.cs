@@ -251,7 +251,7 @@ namespace ralneDex
                 // radii with the diameter.
                 if ((sender as FX64_NumericBox).validateNumericInput())
                 {
-                    ParamsChangedEventHandler(sender as Control);
+                    ParamsChangedEventHandler?.Invoke(sender as Control);
                 }
             }
         }
