@@ -258,7 +258,7 @@ namespace ralneDex
             // Fires only when the value changed between press and release and the box accepts its
             // own input.
             if(currentVal != (sender as FX64_NumericBox).Value && (sender as FX64_NumericBox).validateNumericInput())
-                ParamsChangedEventHandler.Invoke(sender as Control);
+                ParamsChangedEventHandler?.Invoke(sender as Control);
         }
 
 
