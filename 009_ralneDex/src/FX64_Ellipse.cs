@@ -350,7 +350,7 @@ namespace ralneDex
                     // the other boxes notify only if Couple succeeds.
                     if (sender == txtVDia || sender == txtThickness || Couple(sender as Control))
                     {
-                        ParamsChangedEventHandler(sender as Control);
+                        ParamsChangedEventHandler?.Invoke(sender as Control);
                     }
                 }
             }
