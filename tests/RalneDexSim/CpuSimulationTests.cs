@@ -285,5 +285,14 @@ namespace Tests.RalneDexSim
             var heat = (System.Drawing.Bitmap)image.GetType().GetField("coloredImage", any).GetValue(image);
             Assert.Equal(new System.Drawing.Size(image.ImageContainerWidth, image.ImageContainerHeight), heat.Size);
         }
+
+        // Rays sharing a path keep their one colour when an id without a colour comes first.
+        [Fact]
+        public void RayColorMixer_IdWithoutColourFirst_KeepsTheSharedColour()
+        {
+            var beam = new FX64_Beam(FX64_Utility.GetSpectrumByName("550nm"), "source-1");
+            var colors = new Dictionary<int, System.Drawing.Color> { [1] = System.Drawing.Color.Red, [2] = System.Drawing.Color.Red };
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), new FX64_RayColorMixer(beam, colors).Mix(new[] { 0, 1, 2 }).ToArgb());
+        }
     }
 }
