@@ -434,5 +434,22 @@ namespace Tests.RalneDexInserts
             finally { closer.Dispose(); }
             Assert.Equal("", boxes);
         }
+
+        // A detector side with many decimal places (e.g. from a fitted face) still gets the
+        // detector image reshaped to the ratio of its sides.
+        [Fact]
+        public void DetectorPlanar_SideWithManyDecimals_ReshapesTheImage()
+        {
+            using (var dialog = new frmContentCenter("LS_DetectorPlanar"))
+            {
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == "txtHeight").Text = "1.23456789";
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == "txtWidth").Text = "50";
+                dialog.txtName.Text = "DetectorDecimals";
+                Insert(dialog);
+            }
+            var part = (PartDocument)Last("LS_DetectorPlanar").Definition.Document;
+            using (var img = System.Drawing.Image.FromFile(part.ComponentDefinition.Sketches["Detector"].SketchImages[1].ReferencedFileDescriptor.FullFileName))
+                Assert.Equal(new[] { 12, 512 }, new[] { img.Width, img.Height }.OrderBy(x => x));
+        }
     }
 }
