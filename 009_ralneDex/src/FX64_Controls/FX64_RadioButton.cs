@@ -20,6 +20,8 @@ public class FX64_RadioButton : RadioButton
         // nesting works.
         var restoreIgnoreEvents = FX64_Utility.IgnoreSelectSetEvents;
         FX64_Utility.IgnoreSelectSetEvents = true;
+        try
+        {
 
         this.selectedComponent = null;
         if (  FX64_Utility.InvApp != null && FX64_Utility.InvApp.ActiveDocument != null && ((Inventor.Document)FX64_Utility.InvApp.ActiveDocument).SelectSet.Count > 0)
@@ -44,7 +46,11 @@ public class FX64_RadioButton : RadioButton
             }
         }
 
-        FX64_Utility.IgnoreSelectSetEvents = restoreIgnoreEvents;
+        }
+        finally
+        {
+            FX64_Utility.IgnoreSelectSetEvents = restoreIgnoreEvents;
+        }
     }
 
     private object selectedComponent;
