@@ -280,12 +280,12 @@ namespace ralneDex.FX64_Controls
 								// Step per pixel is 1/50 of the start value, e.g. start 200 and 10
 								// px right gives +40 and 240. A start of 0 uses 0.1 per pixel so
 								// the drag still moves.
-								modifier = startvalue/50;
+								modifier = System.Math.Abs(startvalue)/50;
 								if(modifier == 0) modifier = 0.1;
 								increment = (e.X - iStartLeft) * modifier;
-								// Any step smaller than one unit becomes exactly +1 or -1, so a
+								// Any nonzero step smaller than one unit becomes exactly +1 or -1, so a
 								// coarse drag always changes the rounded whole number.
-								if(increment<1.0 && increment >=0.0)	increment = 1.0;	// increment stopper up
+								if(increment<1.0 && increment >0.0)	increment = 1.0;	// increment stopper up
 								else if(increment>-1.0 && increment<0.0)increment = -1.0;	// increment stopper down
 								// Coarse mode rounds to whole numbers, matching the IsInteger rule
 								// applied on mouse down.
@@ -300,8 +300,8 @@ namespace ralneDex.FX64_Controls
                                 if (!(ValueRestriction == NumberValidationEnum.AnyNumber))
                                 {
                                     // A value breaking the sign rule falls back to dValue, the
-                                    // value read at mouse down, not the last dragged value.
-                                    this.EnforceValueRestrictions(ref newValue, dValue);
+                                    // last accepted value, in the unit shown in the box.
+                                    this.EnforceValueRestrictions(ref newValue, ToDisplayValue(dValue));
                                 }
 							}
 							else
@@ -317,7 +317,7 @@ namespace ralneDex.FX64_Controls
 								}
                                 if (!(ValueRestriction == NumberValidationEnum.AnyNumber))
                                 {
-                                    this.EnforceValueRestrictions(ref newValue, dValue);
+                                    this.EnforceValueRestrictions(ref newValue, ToDisplayValue(dValue));
                                 }
 							}
                             // refresh text
@@ -383,6 +383,22 @@ namespace ralneDex.FX64_Controls
             }
         }
 
+        /// <summary>
+        /// Returns a stored value in the unit shown in the box.
+        /// </summary>
+        private double ToDisplayValue(double value)
+        {
+            if (this._parameterType != ParameterTypeEnum.Length) return value;
+            try
+            {
+                return UnitsOfMeasure.ConvertUnit(value, UnitsOfMeasure.LengthUnit.Centimeter, FX64_Utility.LambdaSpectApplication.GeneralSettings.LengthUnit);
+            }
+            catch
+            {
+                return value;
+            }
+        }
+
 		protected override void OnMouseDoubleClick(MouseEventArgs e)
 		{
 			this.SelectAll ();
@@ -403,9 +419,8 @@ namespace ralneDex.FX64_Controls
 			{
 				if((ModifierKeys & Keys.Alt) != 0)
 				{
-					dValue = System.Convert.ToDouble(sText, System.Globalization.NumberFormatInfo.InvariantInfo);
+					startvalue = System.Convert.ToDouble(sText, System.Globalization.NumberFormatInfo.InvariantInfo);
 					iStartLeft=e.X;
-					startvalue = dValue;
 					this.Cursor = Cursors.NoMoveHoriz;
 					// Integer boxes always use coarse dragging, even with Ctrl held.
 					if((ModifierKeys & Keys.Control) == 0 || this.IsInteger == true) 
@@ -414,7 +429,7 @@ namespace ralneDex.FX64_Controls
 					{	iExponent = 2; }
 					// Rewrites the text in the current culture's format; this raises OnTextChanged
 					// and re-parses the value.
-					this.Text = dValue.ToString();
+					this.Text = startvalue.ToString();
 				}
 			}
 		}
@@ -425,6 +440,7 @@ namespace ralneDex.FX64_Controls
 			FX64_Utility.IgnoreSelectSetEvents = true;
 
 			// remember SelectPos
+			bool hadFocus = this.Focused;
 			this.selStart = this.SelectionStart;
 			this.selLength = this.SelectionLength;
 			// for Inventor API
@@ -496,7 +512,7 @@ namespace ralneDex.FX64_Controls
 			// attempt to restore cursor position (sometimes works)
 			try
 			{
-				this.Focus();
+				if (hadFocus) this.Focus();
 				this.Select(this.selStart, this.selLength);
 			}
 			catch{}
