@@ -26,6 +26,9 @@ namespace ralneDex.FX64_Controls
             // The saved value is put back at the end, so an outer caller that set the flag keeps
             // it.
             bool bIEvent = FX64_Utility.IgnoreSelectSetEvents;
+            bool bHadFocus = Focused;
+            int iSelStart = SelectionStart;
+            int iSelLength = SelectionLength;
             FX64_Utility.IgnoreSelectSetEvents = true;
 
             selectedComponent = null;
@@ -72,10 +75,12 @@ namespace ralneDex.FX64_Controls
 
             try
             {
-                // Runs after every text change, so the caret always ends up after the last
-                // character.
-                Focus();
-                Select(Text.Length, 0);
+                // Runs after every text change, so focus and the caret stay where they were.
+                if (bHadFocus)
+                {
+                    Focus();
+                    Select(iSelStart, iSelLength);
+                }
             }
             catch (Exception ex)
             {
