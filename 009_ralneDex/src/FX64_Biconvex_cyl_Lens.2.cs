@@ -317,7 +317,7 @@ namespace ralneDex {
             // the lens geometry check is not run here.
             if (currentVal != (sender as FX64_NumericBox).Value) {
                 if ((sender as FX64_NumericBox).validateNumericInput()) {
-                    this.pb(sender as Control);
+                    this.pb?.Invoke(sender as Control);
                 }
             }
         }
