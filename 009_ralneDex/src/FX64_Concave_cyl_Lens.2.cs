@@ -298,9 +298,9 @@ namespace ralneDex
             if (this.currentVal != (sender as FX64_Controls.FX64_NumericBox).Value 
                 && (sender as FX64_Controls.FX64_NumericBox).validateNumericInput())
             {
-                // Unlike the TextChanged handlers, this call is not wrapped in try/catch, so it
-                // throws if pd has no subscriber.
-                this.pd(sender as Control);
+                // Unlike the TextChanged handlers, this call checks for a subscriber instead of
+                // catching the failure.
+                this.pd?.Invoke(sender as Control);
             }
         }
 
