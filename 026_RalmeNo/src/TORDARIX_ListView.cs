@@ -126,7 +126,10 @@ namespace RalmeNo
             {
                 Point cp = PointToClient(new Point(drgevent.X, drgevent.Y));
                 ListViewItem dragToItem = GetItemAt(cp.X, cp.Y);
-                Graphics g = this.CreateGraphics();
+                using (Graphics g = this.CreateGraphics())
+                using (Pen pen = new Pen(m_lineColor, 2))
+                using (SolidBrush brush = new SolidBrush(m_lineColor))
+                {
 
                 if (dragToItem == null)
                 {
@@ -142,18 +145,18 @@ namespace RalmeNo
 
                     if (View == View.Details || View == View.List)
                     {
-                        g.DrawLine(new Pen(m_lineColor, 2),
+                        g.DrawLine(pen,
                                    new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
                                    new Point(dragToItem.Bounds.X + this.Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
 
-                        g.FillPolygon(new SolidBrush(m_lineColor),
+                        g.FillPolygon(brush,
                                       new Point[]{
                                       new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height - 5),
                                       new Point(dragToItem.Bounds.X + 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
                                       new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height + 5)}
                         );
 
-                        g.FillPolygon(new SolidBrush(m_lineColor),
+                        g.FillPolygon(brush,
                                       new Point[]{
                                       new Point(this.Bounds.Width - 4 , dragToItem.Bounds.Y + dragToItem.Bounds.Height - 5),
                                       new Point(this.Bounds.Width - 9, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
@@ -162,18 +165,18 @@ namespace RalmeNo
                     }
                     else
                     {
-                        g.DrawLine(new Pen(m_lineColor, 2),
+                        g.DrawLine(pen,
                                    new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y),
                                    new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
 
-                        g.FillPolygon(new SolidBrush(m_lineColor),
+                        g.FillPolygon(brush,
                                       new Point[]{
                                       new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width - 5, dragToItem.Bounds.Y),
                                       new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width + 5, dragToItem.Bounds.Y),
                                       new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width, dragToItem.Bounds.Y + 5)}
                         );
 
-                        g.FillPolygon(new SolidBrush(m_lineColor),
+                        g.FillPolygon(brush,
                                       new Point[]{
                                       new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width - 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
                                       new Point(dragToItem.Bounds.X + dragToItem.Bounds.Width + 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
@@ -194,18 +197,18 @@ namespace RalmeNo
 
                 if (View == View.Details || View == View.List)
                 {
-                    g.DrawLine(new Pen(m_lineColor, 2),
+                    g.DrawLine(pen,
                                new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y),
                                new Point(dragToItem.Bounds.X + this.Bounds.Width, dragToItem.Bounds.Y));
 
-                    g.FillPolygon(new SolidBrush(m_lineColor),
+                    g.FillPolygon(brush,
                                   new Point[]{
                                   new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y - 5),
                                   new Point(dragToItem.Bounds.X + 5, dragToItem.Bounds.Y),
                                   new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + 5)}
                     );
 
-                    g.FillPolygon(new SolidBrush(m_lineColor),
+                    g.FillPolygon(brush,
                                   new Point[]{
                                   new Point(this.Bounds.Width - 4 , dragToItem.Bounds.Y - 5),
                                   new Point(this.Bounds.Width - 9, dragToItem.Bounds.Y),
@@ -214,18 +217,18 @@ namespace RalmeNo
                 }
                 else
                 {
-                    g.DrawLine(new Pen(m_lineColor, 2),
+                    g.DrawLine(pen,
                                new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y),
                                new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + dragToItem.Bounds.Height));
 
-                    g.FillPolygon(new SolidBrush(m_lineColor),
+                    g.FillPolygon(brush,
                                   new Point[]{
                                   new Point(dragToItem.Bounds.X - 5, dragToItem.Bounds.Y),
                                   new Point(dragToItem.Bounds.X + 5, dragToItem.Bounds.Y),
                                   new Point(dragToItem.Bounds.X, dragToItem.Bounds.Y + 5)}
                     );
 
-                    g.FillPolygon(new SolidBrush(m_lineColor),
+                    g.FillPolygon(brush,
                                   new Point[]{
                                   new Point(dragToItem.Bounds.X - 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
                                   new Point(dragToItem.Bounds.X + 5, dragToItem.Bounds.Y + dragToItem.Bounds.Height),
@@ -244,6 +247,7 @@ namespace RalmeNo
                 }
 
                 dragToItem.EnsureVisible();
+                }
             }
 
             drgevent.Effect = DragDropEffects.Move;
@@ -342,8 +346,8 @@ namespace RalmeNo
                 listviewX = (ListViewItem)x;
                 listviewY = (ListViewItem)y;
 
-                if (ColumnToSort >= listviewX.SubItems.Count)
-                    ColumnToSort = listviewX.SubItems.Count - 1;
+                if (ColumnToSort >= Math.Min(listviewX.SubItems.Count, listviewY.SubItems.Count))
+                    ColumnToSort = Math.Min(listviewX.SubItems.Count, listviewY.SubItems.Count) - 1;
 
                 compareResult = ObjectCompare.Compare(listviewX.SubItems[ColumnToSort].Text, listviewY.SubItems[ColumnToSort].Text);
 
