@@ -451,5 +451,21 @@ namespace Tests.RalneDexInserts
             using (var img = System.Drawing.Image.FromFile(part.ComponentDefinition.Sketches["Detector"].SketchImages[1].ReferencedFileDescriptor.FullFileName))
                 Assert.Equal(new[] { 12, 512 }, new[] { img.Width, img.Height }.OrderBy(x => x));
         }
+
+        [Fact]
+        public void NumericBox_SetFromCode_LeavesTheFocusWhereItIs()
+        {
+            using (var form = new Form())
+            {
+                var name = new TextBox();
+                var box = new ralneDex.FX64_Controls.FX64_NumericBox();
+                form.Controls.Add(name);
+                form.Controls.Add(box);
+                form.Show();
+                name.Focus();
+                box.Value = 5;
+                Assert.True(name.Focused);
+            }
+        }
     }
 }
