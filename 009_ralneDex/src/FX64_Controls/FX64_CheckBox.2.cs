@@ -25,6 +25,8 @@ namespace ralneDex.FX64_Controls
             bool ignoreOld = FX64_Utility.IgnoreSelectSetEvents;
             // Stops the add-in's own select-set handlers from reacting to the reselect below.
             FX64_Utility.IgnoreSelectSetEvents = true;
+            try
+            {
             selectedComponent = null;
             // SelectSet is 1-based, so [1] is the first selected object.
             if (FX64_Utility.InvApp != null)
@@ -39,9 +41,13 @@ namespace ralneDex.FX64_Controls
                         try
                         { FX64_Utility.InvApp.ActiveDocument.SelectSet.Select(selectedComponent); }
                         catch { }
-            // Restores the previous value rather than false, so an outer caller that set the flag
-            // keeps it.
-            FX64_Utility.IgnoreSelectSetEvents = ignoreOld;
+            }
+            finally
+            {
+                // Restores the previous value rather than false, so an outer caller that set the
+                // flag keeps it.
+                FX64_Utility.IgnoreSelectSetEvents = ignoreOld;
+            }
         }
 
         protected override void Dispose(bool disposing)
