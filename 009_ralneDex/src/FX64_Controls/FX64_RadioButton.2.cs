@@ -24,6 +24,8 @@ namespace ralneDex.FX64_Controls
 			// for Inventor API
 			bool bIgnoreSelectSetEventsOrig  = FX64_Utility.IgnoreSelectSetEvents;
 			FX64_Utility.IgnoreSelectSetEvents = true;
+			try
+			{
 			this.selectedComponent = null;
 			if(FX64_Utility.InvApp != null && FX64_Utility.InvApp.ActiveDocument != null && FX64_Utility.InvApp.ActiveDocument.SelectSet.Count > 0)
 			{
@@ -42,8 +44,12 @@ namespace ralneDex.FX64_Controls
 				catch{}
 			}
 
-			// for Inventor API
-			FX64_Utility.IgnoreSelectSetEvents = bIgnoreSelectSetEventsOrig;
+			}
+			finally
+			{
+				// for Inventor API
+				FX64_Utility.IgnoreSelectSetEvents = bIgnoreSelectSetEventsOrig;
+			}
 		}
 
 		protected override void Dispose(bool disposing)
