@@ -77,6 +77,10 @@ namespace ralneDex.FX64_Controls
 
         private void Apply_Click(object sender, EventArgs e)
         {
+            if (FX64_Utility.InvApp.ActiveDocument == null)
+            {
+                return;
+            }
             // A new GUID name on every click, so repeated clicks never reuse a style name.
             Inventor.RenderStyle newRStyle = FX64_Utility.InvApp.ActiveDocument.RenderStyles.Add(Guid.NewGuid().ToString());
             newRStyle.SetAmbientColor(lblAmbient.BackColor.R, lblAmbient.BackColor.G,       lblAmbient.BackColor.B);
