@@ -286,7 +286,7 @@ namespace ralneDex
             {
                 if (((FX64_Controls.FX64_NumericBox)sender).validateNumericInput())
                 {
-                    ov((Control)sender);
+                    ov?.Invoke((Control)sender);
                 }
             }
         }
@@ -330,7 +330,7 @@ namespace ralneDex
 
                 // Both TextChanged handlers are detached so that setting the pixel size and height
                 // here does not re-enter the proportional recalculation. They are reattached only
-                // at the end of the OK branch, after SelectedImagePath has been set.
+                // at the end of the OK branch.
                 numPixelSize.TextChanged -= numPixelSize_TextChanged;
                 txtHeight.TextChanged -= txtHeight_TextChanged;
                 numPixelSize.Value = ((((double)txtWidth.Value*10) / selectedImage.Width));
@@ -390,11 +390,11 @@ namespace ralneDex
                 }
                 
                 // Setting SelectedImagePath reloads the image from this path, shows it, and
-                // recomputes the pixel size with its own handler detach/reattach. It runs before
-                // the handlers below are reattached, so no recalculation is triggered in between.
+                // recomputes the pixel size with its own handler detach/reattach, so the pixel
+                // size handler is attached once.
+                numPixelSize.TextChanged += numPixelSize_TextChanged;
                 SelectedImagePath = newImagePath;
 
-                numPixelSize.TextChanged += numPixelSize_TextChanged;
                 txtHeight.TextChanged += txtHeight_TextChanged;
             }
         }
@@ -458,6 +458,8 @@ namespace ralneDex
             if (selectedImage != null && numPixelSize.validateNumericInput())
             {
                 bChanging = true;
+                try
+                {
                 // Width and height both follow from the pixel size, so the image's aspect ratio is
                 // kept. Height is written and reported first, then width.
                 txtHeight.Value = (selectedImage.Height * numPixelSize.Value / 10);
@@ -467,8 +469,11 @@ namespace ralneDex
                 ov.Invoke(txtHeight);
                 _modelWidth.Value = txtWidth.Value;
                 ov.Invoke(txtWidth);
-
+                }
+                finally
+                {
                 bChanging = false;
+                }
             }
         }
 
@@ -504,6 +509,8 @@ namespace ralneDex
                     else
                     {
                         bChanging = true;
+                        try
+                        {
                         // The pixel size is derived from the new width, and the height follows
                         // from it. Example: a 400 × 200 px image with width 8 cm gives 0.2 mm/px
                         // and a height of 4 cm.
@@ -515,9 +522,11 @@ namespace ralneDex
 
                         _modelWidth.Value = txtWidth.Value;
                         ov((Control)txtWidth);
-
-
+                        }
+                        finally
+                        {
                         bChanging = false;
+                        }
                     }
                 }
             }
@@ -546,6 +555,8 @@ namespace ralneDex
                     else
                     {
                         bChanging = true;
+                        try
+                        {
                         // Here the pixel size is derived from the height instead, and the width
                         // follows from it.
                         numPixelSize.Value = (((double)txtHeight.Value * 10) / selectedImage.Height);
@@ -556,8 +567,11 @@ namespace ralneDex
 
                         _modelWidth.Value = txtWidth.Value;
                         ov((Control)txtWidth);
-
+                        }
+                        finally
+                        {
                         bChanging = false;
+                        }
                     }
                 }
             }
