@@ -294,5 +294,20 @@ namespace Tests.RalneDexSim
             var colors = new Dictionary<int, System.Drawing.Color> { [1] = System.Drawing.Color.Red, [2] = System.Drawing.Color.Red };
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), new FX64_RayColorMixer(beam, colors).Mix(new[] { 0, 1, 2 }).ToArgb());
         }
+
+        // An impulse longer than the animation's steps: every frame is drawn, and the last frame
+        // shows the rays of the last step.
+        [Fact]
+        public void Animation_ImpulseLongerThanTheSteps_DrawsTheLastStep()
+        {
+            RunScene(out FX64_LightSimClass sim, out _);
+            FX64_Utility.LambdaSpectApplication.AnimationSettings = new ralneDex.Controls.FX64_AnimationSettings { FrameCount = 5, ImpulsLength = 50 };
+            Assert.True(sim.PrepareAnimation(scene));
+            sim.InitializeAnimationClientGraphics();
+            var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(FX64_LightSimClass).GetMethod("DrawAnimation", any).Invoke(sim, new[] { typeof(FX64_LightSimClass).GetField("animationBeam", any).GetValue(sim), typeof(FX64_LightSimClass).GetField("animationData", any).GetValue(sim) });
+            GraphicsNode node = scene.ComponentDefinition.ClientGraphicsCollection["FX64_LambdaSpectAnimation"][1];
+            Assert.Contains(node.OfType<LineGraphics>(), l => l.CoordinateSet.Count > 0);
+        }
     }
 }
