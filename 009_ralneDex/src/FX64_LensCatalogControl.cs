@@ -66,7 +66,7 @@ namespace ralneDex
         
         internal void InsertStandardLensGroup()
         {
-            // Nothing happens until a list row has been clicked.
+            // Nothing happens until a list row is selected.
             if (_selectedLens != null)
             {
                 var occurrenceList = new List<ComponentOccurrence>();
@@ -183,6 +183,7 @@ namespace ralneDex
             try
             {
                 lvwLenses.Items.Clear();
+                _selectedLens = null;
                 // EndUpdate sits in finally so the list resumes drawing even if one entry fails.
                 lvwLenses.BeginUpdate();
 
@@ -212,10 +213,9 @@ namespace ralneDex
         {
             try
             {
-                // This handler is wired to the list's Click event. A click that selects no row
-                // makes SelectedItems[0] throw. That is logged, and the previously chosen lens is
-                // kept.
-                _selectedLens = lvwLenses.SelectedItems[0].Tag as OpticData.Lens;
+                // This handler is wired to the list's SelectedIndexChanged event. When no row is
+                // selected the stored lens is cleared.
+                _selectedLens = lvwLenses.SelectedItems.Count > 0 ? lvwLenses.SelectedItems[0].Tag as OpticData.Lens : null;
             }
             catch (Exception exception)
             {
@@ -379,7 +379,7 @@ namespace ralneDex
             this.lvwLenses.TabIndex = 112;
             this.lvwLenses.UseCompatibleStateImageBehavior = false;
             this.lvwLenses.View = View.Details;
-            this.lvwLenses.Click += new EventHandler(this.lvwLenses_SelectedIndexChanged);
+            this.lvwLenses.SelectedIndexChanged += new EventHandler(this.lvwLenses_SelectedIndexChanged);
             // 
             // clmName
             // 
