@@ -467,5 +467,17 @@ namespace Tests.RalneDexInserts
                 Assert.True(name.Focused);
             }
         }
+
+        [Fact]
+        public void PlanarDetectorKey_RegistersTheDetectorOnce()
+        {
+            int before = FX64_Utility.LambdaSpectApplication.Detectors.Count;
+            using (var dialog = new frmContentCenter("LS_DetectorPlanar"))
+            {
+                dialog.txtName.Text = "OnceDetectorJob";
+                Insert(dialog);
+            }
+            Assert.Equal(before + 1, FX64_Utility.LambdaSpectApplication.Detectors.Count);
+        }
     }
 }
