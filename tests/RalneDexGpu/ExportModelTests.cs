@@ -122,5 +122,60 @@ namespace Tests.RalneDexGpu
                 try { Directory.Delete(folder, true); } catch { }
             }
         }
+
+        // Without dispersion, a source whose monochromatic spectrum lies at the single wavelength and a
+        // second one at another wavelength: each exported spectrum points at its own wavelength.
+        [Fact]
+        public void ExportAssembly_PointsEachMonochromaticSpectrumAtItsWavelength()
+        {
+            var app = Inventor.Application.Current;
+            var addIn = new AddInServer();
+            var frame = new Form();
+            string folder = Path.Combine(Path.GetTempPath(), "mono-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            AssemblyDocument asm = null;
+            FX64_GeneralSettings settings = null;
+            bool dispersion = false;
+            double single = 0;
+            try
+            {
+                app.MainFrameHWND = (int)frame.Handle;
+                addIn.Activate(new ApplicationAddInSite(app), true);
+                FX64_Utility.InvApp = app;
+                settings = FX64_Utility.LambdaSpectApplication.GeneralSettings;
+                dispersion = settings.Dispersion;
+                single = settings.SingleWavelength;
+                asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+                asm.SaveAs(Path.Combine(folder, "M.iam"), false);
+                asm.Activate();
+                foreach (string name in new[] { "Green", "Red" })
+                {
+                    app.CommandManager.ControlDefinitions["FX64_LambdaSpect:SourceRound"].Execute();
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
+                    dialog.txtName.Text = name;
+                    typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                    dialog.Close();
+                }
+                asm.ComponentDefinition.Occurrences[1].SetAttribute("FX64_LightSource_SpectrumName", "Laser 532 nm");
+                asm.ComponentDefinition.Occurrences[2].SetAttribute("FX64_LightSource_SpectrumName", "HeNe 632.8 nm");
+                settings.Dispersion = false;
+                settings.SingleWavelength = 532;
+
+                GeometryDefinitions.Assembly model = ExportModel.ExportAssembly(asm);
+
+                var red = model.AllUsedSpectrums.Single(s => s.Name == "HeNe 632.8 nm");
+                int key = red.WavelengthIndex_Intensity_Lookup.Single().Key;
+                Assert.InRange(key, 0, model.AllWavelengths.Count - 1);
+                Assert.Equal(632.8, model.AllWavelengths[key], 6);
+            }
+            finally
+            {
+                if (settings != null) { settings.Dispersion = dispersion; settings.SingleWavelength = single; }
+                asm?.Close(true);
+                addIn.Deactivate();
+                frame.Dispose();
+                try { Directory.Delete(folder, true); } catch { }
+            }
+        }
     }
 }
