@@ -32,8 +32,8 @@ namespace RayTracerDataModel {
         fmt = "P0";
         break;
       }
-      // The header gives width before height, while maxInt is written from the field; the pixel
-      // values below are always scaled to 65535.
+      // The header gives width before height, then maxInt, to which the pixel values below are
+      // scaled.
       string head = fmt + "\n" + (colPixels * zoom) + " " + (rowPixels * zoom) + "\n" + maxInt;
       tw.WriteLine(head);
     }
@@ -54,13 +54,13 @@ namespace RayTracerDataModel {
       switch(type) {
       case PlotColorScale.GrayScale:
         GrayScale gray = new GrayScale(min, max);
-        return gray.IntToString(val, 0, 65535);
+        return gray.IntToString(val, 0, maxInt);
       case PlotColorScale.ColorScale_Matlab:
         ColorScaleMatlab matlab = new ColorScaleMatlab(min, max);
-        return matlab.Int3ToString(val, 0, 65535);
+        return matlab.Int3ToString(val, 0, maxInt);
       case PlotColorScale.ColorScale_CGA:
         ColorScaleCGA cga = new ColorScaleCGA(0, 0xFF >> 4);
-        string str = cga.Int3ToString(val, 0, 65535);
+        string str = cga.Int3ToString(val, 0, maxInt);
         return str;
       default:
         return "";
