@@ -17,8 +17,8 @@ namespace ralneDex
         private static extern int CreateBindCtx(uint reserved, out IBindCtx ctx);
 
         /// <summary>
-        /// Returns the first running object whose moniker display name contains progId, or null
-        /// when none does.
+        /// Returns the first running object whose moniker display name contains progId or its class
+        /// id, or null when none does.
         /// </summary>
         public static object GetActiveObject( string progId)
         {
@@ -30,6 +30,7 @@ namespace ralneDex
             IBindCtx bindCtx;
             CreateBindCtx(0, out bindCtx);
             var moniker = new IMoniker[1];
+            var clsid = System.Type.GetTypeFromProgID(progId)?.GUID.ToString("B");
             // Next returns 0 only while it fetched a moniker, so the loop ends at the end of the
             // table.
             while (enumMoniker.Next(1, moniker, System.IntPtr.Zero) == 0)
@@ -38,7 +39,7 @@ namespace ralneDex
                 moniker[0].GetDisplayName(bindCtx, null, out displayName);
                 // Substring match, case-sensitive: a shorter progId also matches longer names, and
                 // the first match wins.
-                if (displayName.Contains(progId))
+                if (displayName.Contains(progId) || (clsid != null && displayName.IndexOf(clsid, StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     object comObject;
                     rot.GetObject(moniker[0], out comObject);
