@@ -193,5 +193,16 @@ namespace Tests.RalneDex
             Assert.Equal("Sun", occ.GetAttribute<string>("FX64_LightSource_Type"));
             Assert.True(Parameter(occ, "Inclination") > 0);
         }
+
+        // At solar noon on 21 June at 48° north the sun stands about 65° high, where refraction lifts it
+        // by about a hundredth of a degree: the inclination is the true zenith distance less that.
+        [Fact]
+        public void SunAtNoon_InclinationIsTheZenithDistanceLessASmallRefraction()
+        {
+            var sun = new SunDirections { Day = 172 };
+            sun.CalculateSunDirection(0, 48, 0, out _, out double inclination);
+            double declination = 0.409526325277017 * Math.Sin(0.0169060504029192 * (172 - 80.0856919827619)) * 180 / Math.PI;
+            Assert.InRange(48 - declination - inclination, 0, 0.03);
+        }
     }
 }
