@@ -63,5 +63,24 @@ namespace Tests.SmallPrograms
             FX64_DetectorRotation.ToDetectorPixel(90, false, 2, 6, 4, 8, out int x, out int y);
             Assert.Equal((6, 1), (x, y));
         }
+
+        // The add-in turns a detector's picture to face the light: a point light and a light surface
+        // at the same place in front of the detector see it from the same side, so give the same view.
+        [Fact]
+        public void DetectorView_PointLightAndLightSurfaceInFrontGiveTheSameView()
+        {
+            var types = new[] { oclLightPositionType.POINT, oclLightPositionType.RANDOM };
+            var views = new (int, bool)[2];
+            for (int i = 0; i < 2; i++)
+            {
+                SceneDefinition_OpenCL scene = Tests.Kernel.Scenes.New();
+                var air = Tests.Kernel.Scenes.Between(Tests.Kernel.Scenes.Air, Tests.Kernel.Scenes.Air);
+                scene.AddLightSource(1, 1, Tests.Kernel.Scenes.At(0, 0, -5), air, 550, 1000, types[i], oclLightDistributionType.CONST, 1, 1, 1);
+                scene.AddDetector(1, 1, Tests.Kernel.Scenes.At(0, 0, 0), air, 10, 10);
+                Assert.True(ralneDex.Classes.FX64_DetectorOrientation.TryCompute(scene, 0, out int degrees, out bool mirrored));
+                views[i] = (degrees, mirrored);
+            }
+            Assert.Equal(views[1], views[0]);
+        }
     }
 }
