@@ -94,5 +94,18 @@ namespace Tests.RalneDexModules
             Assert.True(profile.IsBall);
             Assert.Single(profile.Segments);
         }
+
+        // Opening the laser catalogue: the fields show the starting laser until a row is picked.
+        [Fact]
+        public void TheLaserCatalogueOpensWithTheStartingLaser()
+        {
+            using (var form = new frmLaserCatalog())
+            {
+                form.Show();
+                for (int i = 0; i < 20; i++) System.Windows.Forms.Application.DoEvents();
+                var name = (System.Windows.Forms.TextBox)typeof(frmLaserCatalog).GetField("txtName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                Assert.Equal(CatalogLaser.Example().PartNumber, name.Text);
+            }
+        }
     }
 }
