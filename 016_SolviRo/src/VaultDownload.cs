@@ -226,6 +226,7 @@ namespace SolviRo
             catch (Exception ex)
             {
                 FX64_Utility.Log("VaultDownload.UploadFile " + ex.ToString());
+                throw;
             }
 
         }
@@ -269,8 +270,9 @@ namespace SolviRo
                 if (bKeepCheckedOut || System.IO.File.Exists(totalPath))
                 {
                    FileInfo mfi = new FileInfo(totalPath);
-                    FileAttributes fileAtt = mfi.Attributes;
-                    mfi.Attributes = FileAttributes.Normal;
+                    bool bExists = mfi.Exists;
+                    FileAttributes fileAtt = bExists ? mfi.Attributes : FileAttributes.Normal;
+                    if (bExists) mfi.Attributes = FileAttributes.Normal;
                    
                     try
                     {
@@ -294,14 +296,19 @@ namespace SolviRo
                         // This can still throw a file lock exception - but can probably be ignored           
                         FileAcquisitionResult mFileResult = m_conn.FileManager.AcquireFiles(downloadSettings);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        FX64_Utility.Log("VaultDownload.CheckInFile acquire " + ex.ToString());
                     }
                     finally
                     {
-                        mfi.Attributes = FileAttributes.Normal;
-                        mfi.CreationTime = mFileIt.CreateDate;
-                        mfi.Attributes = fileAtt | FileAttributes.ReadOnly;
+                        if (System.IO.File.Exists(totalPath))
+                        {
+                            mfi.Refresh();
+                            mfi.Attributes = FileAttributes.Normal;
+                            mfi.CreationTime = mFileIt.CreateDate;
+                            mfi.Attributes = bKeepCheckedOut ? (fileAtt & ~FileAttributes.ReadOnly) : (fileAtt | FileAttributes.ReadOnly);
+                        }
 
                     }
                 }                
@@ -310,6 +317,7 @@ namespace SolviRo
             catch (Exception ex)
             {
                 FX64_Utility.Log("VaultDownload.CheckInFile " + ex.ToString());
+                throw;
             }
         }
 
