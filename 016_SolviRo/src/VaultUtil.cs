@@ -466,10 +466,10 @@ namespace SolviRo
                         {
                             TORDARIX_Utility.Log("Unexpected Error: " + ex.ToString());
                             exportedFile.ErrorInfo += $"Unexpected Error: " + ex.ToString();
-                            // This rethrow is caught by the outer handler of this method, which
-                            // only logs it. Any parent folders still left are skipped, and the
-                            // status of the exported file stays unchanged.
-                            throw ex;
+                            // The exported file is marked Failed, and any parent folders still
+                            // left are processed.
+                            exportedFile.Status = SuccessEnum.Failed;
+                            continue;
                         }
                     }
                 }
@@ -478,6 +478,8 @@ namespace SolviRo
             catch (Exception ex)
             {
                 TORDARIX_Utility.Log("AddFileToVault: " + ex.ToString());
+                exportedFile.ErrorInfo += "AddFileToVault: " + ex.ToString();
+                exportedFile.Status = SuccessEnum.Failed;
             }
         }
 
