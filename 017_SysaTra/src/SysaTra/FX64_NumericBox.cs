@@ -206,7 +206,7 @@ namespace SysaTra
                             increment = ((e.X - iStartLeft) * modifier);
                             
                             // wenn der increment vom Round auf 0 gerundet würde , setze auf 1 oder -1 - Bugfix
-                            if (increment < 1.0 && increment >= 0.0)
+                            if (increment < 1.0 && increment > 0.0)
                                 increment = 1.0;
                             else if (increment > -1.0 && increment < 0.0)
                                 increment = -1.0;
