@@ -221,7 +221,7 @@ namespace SysaTra
                 {
                     for (i = 0; i < imageWidth; i++)
                     {
-                        if (imageWidth > i && imageHeight > lastY)
+                        if (imageWidth > i && imageHeight > lastY && lastY > 0)
                         {
                             crossHairImage.SetPixel(i, lastY, Extension.GetContrastColor(crossHairImage.GetPixel(i, lastY)));
                         }
@@ -234,7 +234,7 @@ namespace SysaTra
                     {
                         if (i != lastY)
                         {
-                            if (imageHeight > i && imageWidth > lastX)
+                            if (imageHeight > i && imageWidth > lastX && lastX > 0)
                             {
                                 crossHairImage.SetPixel(lastX, i, Extension.GetContrastColor(crossHairImage.GetPixel(lastX, i)));
                             }
@@ -293,7 +293,7 @@ namespace SysaTra
                     // erase use exactly the same loop bounds.
                     for (i = x1; i < x2; i++)
                     {
-                        if (imageWidth > i && imageHeight > Y && Y > 0)
+                        if (imageWidth > i && imageHeight > lastY && lastY > 0)
                         {
                             crossHairImage.SetPixel(i, y1, Extension.GetContrastColor(crossHairImage.GetPixel(i, y1)));
                             crossHairImage.SetPixel(i, y2, Extension.GetContrastColor(crossHairImage.GetPixel(i, y2)));
@@ -301,7 +301,7 @@ namespace SysaTra
                     }
                     for (i = y1; i < y2; i++)
                     {
-                        if (imageHeight > i && imageWidth > X && X > 0)
+                        if (imageHeight > i && imageWidth > lastX && lastX > 0)
                         {
                             crossHairImage.SetPixel(x1, i, Extension.GetContrastColor(crossHairImage.GetPixel(x1, i)));
                             crossHairImage.SetPixel(x2, i, Extension.GetContrastColor(crossHairImage.GetPixel(x2, i)));
