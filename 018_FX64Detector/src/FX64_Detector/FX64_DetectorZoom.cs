@@ -120,9 +120,10 @@ namespace FX64_Detector
         /// </summary>
         public static DetectorData Extract(DetectorData source, Rectangle window, out int bin)
         {
-            // The window's sides must be whole multiples of this bin, as Window returns them.
-            // Otherwise Sum indexes past its result.
+            // The window's sides are cut down to whole multiples of this bin, so Sum stays inside
+            // its result.
             bin = Bin(window.Width, window.Height);
+            window = new Rectangle(window.X, window.Y, window.Width / bin * bin, window.Height / bin * bin);
             int width = window.Width / bin, height = window.Height / bin;
             double[,] flux = Sum(source.Flux, window, bin);
             double[,] hits = Sum(source.Hits, window, bin);
