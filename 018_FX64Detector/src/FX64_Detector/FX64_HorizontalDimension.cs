@@ -60,7 +60,7 @@ namespace FX64_Detector
         /// </summary>
         private void FX64_HorizontalDimension_Paint(object sender, PaintEventArgs e)
         {
-            Graphics gfx = this.CreateGraphics();     
+            Graphics gfx = e.Graphics;     
     
             gfx.InterpolationMode = InterpolationMode.HighQualityBilinear;
             Pen pen = new Pen(FX64_Colors.ForeColor, 1);
