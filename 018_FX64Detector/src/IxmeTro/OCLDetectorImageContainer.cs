@@ -154,18 +154,19 @@ namespace IxmeTro
             this._detectorPixelY = _detectorPixelY;
             this._detectorSizeX = _detectorSizeX;
             this._detectorSizeY = _detectorSizeY;
-            imageWidth = image.Width;
-            imageHeight = image.Height;
+            imageWidth = image?.Width ?? 0;
+            imageHeight = image?.Height ?? 0;
 
             this.picDisplay.Image = image;
-            this.AdjustScalingValues();
+            if (image != null)
+                this.AdjustScalingValues();
             this.fluxdata = fluxdata;
             this.hitdata = hitdata;
             this.showSideBars = showSideBars;
 
             if (image == null)
             {
-                this.picDisplay.Image.Dispose();
+                this.picDisplay.Image?.Dispose();
                 this.picDisplay.Image = null;
                 this.picVertical.Image = null;
                 this.picHorizontal.Image = null;
@@ -426,6 +427,11 @@ namespace IxmeTro
 
         internal void DrawCrossHairs(int X, int Y, bool bOnlyRevert = false)
         {
+            if (crossHairImage != this.picDisplay.Image)
+            {
+                lastX = -1;
+                lastY = -1;
+            }
             crossHairImage = (Bitmap)this.picDisplay.Image;
 
             //erase old pixels
@@ -511,11 +517,11 @@ namespace IxmeTro
         }
         private void UpdateSidePanels(ref int[] lineValuesHorizontal, ref int[] lineValuesVertical)
         {
-            // The profile bitmaps are created only once, at the image size, and are reused
-            // afterwards. The picture boxes stretch them to fit.
-            if (this.picHorizontal.Image == null)
+            // The profile bitmaps are created at the image size, made again when a later image
+            // has another size, and reused otherwise. The picture boxes stretch them to fit.
+            if (this.picHorizontal.Image == null || this.picHorizontal.Image.Width != imageWidth)
                 this.picHorizontal.Image = new Bitmap(imageWidth, this.picHorizontal.Height);
-            if (this.picVertical.Image == null)
+            if (this.picVertical.Image == null || this.picVertical.Image.Height != imageHeight)
                 this.picVertical.Image = new Bitmap(this.picVertical.Width, imageHeight);
 
             bmpHorizontal = (Bitmap)this.picHorizontal.Image;
@@ -588,12 +594,12 @@ namespace IxmeTro
 
             if (coordX < fluxdata.GetLength(0) && coordX > 0 && coordY < fluxdata.GetLength(1) && coordY > 0)
             {
-                double valXYFlux = fluxdata[(int)Math.Floor((coordX) / imageToDataRatioX), (int)Math.Floor((coordY) / imageToDataRatioY)];
+                double valXYFlux = fluxdata[coordX, coordY];
 
                 frmDetectorOCL parent = this.ParentForm as frmDetectorOCL;
                 double pixelSize = parent.pixelsize;
 
-                double hitsOnPixel = hitdata[(int)Math.Floor((coordX) / imageToDataRatioX), (int)Math.Floor((coordY) / imageToDataRatioY)];
+                double hitsOnPixel = hitdata[coordX, coordY];
 
                 // The relative statistical error is 1/√hits. 100 hits gives 1.00000e-1. With zero
                 // hits the default text is kept and no division happens.
