@@ -200,7 +200,7 @@ namespace SysaTra
                         // 40 = 240.
                         if (iExponent == 0)
                         {   //Bei Zahlen bis zum E, wird hier der aktuelle Wert / 50 aufgenommen um aus dem Änderungswert einen Modifier zu bilden
-                            modifier = startvalue / 50.0;
+                            modifier = Math.Abs(startvalue) / 50.0;
                             if (modifier == 0)
                                 modifier = 0.1;
                             increment = ((e.X - iStartLeft) * modifier);

@@ -213,12 +213,12 @@ namespace IxmeTro
                 {
                     // Whole-number mode scales the step with the start value: from 500, each pixel
                     // moves 10, so 5 pixels add 50. A start of 0 falls back to 0.1 per pixel.
-                    modifier = startvalue / 50;
+                    modifier = Math.Abs(startvalue) / 50;
                     if (modifier == 0) modifier = 0.1;
                     increment = (e.X - iStartLeft) * modifier;
                     // Any step smaller than one unit is widened to +1 or -1 so short drags still
                     // change a rounded whole number.
-                    if (increment < 1 && increment >= 0) increment = 1;
+                    if (increment < 1 && increment > 0) increment = 1;
                     else if (increment > -1 && increment < 0) increment = -1;
 
                     newValue = (Math.Round(startvalue + increment, 0));
