@@ -103,6 +103,8 @@ namespace IxmeTro
             g.DrawLine(p, new Point(midrightX, 0), new Point(midrightX, 4));
             g.DrawLine(p, new Point((midrightX - x_width / 8), 0), new Point((midrightX - x_width / 8), 4));
             g.DrawLine(p, new Point((midrightX + x_width / 8), 0), new Point((midrightX + x_width / 8), 4));
+            p.Dispose();
+            g.Dispose();
 
             // Label values mirror the tick positions: with X_Value 100 they read -50, -37.5, -25,
             // -12.5, 0, 12.5, 25, 37.5, 50.
