@@ -331,7 +331,7 @@ public class EvlaLincontrol : UserControl
             {
                 // we reached a disconnected network share -> reload and Explore again
                 FillFolders(newSelected.Text, newSelected);
-                Explore(newSelected);
+                if (newSelected.Tag != null) Explore(newSelected);
             }
             else
             {
@@ -403,7 +403,7 @@ public class EvlaLincontrol : UserControl
             ListViewItem.ListViewSubItem[] subItems = new ListViewItem.ListViewSubItem[]{ 
                 new ListViewItem.ListViewSubItem(item, sDir), 
                 new ListViewItem.ListViewSubItem(item,
-                    subDir.LastAccessTime.ToShortDateString()) };
+                    subDir.LastWriteTime.ToShortDateString()) };
 
             item.SubItems.AddRange(subItems);
             lvwFiles.Items.Add(item);
@@ -442,7 +442,7 @@ public class EvlaLincontrol : UserControl
                 ListViewItem.ListViewSubItem[] subItems = new ListViewItem.ListViewSubItem[]{ 
                 new ListViewItem.ListViewSubItem(item, file.Extension), 
                 new ListViewItem.ListViewSubItem(item,
-                    file.LastAccessTime.ToShortDateString()),
+                    file.LastWriteTime.ToShortDateString()),
                     new ListViewItem.ListViewSubItem(item,(file.Length/1024).ToString()+" "+"KB")};
 
                 item.SubItems.AddRange(subItems);
@@ -632,7 +632,7 @@ public class EvlaLincontrol : UserControl
 
         sFolders.Remove(sCurrentFolder);
 
-        if (sFolders.Count < 0) return;
+        if (sFolders.Count < 0 || targetFolder == null) return;
 
         ExpandRecursive(sFolders, targetFolder);
     }
