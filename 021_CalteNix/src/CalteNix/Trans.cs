@@ -183,9 +183,9 @@ namespace CalteNix
                 {
                     TORDARIX_Serialization.writeXML<List<FX64Entity>>(Entities, _dataEntities);
                 }
+                Dirty = false;
             }
             catch (Exception ex) { TORDARIX_Utility.Log(ex.ToString()); };
-            Dirty = false;
         }
         public void SaveAs(string argFileName)
         {
@@ -229,9 +229,10 @@ namespace CalteNix
         {
             #region check if Entities exist. If yes, delete line in localization
             bool bRemoveAll = false;
+            int iRemoveIndex = GetLanguageIndex(LanguageToRemove);
             foreach (FX64Entity ent in Entities)
             {
-                ent.Localizations.RemoveAt(GetLanguageIndex(LanguageToRemove));
+                ent.Localizations.RemoveAt(iRemoveIndex);
                 if (ent.Localizations.Count == 0)
                 {
                     bRemoveAll = true;
@@ -422,7 +423,7 @@ namespace CalteNix
                     iOrigin = sOrigin.IndexOf(sSourceLang);
                     if (iOrigin > 0)
                     {
-                        if (!Microsoft.VisualBasic.Information.IsNumeric(sOrigin.Substring(0, iOrigin - 1).Trim()))
+                        if (!Microsoft.VisualBasic.Information.IsNumeric(sOrigin.Substring(0, iOrigin).Trim()))
                             return false;
                     }
                     sOrigin = sOrigin.Substring(iOrigin + sSourceLang.Length);
