@@ -249,6 +249,7 @@ namespace TalvaVio.UI
                     // Remove empty columns - from back - otherwise the indexes fail!
                     for (int col = emptyColumns.Count - 1; col >= 0; col--)
                     {
+                        if (bHasLangauageRow && emptyColumns[col] < languages.Count) languages.RemoveAt(emptyColumns[col]);
                         foreach (var value in importData)
                         {
                             try
@@ -274,7 +275,7 @@ namespace TalvaVio.UI
             // Check if every language exists in the database
 
             // Try to use the smalles count
-            int CheckCount = new int[] { dataRow.Count, languages.Count }.Min();
+            int CheckCount = new int[] { importData.Max(row => row.Count), languages.Count }.Min();
             for (int i = 0; i < CheckCount; i++)
             {
                 if (!TranslationObject.Languages.Contains(languages[i]))
@@ -298,9 +299,14 @@ namespace TalvaVio.UI
 
                         DialogResult dr = MessageBox.Show(msg, "TORDARIX TMM", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
-                        // Cancel leaves the method before FillList, so the preview keeps what it
-                        // showed before this read.
-                        if (dr == DialogResult.Cancel) return;
+                        // Cancel clears the preview and the import data and leaves the method
+                        // before FillList.
+                        if (dr == DialogResult.Cancel)
+                        {
+                            importData = new List<List<string>>();
+                            lvwImportPreview.Clear();
+                            return;
+                        }
 
                         if (dr == DialogResult.Yes)
                         {
@@ -373,9 +379,9 @@ namespace TalvaVio.UI
             {
                 if (bHasLangauageRow)
                 {
-                    // Headers come from the language list by column position. The loop runs up to
-                    // the longest row, so the list has to be at least that long.
-                    lvwImportPreview.Columns.Add(languages[col]);
+                    // Headers come from the language list by column position. Columns beyond the
+                    // list are shown as not assigned.
+                    lvwImportPreview.Columns.Add(col < languages.Count ? languages[col] : (TORDARIX_Utility.Language == "Deutsch" ? "nicht zugewiesen" : "not assigned"));
                 }
                 else
                 {
