@@ -364,6 +364,7 @@ namespace GalneTra
             chkSuccessful.Checked = settings.ChkSuccess;
 
             bInit = false;
+            DisplayCurrentSelection();
         }
 
         private void SaveSettings()
