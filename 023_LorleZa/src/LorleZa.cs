@@ -634,8 +634,9 @@ namespace LorleZa
                 if (bKeepCheckedOut == true || System.IO.File.Exists(fileFullName) == true)
                 {
                     var fileAttributes = new FileInfo(fileFullName);
-                    var attributes = fileAttributes.Attributes;
-                    fileAttributes.Attributes = FileAttributes.Normal;
+                    bool bFileExisted = fileAttributes.Exists;
+                    var attributes = bFileExisted ? fileAttributes.Attributes : FileAttributes.Normal;
+                    if (bFileExisted) fileAttributes.Attributes = FileAttributes.Normal;
                     try
                     {
                         try
@@ -661,9 +662,13 @@ namespace LorleZa
                     }
                     finally
                     {
-                        fileAttributes.Attributes = FileAttributes.Normal;
-                        fileAttributes.CreationTime = fileIteration.CreateDate;
-                        fileAttributes.Attributes = attributes | FileAttributes.ReadOnly;
+                        if (System.IO.File.Exists(fileFullName))
+                        {
+                            fileAttributes.Refresh();
+                            fileAttributes.Attributes = FileAttributes.Normal;
+                            fileAttributes.CreationTime = fileIteration.CreateDate;
+                            fileAttributes.Attributes = bKeepCheckedOut ? (attributes & ~FileAttributes.ReadOnly) : (attributes | FileAttributes.ReadOnly);
+                        }
                     }
                 }
             }
