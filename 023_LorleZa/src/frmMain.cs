@@ -404,7 +404,7 @@ namespace LorleZa
 
         internal void RefreshList()
         {
-            ArrayList JobsToEvaluate = _server.JobList;
+            ArrayList JobsToEvaluate = (ArrayList)this.Invoke(new Func<object>(() => _server.JobList.Clone()));
 
             DelegateListViewItemsClear oLIVItmsClrDelegt = this.ListViewItemsClear;
             ListViewItem oCurrentItem;
@@ -1029,7 +1029,7 @@ namespace LorleZa
             {
                 try
                 {
-                    if (Path.GetFileName(openDoc.FullFileName) == Path.GetFileName(SourceDrawing.FileState.File))
+                    if (string.Equals(Path.GetFullPath(openDoc.FullFileName), Path.GetFullPath(SourceDrawing.FileState.File), StringComparison.OrdinalIgnoreCase))
                     {
                         bDocAlreadyOpen = true;
                         openDoc.Activate();
@@ -1836,12 +1836,12 @@ namespace LorleZa
                         }
                         else
                         {
-                            directory = Path.GetDirectoryName(SourceDrawing.FileState.File);
+                            directory = Path.GetDirectoryName(SourceDrawing.FileState.File) + "\\";
                         }
                     }
                     else
                     {
-                        directory = this._currentThread.Job.TIFFSettings.CustomSavePath;
+                        directory = this._currentThread.Job.TIFFSettings.CustomSavePath + "\\";
                     }
                 }
                 else
@@ -1874,12 +1874,12 @@ namespace LorleZa
                         }
                         else
                         {
-                            directory = Path.GetDirectoryName(SourceDrawing.FileState.File);
+                            directory = Path.GetDirectoryName(SourceDrawing.FileState.File) + "\\";
                         }
                     }
                     else
                     {
-                        directory = this._currentThread.Job.JPEGSettings.CustomSavePath;
+                        directory = this._currentThread.Job.JPEGSettings.CustomSavePath + "\\";
                     }
                 }
                 else
