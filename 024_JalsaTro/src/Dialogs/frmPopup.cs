@@ -29,24 +29,27 @@ namespace JalsaTro.Dialogs
 			_currentJob = currentJob;
             
             // Popups go on the screen that holds the Inventor window's top-left corner. Each slot
-            // is 280 wide and 90 high, filled from the bottom-right.
+            // is as wide and as high as this form, filled from the bottom-right.
             Rectangle rcWork = Screen.GetWorkingArea(new Point(TORDARIX_Utility.InvApp.Left, TORDARIX_Utility.InvApp.Top));
-            int x = rcWork.Right - 280;
-            int y = rcWork.Bottom - 90;
+            int slotW = this.Width;
+            int slotH = this.Height;
+            int x = rcWork.Right - slotW;
+            int y = rcWork.Bottom - slotH;
             // This form is not shown yet, so it is not counted; n is the number of popups already
             // open and not being disposed.
             int n = System.Windows.Forms.Application.OpenForms.OfType<frmPopup>().Where(frm => !frm.Disposing && !frm.IsDisposed).Count();
             if (n > 0)
             {
-                // Example: a work area 1040 high gives maxVert 11. n = 3 puts y at Bottom - 360; n
-                // = 12 goes to the second slot of the next column, x = Right - 560. A work area
-                // under 90 high makes maxVert 0, and n % maxVert then throws.
-                int maxVert = (int)Math.Floor(rcWork.Height / (double)90);
-                y = rcWork.Bottom - 90 - 90 * (n % maxVert);
+                // Example: with slots 280 wide and 90 high, a work area 1040 high gives maxVert 11.
+                // n = 3 puts y at Bottom - 360; n = 12 goes to the second slot of the next column,
+                // x = Right - 560. A work area lower than one slot makes maxVert 0, and n % maxVert
+                // then throws.
+                int maxVert = (int)Math.Floor(rcWork.Height / (double)slotH);
+                y = rcWork.Bottom - slotH - slotH * (n % maxVert);
                 if (n >= maxVert)
                 {
                     int horPos = (int)Math.Ceiling((double)n / (double)maxVert);
-                    x = rcWork.Right - horPos * 280;
+                    x = rcWork.Right - horPos * slotW;
                 }
             }
             this.Location = new Point(x, y);
