@@ -17,9 +17,8 @@ namespace BrisaRo
     public partial class frmMain : Form
     {
         /// <summary>
-        /// Returns false only when a custom save path fails validation; a message has then been
-        /// shown and nothing is written to disk. Any other exception is swallowed and still returns
-        /// true.
+        /// Returns false when a custom save path fails validation or any other exception occurs; a
+        /// message has then been shown.
         /// </summary>
         private bool SaveSettings()
         {
@@ -60,8 +59,8 @@ namespace BrisaRo
                 _autoConverterSettings.PdfSettings.ConvertFirstSheetOnly = chkFirstSheetOnlyPDF.Checked;
                 _autoConverterSettings.PdfSettings.ConvertSheetsSeparately = chkSeparateSheets.Checked;
                 _autoConverterSettings.PdfSettings.UseInventorPDF = true;
-                // Convert.ToInt32 throws on non-numeric text. The outer catch swallows that and
-                // the method still returns true without writing the file.
+                // Convert.ToInt32 throws on non-numeric text. The outer catch shows the error and
+                // the method returns false without writing the file.
                 _autoConverterSettings.PdfSettings.InventorPDF_VectorResolution = Convert.ToInt32(cmbPDFResolution_Inventor.Text);
                 _autoConverterSettings.PdfSettings.UseDefaultSavePath = radDefaultSavePathPDF.Checked;
                 _autoConverterSettings.PdfSettings.CustomSavePath = txtCustomSavePathPDF.Text;
@@ -237,7 +236,7 @@ namespace BrisaRo
                     if (item.Checked)
                     {
                         // Needs a Tag and at least two columns per item. A missing Tag or second
-                        // column throws, and the outer catch ends the save silently.
+                        // column throws, and the outer catch ends the save with an error message.
                         _autoConverterSettings.CadSettings.ExportFormats.Add(new TORDARIX_CadFormat(item.Tag.ToString(), item.SubItems[1].Text));
                     }
                 }
@@ -294,6 +293,7 @@ namespace BrisaRo
 
                 // Verzeichnisse, die ignoriert werden sollen
                 _autoConverterSettings.SearchIgnoreList = lstIgnore.Items.OfType<object>().Select(o => o.ToString()).ToList();
+                lstIgnore.Items.Clear();
                 lstIgnore.Items.AddRange(_autoConverterSettings.SearchIgnoreList.ToArray());
 
                 // Properties Auslesen?
@@ -327,7 +327,7 @@ namespace BrisaRo
                 // Schreibt die Configurationen in die XML-Datei.
                 FX64_Serialization.writeXML(_autoConverterSettings, _configFilePath);
                 // A fresh Settings instance only sets the last opened tab before saving. If no tab
-                // is selected, SelectedTab.Name throws and the outer catch hides it, after the XML
+                // is selected, SelectedTab.Name throws and the outer catch reports it, after the XML
                 // has already been written.
                 var settings = new BrisaRo.Properties.Settings
                 {
@@ -336,8 +336,10 @@ namespace BrisaRo
                 
                 settings.Save();
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Settings", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
             return true;
         }
