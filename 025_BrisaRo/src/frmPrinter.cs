@@ -5,6 +5,7 @@ using Inventor;
 using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 using System.Drawing.Printing;
+using System.Globalization;
 using RalmeNo;
 using Application = Inventor.Application;
 
@@ -576,8 +577,8 @@ namespace BrisaRo
             if (lvwDrawingFormats.SelectedItems[0].Text.Contains(FX64_Utility.Language == "Deutsch" ? "Benutzerdefiniert" : "User-defined"))
             {
                 FX64PaperSize PS = new FX64PaperSize();
-                PS.Height = System.Convert.ToDouble(txtDrawingFormatHeight.Text);
-                PS.Width = System.Convert.ToDouble(txtDrawingFormatWidth.Text);
+                PS.Height = string.IsNullOrEmpty(txtDrawingFormatHeight.Text) ? 0 : System.Convert.ToDouble(txtDrawingFormatHeight.Text);
+                PS.Width = string.IsNullOrEmpty(txtDrawingFormatWidth.Text) ? 0 : System.Convert.ToDouble(txtDrawingFormatWidth.Text);
                 PS.DisplayHeight = txtDrawingFormatHeight.Text;
                 PS.DisplayWidth = txtDrawingFormatWidth.Text;
                 PS.FormatName = (FX64_Utility.Language == "Deutsch" ? "Benutzerdefiniert" : "User-defined");
@@ -607,6 +608,13 @@ namespace BrisaRo
                     }
                 }
             }
+            else
+            {
+                _newPrinter.PaperSourceName = null;
+                _newPrinter.PaperSourceIndex = 0;
+                _newPrinter.PaperSourceRawKind = 0;
+                _newPrinter.PaperSourceByIndex = false;
+            }
 
             //-------------Maßstab-----------------------
             if (radBestFit.Checked)
@@ -616,7 +624,9 @@ namespace BrisaRo
             if (radCustomScale.Checked)
             {
                 _newPrinter.ScaleMode = PrinterScaleMode.custom;
-                _newPrinter.CustomScaleValue = System.Convert.ToDouble(txtCustomScaleValue.Text);
+                double scaleValue;
+                if (double.TryParse(txtCustomScaleValue.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out scaleValue))
+                    _newPrinter.CustomScaleValue = scaleValue;
             }
 
             // sonstiges
