@@ -1044,13 +1044,13 @@ namespace RalmeNo
                     {
                         prgProgress.Value = NewProgressValue;
                         if (_showPercentage)
-                            Text = Text + " (" + ((_progressMaxValue / 100) * NewProgressValue).ToString() + "%)";
+                            Text = Text + " (" + (_progressMaxValue == 0 ? 0 : (int)((long)NewProgressValue * 100 / _progressMaxValue)).ToString() + "%)";
                     }
                     else
                     {
                         prgProgress.Value = _progressMaxValue;
                         if (_showPercentage)
-                            Text = Text + " (" + _progressMaxValue.ToString() + "%)";
+                            Text = Text + " (100%)";
                     }
                 }
                 else
