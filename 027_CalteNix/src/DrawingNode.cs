@@ -520,6 +520,7 @@ namespace CalteNix
                                     {
                                         if (!NoteExists(TitleBlocks, currentNote.FormattedString))
                                             TitleBlocks.Add(new TORDARIX_Note(currentNote, TranslationObject));
+                                        continue;
                                     }
                                     else
                                     {
@@ -530,7 +531,7 @@ namespace CalteNix
                         }
                     }
 
-                    // A text box added above still reaches this check, which compares against the
+                    // A text box added above does not reach this check, which compares against the
                     // plain text rather than the formatted string.
                     if (!NoteExists(TitleBlocks, note.Text))
                         TitleBlocks.Add(new TORDARIX_Note(note, TranslationObject));
@@ -723,7 +724,7 @@ namespace CalteNix
                             }
                         }
 
-                        if (langProps.Count > 0)
+                        if (langProps.Count > 0 && !ModeliProperties.Contains(langProps))
                         {
                             ModeliProperties.Add(langProps);
                         }
@@ -766,7 +767,7 @@ namespace CalteNix
                         }
                         if (bFound == false)
                         {
-                            break;
+                            continue;
                         }
 
                     }
