@@ -78,7 +78,8 @@ namespace CalteNix
                         break;
 
                     case DrawingViewEnum.DrawingViewLabel:
-                        this.FormattedString = this._inventorDrawingView.Label.FormattedText;
+                        this._inventorDrawingViewLabel = this._inventorDrawingView.Label;
+                        this.FormattedString = this._inventorDrawingViewLabel.FormattedText;
                         break;
                 }
             }
@@ -367,8 +368,8 @@ namespace CalteNix
                     {
                         translationResultList.Add(LogTranslationItem.LogTranslationStatus.TranslationMissing);
                     }
-                    // Opening tags are written in the order bullet, numbering, styles. The closing
-                    // tags follow the text below.
+                    // Opening tags are written in the order bullet, numbering, styles, derived
+                    // property. The closing tags follow the text below.
                     if (_textPart.BulletFormattedString != "")
                     {
                         translatedFormattedString += _textPart.BulletFormattedString;
@@ -383,6 +384,10 @@ namespace CalteNix
                         {
                             translatedFormattedString += styleFormattedString;
                         }
+                    }
+                    if (_textPart.DerivedFormattedString != "")
+                    {
+                        translatedFormattedString += _textPart.DerivedFormattedString;
                     }
                     // Visible text was unmasked by the Text getter, so it is masked again before
                     // it goes back into markup. Hidden parts still hold raw markup and are written
@@ -468,7 +473,7 @@ namespace CalteNix
         /// <summary>
         /// NewText is parsed first, and what is written is the concatenation of the parts. A part
         /// that resolved to empty is therefore left out. Only the first wrapped object that is not
-        /// null, in the order note, text box, view name, label, is written.
+        /// null, in the order note, text box, label, view name, is written.
         /// </summary>
         public void SetInventorObjectText(string NewText)
         {
@@ -481,13 +486,13 @@ namespace CalteNix
             {
                 _inventorTextBox.FormattedText = this.FormattedString;
             }
-            else if (_inventorDrawingView != null)
-            {
-                _inventorDrawingView.Name = this.FormattedString;
-            }
             else if (_inventorDrawingViewLabel != null)
             {
                 _inventorDrawingViewLabel.FormattedText = this.FormattedString;
+            }
+            else if (_inventorDrawingView != null)
+            {
+                _inventorDrawingView.Name = this.FormattedString;
             }
         }
 
