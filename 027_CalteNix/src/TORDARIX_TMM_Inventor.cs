@@ -107,6 +107,8 @@ namespace CalteNix
             _translateSurfaceTextures = globalSettings.TranslateSurfaceTextures;
             _translateDrawingIProperties = globalSettings.TranslateDrawingIProperties;
             _translateDimensionTexts = globalSettings.TranslateDimensionTexts;
+            _filterSingleCharacters = globalSettings.FilterSingleCharacters;
+            _filterIsolatedNumbers = globalSettings.FilterIsolatedNumbers;
             _searchIDW = appSettings.SearchIDW;
             _searchDWG = appSettings.SearchDWG;
             _ignoreDrawingsWithoutViews = appSettings.IgnoreDrawingsWithoutViews;
@@ -580,7 +582,40 @@ namespace CalteNix
 
         internal static void Save()
         {
+            appSettings.SearchIDW = _searchIDW;
+            appSettings.SearchDWG = _searchDWG;
+            appSettings.IgnoreDrawingsWithoutViews = _ignoreDrawingsWithoutViews;
+            appSettings.LastSelectedFolder = _lastSelectedFolder;
+            appSettings.LastSelectedFile = _lastSelectedFile;
+            appSettings.PeldaRixExe = _PeldaRixExe;
+            appSettings.frmMainLocation = _frmMainLocation;
+            appSettings.frmMainSize = _frmMainSize;
+            appSettings.SplitterDistance = _splitterDistance;
+            appSettings.bSaveInCustomPath = _bSaveInCustomPath;
+            appSettings.sCustomSavePath = _sCustomSavePath;
+            appSettings.bSaveInDrawingPath = _bSaveInDrawingPath;
+            appSettings.frmSettingsLocation = _frmSettingsLocation;
             appSettings.Save();
+            if (_relevantColumns != null) globalSettings.RelevantColumns = string.Join(":", _relevantColumns);
+            if (_relevantProperties != null) globalSettings.RelevantProperties = string.Join(":", _relevantProperties);
+            globalSettings.StoreRelevantColumnsInIProperties = _storeRelevantColumnsInIProperties;
+            globalSettings.TranslateNotes = _translateNotes;
+            globalSettings.TranslatePartsLists = _translatePartsLists;
+            globalSettings.TranslateTitleBlocks = _translateTitleBlocks;
+            globalSettings.TranslateCustomTables = _translateCustomTables;
+            globalSettings.TranslateSketchedSymbols = _translateSketchedSymbols;
+            globalSettings.TranslateSurfaceTextures = _translateSurfaceTextures;
+            globalSettings.TranslateDrawingIProperties = _translateDrawingIProperties;
+            globalSettings.TranslateDimensionTexts = _translateDimensionTexts;
+            globalSettings.FilterSingleCharacters = _filterSingleCharacters;
+            globalSettings.FilterIsolatedNumbers = _filterIsolatedNumbers;
+            globalSettings.TranslateLeaderNotes = _translateLeaderNotes;
+            globalSettings.TranslateViewIdentifiers = _translateViewIdentifiers;
+            globalSettings.TranslateModeliProperties = _translateModeliProperties;
+            globalSettings.ModeliPropertyDefinition = _modeliPropertyDefinition;
+            globalSettings.FilterLayers = _filterLayers;
+            globalSettings.IgnoreLayers = _ignoreLayers;
+            globalSettings.TrimWhiteSpace = _trimWhiteSpace;
             // The target path is read from the INI again rather than taken from
             // sGlobalSettingsPath, so a value assigned to that property does not change where the
             // XML is written.
