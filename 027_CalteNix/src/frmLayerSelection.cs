@@ -102,7 +102,7 @@ namespace CalteNix
 
             if (chkHideLibrary.Checked == true)
             {
-                layers = layers.Where(layer => layer.StyleLocation == StyleLocationEnum.kLibraryStyleLocation).ToList();
+                layers = layers.Where(layer => layer.StyleLocation != StyleLocationEnum.kLibraryStyleLocation).ToList();
             }
 
             // Clearing first makes each reload replace the list rather than add to it; any

@@ -323,6 +323,7 @@ namespace Inventor
     public enum StyleLocationEnum
     {
         kLibraryStyleLocation = 1,
+        kLocalStyleLocation = 2,
     }
 
     public enum StyleSourceTypeEnum
