@@ -2243,17 +2243,19 @@ namespace CalteNix
                     }
 
                     //open original drawing
+                    bool bOriginalWasOpen = invApp.Documents.OfType<Document>().Any(d => d.FullFileName == oDrawingNode.DrawingFile);
                     oDrawing = invApp.Documents.Open(oDrawingNode.DrawingFile, true) as DrawingDocument;
 
-                    // The original is copied byte for byte, so the copy's formatted texts match
-                    // the strings collected in the node. The read-only flag that File.Copy carries
-                    // over is then cleared, so the copy can be saved.
-                    File.Copy(oDrawing.FullFileName, sTranslatedFilePathIDW, true);
+                    // The original is copied byte for byte, or saved as a copy when it has
+                    // unsaved edits, so the copy's formatted texts match the strings collected in
+                    // the node. The read-only flag is then cleared, so the copy can be saved.
+                    if (oDrawing.Dirty) oDrawing.SaveAs(sTranslatedFilePathIDW, true);
+                    else File.Copy(oDrawing.FullFileName, sTranslatedFilePathIDW, true);
                     RemoveWriteProtection(oDrawing, sTranslatedFilePathIDW);
 
-                    // Close(true) closes the original without saving it. That ensures the
-                    // translation edits below go to the copy and never to the source.
-                    if (bCloseAfterJob)
+                    // Close(true) closes the original without saving it, unless the user already
+                    // had it open. The translation edits below go to the copy and never to the source.
+                    if (bCloseAfterJob && !bOriginalWasOpen)
                     {
                         oDrawing.Close(true);
                         TORDARIX_Utility.Log("bCloseAfterJob - oDrawing.Close(true);");
@@ -2289,12 +2291,14 @@ namespace CalteNix
                         }
                     }
                     
+                    bool bOriginalWasOpen = invApp.Documents.OfType<Document>().Any(d => d.FullFileName == oDrawingNode.DrawingFile);
                     oDrawing = invApp.Documents.Open(oDrawingNode.DrawingFile, true) as DrawingDocument;
                     
-                    File.Copy(oDrawing.FullFileName, sTranslatedFilePathDWG, true);
+                    if (oDrawing.Dirty) oDrawing.SaveAs(sTranslatedFilePathDWG, true);
+                    else File.Copy(oDrawing.FullFileName, sTranslatedFilePathDWG, true);
                     RemoveWriteProtection(oDrawing, sTranslatedFilePathDWG);
 
-                    if (bCloseAfterJob)
+                    if (bCloseAfterJob && !bOriginalWasOpen)
                     {
                         oDrawing.Close(true);
                         TORDARIX_Utility.Log("bCloseAfterJob - oDrawing.Close(true);");
