@@ -399,6 +399,12 @@ namespace CalteNix
             if (TORDARIX_TMM_Inventor.sGlobalSettingsPath != txtGlobalPath.Text)
                 return true;
 
+            if (TORDARIX_TMM_Inventor.TranslateLeaderNotes != chkLeaderNotes.Checked || TORDARIX_TMM_Inventor.TranslateViewIdentifiers != chkViewIdentifier.Checked)
+                return true;
+
+            if (TORDARIX_TMM_Inventor.TrimWhiteSpace != chkTrimWhiteSpace.Checked || TORDARIX_TMM_Inventor.FilterIsolatedNumbers != chkSkipIsolatedNumbers.Checked || TORDARIX_TMM_Inventor.FilterSingleCharacters != chkSkipSingleCharacters.Checked)
+                return true;
+
             return false;
         }
 
@@ -446,6 +452,7 @@ namespace CalteNix
                 if (result == DialogResult.Yes)
                 {
                     SaveSettings();
+                    TORDARIX_TMM_Inventor.ReloadSettings();
                 }
 
                 if (result == DialogResult.Cancel)
