@@ -109,7 +109,7 @@ namespace iPropertySettings
                     //other in series and finds their corresponding translations.
                     for (int i = 0; i < block.Length; i += 2)
                     {
-                        int index = sourceVARArray.IndexOf(block[i]);
+                        int index = i / 2;
                         returnString.Append(targetVARArray[index]); //variable
                         if (i + 2 < block.Length)
                         {
