@@ -88,11 +88,13 @@ namespace RayStorage
             // space; z is 0 because the detector surface is the local XY plane.
             oclVector p1 = transform.m * new oclVector(localX, localY, 0, 1);
             oclVector p2 = transform.m * new oclVector(localX2, localY2, 0, 1);
+            oclVector p3 = transform.m * new oclVector(localX, localY2, 0, 1);
+            oclVector p4 = transform.m * new oclVector(localX2, localY, 0, 1);
 
-            // Min/max per axis builds an axis-aligned world box from the two mapped corners. For a
+            // Min/max per axis builds an axis-aligned world box from the four mapped corners. For a
             // rotated detector this box is larger than the pixel itself.
-            oclVector min3D = new oclVector(Math.Min(p1.x, p2.x), Math.Min(p1.y, p2.y), Math.Min(p1.z, p2.z), 1);
-            oclVector max3D = new oclVector(Math.Max(p1.x, p2.x), Math.Max(p1.y, p2.y), Math.Max(p1.z, p2.z), 1);
+            oclVector min3D = new oclVector(Math.Min(Math.Min(p1.x, p2.x), Math.Min(p3.x, p4.x)), Math.Min(Math.Min(p1.y, p2.y), Math.Min(p3.y, p4.y)), Math.Min(Math.Min(p1.z, p2.z), Math.Min(p3.z, p4.z)), 1);
+            oclVector max3D = new oclVector(Math.Max(Math.Max(p1.x, p2.x), Math.Max(p3.x, p4.x)), Math.Max(Math.Max(p1.y, p2.y), Math.Max(p3.y, p4.y)), Math.Max(Math.Max(p1.z, p2.z), Math.Max(p3.z, p4.z)), 1);
 
             // Invariant culture keeps '.' as the decimal separator, so SQL literals stay valid
             // under locales that use ','.
@@ -138,16 +140,18 @@ namespace RayStorage
             double localX2 = 0;
             double localY2 = 0;
 
-            PixelCoordsToDetectorLocalCoords(pixelX_start, pixelY_start, apX, apY, nPixPerX, nPixPerY, ref localX, ref localY);
-            // Unlike RaysHitDetectorPixel, the end pixel is used as given with no +1, so the box
-            // runs from the start pixel's corner to the end pixel's corner.
-            PixelCoordsToDetectorLocalCoords(pixelX_end, pixelY_end, apX, apY, nPixPerX, nPixPerY, ref localX2, ref localY2);
+            PixelCoordsToDetectorLocalCoords(Math.Min(pixelX_start, pixelX_end), Math.Min(pixelY_start, pixelY_end), apX, apY, nPixPerX, nPixPerY, ref localX, ref localY);
+            // As in RaysHitDetectorPixel, the larger pixel is taken with +1, so the box runs from the
+            // smaller pixel's near corner to the larger pixel's far corner.
+            PixelCoordsToDetectorLocalCoords(Math.Max(pixelX_start, pixelX_end) + 1, Math.Max(pixelY_start, pixelY_end) + 1, apX, apY, nPixPerX, nPixPerY, ref localX2, ref localY2);
 
             oclVector p1 = transform.m * new oclVector(localX, localY, 0, 1);
             oclVector p2 = transform.m * new oclVector(localX2, localY2, 0, 1);
+            oclVector p3 = transform.m * new oclVector(localX, localY2, 0, 1);
+            oclVector p4 = transform.m * new oclVector(localX2, localY, 0, 1);
 
-            oclVector min3D = new oclVector(Math.Min(p1.x, p2.x), Math.Min(p1.y, p2.y), Math.Min(p1.z, p2.z), 1);
-            oclVector max3D = new oclVector(Math.Max(p1.x, p2.x), Math.Max(p1.y, p2.y), Math.Max(p1.z, p2.z), 1);
+            oclVector min3D = new oclVector(Math.Min(Math.Min(p1.x, p2.x), Math.Min(p3.x, p4.x)), Math.Min(Math.Min(p1.y, p2.y), Math.Min(p3.y, p4.y)), Math.Min(Math.Min(p1.z, p2.z), Math.Min(p3.z, p4.z)), 1);
+            oclVector max3D = new oclVector(Math.Max(Math.Max(p1.x, p2.x), Math.Max(p3.x, p4.x)), Math.Max(Math.Max(p1.y, p2.y), Math.Max(p3.y, p4.y)), Math.Max(Math.Max(p1.z, p2.z), Math.Max(p3.z, p4.z)), 1);
             
             String sql = String.Format("WHERE (pos_x BETWEEN {0} AND {1}) AND (pos_y BETWEEN {2} AND {3}) AND (pos_z BETWEEN {4} AND {5})"
                 , min3D.x.ToString(System.Globalization.CultureInfo.InvariantCulture), max3D.x.ToString(System.Globalization.CultureInfo.InvariantCulture)
