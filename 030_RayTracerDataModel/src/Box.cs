@@ -61,7 +61,7 @@ namespace RayTracerDataModel {
 		public Box(Box box) {
 			this.minExtents = new Vector(box.minExtents);
 			this.maxExtents = new Vector(box.maxExtents);
-			this.empty = false;
+			this.empty = box.empty;
 		}
 
 		/// <summary>
