@@ -205,12 +205,12 @@ namespace RayTracerDataModel {
         }
 
         public override EdgeSegment CreateTransformedCopy(Affine transformation) {
-            // The axis is transformed as a point, not a vector, so any translation in the
-            // transformation is applied to it too.
+            // The axis is transformed as a vector, not a point, so any translation in the
+            // transformation is not applied to it.
             return new CircleArc(transformation.ApplyTransformationInverse(startPoint, VectorType.POINT),
                 transformation.ApplyTransformationInverse(endPoint, VectorType.POINT),
                 transformation.ApplyTransformationInverse(center, VectorType.POINT),
-                transformation.ApplyTransformationInverse(axisVector, VectorType.POINT));
+                transformation.ApplyTransformationInverse(axisVector, VectorType.VECTOR));
         }
 
         public override bool IsOnPlane(Vector normal) {
