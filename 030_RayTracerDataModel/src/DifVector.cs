@@ -381,11 +381,11 @@ namespace RayTracerDataModel {
                     Difvar Phi = new Difvar(0.0, false);
                     if (Difvar.Nv == 0.0) {
                         Theta = new Difvar(Math.Asin(sth), true);
-                        Phi = new Difvar(Math.Asin(sph), true);
+                        Phi = new Difvar(Math.Atan2(sph, cph), true);
                     } else if (Difvar.Nv == 2.0) {
-                        Theta.V = 2.0 * cph * sth / (1.0 + cth);
+                        Theta.V = Math.Asin(sth);
                         Theta.Dv[0] = 1.0;
-                        Phi.V = 2.0 * sph * sth / (1.0 + cth);
+                        Phi.V = Math.Atan2(sph, cph);
                         Phi.Dv[1] = 1.0;
                     }
                     Difvar cth_p = Difvar.Cos(Theta);

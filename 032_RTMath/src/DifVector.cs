@@ -346,8 +346,8 @@ namespace RTMath
 				case Parametrisation.PolarCoordinates:
 				Difvar th = new Difvar(0),ph = new Difvar(0);
 				if(Difvar.Nv ==0){ th = new Difvar(Math.Asin(sth), true);
-				ph = new Difvar(Math.Asin(sph), true);}
-				else if(Difvar.Nv==2){ th.V = Math.Asin(sth);th.Dv[0] = 1.0; ph.V = Math.Asin(sph);ph.Dv[1] = 1.0;}
+				ph = new Difvar(Math.Atan2(sph, cph), true);}
+				else if(Difvar.Nv==2){ th.V = Math.Asin(sth);th.Dv[0] = 1.0; ph.V = Math.Atan2(sph, cph);ph.Dv[1] = 1.0;}
 				Difvar costh = Difvar.Cos(th);
 				Difvar sinth = Difvar.Sin(th);
 				Difvar cosph = Difvar.Cos(ph);
