@@ -12,6 +12,7 @@ namespace RayTracerDataModel
 
         public EdgeProfile()
         {
+            this.edgeSegments = new List<EdgeSegment>();
         }
 
         /// <summary>
