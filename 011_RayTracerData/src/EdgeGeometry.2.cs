@@ -882,7 +882,7 @@ namespace RayTracerData
                     else
                         tz = 1.0 - ys / yobar;
 
-                    currentT = tz - zs;
+                    currentT = (tz - zs) / qz;
                 }
                 else
                 {

@@ -579,7 +579,7 @@ namespace RayTracerDataModel
 					{
 						hitPointOnSectorX = 1.0 - rayY / p1y;
 					}
-					t1 = hitPointOnSectorX - rayZ;
+					t1 = (hitPointOnSectorX - rayZ) / rayDirZ;
 				}
 				else if (Difvar.Abs(rayDirY + p1y * rayDirZ) > 1e-10)
 				{
