@@ -203,9 +203,16 @@ namespace RayTracerDataModel
 			Vector originPlusOne = new Vector(1.0, 0.0, 0.0, 0.0);
 			originTransformed = transform.ApplyTransformationInverse(originTransformed, VectorType.POINT);
 			originPlusOne = transform.ApplyTransformationInverse(originPlusOne, VectorType.POINT);
+			// a ray parallel to the frame's y axis is handled with x and y exchanged
+			bool swapAxes = originPlusOne.X == originTransformed.X;
+			if (swapAxes)
+			{
+				originTransformed = new Vector(originTransformed.Y, originTransformed.X, 0.0, 0.0);
+				originPlusOne = new Vector(originPlusOne.Y, originPlusOne.X, 0.0, 0.0);
+			}
 			//Transformed ellipse
-			double ellipseXSq = majorLength;
-			double ellipseYSq = minorLength;
+			double ellipseXSq = swapAxes ? minorLength : majorLength;
+			double ellipseYSq = swapAxes ? majorLength : minorLength;
 
 			// line to second point
 			double slope = (originPlusOne.Y - originTransformed.Y) / (originPlusOne.X - originTransformed.X);
@@ -230,8 +237,8 @@ namespace RayTracerDataModel
 				- Math.Pow(ellipseXSq, 2) * slope * constant)
 				/ (Math.Pow(ellipseXSq, 2) * Math.Pow(slope, 2) + Math.Pow(ellipseYSq, 2));
 			double yTemp2 = slope * xTemp2 + constant;
-			Vector hitPoint1 = new Vector(xTemp1, yTemp1, 0.0, 0.0);
-			Vector hitPoint2 = new Vector(xTemp2, yTemp2, 0.0, 0.0);
+			Vector hitPoint1 = swapAxes ? new Vector(yTemp1, xTemp1, 0.0, 0.0) : new Vector(xTemp1, yTemp1, 0.0, 0.0);
+			Vector hitPoint2 = swapAxes ? new Vector(yTemp2, xTemp2, 0.0, 0.0) : new Vector(xTemp2, yTemp2, 0.0, 0.0);
 			hitPoint1 = transform.ApplyTransformation(hitPoint1, VectorType.POINT);
 			hitPoint2 = transform.ApplyTransformation(hitPoint2, VectorType.POINT);
 			List<double> xTemps = new List<double>();
@@ -298,14 +305,15 @@ namespace RayTracerDataModel
 		/// <returns></returns>
 		public override EdgeSegment CreateTransformedCopy(Affine transformation)
 		{
-			// The axes are transformed as points, so any translation in the transformation is also
-			// applied to them.
+			// The axes are directions, so the image of the origin is subtracted to drop any
+			// translation in the transformation.
+			Vector origin = transformation.ApplyTransformationInverse(new Vector(0.0, 0.0, 0.0, 0.0), VectorType.POINT);
 			return new EllipseArc(
 				transformation.ApplyTransformationInverse(startPoint, VectorType.POINT),
 				transformation.ApplyTransformationInverse(endPoint, VectorType.POINT),
 				transformation.ApplyTransformationInverse(center, VectorType.POINT),
-				transformation.ApplyTransformationInverse(majorAxis, VectorType.POINT),
-				transformation.ApplyTransformationInverse(minorAxis, VectorType.POINT)
+				transformation.ApplyTransformationInverse(majorAxis, VectorType.POINT) - origin,
+				transformation.ApplyTransformationInverse(minorAxis, VectorType.POINT) - origin
 				);
 		}
 		/// <summary>
@@ -346,8 +354,8 @@ namespace RayTracerDataModel
 		/// <returns></returns>
 		public override bool Is2D()
 		{
-			// Only an upper bound is checked, so any z below 1e-10, including negative z, passes.
-			return ((startPoint.Z < 1e-10) && (endPoint.Z < 1e-10) && (center.Z < 1e-10));
+			// The magnitude of z is checked, so z must lie within 1e-10 of zero.
+			return ((Math.Abs(startPoint.Z) < 1e-10) && (Math.Abs(endPoint.Z) < 1e-10) && (Math.Abs(center.Z) < 1e-10));
 		}
 	}
 }
