@@ -21,11 +21,11 @@ namespace RayTracerDataModel {
         // Transformation methods
         public Affine Transformation {
             get { return transformation; }
-            // The setter only transforms the existing localBox, so it stacks the new affine on
-            // whatever transform the box already carries instead of rebuilding from local extents
+            // The setter rebuilds localBox from local extents and maps it through the new affine,
             // as the transform methods do.
             set {
                 transformation = value;
+                localBox = GetLocalBox();
                 localBox.Transform(transformation);
             }
         }
