@@ -148,13 +148,10 @@ namespace RayTracerDataModel
 
         public override Ray RayFirst()
         {
-	        // Does not reset the counter: after a full pass generatedRays stays at Count, so
-	        // RayNext keeps throwing until Reset is called.
 	        Ray lr = ModifyRay(rays[0]);
-            // Sets the counter to 1 only when it is zero, so the next RayNext returns the second
-            // ray. An empty list throws ArgumentOutOfRangeException here.
-            if (generatedRays <= 0)
-                generatedRays = 1;
+            // Sets the counter to 1, so the next RayNext returns the second ray. An empty list
+            // throws ArgumentOutOfRangeException here.
+            generatedRays = 1;
 	        return lr;
         }
 

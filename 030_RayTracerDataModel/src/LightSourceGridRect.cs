@@ -264,7 +264,7 @@ namespace RayTracerDataModel
         public override Ray RayFirst()
         {
             Ray ret = GenerateOneRay(true);
-            if (generatedRays <= 0) generatedRays = 1;
+            generatedRays = 1;
             return ret;
         }
         public override Ray RayNext()

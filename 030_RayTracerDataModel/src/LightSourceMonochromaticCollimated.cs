@@ -101,7 +101,7 @@ namespace RayTracerDataModel
         public override Ray RayFirst()
         {
             Ray ret = GenerateOneRay();
-            if (generatedRays <= 0) generatedRays = 1;
+            generatedRays = 1;
             return ret;
         }
         public override Ray RayNext()

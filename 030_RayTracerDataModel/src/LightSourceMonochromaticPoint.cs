@@ -88,9 +88,7 @@ namespace RayTracerDataModel
         public override Ray RayFirst()
         {
             Ray ret = GenerateOneRay();
-            // RayFirst counts as the first ray only when nothing has been counted yet, so calling
-            // it again does not reset the counter.
-            if (generatedRays <= 0) generatedRays = 1;
+            generatedRays = 1;
             return ret; 
         }
         public override Ray RayNext() 
