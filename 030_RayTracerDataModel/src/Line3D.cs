@@ -185,7 +185,7 @@ namespace RayTracerDataModel
 		/// <returns></returns>
 		public override bool Is2D()
 		{
-			return ((startPoint.Z < 1e-10) && (endPoint.Z < 1e-10));
+			return ((Math.Abs(startPoint.Z) < 1e-10) && (Math.Abs(endPoint.Z) < 1e-10));
 		}
 	}
 }
