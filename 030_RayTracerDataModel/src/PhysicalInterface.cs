@@ -228,10 +228,10 @@ namespace RayTracerDataModel
                     baseTransmitted = new DifVector(ray_base.Direction);
                     ray_base.Status = GetDirectionRayReflected(npar, nperp, sina,
                                                                n1, n2, ref baseReflected);
-                    ray_base.ChangeFlux(t);
+                    ray_base.ChangeFlux(r);
                     ray_child.Status = GetDirectionRayTransmitted(npar, nperp, sina, n1,
                                                                   n2, ref baseTransmitted);
-                    ray_child.ChangeFlux(r);
+                    ray_child.ChangeFlux(t);
                     if (ray_base.IsAlive)
                     {
                         ray_base.Direction = baseReflected;
@@ -276,8 +276,8 @@ namespace RayTracerDataModel
                 case PropagationMechanism.REFLECTION:
                     ray.Status = GetDirectionRayReflected(npar, nperp, sina, n1,
                                                           n2, ref reflecteddir);
-                    // Flux is scaled by t even though the ray is reflected here.
-                    ray.ChangeFlux(t);
+                    // Flux is scaled by r because the ray is reflected here.
+                    ray.ChangeFlux(r);
                     ray.Direction = reflecteddir;
                     break;
                 case PropagationMechanism.MONTECARLO_NO_ABSORPTION:
