@@ -334,9 +334,8 @@ namespace RayTracerDataModel
         {
             get
             {
-                // Exact type match: any subclass of SurfaceGeometry also takes the throwing
-                // branch.
-                if (entity.GetType() == typeof(SurfaceGeometry))
+                // Any SurfaceGeometry, subclasses included, takes the area branch.
+                if (entity is SurfaceGeometry)
                 {
                     return ((SurfaceGeometry)entity).Area;
                 }
@@ -378,8 +377,8 @@ namespace RayTracerDataModel
         /// <param name="_surface"></param>
         public void SetBounds(Geometry _surface, int _sign = 1)
         {
-            // Exact type match, so subclasses of SurfaceGeometry are rejected here as well.
-            if (_surface.GetType() == typeof(SurfaceGeometry))
+            // Any SurfaceGeometry, subclasses included, is accepted here.
+            if (_surface is SurfaceGeometry)
             {
                 bounds = new BoundsTree(new BoundsBase((SurfaceGeometry)_surface, _sign));
             }

@@ -25,8 +25,7 @@ namespace RayTracerDataModel.OpenCLTypes {
 
     static public void GetCLPhysicalObject(PhysicalObject pob, ref clPhysicalObject cpo) {
       cpo.pobjectIndex = pob.Id;
-      // This is an exact type test, so subclasses of SurfaceGeometry also throw.
-      if(pob.Entity.GetType() == typeof(SurfaceGeometry)) {
+      if(pob.Entity is SurfaceGeometry) {
         GetCLSurfaceGeometry((SurfaceGeometry)pob.Entity, ref cpo.surfaceGeometry);
       } else {
         throw new Exception("Not implemented for EdgeGeomety");
