@@ -171,7 +171,7 @@ namespace RayTracerDataModel
             Process show_p = new Process();
             show_p.StartInfo.UseShellExecute = false;
             show_p.StartInfo.FileName = "plot.bat";
-            show_p.StartInfo.Arguments = filename;
+            show_p.StartInfo.Arguments = "\"" + filename + "\"";
             show_p.Start();
         }
 
