@@ -144,12 +144,10 @@ namespace RayTracerData
             PointPropertyOutputFunctionType _functionType = PointPropertyOutputFunctionType.Ignore)
         {
             functionType = _functionType;
-            // Only the extents' centre is inverse-transformed. The box is shifted by the centre's
-            // displacement, so it keeps its size and is not rotated or scaled with the points.
-            Vector offset = (transformPoint && window != null) ? window.Af.ApplyTransformationInverse(ppc.Extents.Center, true) - ppc.Extents.Center : Vector.X0;
-            Vector minExtents = ppc.Extents.MinExtents + offset;
-            Vector maxExtents = ppc.Extents.MaxExtents + offset;
-            InitExtents(_pixels, minExtents, maxExtents);
+            // The extents' eight corners are inverse-transformed, so the box turns with the points.
+            Box box = new Box(ppc.Extents);
+            if (transformPoint && window != null) box.Transform(new Affine(window.Af.MatrixInverse, window.Af.MatrixForward));
+            InitExtents(_pixels, box.MinExtents, box.MaxExtents);
             InitEmptyData();
         }
 

@@ -125,13 +125,11 @@ namespace RayTracerData
 
         public Distribution GenerateDistributionEmpty(PlotParams plotParams, int pixels, PointPropertyOutputFunctionType functionType = PointPropertyOutputFunctionType.Sum)
         {
-            //Get extents
-            Vector origin = plotParams.Af.ApplyTransformationInverse(extents.Center, true) - extents.Center;
-
-            Vector _min = (extents.MinExtents + origin);
-            Vector _max = (extents.MaxExtents + origin);
-            Point min = new Point(Math.Min(_min.X, _max.X), Math.Min(_min.Y, _max.Y));
-            Point max = new Point(Math.Max(_min.X, _max.X), Math.Max(_min.Y, _max.Y));
+            //Get extents, turned with the points (all eight corners)
+            Box box = new Box(extents);
+            box.Transform(new Affine(plotParams.Af.MatrixInverse, plotParams.Af.MatrixForward));
+            Point min = new Point(box.MinExtents.X, box.MinExtents.Y);
+            Point max = new Point(box.MaxExtents.X, box.MaxExtents.Y);
 
             // Height keeps the box aspect ratio: 200 pixels over a 10 by 5 box gives 100. A
             // zero-width box yields infinity or NaN.

@@ -150,11 +150,25 @@ namespace RayTracerDataModel
         public Distribution GenerateDistributionEmpty(PlotParams plotParams, int pixels, DistributionFunctionType functionType = DistributionFunctionType.dfSum)
         {
             // transform xyz min and max extents from local SurfaceGeometry coordinates into [Plot/Distribution window coordinates]
-            Vector shifter = plotParams.Af.ApplyTransformationInverse(extents.Center.Point) - (extents.Center).Vec;
-            Vector a = extents.MinExtents.Vec + shifter;
-            Vector b = extents.MaxExtents.Vec + shifter;
-            Point2d f_minExt = new Point2d(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y));
-            Point2d f_maxExt = new Point2d(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y));
+            double minX = double.PositiveInfinity, minY = double.PositiveInfinity;
+            double maxX = double.NegativeInfinity, maxY = double.NegativeInfinity;
+            Box corner = new Box(extents);
+            for (int k = 0; k < 8; k++)
+            {
+                for (int j = 0; j < 3; j++)
+                {
+                    double c = ((k >> j) & 1) == 0 ? extents.MinExtents.S[j] : extents.MaxExtents.S[j];
+                    corner.MinExtents.S[j] = c;
+                    corner.MaxExtents.S[j] = c;
+                }
+                Vector t = (plotParams.Af.ApplyTransformationInverse(corner.Center.Point) - corner.Center.Vec) + corner.Center.Vec;
+                minX = Math.Min(minX, t.X);
+                minY = Math.Min(minY, t.Y);
+                maxX = Math.Max(maxX, t.X);
+                maxY = Math.Max(maxY, t.Y);
+            }
+            Point2d f_minExt = new Point2d(minX, minY);
+            Point2d f_maxExt = new Point2d(maxX, maxY);
             
             // Height follows the aspect ratio. For example, 200 pixels over X 0..10 and Y 0..5
             // gives 200 x 100. A zero-width X extent divides by zero.
