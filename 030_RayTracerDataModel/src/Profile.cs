@@ -101,6 +101,8 @@ namespace RayTracerDataModel {
           pc.AppendData(plotParams, sliceMin, sliceMax, ref d);
           pc.Clear();
           rt.Clear();
+          Clear();
+          r = grid.RayNext();
           continue; // nezapisuji tato data
         }
 
