@@ -98,9 +98,9 @@ namespace RayTracerDataModel {
       // A zero vector gives Acos(NaN), so theta becomes NaN.
       s[0] = Math.Sqrt(v.X * v.X + v.Y * v.Y + v.Z * v.Z);
       s[1] = Math.Acos(v.Z / s[0]);
-      // Atan(y/x) loses the quadrant; for example (-1,-1) gives pi/4, the same as (1,1). For x=0
-      // the angle is ±pi/2, and at the origin it is NaN.
-      s[2] = Math.Atan(v.Y / v.X);
+      // Atan2(y, x) keeps the quadrant; for example (-1,-1) gives -3pi/4. For x=0 and y!=0
+      // the angle is ±pi/2, and on the z axis it is 0.
+      s[2] = Math.Atan2(v.Y, v.X);
       // w is copied unchanged in both directions.
       s[3] = v.S[3];
     }
