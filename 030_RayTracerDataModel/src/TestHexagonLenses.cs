@@ -564,8 +564,8 @@ namespace RayTracerDataModel
             }
 
             List<Ray> rays_start = myTracer.Rays;
-            // This is one flag per seed, shared across all pixels. A seed set to false for one
-            // pixel is skipped for every later pixel.
+            // This is one flag per seed. The flags are set again for each pixel, so a seed set to
+            // false is skipped only for the rest of that pixel.
             bool[] use_ray = new bool[number_of_rays];
             for (int i = 0; i < number_of_rays; i++)
                 use_ray[i] = true;
@@ -580,6 +580,8 @@ namespace RayTracerDataModel
                     irrad[j + i * ny] = 0;
                     Vector[] newposition = new Vector[(number_of_rays) * (number_of_rays)];
                     int c = 0;
+                    for (int k = 0; k < number_of_rays; k++)
+                        use_ray[k] = true;
 
                     for (int k = 0; k < number_of_rays; k++)
                         if (use_ray[k])
@@ -598,9 +600,10 @@ namespace RayTracerDataModel
                             {
 
                                 Difvar.reset();
-                                // steps_i is not reset before these TraceRay calls. It carries
-                                // over from the previous call.
+                                // steps_i is reset before these TraceRay calls, so each trace
+                                // gets the full step limit.
                                 rray = Variation.SetRay(rays_start[k], rootX, parametrisation);
+                                steps_i = 0;
 
                                 len_i = (Difvar)0;
                                 myTracer.TraceRay(ref rray, ref steps_i, ref len_i, maxSteps);
@@ -615,6 +618,7 @@ namespace RayTracerDataModel
                             // The Newton stage starts from the ray at the point where the
                             // Runge-Kutta stage stopped.
                             rray = Variation.SetRay(rays_start[k], rootX, parametrisation);
+                            steps_i = 0;
                             len_i = (Difvar)0;
                             myTracer.TraceRay(ref rray, ref steps_i, ref len_i, maxSteps);
 
@@ -631,6 +635,7 @@ namespace RayTracerDataModel
                                 Difvar.reset();
                                 rray = Variation.SetRay(rays_start[k], rootX, parametrisation);
 
+                                steps_i = 0;
                                 len_i = (Difvar)0;
                                 myTracer.TraceRay(ref rray, ref steps_i, ref len_i, maxSteps);
 
@@ -645,6 +650,7 @@ namespace RayTracerDataModel
                             // Final re-trace, so that rray matches the last rootX before the
                             // acceptance test.
                             rray = Variation.SetRay(rays_start[k], rootX, parametrisation);
+                            steps_i = 0;
                             len_i = (Difvar)0;
                             myTracer.TraceRay(ref rray, ref steps_i, ref len_i, maxSteps);
 
@@ -662,7 +668,7 @@ namespace RayTracerDataModel
                                 for (int m = 0; m < c; m++)
                                 {
                                     // A match within eps clears use_ray[k]. After that, this seed
-                                    // is neither counted here nor used again.
+                                    // is neither counted here nor used again for this pixel.
                                     if ((newposition[m] - rray.Startposition).Length < eps)
                                     {
                                         use_ray[k] = false;
