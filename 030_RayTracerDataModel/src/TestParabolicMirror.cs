@@ -1812,7 +1812,7 @@ namespace RayTracerDataModel
             // on the tracer, so this must be read before the pixel loop depends on it.
             List<Ray> rays = raytracer.Rays;
             // A flag is set to false once a ray has been counted as a duplicate direction. It is
-            // never set back, so that ray is skipped for every later pixel.
+            // set back after that pixel's check, so the ray is traced again for later pixels.
             bool[] ray_is_traced = new bool[number_of_rays];
             for (int i = 0; i < number_of_rays; i++)
             {
@@ -1872,9 +1872,9 @@ namespace RayTracerDataModel
                                 //thus, the direction of rays has to be recalculated with new z-component
                                 Difvar.reset();
                                 // The ray is rebuilt from the source ray rays[k] with target as
-                                // the new aim. nsteps is not reset here, so it keeps accumulating
-                                // across traces.
+                                // the new aim. nsteps is reset before every trace.
                                 ray = Variation.SetRay(rays[k], target, parametrisation);
+                                nsteps = 0;
                                 accu_pathlength = 0;
                                 raytracer.TraceRay(ref ray, ref nsteps, ref accu_pathlength, (int)maxSteps);
                                 J = Variation.SetJacobiInv(ray);
@@ -1886,6 +1886,7 @@ namespace RayTracerDataModel
                             // The ray is retraced with the final target, so that its position
                             // matches the last accepted step.
                             ray = Variation.SetRay(rays[k], target, parametrisation);
+                            nsteps = 0;
                             accu_pathlength = 0;
                             raytracer.TraceRay(ref ray, ref nsteps, ref accu_pathlength, (int)maxSteps);
 
@@ -1900,6 +1901,7 @@ namespace RayTracerDataModel
                                 //thus, the direction of rays has to be recalculated with new z-component
                                 Difvar.reset();
                                 ray = Variation.SetRay(rays[k], target, parametrisation);
+                                nsteps = 0;
                                 accu_pathlength = 0;
                                 raytracer.TraceRay(ref ray, ref nsteps, ref accu_pathlength, (int)maxSteps);
                                 J = Variation.SetJacobiInv(ray);
@@ -1909,6 +1911,7 @@ namespace RayTracerDataModel
                             //make sure that ray at position is calculated
                             Difvar.reset();
                             ray = Variation.SetRay(rays[k], target, parametrisation);
+                            nsteps = 0;
                             accu_pathlength = 0;
                             raytracer.TraceRay(ref ray, ref nsteps, ref accu_pathlength, (int)maxSteps);
 
@@ -1933,6 +1936,7 @@ namespace RayTracerDataModel
                                     // rays were built with.
                                     array_irradiance[j + i * ny] += ray.CalculateIrradiance_AB(parametrisation);
                                 }
+                                ray_is_traced[k] = true;
                             }
                         }
                     }
