@@ -153,13 +153,32 @@ namespace RayTracerDataModel
         }
 
         /// <summary>
+        /// Start values of the ray in the given parametrisation, as SetRay reads them back.
+        /// </summary>
+        private static Vector StartParameters(Ray ray, Parametrisation parametrisation)
+        {
+            switch (parametrisation)
+            {
+                case Parametrisation.Position:
+                    return new Vector(ray.Startposition.X, ray.Startposition.Y, ray.Startposition.Z, 0);
+                case Parametrisation.StereographicCoordinates:
+                    return new Vector(2 * ray.Startdirection.X / (1 + ray.Startdirection.Z), 2 * ray.Startdirection.Y / (1 + ray.Startdirection.Z), 1.0, 0);
+                case Parametrisation.PolarCoordinates:
+                    return new Vector(Math.Acos(ray.Startdirection.Z), Math.Atan2(ray.Startdirection.Y, ray.Startdirection.X), 1.0, 0);
+                case Parametrisation.DirectionCosines:
+                default:
+                    return new Vector(ray.Startdirection.X, ray.Startdirection.Y, ray.Startdirection.Z, 0);
+            }
+        }
+
+        /// <summary>
         /// First follows a Runge-Kutta path from the original end position toward the pixel, then
         /// refines with Newton. Each step retraces from ray_org with the new parameters in change.
         /// The result is left in ray.
         /// </summary>
         public static void VariateRay(RayTracer rt, Ray ray_org, Vector pixel, int rungekutta_steps, int newton_steps, int maxSteps, Parametrisation parametrisation, ref Ray ray)
         {
-            Vector change = new Vector(), propos = new Vector();
+            Vector change = StartParameters(ray_org, parametrisation), propos = new Vector();
             Vector step;
             Matrix JI;
             int flag = 0;
