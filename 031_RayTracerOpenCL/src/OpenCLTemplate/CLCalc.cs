@@ -269,6 +269,9 @@ namespace OpenCLTemplate
         [DllImport(OCL)]
         private static extern int clReleaseContext(IntPtr ctx);
 
+        [DllImport(OCL)]
+        private static extern int clReleaseEvent(IntPtr ev);
+
 
         //----- Our needed fields from here -----//
 
@@ -542,7 +545,8 @@ namespace OpenCLTemplate
                         // array.
                         int err = clEnqueueWriteBuffer(CommandQueue, Buffer, blocking: true,
                             off: IntPtr.Zero, sz: (IntPtr)byteLen, ptr: pin.AddrOfPinnedObject(),
-                            nEv: 0, evWait: null, out _);
+                            nEv: 0, evWait: null, out IntPtr ev);
+                        if (ev != IntPtr.Zero) clReleaseEvent(ev);
                         if (err != 0) throw new Exception($"clEnqueueWriteBuffer failed: {err}");
                     }
                     finally { pin.Free(); }
@@ -562,7 +566,8 @@ namespace OpenCLTemplate
                         // Blocking, so the array holds the device data when the method returns.
                         int err = clEnqueueReadBuffer(CommandQueue, Buffer, blocking: true,
                             off: IntPtr.Zero, sz: (IntPtr)byteLen, ptr: pin.AddrOfPinnedObject(),
-                            nEv: 0, evWait: null, out _);
+                            nEv: 0, evWait: null, out IntPtr ev);
+                        if (ev != IntPtr.Zero) clReleaseEvent(ev);
                         if (err != 0) throw new Exception($"clEnqueueReadBuffer failed: {err}");
                     }
                     finally { pin.Free(); }
@@ -644,7 +649,8 @@ namespace OpenCLTemplate
                     // given, must have the same length.
                     int err = clEnqueueNDRangeKernel(CommandQueue, kernelHandle,
                         (uint)globalWorkSize.Length, globalOff: null, globalSz: gws, localSz: lws,
-                        nEv: 0, evWait: null, out _);
+                        nEv: 0, evWait: null, out IntPtr ev);
+                    if (ev != IntPtr.Zero) clReleaseEvent(ev);
                     if (err != 0) throw new Exception($"clEnqueueNDRangeKernel failed: {err}");
 
                     // Waits for the kernel to finish, so the caller's timing and subsequent reads
