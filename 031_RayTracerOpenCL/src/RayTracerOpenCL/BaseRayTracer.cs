@@ -715,10 +715,10 @@ namespace RayTracerOpenCL
                 int localSize = kernelSettings.GetMultLocalSize();
                 
 
-                // Unlike the CPU path, this rem divides by raysPerKernel before taking the
-                // modulus. However, the div below and the rem launch do not use raysPerKernel, and
-                // they pass 1 as the rays per kernel.
-                int rem = (int)(portionSizeInRays_Adjusted / kernelSettings.raysPerKernel % localSize);
+                // As in the CPU path, this rem is taken over the rays themselves. The div below
+                // and the rem launch do not use raysPerKernel either, and they pass 1 as the rays
+                // per kernel.
+                int rem = (int)(portionSizeInRays_Adjusted % localSize);
                 if ( itIsLastPortion == true || rem > 0)
                 {
                     int div = (int)(portionSizeInRays_Adjusted / localSize);
@@ -751,7 +751,7 @@ namespace RayTracerOpenCL
 
         private long Simulate_RaysFromCPU_Portion(oclLightSource lightSource, DGetRays dGetRays, DReportProgress dReportProgress, DReportRays dReportRays, bool reusePreviousRays, oclVector lsOffset, ref double[] positions, ref double[] normals, ref double[] fluxes, ref int[] waveids, long alreadyProcessed, int portionSize, int warpSize)
         {
-            if (reusePreviousRays == false)
+            if (reusePreviousRays == false || (dReportRays != null && positions.Length < portionSize * 3))
             {
                 // call user function to retrieve light-source/rays-cloud
                 dGetRays(lightSource.index, alreadyProcessed, portionSize, out positions, out normals, out fluxes, out waveids);
