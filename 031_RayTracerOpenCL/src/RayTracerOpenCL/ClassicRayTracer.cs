@@ -56,8 +56,7 @@ namespace RayTracerOpenCL
         }
 
         /// <summary>
-        /// min, max and total start with placeholder values and are overwritten by GetAxisGraphs;
-        /// if the detector is all zero they keep their previous values.
+        /// min, max and total start with placeholder values and are overwritten by GetAxisGraphs.
         /// </summary>
         Bitmap spectrum = null; // the colored spectrum graph
         double min = 0;
@@ -261,11 +260,11 @@ namespace RayTracerOpenCL
                 xAxeGraph = new Bitmap(512, 256, PixelFormat.Format24bppRgb);
                 yAxeGraph = new Bitmap(256, 512, PixelFormat.Format24bppRgb);
                 max = detectorData.Max();
-                // An all-zero detector would make every scale a division by zero, so drawing stops
-                // here; the reports below still run.
-                if (max == 0) return;
                 min = detectorData.Min();
                 total = detectorData.Sum();
+                // An all-zero detector would make every scale a division by zero, so drawing stops
+                // here; the reports below still run.
+                if (max == 0) goto report;
 
                 myPointsX = new Point[512];
                 myPointsY = new Point[512];
@@ -294,6 +293,7 @@ namespace RayTracerOpenCL
             }
             catch (Exception) { }
 
+            report:
             this.reportGraphs(xAxeGraph, yAxeGraph);
 
             // The accumulated flux is averaged over the number of simulations run since the reset.
