@@ -222,21 +222,24 @@ namespace RayTracerOpenCL
             Bitmap colorfulImg;
             string colorfulFile = Path.Combine(FolderName, ColorimetryPng);
             if (File.Exists(colorfulFile))
-                colorfulImg = new Bitmap(Image.FromFile(colorfulFile));
+                using (var img = Image.FromFile(colorfulFile))
+                    colorfulImg = new Bitmap(img);
             else
                 colorfulImg = null;
 
             Bitmap greyscaleImg;
             string greyscaleFile = Path.Combine(FolderName, GreyscalePng);
             if (File.Exists(greyscaleFile))
-                greyscaleImg = new Bitmap(Image.FromFile(greyscaleFile));
+                using (var img = Image.FromFile(greyscaleFile))
+                    greyscaleImg = new Bitmap(img);
             else
                 greyscaleImg = null;
 
             Bitmap lumenGrayImg;
             string lumenGrayFile = Path.Combine(FolderName, LumenGrayPng);
             // This image is required, and FromFile throws if the file is missing.
-            lumenGrayImg = new Bitmap(Image.FromFile(lumenGrayFile));
+            using (var img = Image.FromFile(lumenGrayFile))
+                lumenGrayImg = new Bitmap(img);
 
             return new DetectorData(detectorDefinition.width, detectorDefinition.height,
                                     detectorDefinition.objectSizeX, detectorDefinition.objectSizeY,
