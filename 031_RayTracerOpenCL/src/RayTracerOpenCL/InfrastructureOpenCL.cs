@@ -177,7 +177,7 @@ namespace RayTracerOpenCL
                 }
             }
 
-            if (!IsFloatAvailable() && !IsDoubleAvailable())
+            if (!IsFloatAvailable() && !IsDoubleAvailable() && !IsCPUAvailable())
             {
                 throw new Exception("No Infrastructure is available!");
             }
@@ -342,8 +342,8 @@ namespace RayTracerOpenCL
         {
             int ret = 0;
 
-            if (IsFloatAvailable()) ret += (int)(4 * Infrastructure.Pixel_GetPixelSize());
-            if (IsDoubleAvailable()) ret += (int)(8 * Infrastructure.Pixel_GetPixelSize());
+            if (currVersion == Version.Float) ret += (int)(4 * Infrastructure.Pixel_GetPixelSize());
+            if (currVersion == Version.Double || currVersion == Version.CPU) ret += (int)(8 * Infrastructure.Pixel_GetPixelSize());
 
             return ret;
         }
