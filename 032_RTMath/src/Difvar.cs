@@ -431,8 +431,8 @@ namespace RTMath
 				z-=Math.PI;
 				return z;
 			}
-			else if(Math.Abs(x.V)<1E-10 && y.V>1E-10) return Atan(y/x);
-			else if(Math.Abs(x.V)<1E-10 && y.V<-1E-10) return Atan(y/x);
+			else if(Math.Abs(x.V)<1E-10 && y.V>1E-10) return Math.PI/2 - Atan(x/y);
+			else if(Math.Abs(x.V)<1E-10 && y.V<-1E-10) return -Math.PI/2 - Atan(x/y);
 			else
 				throw new Exception("Atan not defined");
 		}
