@@ -55,10 +55,10 @@ namespace RTMath
         {
             // n1 becomes the index of the largest value at or below x and n2 the index of the
             // smallest value at or above x. They stay -1 and n when no such value exists. The scan
-            // starts at index 1, so xx[0] is never a candidate.
+            // covers every index from 0 to n-1.
             double small = x + 1, big = x - 1;
             n1 = -1; n2 = n;
-            for (int i = 1; i < n; i++)
+            for (int i = 0; i < n; i++)
             {
                 if (xx[i] <= x && (small > x || xx[i] > small))
                 {
@@ -93,9 +93,9 @@ namespace RTMath
                 if (isSorted)
                 {
                     near_0 = LocateSorted(x, n, xx);
-                    // The sorted path assumes the bracket is near_0 - 1 and near_0. The clamps
-                    // below handle x before the first entry.
-                    near_1 = near_0 - 1;
+                    // The sorted path assumes the bracket is near_0 - 1 and near_0. x past the last
+                    // entry uses near_0 alone, and the clamps below handle x before the first entry.
+                    near_1 = (x > xx[n - 1]) ? near_0 : near_0 - 1;
                 }
                 else
                     Locate(x, n, xx, ref near_1, ref near_0);
