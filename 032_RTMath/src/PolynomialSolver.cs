@@ -876,13 +876,47 @@ namespace RTMath
             Difvar z = soln[0];
 
             // u is the discriminant-like term whose square root splits the quartic into two
-            // quadratic factors; u near zero is treated as a single root -b/4 of multiplicity 4.
+            // quadratic factors; with u near zero the quartic is (x^2 + b/2 x + z)^2 - (z^2 - e).
             Difvar u = 8 * z + b * b - 4 * c;
             if (Difvar.Abs(u) < 1e-13) //u~0
             {
-                soln[0] = -0.25 * b;
-                mult[0] = 4;
-                nroots = 1;
+                Difvar w = z * z - e;
+                if (Difvar.Abs(w) < 1e-13)
+                {
+                    Quadratic(0.5 * b, z, ref nroots, ref soln, ref mult);
+                    for (int i = 0; i < nroots; i++)
+                        mult[i] *= 2;
+                }
+                else if (w < 0)
+                {
+                    nroots = 0; //No real roots
+                }
+                else
+                {
+                    w = Difvar.Sqrt(w);
+                    Quadratic(0.5 * b, z + w, ref nroots, ref soln, ref mult);//First
+                    int m1 = nroots;
+                    for (int i = 0; i < m1; i++)
+                    {
+                        soln_temp[i] = soln[i];
+                        mult_temp[i] = mult[i];
+                    }
+                    Quadratic(0.5 * b, z - w, ref nroots, ref soln, ref mult);//Second
+                    int m2 = nroots;
+                    for (int i = 0; i < m2; i++)
+                    {
+                        soln_temp[i + m1] = soln[i];
+                        mult_temp[i + m1] = mult[i];
+                    }
+                    nroots = m1 + m2;
+                    soln = new Difvar[nroots];
+                    mult = new int[nroots];
+                    for (int i = 0; i < nroots; i++)
+                    {
+                        soln[i] = soln_temp[i];
+                        mult[i] = mult_temp[i];
+                    }
+                }
             }
             else
             {
