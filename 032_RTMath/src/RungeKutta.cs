@@ -10,6 +10,7 @@ namespace RTMath
 
         private Vector t;
         private Vector tdelta;
+        private Vector tdeltaBase;
         private int nsteps;
 
         private Vector k1;
@@ -36,6 +37,7 @@ namespace RTMath
             this.isub = 0;
             // tdelta is the per-step increment, e.g. t from 0 to 1 in 4 steps gives 0.25.
             this.tdelta = new Vector((t_end - t_start) / n_steps);
+            this.tdeltaBase = new Vector(this.tdelta);
 
             this.k1 = new Vector();
             this.k2 = new Vector();
@@ -57,9 +59,12 @@ namespace RTMath
         public RungeKuttaStatus Step(Vector dy, ref Vector tout, ref Vector yout, double delta_rk = 1.0)
         {
             status = RungeKuttaStatus.START;
-            // The scale is applied on every call, including substeps, so any value other than 1
-            // compounds across calls.
-            this.tdelta *= delta_rk;
+            // The scale is applied to the nominal step size at the start of each step, so all
+            // substeps of one step use the same size.
+            if (this.isub == 0)
+            {
+                this.tdelta = this.tdeltaBase * delta_rk;
+            }
 
             // The first call returns the start point so the caller can evaluate the derivative
             // there; isub is set to -1 so the increment below makes it 0.
