@@ -154,13 +154,13 @@ namespace RTMath
             if (k > n)
                 throw new System.Exception("Binomial Coefficient can not be computed!");
 
-            int factorN = SimpleMath.Factorial(n);
-            int factork = SimpleMath.Factorial(k);
-            int factorNminusk = SimpleMath.Factorial(n - k);
-
-            // The division is integer division before widening, so the result is exact only while
-            // the factorials fit in int (n <= 12); negative k is not rejected.
-            result = factorN / (factork * factorNminusk);
+            // Computed as a running product in double, so no int factorial can overflow; negative
+            // k is not rejected.
+            result = 1.0;
+            for (int i = 1; i <= k; i++)
+            {
+                result = result * (n - k + i) / i;
+            }
 
             return result;
         }
