@@ -105,6 +105,20 @@ namespace Tests.RayMath
             }
             Difvar.reset();
         }
+
+        [Fact]
+        public void IsotropicPolarDirectionsReachBothSidesOfTheXAxis()
+        {
+            // the azimuth is drawn over the full turn, so some of 200 directions point to negative x
+            bool negativeX = false;
+            for (int i = 0; i < 200 && !negativeX; i++)
+            {
+                Difvar.reset();
+                negativeX = SourceRandom.GetVectorIsotropic(0.0, 1.0, Parametrisation.PolarCoordinates).X.V < 0;
+            }
+            Difvar.reset();
+            Assert.True(negativeX);
+        }
     }
 
     public class StepperTests
