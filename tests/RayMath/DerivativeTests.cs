@@ -39,6 +39,18 @@ namespace Tests.RayMath
         }
 
         [Fact]
+        public void Atan2StraightAboveTheOriginKeepsItsDerivative()
+        {
+            // atan2(1, x) at x = 0: pi/2, d/dx = -1
+            Difvar.reset();
+            Difvar x = new Difvar(0, true);
+            Difvar a = Difvar.Atan2(1, x);
+            Assert.Equal(Math.PI / 2, a.V, 12);
+            Assert.Equal(-1, a.Dv[0], 12);
+            Difvar.reset();
+        }
+
+        [Fact]
         public void TwoVariablesStaySeparate()
         {
             Difvar.reset();

@@ -114,6 +114,22 @@ namespace Tests.RayMath
         }
 
         [Fact]
+        public void DifvarQuarticXToTheFourthMinusOne()
+        {
+            // x⁴ - 1 = 0: the roots -1 and 1, dx/de = -1 / (4x³)
+            Difvar.reset();
+            Difvar e = new Difvar(-1, true);
+            int n = 0; Difvar[] s = new Difvar[4]; int[] m = new int[4];
+            PolynomialSolver.SolveQuartic(1, 0, 0, 0, e, ref n, ref s, ref m);
+            Assert.Equal(2, n);
+            Assert.Equal(-1, s[0].V, 8);
+            Assert.Equal(1, s[1].V, 8);
+            Assert.Equal(0.25, s[0].Dv[0], 6);
+            Assert.Equal(-0.25, s[1].Dv[0], 6);
+            Difvar.reset();
+        }
+
+        [Fact]
         public void DifvarCubicRootCarriesDerivative()
         {
             // (x-1)(x-2)(x-3) + e: dx/de = -1 / p'(x) = -1/2, 1, -1/2
