@@ -1,4 +1,5 @@
 using System;
+using RayTracerData;
 using RTMath;
 using Xunit;
 
@@ -112,6 +113,20 @@ namespace Tests.RayMath
                 Same(Vector.Ez, mi * d.Unit);
                 Same(d.Unit, m * Vector.Ez);
             }
+        }
+
+        // Five detector hits spread in x and z on the plane y = 0, plotted in the XZ window: the
+        // picture's extents turn with the points, so every hit lands on a pixel.
+        [Fact]
+        public void XZPlotKeepsEveryPointOfTheXZPlane()
+        {
+            var hits = new PointPropertyContainer(1);
+            for (int i = 0; i < 5; i++)
+                hits.Add(new PointProperty(new Vector(2.0 * i, 0, i), 1.0));
+            Distribution picture = hits.GenerateDistribution(new PlotParams(Window2D.XZ), 20, PointPropertyOutputFunctionType.Count);
+            double counted = 0;
+            foreach (double pixel in picture.DData) counted += pixel;
+            Assert.Equal(5, counted);
         }
     }
 }
