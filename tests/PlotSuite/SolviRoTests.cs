@@ -55,6 +55,35 @@ namespace Tests.PlotSuite
         }
 
         [Fact]
+        public void ExportCheckedOutByTheUserStaysCheckedOutAfterUpdate()
+        {
+            string server;
+            Job job = VaultJob(out server);
+            string download = SolviRo.VaultUtil.DownloadVaultFiles(job, PlotModelTests.TempDir());
+            var drawing = (VaultFile)job.DrawingFiles[0];
+            string pdf = Path.Combine(download, "Drawing1.pdf");
+            File.WriteAllText(pdf, "%PDF");
+            drawing.ExportedFiles.Add(new FileAndStatus(pdf, SuccessEnum.Passed, ""));
+            SolviRo.VaultUtil.AddFilesToVault(job);
+
+            // the user checks the exported file out for editing, then the job exports it again
+            var conn = ConnectionManager.LogIn(server, "Vault", "", "", AuthenticationFlags.WindowsAuthentication, null).Connection;
+            var docs = conn.WebServiceManager.DocumentService;
+            var added = docs.FindFilesByFoldersNamesAndChecksums(new[] { drawing.FolderID }, new[] { "Drawing1.pdf" }, new[] { -1 }).Single();
+            byte[] ticket;
+            docs.CheckoutFile(added.Id, Autodesk.Connectivity.WebServices.CheckoutFileOptions.Master, Environment.MachineName, pdf, "", out ticket);
+            File.WriteAllText(pdf, "%PDF-2");
+            SolviRo.VaultUtil.AddFilesToVault(job);
+
+            conn = ConnectionManager.LogIn(server, "Vault", "", "", AuthenticationFlags.WindowsAuthentication, null).Connection;
+            var latest = conn.WebServiceManager.DocumentService.GetLatestFileByMasterId(added.MasterId);
+            Assert.Equal(2, latest.VerNum);
+            Assert.True(latest.CheckedOut);
+            Assert.False(new FileInfo(Path.Combine(server, "Vault", "_Working", "Designs", "Drawing1.pdf")).IsReadOnly);
+            Assert.Equal(SuccessEnum.Passed, drawing.ExportedFiles[0].Status);
+        }
+
+        [Fact]
         public void UnknownVaultDownloadsNothing()
         {
             string server;
