@@ -224,6 +224,23 @@ namespace Tests.CalteNix
         }
 
         [Fact]
+        public void TranslatingADrawingTheUserHasOpenKeepsItOpenAndCopiesItsUnsavedEdits()
+        {
+            string original = Drawing("Plate.idw", "Screw");
+            var open = (DrawingDocument)addIn.App.Documents.Open(original, true);
+            open.Sheets[1].DrawingNotes.GeneralNotes.AddFitted(addIn.App.TransientGeometry.CreatePoint2d(4, 4), "Washer");
+            frmMain main = StatusOf(original);
+
+            object[] args = { Get<TreeView>(main, "trvBrowser").Nodes[0].Nodes[0], true, new LogDrawingItem(original), null };
+            Assert.True((bool)Call(main, "GetTranslatedDrawingFromNode", args));
+
+            Assert.Contains(open, addIn.App.Documents.Cast<Document>());
+            Assert.True(open.Dirty);
+            Assert.Equal(new[] { "Schraube", "Washer" }, ((DrawingDocument)args[3]).Sheets[1].DrawingNotes.GeneralNotes.Cast<GeneralNote>().Select(n => n.Text).ToArray());
+            main.Dispose();
+        }
+
+        [Fact]
         public void UntranslatedAndNeutralTextsGoToTheDatabase()
         {
             string original = Drawing("Plate.idw", "Screw", "Washer", "DIN 125");
