@@ -58,5 +58,21 @@ namespace Tests.RayStorage
             Assert.Equal(0, storage.RaysHitDetectorPixel(detector, pixels, 0, 0, out sql).Rows.Count);
             Assert.Throws<Exception>(() => storage.RaysHitDetectorPixel(detector, pixels, 2, 0, out sql));
         }
+
+        [Fact]
+        public void RaysHitDetectorArea_OfOnePixel_ReturnsWholePathsOfRaysThroughThatPixel()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sqlite");
+            var storage = Store(file);
+            var detector = new oclPhysicalObject();
+            detector.surfaceGeometry.geometry.aperture.ap_x = 1;
+            detector.surfaceGeometry.geometry.aperture.ap_y = 1;
+            detector.surfaceGeometry.transformation.m = new oclMatrix { m0 = 1, m5 = 1, m10 = 1, m15 = 1, m11 = 10 };
+            var pixels = new oclDetector { width = 2, height = 2 };
+
+            // The area from pixel (1, 0) to pixel (1, 0) is that one pixel.
+            DataTable hit = storage.RaysHitDetectorArea(detector, pixels, 1, 0, 1, 0, out string sql);
+            Assert.Equal(new long[] { 1, 1 }, new[] { (long)hit.Rows[0]["rayID"], (long)hit.Rows[1]["rayID"] });
+        }
     }
 }
