@@ -54,6 +54,23 @@ namespace Tests.SmallPrograms
             }
         }
 
+        // A detector of 3073 × 400 cells is shown binned (more than 1024 cells across): it opens
+        // in the window with its picture.
+        [Fact]
+        public void WideDetector_OpensInWindowWithPicture()
+        {
+            var flux = new double[3073, 400];
+            flux[1500, 200] = 2;
+            var data = new DetectorData(3073, 400, 30.0, 4.0, flux, (double[,])flux.Clone(), (double[,])flux.Clone(),
+                new Bitmap(3073, 400), new Bitmap(3073, 400), new Bitmap(3073, 400), 2, 2, 255);
+            using (var window = new frmDetectorOCL(data, null, null, null, -1, -1, "English", false))
+            {
+                var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                object image = window.GetType().GetField("ctlImage", any).GetValue(window);
+                Assert.NotNull(((System.Windows.Forms.PictureBox)image.GetType().GetField("picDisplay", any).GetValue(image)).Image);
+            }
+        }
+
         [Fact]
         public void Rotation_TurnsMapClockwise_AndBackToDetectorPixel()
         {
