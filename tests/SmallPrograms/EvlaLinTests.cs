@@ -30,6 +30,26 @@ namespace Tests.SmallPrograms
             finally { Directory.Delete(dir, true); }
         }
 
+        // A folder inside an ignored one is not in the tree: selecting it expands the tree as far
+        // as it goes and stops there.
+        [Fact]
+        public void SelectedFolder_InsideIgnoredFolder_StopsAtIt()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "evlalin-" + Path.GetRandomFileName());
+            string dir = Path.Combine(root, "skipme", "inner");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                using (var browser = new EvlaLincontrol { IgnoreList = new List<string> { "SKIP" } })
+                {
+                    browser.SetSelelectedPath(dir);
+
+                    Assert.Equal(dir, browser.SelectedPath);
+                }
+            }
+            finally { Directory.Delete(root, true); }
+        }
+
         [Fact]
         public void SelectedFolder_ExpandsTreeDownToIt()
         {
