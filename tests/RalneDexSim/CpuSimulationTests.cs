@@ -81,7 +81,9 @@ namespace Tests.RalneDexSim
             source.SurfaceBodies[1].Faces.OfType<FaceProxy>().First(f => f.Geometry is Sphere).SetAttribute("FX64_LightSource_LightFace", "true");
             source.SetAttribute("FX64_LightSource_GUID", "source-1");
             source.SetAttribute("FX64_LightSource_SpectrumName", "550nm");
-            source.SetAttribute("FX64_LightSource_TotalRays", 100000.0, ValueTypeEnum.kDoubleType);
+            // The CPU run traces GeneralSettings.DebugRaysPercentage (0.1 %) of TotalRays: 500 rays, of
+            // which about 3 % reach the detector, so a miss (about 1 in 10^7) is practically impossible.
+            source.SetAttribute("FX64_LightSource_TotalRays", 500000.0, ValueTypeEnum.kDoubleType);
             source.SetAttribute("FX64_LightSource_DensityType", 0.0, ValueTypeEnum.kDoubleType);
             FaceProxy detectorFace = PlaneAt(detector, 10);
             detectorFace.SetAttribute("FX64_LightDetector_Name", "Detector 1");
