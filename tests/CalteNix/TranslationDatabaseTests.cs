@@ -98,6 +98,20 @@ namespace Tests.CalteNix
             Assert.Equal(Status.MissingTranslation, Lookup(trans, "Screw", "French"));
         }
 
+        [Fact]
+        public void RemovedLanguageIsTakenOutOfEveryExpression()
+        {
+            Trans trans = Database(new[] { "English", "German", "French" },
+                                   new[] { "Screw", "Schraube", "Vis" },
+                                   new[] { "Nut", "Mutter", "Ecrou" });
+            trans.RemoveLanguage("German");
+
+            var again = new Trans { DataEntities = trans.DataEntities };
+            Assert.Equal(new[] { "English", "French" }, again.Languages);
+            Assert.Equal("Vis", Translate(again, "Screw", "English", "French", out _));
+            Assert.Equal("Ecrou", Translate(again, "Nut", "English", "French", out _));
+        }
+
         static Status Lookup(Trans trans, string text, string target = "German")
         {
             Translate(trans, text, "English", target, out Status status);
