@@ -114,6 +114,24 @@ namespace Tests.PlotSuite
         }
 
         [Fact]
+        public void OkWithAResolutionThatIsNotANumberKeepsTheEditorOpenAndSaysSo()
+        {
+            var form = new BrisaRo.frmMain(new string[0]);
+            form.Show();
+            Field<ComboBox>(form, "cmbPDFResolution_Inventor").Text = "300 dpi";
+            bool told = false;
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => { told = true; f.Close(); });
+                timer.Start();
+                Field<Button>(form, "cmdOk").PerformClick();
+            }
+            Assert.True(told);
+            Assert.True(form.Visible);
+            form.Close();
+        }
+
+        [Fact]
         public void DamagedSettingsFileGivesDefaults()
         {
             File.WriteAllText(Settings, "<AutoConverterSettings><PdfSettings>");
