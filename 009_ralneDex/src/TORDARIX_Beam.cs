@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using TORDARIX_LegacyFormatter;
+using System.Runtime.Serialization;
 
 using Inventor;
 

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 
-using FX64.LegacyFormatter;
 using Inventor;
 
 namespace ralneDex.FX64_InventorTypeWrapper 
@@ -15,7 +14,7 @@ namespace ralneDex.FX64_InventorTypeWrapper
     /// Ein abgeleiteter Selector für die Serialisierung und Deserialisierung von Inventor-Objekten.
     /// Registriert die Surrogates für FaceProxy und ComponentOccurrence.
     /// </summary>
-    class FX64_InventorTypeSurrogateSelector : FX64.LegacyFormatter.SurrogateSelector
+    class FX64_InventorTypeSurrogateSelector : System.Runtime.Serialization.SurrogateSelector
     {
         /// <summary>
         /// Both surrogates are registered for all streaming context states, so the formatter writes

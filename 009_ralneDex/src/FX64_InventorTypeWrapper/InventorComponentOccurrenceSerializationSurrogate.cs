@@ -1,4 +1,3 @@
-using FX64.LegacyFormatter;
 using Inventor;
 using System;
 using System.Runtime.Serialization;
@@ -9,7 +8,7 @@ namespace ralneDex.FX64_InventorTypeWrapper
     /// Writes a ComponentOccurrence as its reference key and key context, under the same names the
     /// wrapper classes use.
     /// </summary>
-    internal sealed class InventorComponentOccurrenceSerializationSurrogate: FX64.LegacyFormatter.ISerializationSurrogate
+    internal sealed class InventorComponentOccurrenceSerializationSurrogate: System.Runtime.Serialization.ISerializationSurrogate
     {
         public void GetObjectData(object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
@@ -23,7 +22,7 @@ namespace ralneDex.FX64_InventorTypeWrapper
             info.AddValue("ContextData", ContextData);
         }
 
-        public object SetObjectData(object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context, FX64.LegacyFormatter.ISurrogateSelector selector)
+        public object SetObjectData(object obj, System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context, System.Runtime.Serialization.ISurrogateSelector selector)
         {
             byte[] ReferenceKey = new byte[0];
             byte[] ContextData = new byte[0];

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace ralneDex.Classes.Serialization
 {
-    internal class TORDARIX_SerializationBinder : TORDARIX.LegacyFormatter.SerializationBinder
+    internal class TORDARIX_SerializationBinder : System.Runtime.Serialization.SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)
         {
