@@ -135,8 +135,7 @@ namespace RayTracerData
     #region I/O Methods
     public override string ASAPString()
     {
-      string ASAPstr = "ASAP";
-      return ASAPstr;
+      return "ASAP";
     }
     #endregion
 

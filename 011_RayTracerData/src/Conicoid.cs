@@ -193,8 +193,7 @@ namespace RayTracerData
 		private double CalculateFunction2(double r2) {
 			double r2r2 = r2 / (rcurv * rcurv);
 			double onePk = 1.0 + kappa;
-			double ret = r2r2 * rcurv / (1 + Math.Sqrt(1 - onePk * r2r2));
-			return ret;
+			return r2r2 * rcurv / (1 + Math.Sqrt(1 - onePk * r2r2));
 		}
 		#endregion
 

@@ -22,8 +22,7 @@ namespace RayTracerData
 
         public override DifVector GetNormalLocal(DifVector position, Difvar u, Difvar v, int noBezier, List<EdgeSpline> ess)
         {
-            DifVector n = new DifVector(Vector.Ez);
-            return n;
+            return new DifVector(Vector.Ez);
         }
 
         public override int IntersectWithTransformedRay(DifRay transformedRay, List<EdgeSpline> ess, ref Difvar[] results, ref Difvar[] u, ref Difvar[] v, ref int[] noBezier)

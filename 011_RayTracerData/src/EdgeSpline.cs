@@ -1251,8 +1251,7 @@ namespace RayTracerData
 
             // Changes the in-plane distance to distance along the 3D unit direction by dividing by
             // sqrt(1 - dz²). A ray parallel to Z gives a division by zero.
-            double tauGlobal = tau_tmp / Math.Sqrt(directionVec_Length - (directionVec_Z * directionVec_Z));
-            return tauGlobal;
+            return tau_tmp / Math.Sqrt(directionVec_Length - (directionVec_Z * directionVec_Z));
         }
 
         /// <summary>

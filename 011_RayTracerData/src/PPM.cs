@@ -101,8 +101,7 @@ namespace RayTracerData
                     return matlab.Int3ToString(val, 0, maxInt);
                 case PlotColorScale.ColorScale_CGA:
                     ColorScaleCGA cga = new ColorScaleCGA(0, 15);
-                    string res = cga.Int3ToString(val, 0, maxInt);
-                    return res;
+                    return cga.Int3ToString(val, 0, maxInt);
             }
 
             return "";

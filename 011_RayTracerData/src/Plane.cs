@@ -136,8 +136,7 @@ namespace RayTracerData
 		}
 		public override double EvaluateFunctionLocal(DifVector position) {
 			// Positive above the plane along local z, negative below.
-			double res = position.Z.V - this.zpos;
-			return res;
+			return position.Z.V - this.zpos;
 		}
 		#region String Methods
 		public static string GetASAPFormat() {

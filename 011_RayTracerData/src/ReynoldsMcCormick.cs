@@ -58,8 +58,7 @@ namespace RayTracerData
 			}
 			double d = (num2 - num3) / (num2 * num3);
 			double d2 = Math.Pow(d * y + 1.0 / num2, -1.0 / this.alpha);
-			double num4 = (1.0 + this.g_value * this.g_value - d2) / (2.0 * this.g_value);
-			return num4;
+			return (1.0 + this.g_value * this.g_value - d2) / (2.0 * this.g_value);
 		}
 		/// <summary>
 		/// Cumulative distribution over cosθ: 0 at x = -1 and 1 at x = 1.
@@ -71,8 +70,7 @@ namespace RayTracerData
 			double num3 = Math.Pow(1.0 - this.g_value, num);
 			double num4 = num2 * num3 / (num2 - num3);
 			double num5 = Math.Pow(1.0 + this.g_value * this.g_value - 2.0 * this.g_value * x, -this.alpha);
-			double num6 = num4 * (num5 - 1.0 / num2);
-			return num6;
+			return num4 * (num5 - 1.0 / num2);
 		}
 		public double PhaseFunction(double x)
 		{
@@ -83,14 +81,12 @@ namespace RayTracerData
 			// in [-1, 1].
 			double num4 = 2.0 * this.alpha * this.g_value * num2 * num3 / (num2 - num3);
 			double num5 = Math.Pow(1.0 + this.g_value * this.g_value - 2.0 * this.g_value * x, -this.alpha - 1.0);
-			double num6 = num4 * num5;
-			return num6;
+			return num4 * num5;
 		}
 		public double GeneratePhi(Random random)
 		{
 			double num = random.NextDouble();
-			double num2 = num * 2.0 * 3.1415926535897931;
-			return num2;
+			return num * 2.0 * 3.1415926535897931;
 		}
 		public double GenerateTheta(Random random, ref double cosTheta, ref double sinTheta)
 		{

@@ -56,8 +56,7 @@ namespace RayTracerData
 		}
 		public override double EvaluateFunctionLocal(DifVector position) {
 			// Negative inside, zero on the surface, positive outside.
-			double res = (DifVector.Dot(position,position) - Radius * Radius).V;
-			return res;
+			return (DifVector.Dot(position,position) - Radius * Radius).V;
 		}
 		#region Properties
 		/// <summary>

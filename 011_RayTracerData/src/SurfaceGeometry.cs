@@ -104,8 +104,7 @@ namespace RayTracerData
     {
       // Every surface export starts with this header, and subclasses append their own parameters
       // to it.
-      string ASAPstr = "SURFACE\n";
-      return ASAPstr;
+      return "SURFACE\n";
     }
     #endregion
   }

@@ -149,8 +149,7 @@ namespace RayTracerData
       // is the size the array is declared with.
       double[] coeff = new double[4 * (A_even.Length + 1) + 1];
       coeff = Compute_Asphere_Coeffs(position, direction, r_curv, kappa, A_even);
-      int n_sols = Compute_Asphere_IntersctionPoints(position, direction, r_curv, kappa, A_even, coeff, ref soln);
-      return n_sols;
+      return Compute_Asphere_IntersctionPoints(position, direction, r_curv, kappa, A_even, coeff, ref soln);
     }
 
     private static int Compute_Asphere_IntersctionPoints(
@@ -659,8 +658,7 @@ namespace RayTracerData
       double bar = (zb - za);
       double rzz = foo / (bar);
       // The value is zero on the surface and negative inside the cone.
-      double res = r2 - (rzz) * (rzz);
-      return res;
+      return r2 - (rzz) * (rzz);
     }
     #endregion
 

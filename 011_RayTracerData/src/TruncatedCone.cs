@@ -68,8 +68,7 @@ namespace RayTracerData
 			double Rz = (rb * (z - za) + ra * (zb - z)) / (zb - za);
 
 			// Negative inside the cone, positive outside.
-			double val = rho2 - Rz * Rz;
-			return val;
+			return rho2 - Rz * Rz;
 		}
 		#endregion
 

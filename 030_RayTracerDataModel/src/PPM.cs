@@ -60,8 +60,7 @@ namespace RayTracerDataModel {
         return matlab.Int3ToString(val, 0, maxInt);
       case PlotColorScale.ColorScale_CGA:
         ColorScaleCGA cga = new ColorScaleCGA(0, 0xFF >> 4);
-        string str = cga.Int3ToString(val, 0, maxInt);
-        return str;
+        return cga.Int3ToString(val, 0, maxInt);
       default:
         return "";
       }

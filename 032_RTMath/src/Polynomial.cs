@@ -77,13 +77,11 @@ namespace RTMath
 		}
 
 		public static Polynomial operator +(Polynomial a, Polynomial b) {
-			Polynomial c = Polynomial.Add(a, b);
-			return c;
+			return Polynomial.Add(a, b);
 		}
 
 		public static Polynomial operator -(Polynomial a, Polynomial b) {
-			Polynomial c = Polynomial.Sub(a, b);
-			return c;
+			return Polynomial.Sub(a, b);
 		}
 
 		public static Polynomial operator -(Polynomial a) {
@@ -94,26 +92,22 @@ namespace RTMath
 		}
 
 		public static Polynomial operator *(Polynomial a, Polynomial b) {
-			Polynomial c = Polynomial.Mult(a, b);
-			return c;
+			return Polynomial.Mult(a, b);
 		}
 
 		public static Polynomial operator *(Polynomial a, double b) {
-			Polynomial c = Polynomial.Smult(b, a);
-			return c;
+			return Polynomial.Smult(b, a);
 		}
 
 		/// <summary>
 		/// Scalar multiplication commutes, so both operand orders route to Smult.
 		/// </summary>
 		public static Polynomial operator *(double a, Polynomial b) {
-			Polynomial c = Polynomial.Smult(b, a);
-			return c;
+			return Polynomial.Smult(b, a);
 		}
 
 		public static Polynomial operator /(Polynomial a, double b) {
-			Polynomial c = Polynomial.Div(b, a);
-			return c;
+			return Polynomial.Div(b, a);
 		}
 
 		/// <summary>
@@ -959,8 +953,7 @@ namespace RTMath
 
 		public override string ToString() {
 			// Always prints the first five coefficient slots, whatever the degree.
-			string res = String.Format("Poly [deg: {0}, coef: {1}, {2}, {3}, {4}, {5}", deg,c[0],c[1],c[2],c[3],c[4]);
-			return res;
+			return String.Format("Poly [deg: {0}, coef: {1}, {2}, {3}, {4}, {5}", deg,c[0],c[1],c[2],c[3],c[4]);
 		}
 	} // class poly
 } // namespace RTMath

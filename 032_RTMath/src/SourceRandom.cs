@@ -166,8 +166,7 @@ namespace RTMath
             double x = ap_x - rand1 * 2 * ap_x;
             double y = ap_y - rand2 * 2 * ap_y;
 
-            Vector pos = new Vector(x, y, 0);
-            return pos;
+            return new Vector(x, y, 0);
         }
     }
 }
