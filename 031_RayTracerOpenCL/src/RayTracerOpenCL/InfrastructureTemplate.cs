@@ -265,8 +265,7 @@ namespace RayTracerOpenCL
         public override double Pixel_GetParam_ScaleValue()
         {
             FloatType tmp = PixelDetectorProcessing.GetParamScaleValue();
-            double res = adapter.GetDouble(tmp);
-            return res;
+            return adapter.GetDouble(tmp);
         }
 
         public override MaxValueMethod Pixel_GetParam_MaxValueMethod()
@@ -308,8 +307,7 @@ namespace RayTracerOpenCL
         public override double[] Pixel_GetDetectorData()
         {
             FloatType[] tmp = PixelDetectorBuffers.GetDetectorData();
-            double[] res = adapter.GetDoubleArray(tmp);
-            return res;
+            return adapter.GetDoubleArray(tmp);
         }
 
         public override int Pixel_GetPixelSize()
@@ -325,8 +323,7 @@ namespace RayTracerOpenCL
         public override double[] Pixel_GetSingleDetectorData(int detectorToUse)
         {
             FloatType[] tmp = PixelDetectorBuffers.GetSingleDetectorData(detectorToUse);
-            double[] res = adapter.GetDoubleArray(tmp);
-            return res;
+            return adapter.GetDoubleArray(tmp);
         }
 
         /// <summary>
@@ -350,22 +347,19 @@ namespace RayTracerOpenCL
         public override double[,] Pixel_GetRawFluxData(int detectorId)
         {
             FloatType[,] tmp = PixelDetectorBuffers.GetRawFluxData(detectorId);
-            double[,] res = adapter.Get2dDoubleArray(tmp);
-            return res;
+            return adapter.Get2dDoubleArray(tmp);
         }
 
         public override double[,] Pixel_GetRawHitsData(int detectorId)
         {
             FloatType[,] tmp = PixelDetectorBuffers.GetRawHitsData(detectorId);
-            double[,] res = adapter.Get2dDoubleArray(tmp);
-            return res;
+            return adapter.Get2dDoubleArray(tmp);
         }
 
         public override double[,] Pixel_GetRawLumensData(int detectorId)
         {
             FloatType[,] tmp = PixelDetectorBuffers.GetRawLumensData(detectorId);
-            double[,] res = adapter.Get2dDoubleArray(tmp);
-            return res;
+            return adapter.Get2dDoubleArray(tmp);
         }
 
         #endregion
@@ -493,8 +487,7 @@ namespace RayTracerOpenCL
         public override RtbRay[] GetRays()
         {
             RayType[] tmp = StepBasedSimulation.GetRays();
-            RtbRay[] res = adapter.GetDoubleRayArray(tmp);
-            return res;
+            return adapter.GetDoubleRayArray(tmp);
         }
 
         public override void SetRays(RtbRay[] rays)

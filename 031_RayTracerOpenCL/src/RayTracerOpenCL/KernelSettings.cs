@@ -49,8 +49,7 @@ namespace RayTracerOpenCL
         { 
             // Rays traced per kernel launch. For example, with 1048576 work-items and 2 RPK this
             // gives 2097152. The int product overflows above 2^31-1.
-            int step = this.raysPerKernel * this.GetMultGlobalSize();
-            return step;
+            return this.raysPerKernel * this.GetMultGlobalSize();
         }
         /// <summary>
         /// Product over all dimensions; an empty array gives 1.

@@ -1404,8 +1404,7 @@ namespace RayTracerOpenCL
                 }
             }
 
-            double intensity = tempSpect.Sum();
-            return intensity;
+            return tempSpect.Sum();
         }
 
 
@@ -1478,8 +1477,7 @@ namespace RayTracerOpenCL
 
         private static oclBox Plane_GetLocalExtents(oclGeometry geometry)
         {
-            oclBox plane_box = Aperture_GetLocalExtents(geometry.aperture);
-            return plane_box;
+            return Aperture_GetLocalExtents(geometry.aperture);
         }
 
         /// <summary>

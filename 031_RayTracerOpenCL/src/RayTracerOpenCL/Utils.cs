@@ -16,8 +16,7 @@ namespace RayTracerOpenCL
         /// </summary>
         public static int GetSize<T>(T[] data)
         {
-            int byteArraySize = Marshal.SizeOf(typeof(T)) * data.Length;
-            return byteArraySize;
+            return Marshal.SizeOf(typeof(T)) * data.Length;
         }
 
         /// <summary>
