@@ -109,8 +109,7 @@ namespace Catalog
         {
             // Find returns the first glass whose name equals the given one exactly, with a
             // case-sensitive ordinal comparison, or null when none matches.
-            Glass MyGlass = this.Glasses.Find(delegate(Glass MyItem) { return MyItem.Name.Equals(Name); });
-            return MyGlass;
+            return this.Glasses.Find(delegate(Glass MyItem) { return MyItem.Name.Equals(Name); });
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)

@@ -827,8 +827,7 @@ namespace ralneDex
             // This is Beer-Lambert solved for mu, where MeasuredIntensity is the transmitted
             // fraction. For example, 0.5 over a depth of 10 gives 0.0693 per unit of depth. A
             // fraction of 1 gives 0, and a fraction of 0 gives infinity.
-            Double MuResult = Math.Log(MeasuredIntensity) * (-1) / SampleDepth;
-            return MuResult;
+            return Math.Log(MeasuredIntensity) * (-1) / SampleDepth;
         }
 
         public static double CalculateRemainingIntensity(double AbsorptionCoefficient, double Distance)

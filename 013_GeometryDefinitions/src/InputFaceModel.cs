@@ -810,8 +810,7 @@ namespace GeometryDefinitions
             {
                 // Returns a new origin array on every call, so changing the result has no effect
                 // on the object, and the setter drops anything assigned.
-                double[] p = new double[3];
-                return p;
+                return new double[3];
             }
             set
             {

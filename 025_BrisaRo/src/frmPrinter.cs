@@ -424,8 +424,7 @@ namespace BrisaRo
             try
             {
                 //gemessen in 1/100 Inch, 1 Inch = 25,4 mm
-                double Height = System.Convert.ToDouble(oSize.Height) / 100 * 25.4;
-                return Height;
+                return System.Convert.ToDouble(oSize.Height) / 100 * 25.4;
             }
             catch
             {
@@ -438,8 +437,7 @@ namespace BrisaRo
             try
             {
                 //gemessen in 1/100 Inch, 1 Inch = 25,4 mm
-                double Width = System.Convert.ToDouble(oSize.Width) / 100 * 25.4;
-                return Width;
+                return System.Convert.ToDouble(oSize.Width) / 100 * 25.4;
             }
             catch
             {
