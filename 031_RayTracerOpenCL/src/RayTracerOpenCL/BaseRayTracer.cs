@@ -651,8 +651,8 @@ namespace RayTracerOpenCL
 
                     if (div > 0)
                     {
-                        int div_size = (int)div * (int)localSize;
-                        totalExecutionTime += Simulate_RaysFromCPU_Portion(lightSource, dGetRays, dReportProgress, dReportRays, reusePreviousRays, lsOffset, ref positions, ref normals, ref fluxes, ref waveids, alreadyProcessed, div_size, (int)localSize);
+                        int div_size = div * localSize;
+                        totalExecutionTime += Simulate_RaysFromCPU_Portion(lightSource, dGetRays, dReportProgress, dReportRays, reusePreviousRays, lsOffset, ref positions, ref normals, ref fluxes, ref waveids, alreadyProcessed, div_size, localSize);
                         // The remainder part starts straight after the whole-group part in the
                         // caller's ray numbering.
                         alreadyProcessed += div_size;
@@ -666,7 +666,7 @@ namespace RayTracerOpenCL
                 }
                 else
                 {
-                    totalExecutionTime += Simulate_RaysFromCPU_Portion(lightSource, dGetRays, dReportProgress, dReportRays, reusePreviousRays, lsOffset, ref positions, ref normals, ref fluxes, ref waveids, alreadyProcessed, (int)portionSizeInRays_Adjusted, (int)localSize);
+                    totalExecutionTime += Simulate_RaysFromCPU_Portion(lightSource, dGetRays, dReportProgress, dReportRays, reusePreviousRays, lsOffset, ref positions, ref normals, ref fluxes, ref waveids, alreadyProcessed, (int)portionSizeInRays_Adjusted, localSize);
                 }
 
                 //---------------------------
@@ -725,14 +725,14 @@ namespace RayTracerOpenCL
 
                     if (div > 0)
                     {
-                        Console.WriteLine("Debug: A.1. Let's simulate {0} rays.", (int)div * (int)localSize);
+                        Console.WriteLine("Debug: A.1. Let's simulate {0} rays.", div * localSize);
                         totalExecutionTime += Simutale_RaysOnGPU_Portion(new KernelSettings(new int[1] { div * localSize }, new int[1] { localSize }, 1), lightSource, dReportProgress, dReportRays, alreadyProcessed, div * localSize);
                         alreadyProcessed += div * localSize;
                     }
 
                     if (rem > 0)
                     {
-                        Console.WriteLine("Debug: A.2. Let's simulate {0} rays.", (int)rem);
+                        Console.WriteLine("Debug: A.2. Let's simulate {0} rays.", rem);
                         totalExecutionTime += Simutale_RaysOnGPU_Portion(new KernelSettings(new int[1] { rem }, new int[1] { rem }, 1), lightSource, dReportProgress, dReportRays, alreadyProcessed, rem);
                     }
                 }

@@ -342,8 +342,8 @@ namespace RayTracerOpenCL
         {
             int ret = 0;
 
-            if (currVersion == Version.Float) ret += (int)(4 * Infrastructure.Pixel_GetPixelSize());
-            if (currVersion == Version.Double || currVersion == Version.CPU) ret += (int)(8 * Infrastructure.Pixel_GetPixelSize());
+            if (currVersion == Version.Float) ret += 4 * Infrastructure.Pixel_GetPixelSize();
+            if (currVersion == Version.Double || currVersion == Version.CPU) ret += 8 * Infrastructure.Pixel_GetPixelSize();
 
             return ret;
         }

@@ -90,7 +90,7 @@ namespace RayTracerOpenCL
                 // It may confuse, due to LowPart should use uint, HighPart needs int.
                 int gridOffsetHighPart = (int)(gridOffset >> 32);
                 simulationParameters.SetParamInt(SimulationParametersInt.GridOffset_LowPart, (int)gridOffsetLowPart);
-                simulationParameters.SetParamInt(SimulationParametersInt.GridOffset_HighPart, (int)gridOffsetHighPart);
+                simulationParameters.SetParamInt(SimulationParametersInt.GridOffset_HighPart, gridOffsetHighPart);
 
                 // Must run before the kernel, so the grid values set just above are what the
                 // kernel sees.

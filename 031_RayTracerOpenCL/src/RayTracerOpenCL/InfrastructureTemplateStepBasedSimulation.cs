@@ -58,8 +58,8 @@ namespace RayTracerOpenCL
                 // It may confuse, due to LowPart should use uint, HighPart needs int.
                 int gridOffsetHighPart = (int)(gridOffset >> 32);
                 simulationParameters.SetParamInt(SimulationParametersInt.GridOffset_LowPart, (int)gridOffsetLowPart);
-                simulationParameters.SetParamInt(SimulationParametersInt.GridOffset_HighPart, (int)gridOffsetHighPart);
-                simulationParameters.SetParamInt(SimulationParametersInt.StepBasedSim_SpectrumId, (int)spectrumId);
+                simulationParameters.SetParamInt(SimulationParametersInt.GridOffset_HighPart, gridOffsetHighPart);
+                simulationParameters.SetParamInt(SimulationParametersInt.StepBasedSim_SpectrumId, spectrumId);
                 simulationParameters.WriteToDevice();
 
                 kernelGenerateRays.Execute(
