@@ -652,7 +652,7 @@ namespace ralneDex {
                                 result.Transforms++;
                             }
                         } catch (Exception ex) {
-                            result.Warnings.Add((string)$"{(string)o["name"]}: position not set ({ex.Message})");
+                            result.Warnings.Add($"{(string)o["name"]}: position not set ({ex.Message})");
                         }
                     }
                     if (o["visible"] != null) {
@@ -660,7 +660,7 @@ namespace ralneDex {
                             bool v = (bool)o["visible"];
                             if (occ.Visible != v) { occ.Visible = v; result.Visibility++; }
                         } catch (Exception ex) {
-                            result.Warnings.Add((string)$"{(string)o["name"]}: visibility not set ({ex.Message})");
+                            result.Warnings.Add($"{(string)o["name"]}: visibility not set ({ex.Message})");
                         }
                     }
                 }
@@ -714,7 +714,7 @@ namespace ralneDex {
                     }
                     changed++;
                 } catch (Exception ex) {
-                    warnings.Add((string)$"{owner}: parameter {pname} not set ({ex.Message})");
+                    warnings.Add($"{owner}: parameter {pname} not set ({ex.Message})");
                 }
             }
             return changed;
@@ -752,7 +752,7 @@ namespace ralneDex {
                     }
                     changed++;
                 } catch (Exception ex) {
-                    warnings.Add((string)$"{owner}: attribute {setName}/{attName} not set ({ex.Message})");
+                    warnings.Add($"{owner}: attribute {setName}/{attName} not set ({ex.Message})");
                 }
             }
             return changed;

@@ -693,7 +693,7 @@ namespace ralneDex
             // processing for it.
             if (e.Button == MouseButtons.Right)
             {
-                GraphPane pane = (GraphPane)sender.GraphPane;
+                GraphPane pane = sender.GraphPane;
                 CurveItem curvesel;
                 int index;
                 System.Drawing.PointF ClickedPoint = new System.Drawing.PointF(e.X, e.Y);

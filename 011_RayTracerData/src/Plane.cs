@@ -116,7 +116,7 @@ namespace RayTracerData
 			if (Difvar.Abs(dddz) < 1e-10)
 				return 0;   //parallel, no solution
 			// Example: position z = -5, zpos = 0, direction z = 1 gives t = 5.
-			Difvar v = (Difvar)(-ppz / dddz);
+			Difvar v = -ppz / dddz;
 			// Also drops hits within 1e-10 of the start, so a ray leaving the plane does not hit
 			// it again.
 			if (v < 1e-10)

@@ -133,7 +133,7 @@ namespace RayTracerData
 
             // Height keeps the box aspect ratio: 200 pixels over a 10 by 5 box gives 100. A
             // zero-width box yields infinity or NaN.
-            Point Npixels = new Point(pixels, (int)pixels * (max.Y - min.Y) / (max.X - min.X));
+            Point Npixels = new Point(pixels, pixels * (max.Y - min.Y) / (max.X - min.X));
             return new Distribution(Npixels, min, max, functionType);
         }
 

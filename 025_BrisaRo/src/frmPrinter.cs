@@ -314,17 +314,17 @@ namespace BrisaRo
 
             //ANSI formats
             lvwDrawingFormats.Items.Add("ANSI A");
-            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI A", (double)215.9, (double)279.4, "215.9", "279.4");
+            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI A", 215.9, 279.4, "215.9", "279.4");
             lvwDrawingFormats.Items.Add("ANSI B");
-            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI B", (double)279.4, (double)431.8, "279.4", "431.8");
+            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI B", 279.4, 431.8, "279.4", "431.8");
             lvwDrawingFormats.Items.Add("ANSI C");
-            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI C", (double)431.8, (double)558.8, "431.8", "558.8");
+            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI C", 431.8, 558.8, "431.8", "558.8");
             lvwDrawingFormats.Items.Add("ANSI D");
-            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI D", (double)558.8, (double)863.6, "558.8", "863.6");
+            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI D", 558.8, 863.6, "558.8", "863.6");
             lvwDrawingFormats.Items.Add("ANSI E");
-            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI E", (double)863.6, (double)1117.6, "863.6", "1117.6");
+            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI E", 863.6, 1117.6, "863.6", "1117.6");
             lvwDrawingFormats.Items.Add("ANSI F");
-            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI F", (double)711.2, (double)1016, "711.2", "1016.0");
+            lvwDrawingFormats.Items[lvwDrawingFormats.Items.Count - 1].Tag = new FX64PaperSize("ANSI F", 711.2, (double)1016, "711.2", "1016.0");
 
             //DIN formats
             lvwDrawingFormats.Items.Add("DIN A4");

@@ -785,7 +785,7 @@ namespace ralneDex.Controls
 				// WaveArray holds wavelength and intensity one after the other, pair by pair.
 				for (int i = 0; i < Spectrum.WaveArray.Length; i += 2)
 				{
-					pairs.Add(new[] {Spectrum.WaveArray[i], (double)Spectrum.WaveArray[i + 1]});
+					pairs.Add(new[] {Spectrum.WaveArray[i], Spectrum.WaveArray[i + 1]});
 				}
 				double xLim = pairs.Max(pair => pair[0]);
 				double xMin = pairs.Min(pair => pair[0]);

@@ -484,7 +484,7 @@ namespace IxmeTro
                 if (x != Y)
                 {
                     if (imageHeight > x && imageWidth > X)
-                        ((Bitmap)crossHairImage).SetPixel(X, x, ((Bitmap)crossHairImage).GetPixel(X, x).GetContrastColor(true));
+                        crossHairImage.SetPixel(X, x, crossHairImage.GetPixel(X, x).GetContrastColor(true));
                 }
             }
 
