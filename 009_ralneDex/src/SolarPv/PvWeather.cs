@@ -20,7 +20,7 @@ public sealed class PvWeather
         => string.IsNullOrEmpty(f.WeatherFile) ? ClearYear(f, f.Date.Year) : Load(f.WeatherFile, f.Date.Year);
 
     /// <summary>The clear-sky irradiance at one moment.</summary>
-    public static PvWeatherPoint Clear(PvDefinition f, DateTime utc, double hours = 0.5)
+    public static PvWeatherPoint Clear(PvDefinition f, DateTime utc, double hours = ClearStep)
     {
         var sun = SolarField.SunPosition.At(utc, f.Latitude, f.Longitude);
         var p = new PvWeatherPoint { Utc = utc, Hours = hours, Temperature = f.AirTemperature, Wind = f.Wind };
