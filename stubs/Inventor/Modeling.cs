@@ -4,7 +4,7 @@
 // Plain objects that keep what they are given. A revolve or an extrude of a sketch profile makes the
 // faces of a body (planes, cylinders, cones, spheres from lines and arcs, with a triangle mesh) so
 // that the suite's geometry queries have something to answer from; a loft makes the body between its
-// sections (Added.Loft); other features make no solid.
+// sections (Loft); other features make no solid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
