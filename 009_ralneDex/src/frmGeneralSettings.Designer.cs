@@ -147,7 +147,7 @@ namespace ralneDex
             this.lblDetectorOverlay = new System.Windows.Forms.Label();
             this.optPlotColorimetry = new FX64_Detector.FX64_RadioButton();
             this.cmbFilters = new System.Windows.Forms.ComboBox();
-            this.optPlotRalnedexnce = new FX64_Detector.FX64_RadioButton();
+            this.optPlotIlluminance = new FX64_Detector.FX64_RadioButton();
             this.optPlotIrradiance = new FX64_Detector.FX64_RadioButton();
             this.cmdDetector = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             this.pnlAnimation.SuspendLayout();
@@ -2180,7 +2180,7 @@ namespace ralneDex
             this.grpDetectorDisplayImage.Controls.Add(this.lblDetectorOverlay);
             this.grpDetectorDisplayImage.Controls.Add(this.optPlotColorimetry);
             this.grpDetectorDisplayImage.Controls.Add(this.cmbFilters);
-            this.grpDetectorDisplayImage.Controls.Add(this.optPlotRalnedexnce);
+            this.grpDetectorDisplayImage.Controls.Add(this.optPlotIlluminance);
             this.grpDetectorDisplayImage.Controls.Add(this.optPlotIrradiance);
             this.grpDetectorDisplayImage.ForeColor = System.Drawing.SystemColors.Control;
             this.grpDetectorDisplayImage.GroupBorderColor = FX64_Controls.FX64_GroupBox.GroupBorderColorEnum.Gray;
@@ -2240,22 +2240,22 @@ namespace ralneDex
             this.cmbFilters.TabIndex = 229;
             this.cmbFilters.SelectedIndexChanged += new System.EventHandler(this.cmbFilters_SelectedIndexChanged);
             // 
-            // optPlotRalnedexnce
+            // optPlotIlluminance
             // 
-            this.optPlotRalnedexnce.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.optPlotIlluminance.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.optPlotRalnedexnce.AutoSize = true;
-            this.optPlotRalnedexnce.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(53)))), ((int)(((byte)(56)))), ((int)(((byte)(57)))));
-            this.optPlotRalnedexnce.Font = new System.Drawing.Font("Calibri", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.optPlotRalnedexnce.ForeColor = System.Drawing.Color.DarkGray;
-            this.optPlotRalnedexnce.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            this.optPlotRalnedexnce.Location = new System.Drawing.Point(215, 25);
-            this.optPlotRalnedexnce.Name = "optPlotRalnedexnce";
-            this.optPlotRalnedexnce.Size = new System.Drawing.Size(81, 17);
-            this.optPlotRalnedexnce.TabIndex = 227;
-            this.optPlotRalnedexnce.Text = "Ralnedexnce";
-            this.optPlotRalnedexnce.UseVisualStyleBackColor = true;
-            this.optPlotRalnedexnce.CheckedChanged += new System.EventHandler(this.optPlotColorimetry_CheckedChanged);
+            this.optPlotIlluminance.AutoSize = true;
+            this.optPlotIlluminance.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(53)))), ((int)(((byte)(56)))), ((int)(((byte)(57)))));
+            this.optPlotIlluminance.Font = new System.Drawing.Font("Calibri", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.optPlotIlluminance.ForeColor = System.Drawing.Color.DarkGray;
+            this.optPlotIlluminance.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            this.optPlotIlluminance.Location = new System.Drawing.Point(215, 25);
+            this.optPlotIlluminance.Name = "optPlotRalnedexnce";
+            this.optPlotIlluminance.Size = new System.Drawing.Size(81, 17);
+            this.optPlotIlluminance.TabIndex = 227;
+            this.optPlotIlluminance.Text = "Ralnedexnce";
+            this.optPlotIlluminance.UseVisualStyleBackColor = true;
+            this.optPlotIlluminance.CheckedChanged += new System.EventHandler(this.optPlotColorimetry_CheckedChanged);
             // 
             // optPlotIrradiance
             // 

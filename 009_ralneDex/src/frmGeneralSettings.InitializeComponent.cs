@@ -164,7 +164,7 @@ namespace ralneDex
             lblDetectorOverlay = new System.Windows.Forms.Label();
             optPlotColorimetry = new FX64_Detector.FX64_RadioButton();
             cmbFilters = new System.Windows.Forms.ComboBox();
-            optPlotRalnedexnce = new FX64_Detector.FX64_RadioButton();
+            optPlotIlluminance = new FX64_Detector.FX64_RadioButton();
             optPlotIrradiance = new FX64_Detector.FX64_RadioButton();
             cmdDetector = new ralneDex.FX64_Controls.FX64_ButtonMiddle();
             pnlAnimation.SuspendLayout();
@@ -2279,7 +2279,7 @@ namespace ralneDex
             grpDetectorDisplayImage.Controls.Add(lblDetectorOverlay);
             grpDetectorDisplayImage.Controls.Add(optPlotColorimetry);
             grpDetectorDisplayImage.Controls.Add(cmbFilters);
-            grpDetectorDisplayImage.Controls.Add(optPlotRalnedexnce);
+            grpDetectorDisplayImage.Controls.Add(optPlotIlluminance);
             grpDetectorDisplayImage.Controls.Add(optPlotIrradiance);
             grpDetectorDisplayImage.ForeColor = System.Drawing.SystemColors.Control;
             grpDetectorDisplayImage.GroupBorderColor = ralneDex.FX64_Controls.FX64_GroupBox.GroupBorderColorEnum.Gray;
@@ -2335,21 +2335,21 @@ namespace ralneDex
             cmbFilters.TabIndex = 229;
             cmbFilters.SelectedIndexChanged += cmbFilters_SelectedIndexChanged;
             // 
-            // optPlotRalnedexnce
+            // optPlotIlluminance
             // 
-            optPlotRalnedexnce.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            optPlotRalnedexnce.AutoSize = true;
-            optPlotRalnedexnce.BackColor = System.Drawing.Color.FromArgb(53, 56, 57);
-            optPlotRalnedexnce.Font = new System.Drawing.Font("Calibri", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            optPlotRalnedexnce.ForeColor = System.Drawing.Color.DarkGray;
-            optPlotRalnedexnce.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            optPlotRalnedexnce.Location = new System.Drawing.Point(215, 25);
-            optPlotRalnedexnce.Name = "optPlotRalnedexnce";
-            optPlotRalnedexnce.Size = new System.Drawing.Size(81, 17);
-            optPlotRalnedexnce.TabIndex = 227;
-            optPlotRalnedexnce.Text = "Ralnedexnce";
-            optPlotRalnedexnce.UseVisualStyleBackColor = true;
-            optPlotRalnedexnce.CheckedChanged += optPlotColorimetry_CheckedChanged;
+            optPlotIlluminance.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            optPlotIlluminance.AutoSize = true;
+            optPlotIlluminance.BackColor = System.Drawing.Color.FromArgb(53, 56, 57);
+            optPlotIlluminance.Font = new System.Drawing.Font("Calibri", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            optPlotIlluminance.ForeColor = System.Drawing.Color.DarkGray;
+            optPlotIlluminance.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            optPlotIlluminance.Location = new System.Drawing.Point(215, 25);
+            optPlotIlluminance.Name = "optPlotRalnedexnce";
+            optPlotIlluminance.Size = new System.Drawing.Size(81, 17);
+            optPlotIlluminance.TabIndex = 227;
+            optPlotIlluminance.Text = "Ralnedexnce";
+            optPlotIlluminance.UseVisualStyleBackColor = true;
+            optPlotIlluminance.CheckedChanged += optPlotColorimetry_CheckedChanged;
             // 
             // optPlotIrradiance
             // 

@@ -268,7 +268,7 @@ namespace ralneDex
 
 			//nachträglich die ganzen Datendarstellungsoptionen auf den Allgemeinen Dialog gepackt:
 			optPlotColorimetry.Checked = mySettings.PlotTypeSelected == 0;
-			optPlotRalnedexnce.Checked = mySettings.PlotTypeSelected == 1;
+			optPlotIlluminance.Checked = mySettings.PlotTypeSelected == 1;
 			optPlotIrradiance.Checked = mySettings.PlotTypeSelected == 2;
 
 			optPlotDegree.Checked = mySettings.PlotTypeSelected == 3;
@@ -444,7 +444,7 @@ namespace ralneDex
 
 				grpDetectorDisplayImage.CaptionText = "Detektor Bildtyp";
 				optPlotColorimetry.Text = "Lichtfarben";
-				optPlotRalnedexnce.Text = "Beleuchtung";
+				optPlotIlluminance.Text = "Beleuchtung";
 				optPlotIrradiance.Text = "Bestrahlung";
 				optPlotDegree.Text = "Polarisationsgrad";
 				optPlotAngle.Text = "Polarisationswinkel";

@@ -257,7 +257,7 @@ namespace ralneDex
         private void optPlotColorimetry_CheckedChanged(object sender, EventArgs e)
         {
             // Filters apply only to illuminance or irradiance plots.
-            this.cmbFilters.Enabled = optPlotRalnedexnce.Checked || optPlotIrradiance.Checked;
+            this.cmbFilters.Enabled = optPlotIlluminance.Checked || optPlotIrradiance.Checked;
         }
 
         private void cmbFilters_SelectedIndexChanged(System.Object sender, System.EventArgs e)

@@ -353,7 +353,7 @@ public partial class frmGeneralSettings : FX64_WindowsForm, FX64_ILocalizable, F
 
 	internal ComboBox cmbFilters;
 
-	private DetectorRadioButton optPlotRalnedexnce;
+	private DetectorRadioButton optPlotIlluminance;
 
 	private DetectorRadioButton optPlotIrradiance;
 
@@ -465,7 +465,7 @@ public partial class frmGeneralSettings : FX64_WindowsForm, FX64_ILocalizable, F
 		// The group is enlarged to hold the extra row of buttons placed at y 94.
 		grpDetectorDisplayImage.Height = 128;
 		// Each new button sits at y 94 in the same column as the given button.
-		optPlotDegree = Plot("optPlotDegree", "Degree of polarisation", optPlotRalnedexnce);
+		optPlotDegree = Plot("optPlotDegree", "Degree of polarisation", optPlotIlluminance);
 		optPlotAngle = Plot("optPlotAngle", "Angle of polarisation", optPlotIrradiance);
 		DetectorRadioButton Plot(string name, string text, RadioButton above)
 		{
@@ -662,7 +662,7 @@ public partial class frmGeneralSettings : FX64_WindowsForm, FX64_ILocalizable, F
 		FX64_Utility.LambdaSpectApplication.SimulationSettings.DetectorResolution = numDetectorResolution.Value;
 		// The plot codes are: ralnedexnce 1, irradiance 2, degree 3, angle 4, and anything else,
 		// including colorimetry, 0.
-		mySettings.PlotTypeSelected = (optPlotRalnedexnce.Checked ? 1 : (optPlotIrradiance.Checked ? 2 : (optPlotDegree.Checked ? 3 : (optPlotAngle.Checked ? 4 : 0))));
+		mySettings.PlotTypeSelected = (optPlotIlluminance.Checked ? 1 : (optPlotIrradiance.Checked ? 2 : (optPlotDegree.Checked ? 3 : (optPlotAngle.Checked ? 4 : 0))));
 		try
 		{
 			// A null overlay means grayscale. The German literal and the translated word are both
