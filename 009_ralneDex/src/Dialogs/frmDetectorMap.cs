@@ -206,7 +206,7 @@ namespace ralneDex.Dialogs
                     double candelaValue = 0;
                     GetLightValues(_DetectorData, SumIntensityLumen, ref candelaValue, ref luxValue);
                     lblCandela.Text = Math.Round(candelaValue, 2).ToString();
-                    lblTotalRalnedexnce.Text = Math.Round(luxValue, 2).ToString();
+                    lblTotalIlluminance.Text = Math.Round(luxValue, 2).ToString();
                 }
                 catch (Exception ex1)
                 {
@@ -1029,7 +1029,7 @@ namespace ralneDex.Dialogs
         private Label label1;
         private Label lblTotalIntensityWatt;
         private FX64_ButtonMiddle cmdResults;
-        private Label lblTotalRalnedexnce;
+        private Label lblTotalIlluminance;
         private Label label3;
         private Label lblTotalIntensityLumen;
         private Label label4;
@@ -1080,7 +1080,7 @@ namespace ralneDex.Dialogs
             this.label7 = new Label();
             this.lblCandela = new Label();
             this.lblTotalIntensityLumen = new Label();
-            this.lblTotalRalnedexnce = new Label();
+            this.lblTotalIlluminance = new Label();
             this.lblCandelaDescription = new Label();
             this.cmdResults = new FX64_ButtonMiddle();
             this.labNoData = new Label();
@@ -1175,7 +1175,7 @@ namespace ralneDex.Dialogs
             this.panel1.Controls.Add(this.label7);
             this.panel1.Controls.Add(this.lblCandela);
             this.panel1.Controls.Add(this.lblTotalIntensityLumen);
-            this.panel1.Controls.Add(this.lblTotalRalnedexnce);
+            this.panel1.Controls.Add(this.lblTotalIlluminance);
             this.panel1.Controls.Add(this.lblCandelaDescription);
             resources.ApplyResources(this.panel1, "panel1");
             this.panel1.Name = "panel1";
@@ -1246,11 +1246,11 @@ namespace ralneDex.Dialogs
             this.lblTotalIntensityLumen.ForeColor = System.Drawing.SystemColors.Control;
             this.lblTotalIntensityLumen.Name = "lblTotalIntensityLumen";
             // 
-            // lblTotalRalnedexnce
+            // lblTotalIlluminance
             // 
-            resources.ApplyResources(this.lblTotalRalnedexnce, "lblTotalRalnedexnce");
-            this.lblTotalRalnedexnce.ForeColor = System.Drawing.SystemColors.Control;
-            this.lblTotalRalnedexnce.Name = "lblTotalRalnedexnce";
+            resources.ApplyResources(this.lblTotalIlluminance, "lblTotalRalnedexnce");
+            this.lblTotalIlluminance.ForeColor = System.Drawing.SystemColors.Control;
+            this.lblTotalIlluminance.Name = "lblTotalRalnedexnce";
             // 
             // lblCandelaDescription
             // 
