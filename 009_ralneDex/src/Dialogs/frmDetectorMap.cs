@@ -725,7 +725,7 @@ namespace ralneDex.Dialogs
             double[] DistanceToSource = new double[0];
             double[] RayDirection = new double[0];
             double DetectorArea = DetectorData.DetectorObject.DetectorFace.InventorFaceProxy.Evaluator.Area;
-            double CurrentRalnedexnceCandela = 0;
+            double CurrentIlluminanceCandela = 0;
             try
             {
                 //derive ray normal
@@ -755,11 +755,11 @@ namespace ralneDex.Dialogs
                 double DistanceToLightsource = FX64_Math.PointDistance(RayCoord, DetectorData.DetectedRays[0].Vertices[0]);
                 // Area × cos θ / d². Example: area 100, θ 0 and d 100 give 0.01. With 1 lm this
                 // yields 100 cd.
-                CurrentRalnedexnceCandela = DetectorArea * Math.Cos(DirectionalCosine) / Math.Pow(DistanceToLightsource, 2);
+                CurrentIlluminanceCandela = DetectorArea * Math.Cos(DirectionalCosine) / Math.Pow(DistanceToLightsource, 2);
                 // Avoids division by zero when the area or the cosine is exactly zero.
-                if (CurrentRalnedexnceCandela != 0)
+                if (CurrentIlluminanceCandela != 0)
                 {
-                    Candelas = Lumens / CurrentRalnedexnceCandela;
+                    Candelas = Lumens / CurrentIlluminanceCandela;
                     // d/100 converts Inventor's internal centimetres to metres. Example: 100 cd at
                     // d = 100 gives 100 lx.
                     Lux = Candelas / Math.Pow(DistanceToLightsource / 100, 2);
