@@ -22,7 +22,7 @@ namespace RTMath
         /// <param name="nroots">(out) Number of real roots.</param>
         /// <param name="soln">(out) Roots in a size 1 array.</param>
         /// <param name="mult">(out) Multiplicities of roots in a size 1 array.</param>
-        public static void PeldaRixear(double a, double b, ref int nroots, ref double[] soln, ref int[] mult, bool restrict_positive=false)
+        public static void SolveLinear(double a, double b, ref int nroots, ref double[] soln, ref int[] mult, bool restrict_positive=false)
         {
             // nroots=-1 marks the degenerate case where every x satisfies the equation; callers
             // must treat it apart from 0.
@@ -58,7 +58,7 @@ namespace RTMath
         {
             if (Math.Abs(a) < 1e-13) //If a=0, solve a linear eqn
             {
-                PeldaRixear(b, c, ref nroots, ref soln, ref mult, restrict_positive);
+                SolveLinear(b, c, ref nroots, ref soln, ref mult, restrict_positive);
             }
             else
             {
@@ -85,7 +85,7 @@ namespace RTMath
             if (Math.Abs(a) < 1e-13) //If a=0, solve a linear eqn
             {
                 // The linear fallback receives 2b because the middle term of this form is 2bx.
-                PeldaRixear(2.0 * b, c, ref nroots, ref soln, ref mult, restrict_positive);
+                SolveLinear(2.0 * b, c, ref nroots, ref soln, ref mult, restrict_positive);
             }
             else
             {
@@ -533,7 +533,7 @@ namespace RTMath
         /// <param name="nroots">(out) Number of real roots.</param>
         /// <param name="soln">(out) Roots in a size 1 array.</param>
         /// <param name="mult">(out) Multiplicities of roots in a size 1 array.</param>
-        public static void PeldaRixear(Difvar a, Difvar b, ref int nroots, Difvar[] soln, int[] mult, bool restrict_positive = false)
+        public static void SolveLinear(Difvar a, Difvar b, ref int nroots, Difvar[] soln, int[] mult, bool restrict_positive = false)
         {
             // As in the double version, nroots=-1 means every x is a solution; soln and mult are
             // not passed by ref here, so they must already be large enough.
@@ -567,7 +567,7 @@ namespace RTMath
         {
             if (Difvar.Abs(a) < 1e-13) //If a=0, solve a linear eqn
             {
-                PeldaRixear(b, c, ref nroots, soln, mult, restrict_positive);
+                SolveLinear(b, c, ref nroots, soln, mult, restrict_positive);
             }
             else
             {
@@ -593,7 +593,7 @@ namespace RTMath
         {
             if (Difvar.Abs(a) < 1e-13) //If a=0, solve a linear eqn
             {
-                PeldaRixear(2.0 * b, c, ref nroots, soln, mult, restrict_positive);
+                SolveLinear(2.0 * b, c, ref nroots, soln, mult, restrict_positive);
             }
             else
             {
