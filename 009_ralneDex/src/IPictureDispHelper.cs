@@ -133,10 +133,10 @@ namespace ralneDex
                 bitmap.UnlockBits(data);
             }
 
-            // Despite the name, this counts bytes per mask row, padded to 16 bits: width 20 gives
+            // This counts bytes per mask row, padded to 16 bits: width 20 gives
             // (20 + 15) / 16 * 2 = 4 bytes.
-            var bitsPerMaskLine = (width + 15) / 16 * 2;  // Must be word (16 bit) aligned
-            var mask = new byte[bitsPerMaskLine * height];
+            var bytesPerMaskLine = (width + 15) / 16 * 2;  // Must be word (16 bit) aligned
+            var mask = new byte[bytesPerMaskLine * height];
             for (var y = 0; y < height; y++)
             {
                 for (var x = 0; x < width; x++)
@@ -145,7 +145,7 @@ namespace ralneDex
                     // on the alpha in the color bitmap.
                     if ((pixels[y * width + x] >> 24) == 0)
                     {
-                        var index = y * bitsPerMaskLine + x / 8;
+                        var index = y * bytesPerMaskLine + x / 8;
                         // The high bit of each byte is the leftmost pixel: x = 10 goes to byte 1,
                         // bit 0x80 >> 2 = 0x20.
                         mask[index] |= (byte)(0x80 >> x % 8);
