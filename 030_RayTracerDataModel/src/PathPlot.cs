@@ -27,14 +27,13 @@ namespace RayTracerDataModel
             // The ray id is stored in the W component, so points from different rays can be told
             // apart later.
             data.Add(new Vector(position.X, position.Y, position.Z, id));
-            // Here "found" is true when the id has not been seen yet, which is the opposite of its
-            // name.
-            bool found = true;
+            // isNewId stays true while the id has not been seen yet.
+            bool isNewId = true;
             for (int i = 0; i < rayIds.Count; i++)
             {
                 if (id == rayIds[i])
                 {
-                    found = false;
+                    isNewId = false;
                     // The counts run in parallel with rayIds and set each ray's array size in
                     // WriteZY/WriteZX.
                     numberOfDataEntries[i]++;
@@ -42,7 +41,7 @@ namespace RayTracerDataModel
                 }
             }
 
-            if (found)
+            if (isNewId)
             {
                 rayIds.Add(id);
                 numberOfDataEntries.Add(1);
