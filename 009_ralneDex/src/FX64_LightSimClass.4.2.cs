@@ -563,13 +563,13 @@ namespace ralneDex
 
         /// <summary>
         /// Prepares rays for every non-image source. It returns false on cancellation or failure
-        /// and true otherwise. Despite its name, aborted is only set false when the user chooses to
+        /// and true otherwise. proceed is only set false when the user chooses to
         /// cancel after a failed source.
         /// </summary>
         private bool Init(Process CalculationStopper)
         {
             FX64_LogLightSim.Init.Start();
-            bool aborted = true;
+            bool proceed = true;
             bool foundSourceEndlessRay = false;
 
             // The CPU path does not support image sources, so a model with only image sources
@@ -638,7 +638,7 @@ namespace ralneDex
                             if (System.Windows.Forms.MessageBox.Show("Die Lichtquelle '" + lightsrc.LightSourceOccurrence.Name + "'konnte nicht initialisiert werden. Bitte Prüfen Sie die Einstellungen der Lichtquelle und versuchen Sie es erneut. "
                                 + Environment.NewLine + " Wollen Sie die Simulation abbrechen?", "FX64 LambdaSpect", MessageBoxButtons.YesNo, MessageBoxIcon.Stop) == System.Windows.Forms.DialogResult.Yes)
                             {
-                                aborted = false;
+                                proceed = false;
                             }
                         }
                         else
@@ -646,14 +646,14 @@ namespace ralneDex
                             if (System.Windows.Forms.MessageBox.Show("The Lightsource '" + lightsrc.LightSourceOccurrence.Name + "' failed to initialize. Please review the settings of this Light Source and try again. "
                          + Environment.NewLine + " Do you want to cancel the simulation?", "FX64 LambdaSpect", MessageBoxButtons.YesNo, MessageBoxIcon.Stop) == System.Windows.Forms.DialogResult.Yes)
                             {
-                                aborted = false;
+                                proceed = false;
                             }
                         }
                     }
                 }
             }
             FX64_LogLightSim.Init.Stop();
-            return aborted;
+            return proceed;
         }
 
         /// <summary>
