@@ -721,7 +721,7 @@ namespace ralneDex.Dialogs
         {
             double[] DetectorFaceNormal = new double[0];
             double[] Parameters = new double[0];
-            double DirectionalCosine = 0;
+            double DirectionalAngle = 0;
             double[] DistanceToSource = new double[0];
             double[] RayDirection = new double[0];
             double DetectorArea = DetectorData.DetectorObject.DetectorFace.InventorFaceProxy.Evaluator.Area;
@@ -745,17 +745,17 @@ namespace ralneDex.Dialogs
                 // The first vertex of the first detected ray serves as the source position. An
                 // empty ray list throws here, and both outputs fall to 0.
                 RayDirection = FX64_Math.VectorTo(RayCoord, DetectorData.DetectedRays[0].Vertices[0]);
-                DirectionalCosine = FX64_Math.AngleTo(DetectorFaceNormal, RayDirection);
-                // DirectionalCosine holds an angle in radians. It is folded to at most π/2 so that
+                DirectionalAngle = FX64_Math.AngleTo(DetectorFaceNormal, RayDirection);
+                // The angle is in radians. It is folded to at most π/2 so that
                 // either face side counts as facing the source.
-                if (DirectionalCosine > Math.PI / 2)
+                if (DirectionalAngle > Math.PI / 2)
                 {
-                    DirectionalCosine = Math.PI - DirectionalCosine;
+                    DirectionalAngle = Math.PI - DirectionalAngle;
                 }
                 double DistanceToLightsource = FX64_Math.PointDistance(RayCoord, DetectorData.DetectedRays[0].Vertices[0]);
                 // Area × cos θ / d². Example: area 100, θ 0 and d 100 give 0.01. With 1 lm this
                 // yields 100 cd.
-                CurrentIlluminanceCandela = DetectorArea * Math.Cos(DirectionalCosine) / Math.Pow(DistanceToLightsource, 2);
+                CurrentIlluminanceCandela = DetectorArea * Math.Cos(DirectionalAngle) / Math.Pow(DistanceToLightsource, 2);
                 // Avoids division by zero when the area or the cosine is exactly zero.
                 if (CurrentIlluminanceCandela != 0)
                 {
