@@ -90,7 +90,7 @@ namespace ralneDex
             double dia = Convert.ToDouble(txtDiameter.Text);
             double thickness = Convert.ToDouble(txtDistance.Text);
 
-            bool bNoErrors = true;
+            bool bRadiusError = true;
 
             //always necessary
             if (R1 > dia / 2 && R2 > dia / 2)
@@ -101,9 +101,9 @@ namespace ralneDex
                 txtRadius2.ForeColor = FX64_Utility.ForeColor;
                 txtDiameter.ForeColor = FX64_Utility.ForeColor;
 
-                // The name is inverted here: false means the first check passed, and this enables
+                // False means the radius check passed, and this enables
                 // the edge-diameter check below.
-                bNoErrors = false;
+                bRadiusError = false;
             }
             else
             {
@@ -115,7 +115,7 @@ namespace ralneDex
             }
 
             //check if radii and thickness allow for the desired diameter
-            if(!bNoErrors)
+            if(!bRadiusError)
             {
                 // The requested diameter must be strictly smaller than the diameter where the two
                 // surfaces meet. Otherwise the lens would have a sharp edge or could not exist.
