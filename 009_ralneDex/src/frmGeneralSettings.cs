@@ -660,7 +660,7 @@ public partial class frmGeneralSettings : FX64_WindowsForm, FX64_ILocalizable, F
 		// The detector is kept square. A box value of 20 sets both width and height to 20.
 		FX64_Utility.LambdaSpectApplication.SimulationSettings.DetectorHeight = (FX64_Utility.LambdaSpectApplication.SimulationSettings.DetectorWidth = (int)numFixedSize.Value);
 		FX64_Utility.LambdaSpectApplication.SimulationSettings.DetectorResolution = numDetectorResolution.Value;
-		// The plot codes are: ralnedexnce 1, irradiance 2, degree 3, angle 4, and anything else,
+		// The plot codes are: illuminance 1, irradiance 2, degree 3, angle 4, and anything else,
 		// including colorimetry, 0.
 		mySettings.PlotTypeSelected = (optPlotIlluminance.Checked ? 1 : (optPlotIrradiance.Checked ? 2 : (optPlotDegree.Checked ? 3 : (optPlotAngle.Checked ? 4 : 0))));
 		try
