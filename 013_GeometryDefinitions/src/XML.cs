@@ -88,7 +88,28 @@ namespace GeometryDefinitions
             {
                 assemblyName = System.Reflection.Assembly.GetAssembly(typeof(Assembly)).FullName;
             }
-            return Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+            Type type = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+            if (type == null || !IsAllowedType(type))
+                throw new SerializationException("Type not allowed: " + typeName);
+            return type;
+        }
+
+        private static bool IsAllowedType(Type type)
+        {
+            if (type.IsArray)
+                return IsAllowedType(type.GetElementType());
+            if (typeof(Delegate).IsAssignableFrom(type))
+                return false;
+            if (type.IsGenericType)
+                foreach (Type arg in type.GetGenericArguments())
+                    if (!IsAllowedType(arg))
+                        return false;
+            if (type.Assembly == System.Reflection.Assembly.GetExecutingAssembly())
+                return true;
+            if (type.Assembly != typeof(object).Assembly || typeof(IObjectReference).IsAssignableFrom(type))
+                return false;
+            string ns = type.Namespace ?? string.Empty;
+            return type.IsPrimitive || type.IsEnum || ns == "System" || ns.StartsWith("System.Collections");
         }
     }
 }

@@ -108,5 +108,14 @@ namespace Tests.Build
                 Assert.Equal(550, back.AllWavelengths[0]);
             }
         }
+
+        [Fact]
+        public void GeometryDefinitions_ReadByteArrayRefusesTypesOutsideTheModel()
+        {
+            var bytes = GeometryDefinitions.XML.writeByteArray(new System.Text.StringBuilder("Bench"));
+
+            Assert.NotNull(bytes);
+            Assert.Null(GeometryDefinitions.XML.readByteArray<System.Text.StringBuilder>(bytes));
+        }
     }
 }
