@@ -309,6 +309,7 @@ namespace LorleZa
                 _serverThreadRunning = true;
                 NetworkStream myStream = _tcpConnection.GetStream();
                 SoapFormatter myFormatter = new SoapFormatter();
+                myFormatter.Binder = new JobSerializationBinder();
                 _newObject = myFormatter.Deserialize(myStream);
                 RalmeNo.Job tmpJob = null;
                 string JobName = "";
@@ -356,6 +357,36 @@ namespace LorleZa
         }
         #endregion
 
+    }
+
+    class JobSerializationBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        // a job message holds the job's own types, the watermark's position and plain framework types
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+            if (type == null || !IsAllowedType(type))
+                throw new System.Runtime.Serialization.SerializationException("Type not allowed: " + typeName);
+            return type;
+        }
+
+        private static bool IsAllowedType(Type type)
+        {
+            if (type.IsArray)
+                return IsAllowedType(type.GetElementType());
+            if (typeof(Delegate).IsAssignableFrom(type))
+                return false;
+            if (type.IsGenericType)
+                foreach (Type arg in type.GetGenericArguments())
+                    if (!IsAllowedType(arg))
+                        return false;
+            if (type.Assembly == typeof(RalmeNo.Job).Assembly || type == typeof(System.Drawing.Point))
+                return true;
+            if (type.Assembly != typeof(object).Assembly || typeof(System.Runtime.Serialization.IObjectReference).IsAssignableFrom(type))
+                return false;
+            string ns = type.Namespace ?? string.Empty;
+            return type.IsPrimitive || type.IsEnum || ns == "System" || ns.StartsWith("System.Collections");
+        }
     }
 
     class TestRightsClass
