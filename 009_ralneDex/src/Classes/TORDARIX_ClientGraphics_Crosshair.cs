@@ -128,19 +128,19 @@ namespace ralneDex.Classes
         /// </summary>
         internal static void ClearInventorCoords()
         {
+            if (oLG_red != null) { oLG_red.Delete(); oLG_red = null; }
+            if (oLG_green != null) { oLG_green.Delete(); oLG_green = null; }
+            if (oLG_blue != null) { oLG_blue.Delete(); oLG_blue = null; }
             if (oLN != null) { oLN.Visible = false; oLN.Delete(); oLN = null; }
-            if (oDS != null) { oDS.Delete(); oDS = null; }
             if (oCS_red != null) { oCS_red.Delete(); oCS_red = null; }
             if (oCS_green != null) { oCS_green.Delete(); oCS_green = null; }
             if (oCS_blue != null) { oCS_blue.Delete(); oCS_blue = null; }
             PointCoords = null;
-            if (oCG != null) { oCG.Delete(); oCG = null; }
-            if (oLG_red != null) { oLG_red.Delete(); oLG_red = null; }
-            if (oLG_green != null) { oLG_green.Delete(); oLG_green = null; }
-            if (oLG_blue != null) { oLG_blue.Delete(); oLG_blue = null; }
             if (oColS_red != null) { oColS_red.Delete(); oColS_red = null; }
             if (oColS_green != null) { oColS_green.Delete(); oColS_green = null; }
             if (oColS_blue != null) { oColS_blue.Delete(); oColS_blue = null; }
+            if (oDS != null) { oDS.Delete(); oDS = null; }
+            if (oCG != null) { oCG.Delete(); oCG = null; }
 
             try
             {
