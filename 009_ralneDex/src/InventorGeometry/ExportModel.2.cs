@@ -159,6 +159,7 @@ namespace InventorGeometry
                 {
                 LsSpectrums = GetAllLambdaSpectSpectrums(InventorAssembly);
                 tempAsm.AllWavelengths.AddRange(GetAllDistinctWavelengths(LsSpectrums));
+                tempAsm.AllWavelengths = tempAsm.AllWavelengths.Distinct().ToList();
                 tempAsm.AllUsedSpectrums.AddRange(GetAllUsedSpectrums(LsSpectrums, tempAsm.AllWavelengths));
             }
             // Mono/poly Dispersion
@@ -176,6 +177,7 @@ namespace InventorGeometry
 
                 LsSpectrums = GetAllLambdaSpectSpectrums(InventorAssembly, true);
                 tempAsm.AllWavelengths.AddRange(GetAllDistinctWavelengths(LsSpectrums));
+                tempAsm.AllWavelengths = tempAsm.AllWavelengths.Distinct().ToList();
                 tempAsm.AllUsedSpectrums.AddRange(GetAllUsedSpectrums(LsSpectrums, tempAsm.AllWavelengths));
             }
 
