@@ -61,6 +61,7 @@ namespace ralneDex.Classes
 
 				ExtrudeDefinition extDef = detectorDesignObj.Features.ExtrudeFeatures.CreateExtrudeDefinition(profile,
 					PartFeatureOperationEnum.kJoinOperation);
+				extDef.SetDistanceExtent(0.1, PartFeatureExtentDirectionEnum.kPositiveExtentDirection);
 
 				detectorDesignObj.Features.ExtrudeFeatures.Add(extDef);
 				// Inventor collections are 1-based, so this is the first image of the original

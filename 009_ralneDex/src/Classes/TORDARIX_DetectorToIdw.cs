@@ -43,6 +43,7 @@ namespace ralneDex.Classes
                 // sketch feature for extrusion
                 Profile profile = origSketch.Profiles.AddForSolid();
                 ExtrudeDefinition extrim = partCompDef.Features.ExtrudeFeatures.CreateExtrudeDefinition(profile, PartFeatureOperationEnum.kJoinOperation);
+                extrim.SetDistanceExtent(0.1, PartFeatureExtentDirectionEnum.kPositiveExtentDirection);
                 partCompDef.Features.ExtrudeFeatures.Add(extrim);
 
                 // add decal to extruded detector - remember the old detector image - extrude the old detector image
