@@ -206,12 +206,12 @@ namespace RayTracerData
         }
 
         /// <summary>
-        /// Shifts every ray by point, which is the same as calling Shift.
+        /// Moves every ray to point, which is the same as calling ShiftTo.
         /// </summary>
         public void Collapse(Vector point)
         {
             for (int i = 0; i < Count; i++)
-                this[i].Shift(point);
+                this[i].ShiftTo(point);
         }
 
         public void Collapse(Vector point, Vector span)
