@@ -48,11 +48,14 @@ namespace RayTracerData
                     _st = "P2";
                     break;
                 case PlotColorScale.ColorScale_Matlab:
-                case PlotColorScale.ColorScale_Hot:
-                case PlotColorScale.ColorScale_Blue:
                 case PlotColorScale.ColorScale_CGA:
                     _st = "P3";
                     break;
+                case PlotColorScale.ColorScale_Hot:
+                case PlotColorScale.ColorScale_Blue:
+                    // DoubleToString has no colours for these scales.
+                    tw.Close();
+                    throw new System.NotSupportedException("color scale not supported");
                 default:
                     _st = "P0";
                     break;

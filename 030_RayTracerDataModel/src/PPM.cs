@@ -22,11 +22,14 @@ namespace RayTracerDataModel {
         fmt = "P2";
         break;
       case PlotColorScale.ColorScale_Matlab:
-      case PlotColorScale.ColorScale_Hot:
-      case PlotColorScale.ColorScale_Blue:
       case PlotColorScale.ColorScale_CGA:
         fmt = "P3";
         break;
+      case PlotColorScale.ColorScale_Hot:
+      case PlotColorScale.ColorScale_Blue:
+        // DoubleToString has no colours for these scales.
+        tw.Close();
+        throw new System.NotSupportedException("color scale not supported");
       default:
         // "P0" is not a PPM/PGM format, so other scales produce a header that readers reject.
         fmt = "P0";
