@@ -47,12 +47,15 @@ namespace RayTracerDataModel
             else //inizialize a new EdgeProfile in rotated coordinated system
             {
                 // The local frame takes its origin at the start of the first segment and its
-                // second axis along that segment's chord, so a first segment with equal endpoints
-                // gives no usable axis.
+                // second axis along that segment's chord. A first segment with equal endpoints,
+                // e.g. a full circle, has no chord, so any direction in the plane is taken instead.
                 Vector first = edgeSpline.EdgeSegments[0].GetFirstPoint();
                 Vector last = edgeSpline.EdgeSegments[0].GetLastPoint();
 
-                Vector third = (last - first).Unit;
+                Vector third = last - first;
+                if (third.Length < 1e-10)
+                    third = Vector.Cross(second, Math.Abs(second.Unit.X) < 0.5 ? Vector.X1 : Vector.Y1);
+                third = third.Unit;
                 Vector secondBase = Vector.Cross(third, second).Unit;
 
                 Matrix sys1 = new Matrix(secondBase, third, second, first);
