@@ -296,7 +296,7 @@ namespace RTMath
 			// check the max_degree of the polynomial
 			if (deg > max_degree) {
 				int diff = deg - max_degree;
-				for (int i = 0; i <= diff; ++i)
+				for (int i = 0; i < diff; ++i)
 					c[i] = 0.0;
 			}
 			// check which coefficients are zero, so that the degree can be reduced

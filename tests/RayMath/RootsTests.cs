@@ -78,6 +78,17 @@ namespace Tests.RayMath
         }
 
         [Fact]
+        public void PolyDivBySameDegreeKeepsRemainder()
+        {
+            // (x² + 3x + 5) / (x² + x + 1) = 1, remainder 2x + 4
+            Polynomial m = null, r = null;
+            Polynomial.PolyDiv(new Polynomial(new double[] { 1, 3, 5 }), new Polynomial(new double[] { 1, 1, 1 }), ref m, ref r);
+            Assert.Equal(new double[] { 1 }, new[] { m.c[0] });
+            Assert.Equal(1, r.deg);
+            Assert.Equal(new double[] { 2, 4 }, new[] { r.c[0], r.c[1] });
+        }
+
+        [Fact]
         public void DifvarQuadraticRootCarriesDerivative()
         {
             // x² + b x + c = 0 with c variable: dx/dc = -1 / (2x + b)
