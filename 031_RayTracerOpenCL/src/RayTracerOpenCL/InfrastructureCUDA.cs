@@ -220,9 +220,9 @@ namespace RayTracerOpenCL
         }
 
         /// <summary>
-        /// Per-light values are sent to the device only when the light index changes, but
-        /// offsetRayId is sent on every call. With no direct-path scene loaded, the method returns
-        /// without sending anything, offsetRayId included.
+        /// Per-light values are sent to the device only when the light index changes, but the
+        /// pattern offset and offsetRayId are sent on every call. With no direct-path scene loaded,
+        /// the method returns without sending anything, offsetRayId included.
         /// </summary>
         private void SetLightSourceParameters(int lightSourceIndex, oclVector lsOffset, int offsetRayId)
         {
@@ -257,11 +257,6 @@ namespace RayTracerOpenCL
                 Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePowerPerRay, lightSource.power / lightSource.raysCount);
                 // For example, 1,000,000 rays give 4π / 1e6 / 683.02 ≈ 1.84e-8.
                 Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourceIESFactor, (4.0 * Math.PI) / lightSource.raysCount / 683.02);
-                // lsOffset belongs to the cached block, so a new offset passed with the same light
-                // index as the previous call never reaches the device.
-                Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePatternOffsetX, lsOffset.x);
-                Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePatternOffsetY, lsOffset.y);
-                Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePatternOffsetZ, lsOffset.z);
                 // Polarization is optional. A missing dictionary or a missing entry for this light
                 // sends type 0 with zero axis and degree.
                 LightPolarization polarization = null;
@@ -272,6 +267,9 @@ namespace RayTracerOpenCL
                 Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePolAxisZ, polarization != null ? polarization.AxisZ : 0.0);
                 Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePolDegree, polarization != null ? polarization.Degree : 0.0);
             }
+            Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePatternOffsetX, lsOffset.x);
+            Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePatternOffsetY, lsOffset.y);
+            Active.SetSimulationParamFloat(SimulationParametersFloat.LightSourcePatternOffsetZ, lsOffset.z);
             Active.SetSimulationParamInt(SimulationParametersInt.OffsetRayId, offsetRayId);
         }
 
@@ -280,8 +278,7 @@ namespace RayTracerOpenCL
         public override long SimulatePortion(int lightSourceIndex, int[] globalWorkSize, int[] localWorkSize,
             int raysPerKernel, int gridCols, int gridRows, long gridOffset, int offsetRayId)
         {
-            // Grid-generated rays use the default pattern offset, which is sent only when the
-            // light index changes.
+            // Grid-generated rays use the default pattern offset.
             SetLightSourceParameters(lightSourceIndex, default(oclVector), offsetRayId);
             return Active.SimulatePortion(globalWorkSize, localWorkSize, raysPerKernel, gridCols, gridRows, gridOffset);
         }
