@@ -160,9 +160,11 @@ namespace ralneDex.ParbolicMirrorParameters
                 if (oParam.Type == ParameterType.ModelParameter)
                 {
                     sParamNames.Add(oParam.Name);
-                    // Angle goes from degrees to radians, so 90 becomes about 1.5708. Other
+                    // Value hands the number back with commas; it is read with the dot again, whatever
+                    // the culture. Angle goes from degrees to radians, so 90 becomes about 1.5708. Other
                     // lengths are divided by 10, so a diameter of 25.4 becomes 2.54.
-                    dParams.Add(oParam.Name == "Angle" ? double.Parse(oParam.Value) * Math.PI / 180 : double.Parse(oParam.Value) / 10);
+                    double dValue = double.Parse(oParam.Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                    dParams.Add(oParam.Name == "Angle" ? dValue * Math.PI / 180 : dValue / 10);
 
                 }
                 else if (oParam.Type == ParameterType.Material && Part != null)
@@ -224,8 +226,8 @@ namespace ralneDex.ParbolicMirrorParameters
         }
         public string Value
         {
-            // Returns dots as commas, so double.Parse in SetParameters needs a culture that takes
-            // a comma as the decimal separator. The stored text is unchanged.
+            // Returns dots as commas; SetParameters turns them back before parsing. The stored
+            // text is unchanged.
             get { return value.Replace('.', ','); }
             set { this.value = value; }
         }
