@@ -129,6 +129,29 @@ namespace Tests.JalsaTro
         }
 
         [Fact]
+        public void StatusFile_AJobStillRunningFirst_TheFinishedOneAfterItStillBringsThePopup()
+        {
+            f.OpenDrawing("Pdf2");
+            f.Click("PeldaRix:Convert_to_PDF");
+            Job done = f.JobLog("Pdf2");
+            Assert.NotNull(done);
+            f.AddIn.SentConvertJobs.add(new Job { JobName = "Running_" + done.JobName });
+
+            string watched = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Exchange", "Status", "MessageFile.txt");
+            File.Delete(watched);
+            File.WriteAllText(watched, "host;Online%Running_" + done.JobName + "#Running*" + done.JobName + "#Done*|jobs");
+            try
+            {
+                Assert.True(PlotAddInFixture.WaitFor(() => System.Windows.Forms.Application.OpenForms.OfType<global::JalsaTro.Dialogs.frmPopup>().Any(), 15));
+            }
+            finally
+            {
+                File.Delete(watched);
+                foreach (Form popup in System.Windows.Forms.Application.OpenForms.OfType<global::JalsaTro.Dialogs.frmPopup>().ToList()) popup.Close();
+            }
+        }
+
+        [Fact]
         public void RelativeTarget_FilesGoBelowTheWorkingFolder_AndTheLogListsThem()
         {
             string settingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrisaRo.xml"), saved = File.ReadAllText(settingsFile), cwd = System.Environment.CurrentDirectory;

@@ -79,8 +79,7 @@ namespace JalsaTro.Dialogs
                                 String JobFileFinished = "";
 
                                 // Only "Done" and "Failed" map to a log file. Any other state
-                                // leaves the path empty and ends processing of the whole file,
-                                // including any later items.
+                                // leaves the path empty and the item is skipped.
                                 switch (TaggedInfo[1])
                                 {
 
@@ -94,7 +93,7 @@ namespace JalsaTro.Dialogs
                                         break;
 
                                 }
-                                if (JobFileFinished == "") return;
+                                if (JobFileFinished == "") continue;
                                 // Analyze the job file for the result scope
                                 _currentJob = RalmeNo.Job.UpdateFromJobFile(JobFileFinished);
 
