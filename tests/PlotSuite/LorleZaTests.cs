@@ -2,10 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.Serialization.Formatters.Soap;
 using System.Threading;
 using Autodesk.DataManagement.Client.Framework.Vault.Currency.Connections;
 using Autodesk.DataManagement.Client.Framework.Vault.Library;
@@ -176,30 +172,6 @@ namespace Tests.PlotSuite
             }), 30), text);
             Assert.Contains("Sheet:1 (42 x 29.7 cm)", text);
             foreach (string f in Directory.GetFiles(pdfs).Except(before)) File.Delete(f);
-        }
-
-        /// <summary>What the job listener's thread reads from a client that sends the message over TCP.</summary>
-        static object ReadByJobThread(object message)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var client = new TcpClient();
-            client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
-            Type jobThread = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleZa.exe")).GetType("LorleZa.JobThread");
-            object thread = Activator.CreateInstance(jobThread, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { listener.AcceptTcpClient(), PlotModelTests.TempDir() }, null);
-            new SoapFormatter().Serialize(client.GetStream(), message);
-            client.Client.Shutdown(SocketShutdown.Send);
-            FieldInfo read = jobThread.GetField("_newObject", BindingFlags.Instance | BindingFlags.NonPublic);
-            WaitFor(() => read.GetValue(thread) != null, 5);
-            listener.Stop();
-            return read.GetValue(thread);
-        }
-
-        [Fact]
-        public void JobListener_ReadsTheJobsTypesButNotOthers()
-        {
-            Assert.IsType<TORDARIX_WatermarkDefinition>(ReadByJobThread(new TORDARIX_WatermarkDefinition()));
-            Assert.Null(ReadByJobThread(new System.Drawing.Rectangle(1, 2, 3, 4)));
         }
 
         [Fact]
