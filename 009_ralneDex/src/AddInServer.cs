@@ -1246,6 +1246,8 @@ namespace ralneDex
                     {
                         // The stopper is closed when done.
                         FX64_Utility.LambdaSpectApplication.Simulation.myCalculationStopper.Kill();
+                        // Waited for, so its window is gone before the cursor below asks for the pointer.
+                        FX64_Utility.LambdaSpectApplication.Simulation.myCalculationStopper.WaitForExit();
                     }
                     catch
                     {

@@ -751,6 +751,8 @@ namespace ralneDex
 				try
 				{
 					myCalculationStopper.Kill();
+					// Waited for, so its window is gone before the caller's next cursor change asks for the pointer.
+					myCalculationStopper.WaitForExit();
 				}
 				catch (Exception ex) { FX64_Utility.LogException(ex, nameof(Run)); }
 				// The reference is cleared so that a later run does not reuse the killed process.
