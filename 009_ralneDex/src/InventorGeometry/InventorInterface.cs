@@ -783,6 +783,7 @@ namespace InventorGeometry
                         if (!bSerialSim)
                         {
                             CalculationStopper.Kill();
+                            CalculationStopper.WaitForExit();
                             CalculationStopper = null;
                         }
                     }
@@ -1696,7 +1697,11 @@ namespace InventorGeometry
             try
             {
                 if (CalculationStopper != null && !CalculationStopper.HasExited)
+                {
                     CalculationStopper.Kill();
+                    // Waited for, so its window is gone before the next cursor change asks for the pointer.
+                    CalculationStopper.WaitForExit();
+                }
             }
             catch (Exception ex)
             {
