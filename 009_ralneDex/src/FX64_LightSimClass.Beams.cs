@@ -662,7 +662,7 @@ namespace ralneDex
                     //	Create a copy of the rays from the source
                     var myrays = new FX64_LightRay[0];
                     Array.Resize<FX64_LightRay>(ref myrays, beam.Rays.Count);
-                    beam.Rays.CopyTo(myrays);
+                    beam.Clone().Rays.CopyTo(myrays);
 
                     //  check for subray Spectrum Added duplicates
                     foreach (var myDic in beam.SubRaySpectrums)

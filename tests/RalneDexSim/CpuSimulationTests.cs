@@ -311,5 +311,41 @@ namespace Tests.RalneDexSim
             GraphicsNode node = scene.ComponentDefinition.ClientGraphicsCollection["FX64_LambdaSpectAnimation"][1];
             Assert.Contains(node.OfType<LineGraphics>(), l => l.CoordinateSet.Count > 0);
         }
+
+        /// <summary>Sources whose stored beams (the scene's one step) hold the given spectrum keys and one ray with a subray per key, merged.</summary>
+        static FX64_Beam Merge(out FX64_SimulationResultData step, params int[][] keys)
+        {
+            AssemblyDocument asm = Scene();
+            var sources = new List<FX64_ILightSource>();
+            step = new FX64_SimulationResultData();
+            for (int i = 0; i < keys.Length; i++)
+            {
+                ComponentOccurrence occ = Ball(asm);
+                occ.SetAttribute("FX64_LightSource_GUID", "source-" + i);
+                sources.Add(new FX64_LightSourceCustom(occ));
+                var beam = new FX64_Beam(null, "source-" + i);
+                var ray = new FX64_LightRay(beam);
+                foreach (int key in keys[i])
+                {
+                    beam.SubRaySpectrums.Add(key, new OpticData.FX64_Spectrum());
+                    ray.SubRays.Add(new FX64_SubRay { SubRaySpectrumID = key, SubRayColorID = key });
+                }
+                beam.Rays.Add(ray);
+                step.RaytracingData.Add("source-" + i, beam);
+            }
+            FX64_Utility.LambdaSpectApplication.SimulationStepData[asm] = new List<FX64_SimulationResultData> { step };
+            var merged = new FX64_Beam();
+            FX64_LightSimClass.MergeBeams(sources, ref merged, asm);
+            return merged;
+        }
+
+        // Two sources with the same spectrum ID: the merged copy is renumbered, the stored ray is not.
+        [Fact]
+        public void MergeBeams_ClashingSpectrumIds_LeaveTheStoredRaysAlone()
+        {
+            FX64_Beam merged = Merge(out FX64_SimulationResultData step, new[] { 0 }, new[] { 0 });
+            Assert.Equal(new[] { 0, 1 }, merged.Rays.Select(r => r.SubRays[0].SubRaySpectrumID));
+            Assert.Equal(0, step.RaytracingData["source-1"].Rays[0].SubRays[0].SubRaySpectrumID);
+        }
     }
 }
