@@ -347,5 +347,13 @@ namespace Tests.RalneDexSim
             Assert.Equal(new[] { 0, 1 }, merged.Rays.Select(r => r.SubRays[0].SubRaySpectrumID));
             Assert.Equal(0, step.RaytracingData["source-1"].Rays[0].SubRays[0].SubRaySpectrumID);
         }
+
+        // Keys with a gap (0 and 2 against 0 and 1): each merged subray still finds its own spectrum.
+        [Fact]
+        public void MergeBeams_SpectrumKeysWithAGap_EachSubrayKeepsItsSpectrum()
+        {
+            FX64_Beam merged = Merge(out FX64_SimulationResultData step, new[] { 0, 1 }, new[] { 0, 2 });
+            Assert.Equal(step.RaytracingData["source-1"].SubRaySpectrums.Values, merged.Rays[1].SubRays.Select(s => merged.SubRaySpectrums[s.SubRaySpectrumID]));
+        }
     }
 }
