@@ -205,18 +205,19 @@ namespace ralneDex
                     //	Create a copy of the rays from the source
                     var myrays = new TORDARIX_LightRay[0];
                     Array.Resize<TORDARIX_LightRay>(ref myrays, beam.Rays.Count);
-                    beam.Rays.CopyTo(myrays);
+                    beam.Clone().Rays.CopyTo(myrays);
 
                     //  check for subray Spectrum Added duplicates
                     foreach (var myDic in beam.SubRaySpectrums)
                     {
                         if (temporary.SubRaySpectrums.Keys.Contains(myDic.Key))
                         {
-                            // The replacement ID is the current spectrum count. Example: with keys
-                            // 0, 1 and 2 present, an incoming key 1 becomes 3, and every copied
-                            // subray with spectrum or colour ID 1 is changed to 3 before the
-                            // copies are added.
-                            int mycount = temporary.SubRaySpectrums.Count;
+                            // The replacement ID is one more than the largest key merged so far or
+                            // of this beam, so it meets neither a merged key nor one of this beam
+                            // still to come. Example: with keys 0, 1 and 2 present, an incoming key
+                            // 1 becomes 3, and every copied subray with spectrum or colour ID 1 is
+                            // changed to 3 before the copies are added.
+                            int mycount = Math.Max(temporary.SubRaySpectrums.Keys.Max(), beam.SubRaySpectrums.Keys.Max()) + 1;
                             //  replace the duplicate ID
                             foreach (var myRay in myrays.SelectMany(nr => nr.SubRays))
                             {
