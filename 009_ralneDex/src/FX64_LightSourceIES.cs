@@ -202,14 +202,14 @@ namespace ralneDex
                 int verticalAngleCount = iesData.VerticalAngles.Count;
                 int horizontalAngleCount = iesData.HorizontalAngles.Count;
 
-                // Uses an exact comparison. Data covering 0 to 90 degrees is mirrored to reach
-                // 180. With [0, 30, 60, 90], the loop appends 120, 150 and 180; 90 itself is
-                // skipped so it is not duplicated.
+                // Uses an exact comparison. Data covering 0 to 90 degrees is laterally symmetric and
+                // is mirrored to reach -90. With [0, 30, 60, 90], the loop appends -90, -60 and -30;
+                // 0 itself is skipped so it is not duplicated.
                 if (iesData.HorizontalAngles.First() == 0 && iesData.HorizontalAngles.Last() == 90)
                 {
-                    for (int i = horizontalAngleCount - 2; i >= 0; i--)
+                    for (int i = horizontalAngleCount - 1; i > 0; i--)
                     {
-                        iesData.HorizontalAngles.Add(180 - iesData.HorizontalAngles[i]);
+                        iesData.HorizontalAngles.Add(-iesData.HorizontalAngles[i]);
                         iesData.CandelaValues.Add(iesData.CandelaValues[i]);
                     }
                 }
@@ -224,7 +224,7 @@ namespace ralneDex
                 {
                     for (int horizontalIndex = 0; horizontalIndex < horizontalAngleCount; horizontalIndex++)
                     {
-                        ExportModel.ConvertCoordsTypeBtoTypeC(iesData.HorizontalAngles[horizontalIndex], iesData.VerticalAngles[verticalIndex], out double hAngleC, out double vAngleC);
+                        ExportModel.ConvertCoordsTypeBtoTypeC(iesData.VerticalAngles[verticalIndex], iesData.HorizontalAngles[horizontalIndex], out double hAngleC, out double vAngleC);
 
                         combineddatapoints.Add(new double[] { hAngleC, vAngleC, iesData.CandelaValues[horizontalIndex][verticalIndex] });
 

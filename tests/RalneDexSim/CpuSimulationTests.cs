@@ -355,5 +355,20 @@ namespace Tests.RalneDexSim
             FX64_Beam merged = Merge(out FX64_SimulationResultData step, new[] { 0, 1 }, new[] { 0, 2 });
             Assert.Equal(step.RaytracingData["source-1"].SubRaySpectrums.Values, merged.Rays[1].SubRays.Select(s => merged.SubRaySpectrums[s.SubRaySpectrumID]));
         }
+
+        // Type B at vertical angle 30: horizontal angle 0 turns about the lateral axis (y) only, 90
+        // lies on that axis, and the file's 0 to 90 degrees are mirrored to -90 (the other side).
+        [Fact]
+        public void IesTypeB_RaysTurnAboutTheLateralAxisAndMirrorToItsOtherSide()
+        {
+            ComponentOccurrence occ = Ball(Scene());
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, "IESNA:LM-63-2002\nTILT=NONE\n1 1000 1 1 2 2 2 0 0 0\n1 1 50\n30\n0 90\n100\n100\n");
+            FX64_LightSourceIES.SaveDataToOccurrence(new ralneDex.IES.FX64_IES(file), occ, "FX64_IES_Data");
+            System.IO.File.Delete(file);
+            var source = new FX64_LightSourceIES(occ) { SelectedPlanes = new int[0] };
+            var directions = source.GetRays(source, new FX64_LightSimSettings()).Select(r => r.Direction.Select(d => System.Math.Round(d, 9)).ToArray());
+            Assert.Equal(new[] { new[] { -System.Math.Round(System.Math.Sqrt(0.75), 9), 0, 0.5 }, new double[] { 0, 1, 0 }, new double[] { 0, -1, 0 } }, directions);
+        }
     }
 }
