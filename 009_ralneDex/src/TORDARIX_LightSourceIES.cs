@@ -214,16 +214,16 @@ namespace ralneDex
                 {
                     int numVer = iesData.VerticalAngles.Count;
                     int numHor = iesData.HorizontalAngles.Count;
-                    // A Type B file covering only 0 to 90 degrees is mirrored to 180. The loop
-                    // starts at numHor - 2 so the 90 degree column is not added twice. For
-                    // example, angles 0,45,90 become 0,45,90,135,180.
+                    // A Type B file covering only 0 to 90 degrees is laterally symmetric and is
+                    // mirrored to -90. The loop stops before index 0 so the 0 degree column is not
+                    // added twice. For example, angles 0,45,90 become 0,45,90,-90,-45.
                     if (iesData.HorizontalAngles.First() == 0 && iesData.HorizontalAngles.Last() == 90)
                     {
                         // This appends to the loaded iesData in memory only. Nothing is saved
                         // back, so each call mirrors a freshly loaded copy.
-                        for (int i = numHor - 2; i >= 0; i--)
+                        for (int i = numHor - 1; i > 0; i--)
                         {
-                            iesData.HorizontalAngles.Add(180 - iesData.HorizontalAngles[i]);
+                            iesData.HorizontalAngles.Add(-iesData.HorizontalAngles[i]);
                             iesData.CandelaValues.Add(iesData.CandelaValues[i]);
                         }
                     }
@@ -241,7 +241,7 @@ namespace ralneDex
                             //col = second
                             //numHor equal to col count
                             double coordTheta, coordPhi;
-                            InventorGeometry.ExportModel.ConvertCoordsTypeBtoTypeC(iesData.HorizontalAngles[j], iesData.VerticalAngles[i], out coordTheta, out coordPhi);
+                            InventorGeometry.ExportModel.ConvertCoordsTypeBtoTypeC(iesData.VerticalAngles[i], iesData.HorizontalAngles[j], out coordTheta, out coordPhi);
                             tmpTheta.Add(new double[] { coordTheta, coordPhi, iesData.CandelaValues[j][i] });
                         }
                     }
