@@ -177,5 +177,59 @@ namespace Tests.RalneDexGpu
                 try { Directory.Delete(folder, true); } catch { }
             }
         }
+
+        // Without dispersion, beside an IES source: a source of a daylight spectrum is exported at the single
+        // wavelength, through the proxy spectrum.
+        [Fact]
+        public void ExportAssembly_BesideAnIesSource_GivesAPolychromaticSourceTheSingleWavelength()
+        {
+            var app = Inventor.Application.Current;
+            var addIn = new AddInServer();
+            var frame = new Form();
+            string folder = Path.Combine(Path.GetTempPath(), "ies-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            AssemblyDocument asm = null;
+            FX64_GeneralSettings settings = null;
+            bool dispersion = false;
+            double single = 0;
+            try
+            {
+                app.MainFrameHWND = (int)frame.Handle;
+                addIn.Activate(new ApplicationAddInSite(app), true);
+                FX64_Utility.InvApp = app;
+                settings = FX64_Utility.LambdaSpectApplication.GeneralSettings;
+                dispersion = settings.Dispersion;
+                single = settings.SingleWavelength;
+                asm = (AssemblyDocument)app.Documents.Add(DocumentTypeEnum.kAssemblyDocumentObject, "", true);
+                asm.SaveAs(Path.Combine(folder, "I.iam"), false);
+                asm.Activate();
+                app.CommandManager.ControlDefinitions["FX64_LambdaSpect:SourceRound"].Execute();
+                var dialog = System.Windows.Forms.Application.OpenForms.OfType<frmContentCenter>().Single();
+                dialog.txtName.Text = "Daylight";
+                typeof(frmContentCenter).GetMethod("cmdInsertNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                dialog.Close();
+                ComponentOccurrence occ = asm.ComponentDefinition.Occurrences[1];
+                occ.SetAttribute("FX64_LightSource_SpectrumName", "CIE ralnedexnt D65");
+                // the lamp data of an IES source (its own part is not needed for the spectra)
+                string ies = Path.Combine(folder, "spot.ies");
+                File.WriteAllText(ies, "IESNA:LM-63-2002\n[TEST] spot\nTILT=NONE\n1 1200 1 3 2\n1 2 0.1 0.2 0\n1 1 50\n0 45 90\n0 180\n100 80 0\n100 70 0\n");
+                FX64_LightSourceIES.SaveDataToOccurrence(new ralneDex.IES.FX64_IES(ies), occ, "FX64_IES_Data");
+                settings.Dispersion = false;
+                settings.SingleWavelength = 532;
+
+                GeometryDefinitions.Assembly model = ExportModel.ExportAssembly(asm);
+
+                var source = (GeometryDefinitions.LightSourceCustom)model.Parts[0].Faces.Select(f => f.OpticalProperties.LightSource).Single(s => s != null);
+                Assert.Equal(new[] { 532.0 }, model.AllUsedSpectrums[source.SpectrumID].WavelengthIndex_Intensity_Lookup.Select(p => model.AllWavelengths[p.Key]));
+            }
+            finally
+            {
+                if (settings != null) { settings.Dispersion = dispersion; settings.SingleWavelength = single; }
+                asm?.Close(true);
+                addIn.Deactivate();
+                frame.Dispose();
+                try { Directory.Delete(folder, true); } catch { }
+            }
+        }
     }
 }

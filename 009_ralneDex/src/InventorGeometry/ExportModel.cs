@@ -98,21 +98,23 @@ namespace InventorGeometry
             {
                 // Adds ten fixed wavelengths for image sources, together with "Image Spectrum", in
                 // which every entry has weight 1. CreateImageLightsource finds that spectrum by
-                // name.
+                // name. Its keys are the ten wavelengths' positions in AllWavelengths, which start
+                // after 555 when IES sources put it first.
+                int first = tempAsm.AllWavelengths.Count;
                 tempAsm.AllWavelengths.AddRange(new List<double>() { 380, 420, 455, 495, 530, 570, 605, 645, 680, 720 });
                 var imageSpectrum = new GeometryDefinitions.Spectrum
                 {
                     Name = "Image Spectrum",
-                    WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(0, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(1, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(2, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(3, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(4, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(5, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(6, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(7, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(8, 1),
-                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(9, 1)}
+                    WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(first, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 1, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 2, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 3, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 4, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 5, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 6, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 7, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 8, 1),
+                                                                                                                  new GeometryDefinitions.KeyValuePair<int, double>(first + 9, 1)}
                 };
                 tempAsm.AllUsedSpectrums.AddRange(new List<GeometryDefinitions.Spectrum>() { imageSpectrum });
             }
@@ -133,7 +135,7 @@ namespace InventorGeometry
                 var monochromatic = new GeometryDefinitions.Spectrum
                 {
                     Name = "Proxy Spectrum",
-                    WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(0, 1) }
+                    WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(tempAsm.AllWavelengths.IndexOf(FX64_Utility.LambdaSpectApplication.GeneralSettings.SingleWavelength), 1) }
                 };
                 tempAsm.AllUsedSpectrums.AddRange(new List<GeometryDefinitions.Spectrum>() { monochromatic });
 
@@ -3273,14 +3275,14 @@ namespace InventorGeometry
         internal static GeometryDefinitions.LightSourceCustom CreateCustomLightsourceFromSunLightsource(ComponentOccurrence occ)
         {
             // The spectrum is found by the occurrence's spectrum name; an unknown name falls back
-            // to spectrum 0.
+            // to the "Proxy Spectrum" without dispersion, else to spectrum 0.
             GeometryDefinitions.LightSourceCustom result = new GeometryDefinitions.LightSourceCustom();
 
             /* SpectrumID */
             if (tempAsm.AllUsedSpectrums.Any(sp => sp.Name == occ.GetAttribute<string>("FX64_LightSource_SpectrumName", "")))
                 result.SpectrumID = tempAsm.AllUsedSpectrums.IndexOf(tempAsm.AllUsedSpectrums.First(sp => sp.Name == occ.GetAttribute<string>("FX64_LightSource_SpectrumName", "")));
             else
-                result.SpectrumID = 0;
+                result.SpectrumID = Math.Max(0, tempAsm.AllUsedSpectrums.FindIndex(sp => sp.Name == "Proxy Spectrum"));
 
             switch (FX64_Utility.LambdaSpectApplication.GeneralSettings.Distribution)
             {
@@ -3340,7 +3342,7 @@ namespace InventorGeometry
             if (tempAsm.AllUsedSpectrums.Any(sp => sp.Name == occ.GetAttribute<string>("FX64_LightSource_SpectrumName", "")))
                 result.SpectrumID = tempAsm.AllUsedSpectrums.IndexOf(tempAsm.AllUsedSpectrums.First(sp => sp.Name == occ.GetAttribute<string>("FX64_LightSource_SpectrumName", "")));
             else
-                result.SpectrumID = 0;
+                result.SpectrumID = Math.Max(0, tempAsm.AllUsedSpectrums.FindIndex(sp => sp.Name == "Proxy Spectrum"));
 
             /* Power */
             int noOfLightFaces = 1;
