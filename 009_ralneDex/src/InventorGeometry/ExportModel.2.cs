@@ -144,12 +144,13 @@ namespace InventorGeometry
             // Image spectrum
             if (ContainsImageSource(InventorAssembly))
             {
+                int first = tempAsm.AllWavelengths.Count;
                 tempAsm.AllWavelengths.AddRange(new List<double>() { 380, 420, 455, 495, 530, 570, 605, 645, 680, 720 });
 
                 emptySpectrum = new Spectrum();
                 emptySpectrum.Name = "Image Spectrum";
-                // Keys 0..9 are positions in AllWavelengths, each with weight 1.
-                emptySpectrum.WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(0, 1), new GeometryDefinitions.KeyValuePair<int, double>(1, 1), new GeometryDefinitions.KeyValuePair<int, double>(2, 1), new GeometryDefinitions.KeyValuePair<int, double>(3, 1), new GeometryDefinitions.KeyValuePair<int, double>(4, 1), new GeometryDefinitions.KeyValuePair<int, double>(5, 1), new GeometryDefinitions.KeyValuePair<int, double>(6, 1), new GeometryDefinitions.KeyValuePair<int, double>(7, 1), new GeometryDefinitions.KeyValuePair<int, double>(8, 1), new GeometryDefinitions.KeyValuePair<int, double>(9, 1) };
+                // The keys are the ten wavelengths' positions in AllWavelengths, each with weight 1.
+                emptySpectrum.WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(first, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 1, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 2, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 3, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 4, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 5, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 6, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 7, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 8, 1), new GeometryDefinitions.KeyValuePair<int, double>(first + 9, 1) };
 
                 tempAsm.AllUsedSpectrums.AddRange(new List<Spectrum>() { emptySpectrum });
             }
@@ -171,7 +172,7 @@ namespace InventorGeometry
 
                 emptySpectrum = new Spectrum();
                 emptySpectrum.Name = "Proxy Spectrum";
-                emptySpectrum.WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(0, 1) };
+                emptySpectrum.WavelengthIndex_Intensity_Lookup = new List<GeometryDefinitions.KeyValuePair<int, double>>() { new GeometryDefinitions.KeyValuePair<int, double>(tempAsm.AllWavelengths.IndexOf(LambdaSpectApplication.GeneralSettings.SingleWavelength), 1) };
 
                 tempAsm.AllUsedSpectrums.AddRange(new List<Spectrum>() { emptySpectrum });
 
@@ -2649,14 +2650,14 @@ namespace InventorGeometry
         {
             LightSourceCustom lightsourceCustom = new LightSourceCustom();
 
-            // An unknown spectrum name falls back to spectrum 0.
+            // An unknown spectrum name falls back to the "Proxy Spectrum" without dispersion, else to spectrum 0.
             if (tempAsm.AllUsedSpectrums.Any(sp => sp.Name == occ.GetAttribute("FX64_LightSource_SpectrumName", "")))
             {
                 lightsourceCustom.SpectrumID = tempAsm.AllUsedSpectrums.IndexOf(tempAsm.AllUsedSpectrums.First(sp => sp.Name == occ.GetAttribute<string>("FX64_LightSource_SpectrumName", "")));
             }
             else
             {
-                lightsourceCustom.SpectrumID = 0;
+                lightsourceCustom.SpectrumID = Math.Max(0, tempAsm.AllUsedSpectrums.FindIndex(sp => sp.Name == "Proxy Spectrum"));
             }
 
             // Checking which ray distribution parameters we have to use
@@ -2718,7 +2719,7 @@ namespace InventorGeometry
             }
             else
             {
-                lightsourceCustom.SpectrumID = 0;
+                lightsourceCustom.SpectrumID = Math.Max(0, tempAsm.AllUsedSpectrums.FindIndex(sp => sp.Name == "Proxy Spectrum"));
             }
 
             lightsourceCustom.Power = occ.GetAttribute<double>("FX64_LightSource_Intensity", 100);
