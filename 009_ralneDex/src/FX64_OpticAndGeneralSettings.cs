@@ -186,7 +186,7 @@ namespace ralneDex
 
         /// <summary>
         /// Each new GeneralSettings creates its own FX64_LightSimSettings. LoadSettings replaces it
-        /// with the instance read from the file.
+        /// with the instance read from the file, and the copy constructor with the copied one's.
         /// </summary>
         FX64_LightSimSettings _simulationDefaultSettings = new FX64_LightSimSettings();
 
@@ -505,6 +505,8 @@ namespace ralneDex
             _startCommand                   = argSettings.StartCommand;
 
             _rayEdgeCollision               = argSettings.RayEdgeCollision;
+
+            _simulationDefaultSettings      = argSettings.SimulationDefaultSettings;
 
             _bUserdefinedComponentSavePaths = argSettings.bUserdefinedComponentSavePaths;
 

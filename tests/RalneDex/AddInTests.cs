@@ -100,6 +100,30 @@ namespace Tests.RalneDex
             app.GeneralSettings = settings;
         }
 
+        // Simulation defaults as read from the settings file stay after OK in the settings dialog.
+        [Fact]
+        public void GeneralSettings_Ok_KeepsTheSimulationDefaults()
+        {
+            var app = FX64_Utility.LambdaSpectApplication;
+            FX64_LightSimSettings defaults = app.GeneralSettings.SimulationDefaultSettings;
+            double rays = defaults.RaysPerSquareMM;
+            defaults.RaysPerSquareMM = 1234;
+            try
+            {
+                var form = new frmGeneralSettings();
+                form.Show();
+                Invoke(form, "cmdOK_Click");
+                Assert.Equal(1234, app.GeneralSettings.SimulationDefaultSettings.RaysPerSquareMM);
+            }
+            finally
+            {
+                defaults.RaysPerSquareMM = rays;
+                var settings = app.GeneralSettings;
+                settings.SimulationDefaultSettings = defaults;
+                app.GeneralSettings = settings;
+            }
+        }
+
         static System.Collections.Generic.IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
         [Fact]
