@@ -680,8 +680,7 @@ namespace ralneDex
 
         /// <summary>
         /// Copies each member of argSettings into this instance one by one. A null argSettings
-        /// throws NullReferenceException on the first line. SimulationDefaultSettings is not
-        /// assigned here, so this instance keeps its own newly created default.
+        /// throws NullReferenceException on the first line.
         /// </summary>
         public FX64_GeneralSettings(FX64_GeneralSettings argSettings)
         {
@@ -708,6 +707,7 @@ namespace ralneDex
             this._animationSettings = argSettings.AnimationBaseSettings;
             this._startCommand = argSettings.StartCommand;
             this._rayEdgeCollision = argSettings.RayEdgeCollision;
+            this._simulationDefaultSettings = argSettings.SimulationDefaultSettings;
             this._bUserdefinedComponentSavePaths = argSettings.bUserdefinedComponentSavePaths;
             this._propagationMechanism = argSettings.PropagationMechanism;
             this._dispersion = argSettings.Dispersion;
@@ -781,8 +781,7 @@ namespace ralneDex
                 _animationSettings = Settings.AnimationBaseSettings;
                 _startCommand = Settings.StartCommand;
                 _rayEdgeCollision = Settings.RayEdgeCollision;
-                // Replaces the simulation defaults with the loaded object. This member is copied
-                // on load but not in the copy constructor.
+                // Replaces the simulation defaults with the loaded object.
                 _simulationDefaultSettings = Settings.SimulationDefaultSettings;
                 _bUserdefinedComponentSavePaths = Settings.bUserdefinedComponentSavePaths;
                 _propagationMechanism = Settings.PropagationMechanism;
