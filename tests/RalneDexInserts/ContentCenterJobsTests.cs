@@ -372,6 +372,22 @@ namespace Tests.RalneDexInserts
             }
         }
 
+        // A part lacking one parameter the editor reads: an edit of another box still reaches the part.
+        [Fact]
+        public void OpenedOnOccurrence_PartLackingAParameter_StillTakesEdits()
+        {
+            using (var dialog = new frmContentCenter("Grating"))
+            {
+                dialog.txtName.Text = "NoHeightGrating";
+                Insert(dialog);
+            }
+            ComponentOccurrence occ = Last("Grating");
+            ((PartComponentDefinition)occ.Definition).Parameters.ModelParameters["height"].Delete();
+            using (var editor = new frmContentCenter(occ))
+                All(editor.currentControl).OfType<TextBox>().Single(t => t.Name == "txtWidth").Text = "3";
+            Assert.Equal(3, Parameter(occ, "width"), 6);
+        }
+
         [Fact]
         public void OpenedOnOccurrence_SumOverHundred_TickingSimpleCoatingWritesNothing()
         {

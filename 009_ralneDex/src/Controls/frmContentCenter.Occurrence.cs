@@ -2233,8 +2233,10 @@ namespace ralneDex.Controls
 
                 (currentControl as FX64_IControlParameters).bSettingValues = false;
             }
-            catch
+            catch (Exception ex)
             {
+                FX64_Utility.LogException(ex);
+                (currentControl as FX64_IControlParameters).bSettingValues = false;
             }
         }
 
