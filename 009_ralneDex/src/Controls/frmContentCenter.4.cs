@@ -24,10 +24,11 @@ namespace ralneDex.Controls
         /// </summary>
         private void GetOccurrenceParameter()
         {
-            // Any exception in the loading below is swallowed here. Examples are a parameter name
-            // the document does not define, a value that is not a boxed double, or a panel of the
-            // wrong type. Loading stops at the failing field. Fields set before it show the
-            // document's values, and later fields keep their previous values.
+            // Any exception in the loading below is logged here and the panel takes edits again.
+            // Examples are a parameter name the document does not define, a value that is not a
+            // boxed double, or a panel of the wrong type. Loading stops at the failing field.
+            // Fields set before it show the document's values, and later fields keep their
+            // previous values.
             try
             {
                 //Disable changes in all child control parameter until all the parameters from the native document have been loaded
@@ -617,7 +618,11 @@ namespace ralneDex.Controls
                 //reenable changes in child control parameter
                 (currentControl as FX64_IControlParameters).bSettingValues = false;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                FX64_Utility.LogException(ex);
+                (currentControl as FX64_IControlParameters).bSettingValues = false;
+            }
         }
     }
 
