@@ -246,12 +246,12 @@ namespace ralneDex
             get
             {
                 // Box values are copied into the models first, so callers get the displayed
-                // numbers even if the last edit failed validation. _modelWidth is not refreshed
-                // here and keeps its last accepted value.
+                // numbers even if the last edit failed validation.
                 _modelDistance.Value = txtDistance.Value;
                 _modelDiameter.Value = txtDiameter.Value;
                 _modelRadius1.Value = txtRadius1.Value;
                 _modelRadius2.Value = txtRadius2.Value;
+                _modelWidth.Value = txtWidth.Value;
                 return _controlParameters;
             }
 
