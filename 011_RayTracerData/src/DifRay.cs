@@ -658,9 +658,9 @@ namespace RayTracerData
 		}
 		public void CreateChild(ref DifRay ray_child)
 		{
-			// The caller's variable ends up referring to this same ray, so the generation count
-			// rises on this ray itself.
-			ray_child = this;
+			// The child is a new copy of this ray, one generation further on; this ray is left as it
+			// was.
+			ray_child = new DifRay(this);
 			ray_child.generation++;
 		}
 		public void ChangeFlux(Difvar coeff)

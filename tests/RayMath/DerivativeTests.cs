@@ -1,5 +1,6 @@
 using System;
 using RTMath;
+using RayTracerData;
 using Xunit;
 
 namespace Tests.RayMath
@@ -95,6 +96,20 @@ namespace Tests.RayMath
             Assert.Equal(0, d.Z.V, 12);
             var back = a.ApplyTransformationInverse(p);
             Assert.Equal(1, back.X.V, 12); Assert.Equal(1, back.X.Dv[0], 12);
+            Difvar.reset();
+        }
+
+        [Fact]
+        public void DifRayChildIsANewRayOneGenerationOn()
+        {
+            Difvar.reset();
+            var parent = new DifRay(new DifVector(0, 0, 0), new DifVector(0, 0, 1));
+            DifRay child = null;
+            parent.CreateChild(ref child);
+            child.RotateX(Math.PI / 2);
+            Assert.Equal(0, parent.Generation);
+            Assert.Equal(1, child.Generation);
+            Assert.Equal(1, parent.Direction.Z.V, 12);
             Difvar.reset();
         }
 
