@@ -166,9 +166,8 @@ namespace RayTracerData
 			return SurfaceIntersectionDif.ConicoidNormalLocal(position, this.kappa, this.rcurv);
 		}
 		public override double EvaluateFunctionLocal(DifVector position) {
-			// Returns the sag at (x, y); position.Z is not used, unlike the other surfaces, whose
-			// function is zero on the surface.
-			return CalculateFunction(position.X.V, position.Y.V);
+			// z less the sag at (x, y), as in the other overload: zero on the surface.
+			return position.Z.V - CalculateFunction(position.X.V, position.Y.V);
 		}
 		#region private
 		/// <summary>

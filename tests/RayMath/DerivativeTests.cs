@@ -113,6 +113,15 @@ namespace Tests.RayMath
             Difvar.reset();
         }
 
+        [Fact]
+        public void ConicoidFunctionIsZeroOnTheSurfaceInBothOverloads()
+        {
+            // rcurv 10, kappa 0: the sag at r = 6 is 2
+            var s = new Conicoid(10, new Aperture());
+            Assert.Equal(0, s.EvaluateFunctionLocal(new Vector(6, 0, 2)), 12);
+            Assert.Equal(0, s.EvaluateFunctionLocal(new DifVector(6, 0, 2)), 12);
+        }
+
         [Theory]
         [InlineData(Parametrisation.DirectionCosines)]
         [InlineData(Parametrisation.StereographicCoordinates)]
