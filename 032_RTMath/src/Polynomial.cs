@@ -716,6 +716,7 @@ namespace RTMath
 			double fcn_acc = EPS;
 			int ma = 30;
 			double[] tau;
+			double[] rest = new double[3];
 			double fa;
 			int ns, na, nb;
 			Polynomial h;
@@ -748,23 +749,26 @@ namespace RTMath
 					tau[0] = Ridder.FindRoot(f.ValueAt, 0, fa, xacc, fcn_acc, ma, ref iter);
 					Print("One solution is = " + tau[0]);
 					h = Linfac(f, tau[0]);
-					Cubic(h.c[0], h.c[1], h.c[2], h.c[3], ref nsol, ref tau);
+					// the cubic's positive roots follow tau[0]
+					Cubic(h.c[0], h.c[1], h.c[2], h.c[3], ref nsol, ref rest);
+					Array.Copy(rest, 0, tau, 1, nsol++);
 				} 
 				else {
 					//Bisection
 					Print("Bisection needed");
-					xb = fa;
+					double xa = 0.0, xc = fa;
 					while (true){
-						// fa is halved until at most one sign change remains at xb. The value of
-						// ns after the loop selects the branch below.
-						xb = 0.5 * xb;
-						ns = SturmGetSign(xb);
+						// xb bisects (xa, xc) until (0, xb] holds exactly one of the positive roots;
+						// ns counts the roots in (0, xb].
+						xb = 0.5 * (xa + xc);
+						ns = na - SturmGetSign(xb);
 						Print("gamma = " + xb + " nsol = " + ns);
-						if (ns <= 1) {
-							Print(" 1 zero between 0 and " + fa);
+						if (ns == 1) {
+							Print(" 1 zero between 0 and " + xb);
 							nsol = 1;
 							break;
 						}
+						if (ns == 0) xa = xb; else xc = xb;
 					} // while
 					
 					if (ns == 2) {
@@ -774,11 +778,12 @@ namespace RTMath
 						nsol = 2;					
 					} 
 					else {
-						// 3 positive zeros between xb and fa
-						tau[0] = Ridder.FindRoot(f.ValueAt, 0, fa, xacc, fcn_acc, ma, ref iter);
+						// 1 positive zero between 0 and xb, the others from the cubic
+						tau[0] = Ridder.FindRoot(f.ValueAt, 0, xb, xacc, fcn_acc, ma, ref iter);
 						Print("One solution is = " + tau[0]);
 						h = Linfac(f, tau[0]);
-						Cubic(h.c[0], h.c[1], h.c[2], h.c[3], ref nsol, ref tau);
+						Cubic(h.c[0], h.c[1], h.c[2], h.c[3], ref nsol, ref rest);
+						Array.Copy(rest, 0, tau, 1, nsol++);
 					}
 				}
 			}
@@ -788,8 +793,8 @@ namespace RTMath
 		/// Cubic
 		/// </summary>
 		public static void Cubic(double a, double b, double c, double d, ref int nsol, ref double[] tau) {
-			// Finds one root in (0, ZeroBound], deflates to a quadratic and keeps only the
-			// positive quadratic roots. tau needs at least 3 slots.
+			// Finds one real root within ZeroBound of 0, kept if positive, deflates to a quadratic
+			// and keeps only the positive quadratic roots. tau needs at least 3 slots.
 			Polynomial h = new Polynomial(3);
 			h.c[0] = a;
 			h.c[1] = b;
@@ -803,15 +808,15 @@ namespace RTMath
 			nsol = 0;
 			double fa = h.ZeroBound();
 			int iter = 0;
-			tau[0] = Ridder.FindRoot(h.ValueAt, 0.0, fa, xacc, fcn_acc, ma, ref iter);
-			nsol = 1;
+			tau[0] = Ridder.FindRoot(h.ValueAt, -fa, fa, xacc, fcn_acc, ma, ref iter);
+			nsol = tau[0] > 0.0 ? 1 : 0;
 			Print("One solution is = " + tau[0]);
 			Polynomial p = Linfac(h, tau[0]);
 			double p0 = p.c[0];
 			double p1 = p.c[1];
 			double p2 = p.c[2];
 			// A negative discriminant means the deflated quadratic has no real roots, so only
-			// tau[0] is reported.
+			// tau[0], if positive, is reported.
 			double disc = p1 * p1 - 4.0 * p0 * p2;
 
 			if (disc < 0.0) 
@@ -929,7 +934,7 @@ namespace RTMath
 				res = 1;
 				i = 1;
 				while (i <= x) {
-					res *= i;
+					res = checked(res * i);
 					i++;
 				}
 			}

@@ -50,6 +50,16 @@ namespace Tests.RayMath
         }
 
         [Theory]
+        [InlineData(-5, 5, 5, -6, 3)]        // (x-1)(x-2)(x-3)(x+1): the first root stays beside the cubic's two
+        [InlineData(-10, 35, -50, 24, 4)]    // (x-1)(x-2)(x-3)(x-4): bisection
+        public void QuarticCountsItsPositiveRoots(double b, double c, double d, double e, int positive)
+        {
+            int n = 0;
+            Polynomial.Quartic(1, b, c, d, e, ref n);
+            Assert.Equal(positive, n);
+        }
+
+        [Theory]
         [InlineData(1, -3, 2, new double[] { 1, 2 })]
         [InlineData(1, -2, 1, new double[] { 1 })]
         [InlineData(1, 0, 1, new double[0])]
