@@ -113,10 +113,10 @@ namespace RTMath
                 throw new System.Exception("Factorial of negative value!");
 
             int ans = 1;
-            // Int arithmetic overflows past 12!, since 13! is larger than int.MaxValue.
+            // 13! is larger than int.MaxValue, so from 13 on the product throws an OverflowException.
             for (int i = 1; i <= x; i++)
             {
-                ans *= i;
+                ans = checked(ans * i);
             }
             return ans;
         }

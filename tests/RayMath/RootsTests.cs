@@ -59,6 +59,14 @@ namespace Tests.RayMath
             Assert.Equal(positive, n);
         }
 
+        [Fact]
+        public void FactorialPastTwelveThrowsInsteadOfWrapping()
+        {
+            Assert.Equal(479001600, SimpleMath.Factorial(12));
+            Assert.Throws<OverflowException>(() => SimpleMath.Factorial(13));
+            Assert.Throws<OverflowException>(() => Polynomial.Factorial(13));
+        }
+
         [Theory]
         [InlineData(1, -3, 2, new double[] { 1, 2 })]
         [InlineData(1, -2, 1, new double[] { 1 })]
