@@ -10,10 +10,11 @@ namespace RayTracerDataModel
         {
             Ray transformedRay = originalRay.TransformInverse(base.Transformation);
             DifVector localPosition = transformedRay.GetPositionAt(result);
-            // The gradient is taken in local space, so it is mapped back to world space before
-            // being normalized.
+            // The gradient is taken in local space, so it is mapped back to world space by the
+            // transposed inverse (row vector times the inverse matrix) before being normalized; this
+            // keeps it perpendicular to the surface under scaling and shear.
             DifVector normal = GetGradientLocal(localPosition, u, v, noBezier);
-            normal = base.Transformation.ApplyTransformation(normal);
+            normal = normal * base.Transformation.MatrixInverse;
             return normal.Unit;
         }
 
