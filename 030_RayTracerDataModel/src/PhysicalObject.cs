@@ -402,13 +402,13 @@ namespace RayTracerDataModel
             System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.InvariantCulture;
 
             // The whole definition, shortName included, is upper-cased, so mixed-case labels do
-            // not survive export. physicalIface must be set, which the detector constructor (null
-            // interface) does not do.
+            // not survive export. An object from the detector constructor (null interface) is
+            // written without an interface line.
             return String.Format(
                 "SURFACE\n {0}\n OBJECT '{1}'\n {2}",
                 entity.ToASAP(),
                 shortName,
-		        physicalIface.ToASAP(lm, coatingInPlace)).ToUpper();
+		        physicalIface == null ? "" : physicalIface.ToASAP(lm, coatingInPlace)).ToUpper();
         }
     }
 }
