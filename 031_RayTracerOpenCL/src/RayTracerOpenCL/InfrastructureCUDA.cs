@@ -222,12 +222,11 @@ namespace RayTracerOpenCL
         /// <summary>
         /// Per-light values are sent to the device only when the light index changes, but the
         /// pattern offset and offsetRayId are sent on every call. With no direct-path scene loaded,
-        /// the method returns without sending anything, offsetRayId included.
+        /// only the pattern offset and offsetRayId are sent.
         /// </summary>
         private void SetLightSourceParameters(int lightSourceIndex, oclVector lsOffset, int offsetRayId)
         {
-            if (lastScene == null) return;
-            if (lightSourceIndex != cachedLightSourceIndex)
+            if (lastScene != null && lightSourceIndex != cachedLightSourceIndex)
             {
             cachedLightSourceIndex = lightSourceIndex;
                 OCLDouble.oclLightSource lightSource = lastScene.lights[lightSourceIndex];
