@@ -485,6 +485,22 @@ namespace Tests.RalneDexInserts
         }
 
         [Fact]
+        public void RayDataNumericBox_SetFromCode_LeavesTheFocusWhereItIs()
+        {
+            using (var form = new Form())
+            {
+                var name = new TextBox();
+                var box = new SysaTra.FX64_NumericBox();
+                form.Controls.Add(name);
+                form.Controls.Add(box);
+                form.Show();
+                name.Focus();
+                box.Value = 5;
+                Assert.True(name.Focused);
+            }
+        }
+
+        [Fact]
         public void PlanarDetectorKey_RegistersTheDetectorOnce()
         {
             int before = FX64_Utility.LambdaSpectApplication.Detectors.Count;

@@ -390,7 +390,7 @@ namespace SysaTra
 			}
 			try
 			{
-				this.Focus();
+				if (this.ContainsFocus) this.Focus();
 				this.Select(selStart, selLength);
 			}
 			catch {}
