@@ -32,6 +32,11 @@ namespace RalmeNo
             return German ? "TORDARIX Plot Job abgeschlossen." : "TORDARIX Plot job finished.";
         }
 
+        public string MsgPopUpFileFailed()
+        {
+            return German ? "TORDARIX Plot Job fehlgeschlagen." : "TORDARIX Plot job failed.";
+        }
+
         public string MsgPopUpFolderOpen()
         {
             return German ? "Klicken, um den Ausgabeordner zu öffnen." : "Click to open the output folder.";

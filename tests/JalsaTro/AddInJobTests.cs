@@ -152,6 +152,30 @@ namespace Tests.JalsaTro
         }
 
         [Fact]
+        public void StatusFile_FailedJob_ThePopupDoesNotSayTheJobFinished()
+        {
+            var job = new Job { JobName = "FailedJob1", JobStatus = Job.EnumJobStatus.Failed };
+            Directory.CreateDirectory(Path.Combine(f.Exchange, "FailedJobs"));
+            Job.UpdateJobFileWithNewJob(Path.Combine(f.Exchange, "FailedJobs", job.JobName + ".xml"), job);
+            f.AddIn.SentConvertJobs.add(job);
+
+            string watched = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Exchange", "Status", "MessageFile.txt");
+            File.Delete(watched);
+            File.WriteAllText(watched, "host;Online%" + job.JobName + "#Failed|jobs");
+            try
+            {
+                Assert.True(PlotAddInFixture.WaitFor(() => System.Windows.Forms.Application.OpenForms.OfType<global::JalsaTro.Dialogs.frmPopup>().Any(), 15));
+                var popup = System.Windows.Forms.Application.OpenForms.OfType<global::JalsaTro.Dialogs.frmPopup>().Single();
+                Assert.DoesNotContain(new FX64Language().MsgPopUpFileSuccess(), popup.Controls.OfType<LinkLabel>().Single().Text);
+            }
+            finally
+            {
+                File.Delete(watched);
+                foreach (Form popup in System.Windows.Forms.Application.OpenForms.OfType<global::JalsaTro.Dialogs.frmPopup>().ToList()) popup.Close();
+            }
+        }
+
+        [Fact]
         public void RelativeTarget_FilesGoBelowTheWorkingFolder_AndTheLogListsThem()
         {
             string settingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrisaRo.xml"), saved = File.ReadAllText(settingsFile), cwd = System.Environment.CurrentDirectory;

@@ -109,7 +109,7 @@ namespace JalsaTro.Dialogs
                                 // 10000, success 4000. The background image marks the outcome.
                                 if (_currentJob.JobStatus == RalmeNo.Job.EnumJobStatus.Failed)
                                 {
-                                    if (myJobFailed == null) myJobFailed = new MethodInvoker(() => ShowPopupNotification(myLanguage.MsgPopUpFileSuccess()+ "\r\n" + myLanguage.MsgPopUpFolderOpen(), 30000, JalsaTro.Properties.Resources.back_error));
+                                    if (myJobFailed == null) myJobFailed = new MethodInvoker(() => ShowPopupNotification(myLanguage.MsgPopUpFileFailed()+ "\r\n" + myLanguage.MsgPopUpFolderOpen(), 30000, JalsaTro.Properties.Resources.back_error));
 
                                     this.Invoke(myJobFailed);
 
