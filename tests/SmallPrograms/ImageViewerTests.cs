@@ -35,6 +35,26 @@ namespace Tests.SmallPrograms
             finally { Directory.Delete(dir, true); }
         }
 
+        [Fact]
+        public void Disposed_WhilePlaying_StopsThePlayback()
+        {
+            string view = Path.Combine(Path.GetTempPath(), "frames-" + Path.GetRandomFileName(), "View1");
+            Directory.CreateDirectory(view);
+            for (int i = 0; i < 2; i++)
+                File.WriteAllBytes(Path.Combine(view, string.Format("{0:000000}.png", i)), Frame(i));
+            try
+            {
+                var viewer = new frmImageViewer(Path.GetDirectoryName(view));
+                var slider = (ralneDex.Controls.Slider.FX64_Slider)typeof(frmImageViewer).GetField("sliFrames", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
+                viewer.Dispose();
+                bool moved = false;
+                slider.ValueChanged += (s, e) => moved = true;
+                for (int i = 0; i < 10; i++) { System.Windows.Forms.Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                Assert.False(moved);
+            }
+            finally { Directory.Delete(Path.GetDirectoryName(view), true); }
+        }
+
         static void Click(frmImageViewer viewer, string handler)
         {
             typeof(frmImageViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });

@@ -10,6 +10,7 @@ namespace ImageViewer
             {
                 components.Dispose();
             }
+            if (disposing) tmr.Dispose();
             base.Dispose(disposing);
         }
 
