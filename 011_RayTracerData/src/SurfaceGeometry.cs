@@ -43,7 +43,7 @@ namespace RayTracerData
 
       Vector transformedNormal = GetNormalLocal(localPosition);
       //return the transformed normalized normal
-      transformedNormal = transformation.ApplyTransformation(transformedNormal, false);
+      transformedNormal = transformation.MatrixInverse.Transpose().MultiplyDirection(transformedNormal);
       return transformedNormal.Unit;
     }
     public int IntersectWithRay
@@ -66,13 +66,13 @@ namespace RayTracerData
     public DifVector GetSurfaceNormal(DifRay originalRay, Difvar result)
     {
       // This is the differential counterpart of the double-precision normal and uses the same
-      // order of steps: inverse ray, local gradient, forward transform, normalise.
+      // order of steps: inverse ray, local gradient, transposed inverse transform, normalise.
       DifRay transformedRay = originalRay.TransformInverse(Transformation);
       DifVector localPosition = transformedRay.GetPositionAt(result);
 
       DifVector transformedNormal = GetGradientLocal(localPosition);
       //return the transformed normalized normal
-      transformedNormal = Transformation.ApplyTransformation(transformedNormal, false);
+      transformedNormal = transformedNormal * Transformation.MatrixInverse;
       return transformedNormal.Unit;
     }
     /// <summary>

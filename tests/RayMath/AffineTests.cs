@@ -87,6 +87,19 @@ namespace Tests.RayMath
             Same(new Vector(1, 0, 2), a.ApplyTransformation(new Vector(0, 0, 2)));
         }
 
+        // The unit sphere stretched to x²/4 + y² + z² = 1: the normal at p is (x/4, y, z), normalised.
+        [Fact]
+        public void StretchedSphereHasTheEllipsoidsNormal()
+        {
+            var s = new Sphere(1.0);
+            s.Scale(new Vector(2, 1, 1));
+            var ray = new Ray(new Vector(-5, 0.5, 0.1), new Vector(1, 0, 0));
+            double[] t = new double[2], u = new double[2], v = new double[2];
+            Assert.Equal(2, s.IntersectWithRay(ray, null, ref t, ref u, ref v, false));
+            Vector p = ray.GetPositionAt(t[0]);
+            Same(new Vector(p.X / 4, p.Y, p.Z).Unit, s.GetSurfaceNormal(ray, t[0]));
+        }
+
         [Theory]
         [InlineData(Plane_Specs.XY, 2)]
         [InlineData(Plane_Specs.XZ, 1)]
