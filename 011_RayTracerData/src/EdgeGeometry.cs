@@ -41,7 +41,7 @@ namespace RayTracerData
             DifRay ray = originalRay.TransformInverse(Transformation);
             DifVector p = ray.GetPositionAt(result);
             DifVector norm = GetNormalLocal(p, u, v, noBezier, ess);
-            norm = Transformation.ApplyTransformation(norm, false); //Normal - vectors are not translated;
+            norm = norm * Transformation.MatrixInverse; //Normal - by the transposed inverse, not translated;
             return norm.Unit;
         }
 
@@ -69,7 +69,7 @@ namespace RayTracerData
             Ray ray = originalRay.TransformInverse(transformation);
             Vector p = ray.GetPositionAt(result);
             Vector norm = GetNormalLocal(p, u, v, noBezier, ess);
-            norm = transformation.ApplyTransformation(norm, false); //Normal - vectors are not translated;
+            norm = transformation.MatrixInverse.Transpose().MultiplyDirection(norm); //Normal - by the transposed inverse, not translated;
             return norm.Unit;
         }
 
