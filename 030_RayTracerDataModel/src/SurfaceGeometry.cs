@@ -12,11 +12,11 @@ namespace RayTracerDataModel {
             // local intersector applies to it.
             Ray inTransform = originalRay.TransformInverse(Transformation);
             DifVector pos = inTransform.GetPositionAt(result);
-            // The local gradient is mapped back to the global frame before normalising, so the
-            // length returned is always the unit of the transformed gradient.
+            // The local gradient is mapped back to the global frame by the transposed inverse
+            // before normalising, so it stays perpendicular under scaling and shear.
             DifVector LocalGrad = GetGradientLocal(pos);
             // Rotate into the right system
-            LocalGrad = Transformation.ApplyTransformation(LocalGrad);
+            LocalGrad = LocalGrad * Transformation.MatrixInverse;
             // return normalized result
             return LocalGrad.Unit;
         }
