@@ -485,16 +485,11 @@ namespace InventorGeometry
             Circle circle;
             LightSourceCustom customLS;
 
-            plane = new Plane();
             // The sun vector is reversed to point toward the scene, and its Z component is then
             // flipped.
             double[] direction = FX64_LightSourceSun.GetCartesianSunVector(Parent);
             direction = FX64_Math.SetVectorLength(direction, -1);
             direction[2] = -direction[2];
-
-            // One Plane instance is shared by all target parts, so each loop pass changes the
-            // plane already stored in earlier faces.
-            plane.Normal_Absolute = plane.Normal = direction;
 
             // calculate total power;
             double totalArea = 0;
@@ -512,6 +507,9 @@ namespace InventorGeometry
                 part.Name = occ.Name;
                 part.Transformation = trans;
 
+                // Each target part gets its own Plane, so every disk keeps its own position.
+                plane = new Plane();
+                plane.Normal_Absolute = plane.Normal = direction;
                 plane.PointOnFace = plane.RootPoint = TargetGeometry[i].Item1;
 
                 circle = new Circle();
@@ -655,7 +653,7 @@ namespace InventorGeometry
                             )
                            )
                         {
-                            opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(del ?? (del = (mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()))));
+                            opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(del ?? (del = (mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()))));
                         }
 
                         opticalProperties.Coating = CreateCoating(attSet);
@@ -1037,7 +1035,7 @@ namespace InventorGeometry
                 )
                )
             {
-                opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
             }
             opticalProperties.Coating = CreateCoating(attSet);
             ((Feature)revolveFeature).OpticalProperties = opticalProperties;
@@ -1086,7 +1084,7 @@ namespace InventorGeometry
                 )
                )
             {
-                opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
             }
             opticalProperties.Coating = CreateCoating(attSet);
             ((Feature)asphereFeature).OpticalProperties = opticalProperties;
@@ -1148,7 +1146,7 @@ namespace InventorGeometry
                     )
                    )
                 {
-                    opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                    opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
                 }
                 opticalProperties.Coating = CreateCoating(attSet);
                 ((Feature)revolveFeature).OpticalProperties = opticalProperties;
@@ -1253,7 +1251,7 @@ namespace InventorGeometry
                 )
                )
             {
-                opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName == occAttributes["FX64_Material"].Value.ToString()));
+                opticalProperties.MaterialID = tempAsm.AllUsedMaterials.IndexOf(tempAsm.AllUsedMaterials.First(mat => mat.MaterialName.Trim() == occAttributes["FX64_Material"].Value.ToString().Trim()));
             }
             opticalProperties.Coating = CreateCoating(attSet);
             ((Feature)revolveFeature).OpticalProperties = opticalProperties;
@@ -2610,8 +2608,8 @@ namespace InventorGeometry
                     // A side below 1 pixel is set to 1.
                     if (targetHeight < 1 || targetWidth < 1)
                     {
-                        opticalProperties.Detector.Height = targetHeight < 1 ? 1 : opticalProperties.Detector.Height;
-                        opticalProperties.Detector.Width = targetWidth < 1 ? 1 : opticalProperties.Detector.Width;
+                        opticalProperties.Detector.Height = targetHeight < 1 ? 1 : Convert.ToInt32(targetHeight);
+                        opticalProperties.Detector.Width = targetWidth < 1 ? 1 : Convert.ToInt32(targetWidth);
 
                         MessageBox.Show(InvMainFrame, "Selected Detector resolution is invalid within the context of this scene. The resulting image height/width would be less than 1 pixel. Detector height and/or width was set to 1 pixel instead!", "FX64 LambdaSpect Scene Translation", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
@@ -3149,7 +3147,7 @@ namespace InventorGeometry
                         {
                             for (int v = 0; v < sourceData.VerticalAngles.Count; v++)
                             {
-                                values[(int)sourceData.VerticalAngles[v] + countV * (180 - h)] = values[(int)sourceData.VerticalAngles[v] + countV * (180 + h)] = values[(int)sourceData.VerticalAngles[v] + countV * (360 - h)] = sourceData.CandelaValues[h][v];
+                                values[(int)sourceData.VerticalAngles[v] + countV * (180 - (int)sourceData.HorizontalAngles[h])] = values[(int)sourceData.VerticalAngles[v] + countV * (180 + (int)sourceData.HorizontalAngles[h])] = values[(int)sourceData.VerticalAngles[v] + countV * (360 - (int)sourceData.HorizontalAngles[h])] = sourceData.CandelaValues[h][v];
                             }
                         }
                     }
@@ -3161,7 +3159,7 @@ namespace InventorGeometry
                         {
                             for (int v = 0; v < sourceData.VerticalAngles.Count; v++)
                             {
-                                values[(int)sourceData.VerticalAngles[v] + countV * (360 - h)] = sourceData.CandelaValues[h][v];
+                                values[(int)sourceData.VerticalAngles[v] + countV * (360 - (int)sourceData.HorizontalAngles[h])] = sourceData.CandelaValues[h][v];
                             }
                         }
                     }
