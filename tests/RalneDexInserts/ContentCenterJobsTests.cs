@@ -451,6 +451,37 @@ namespace Tests.RalneDexInserts
             Assert.Equal("", boxes);
         }
 
+        // A custom coating opened with Edit: its columns swapped in the editor, then Cancel leaves
+        // the coating with the data it had.
+        [Fact]
+        public void CoatingEditor_CancelKeepsTheEditedCoatingsData()
+        {
+            var coating = new OpticData.FX64_Coating("CancelledCoating", new List<OpticData.FX64_CoatingItem> { new OpticData.FX64_CoatingItem(400, 10, 80) });
+            var editor = new ralneDex.Dialogs.frmCoatingCreator(coating, ralneDex.Dialogs.frmCoatingCreator.DialogMode.Edit);
+            editor.Show();
+            void Click(string name) => typeof(ralneDex.Dialogs.frmCoatingCreator).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { editor, EventArgs.Empty });
+            Click("cmdSwitch_Click");
+            Click("cmdCancel_Click");
+            Assert.Equal(new[] { 400.0, 10 }, new[] { coating.CoatingData[0].Wavelength, coating.CoatingData[0].Reflection });
+        }
+
+        // A coating with no data opened in the editor: after Create empty, Transmission swapped with
+        // Reflection gives full reflection.
+        [Fact]
+        public void CoatingEditor_OpenedEmpty_SwapsColumnsAfterCreateEmpty()
+        {
+            var coating = new OpticData.FX64_Coating("EmptyCoating", new List<OpticData.FX64_CoatingItem>());
+            using (var editor = new ralneDex.Dialogs.frmCoatingCreator(coating, ralneDex.Dialogs.frmCoatingCreator.DialogMode.EditCopy))
+            {
+                editor.Show();
+                void Click(string name) => typeof(ralneDex.Dialogs.frmCoatingCreator).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { editor, EventArgs.Empty });
+                Click("cmdCreateEmpty_Click");
+                All(editor).OfType<ComboBox>().Single(c => c.Name == "cmbColumn1").SelectedItem = "Transmission";
+                Click("cmdSwitch_Click");
+                Assert.Equal(100, editor.CurrentCoating.CoatingData[0].Reflection);
+            }
+        }
+
         // A detector side with many decimal places (e.g. from a fitted face) still gets the
         // detector image reshaped to the ratio of its sides.
         [Fact]

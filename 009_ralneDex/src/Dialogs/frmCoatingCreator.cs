@@ -14,9 +14,9 @@ using System.IO;
 namespace ralneDex.Dialogs
 {
     /// <summary>
-    /// Dialog that edits one coating's per-wavelength table. In Edit mode it works on the passed
-    /// instance itself, so table edits change that instance directly. New and EditCopy work on a
-    /// clone with a new InternalName.
+    /// Dialog that edits one coating's per-wavelength table. In Edit mode it works on a clone that
+    /// keeps the passed coating's InternalName, so Cancel leaves that coating unchanged. New and
+    /// EditCopy work on a clone with a new InternalName.
     /// </summary>
     public class frmCoatingCreator : FX64_WindowsForm, FX64_ILocalizable, FX64_IFormWithSettings
     {
@@ -72,7 +72,9 @@ namespace ralneDex.Dialogs
             {
                 case DialogMode.Edit:
                     txtName.Text = argSelectedItem.CoatingName;
-                    CurrentCoating = argSelectedItem;
+                    CurrentCoating = argSelectedItem.clone(false);
+                    CurrentCoating.CoatingOverrideColor = argSelectedItem.CoatingOverrideColor;
+                    CurrentCoating.bUseOverrideColor = argSelectedItem.bUseOverrideColor;
                     break;
 
                 case DialogMode.New:
@@ -101,8 +103,8 @@ namespace ralneDex.Dialogs
             // dialog still opens.
             try
             {
-                DisplayCurrentCoating();
                 FillSwitchComboBoxes();
+                DisplayCurrentCoating();
             }
             catch (Exception ex)
             {
@@ -380,10 +382,10 @@ namespace ralneDex.Dialogs
         }
 
         /// <summary>
-        /// In Edit mode, the entry with the same InternalName is normally the very instance being
-        /// edited; it is removed and then added back. New and EditCopy carry a fresh GUID, so they
-        /// are added beside their source. Every custom coating, not only this one, is then written
-        /// to CustomCoatings.xml.
+        /// In Edit mode, the entry with the same InternalName is the coating the dialog was opened
+        /// on; it is removed and the edited clone is added. New and EditCopy carry a fresh GUID, so
+        /// they are added beside their source. Every custom coating, not only this one, is then
+        /// written to CustomCoatings.xml.
         /// </summary>
         public void Save()
         {
