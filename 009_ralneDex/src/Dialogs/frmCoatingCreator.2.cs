@@ -57,9 +57,9 @@ namespace ralneDex.Dialogs
 
 		#region constructors
         /// <summary>
-        /// Edit mode works on the passed object itself, so changes apply to it directly. New and
-        /// EditCopy work on a clone with a fresh GUID as InternalName, so Save finds no match and
-        /// the source coating is left unchanged.
+        /// Edit mode works on a clone that keeps the passed object's InternalName, so Save replaces
+        /// it and Cancel leaves it unchanged. New and EditCopy work on a clone with a fresh GUID as
+        /// InternalName, so Save finds no match and the source coating is left unchanged.
         /// </summary>
         public frmCoatingCreator(TORDARIX_Coating argSelectedItem, DialogMode mode)
         {
@@ -73,7 +73,9 @@ namespace ralneDex.Dialogs
             {
                 case DialogMode.Edit:
                     txtName.Text = argSelectedItem.CoatingName;
-                    CurrentCoating = argSelectedItem;
+                    CurrentCoating = argSelectedItem.clone(false);
+                    CurrentCoating.CoatingOverrideColor = argSelectedItem.CoatingOverrideColor;
+                    CurrentCoating.bUseOverrideColor = argSelectedItem.bUseOverrideColor;
                     break;
                 case DialogMode.New:
                     txtName.Text = argSelectedItem.CoatingName + " new";
@@ -96,8 +98,8 @@ namespace ralneDex.Dialogs
             // logged, and the dialog still opens.
             try
             {                
-                this.DisplayCurrentCoating();                
                 this.FillSwitchComboBoxes();                
+                this.DisplayCurrentCoating();                
             }
             catch
             {
