@@ -641,8 +641,7 @@ namespace ralneDex
                 str.Append(Environment.NewLine);
             }
 
-            System.IO.Directory.CreateDirectory("c:\\temp");
-            System.IO.File.WriteAllText("c:\\temp\\IES.txt", str.ToString());
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "IES.txt"), str.ToString());
         }
 
         private void cmdAlign_MouseDown(object sender, MouseEventArgs e)

@@ -542,5 +542,15 @@ namespace Tests.RalneDexInserts
             }
             Assert.Equal(before + 1, FX64_Utility.LambdaSpectApplication.Detectors.Count);
         }
+
+        [Fact]
+        public void IESLightSource_GridDump_GoesToTheTempFolder()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "IES.txt");
+            System.IO.File.Delete(file);
+            using (var control = new FX64_IESLightSource())
+                typeof(FX64_IESLightSource).GetMethod("fX64_ButtonMiddle1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { control, EventArgs.Empty });
+            Assert.Equal(361, System.IO.File.ReadAllLines(file).Length);
+        }
     }
 }
