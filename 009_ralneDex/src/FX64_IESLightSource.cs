@@ -621,8 +621,7 @@ namespace ralneDex
          sb.Append(Environment.NewLine);
       }
 
-      System.IO.Directory.CreateDirectory(@"c:\temp");
-      System.IO.File.WriteAllText(@"c:\temp\IES.txt", sb.ToString());
+      System.IO.File.WriteAllText(Path.Combine(Path.GetTempPath(), "IES.txt"), sb.ToString());
     }
 
     private void cmdAlign_MouseDown(object sender, MouseEventArgs e)
