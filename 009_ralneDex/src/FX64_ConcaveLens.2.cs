@@ -156,17 +156,23 @@ namespace ralneDex
         public System.Collections.Generic.List<FX64_Parameter> ControlParameters
         {
             get {
-                // The getter copies the box values into the model even when they failed
-                // validation, so callers can receive values the text handlers would have rejected.
-                this._modelDistance.Value = this.txtDistance.Value;
-                this._modelDiameter.Value = this.txtDiameter.Value;
-                this._modelRadius1.Value = this.txtRadius1.Value;
+                // The getter copies the box values into the model first, unless a validation
+                // error is shown.
+                if (string.IsNullOrEmpty(this.lblErrors.Text))
+                {
+                    this._modelDistance.Value = this.txtDistance.Value;
+                    this._modelDiameter.Value = this.txtDiameter.Value;
+                    this._modelRadius1.Value = this.txtRadius1.Value;
+                }
                 return this._controlParameters;
             }
             set {
-                // A replaced list is not linked to the _model fields, so later edits and the
-                // getter still write to the original parameter objects, not to the new list.
+                // The _model fields are bound to the new list's parameters of the same names, so
+                // later edits and the getter write into the assigned list.
                 this._controlParameters = value;
+                this._modelRadius1 = value.Find(p => p.Name == "radius1");
+                this._modelDistance = value.Find(p => p.Name == "distance");
+                this._modelDiameter = value.Find(p => p.Name == "diameter");
             }
         }
 

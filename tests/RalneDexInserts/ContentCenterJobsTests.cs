@@ -552,5 +552,29 @@ namespace Tests.RalneDexInserts
                 typeof(FX64_IESLightSource).GetMethod("fX64_ButtonMiddle1_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { control, EventArgs.Empty });
             Assert.Equal(361, System.IO.File.ReadAllLines(file).Length);
         }
+
+        [Fact]
+        public void ConcaveLens_AssignedParameterList_TakesTheTypedRadius()
+        {
+            using (var lens = new FX64_ConcaveLens())
+            {
+                var list = new List<FX64_Parameter> { new FX64_Parameter("radius1", 3), new FX64_Parameter("distance", 0.5), new FX64_Parameter("diameter", 2) };
+                lens.ControlParameters = list;
+                lens.txtRadius1.Text = "4";
+                Assert.Equal(4, list[0].Value);
+            }
+        }
+
+        [Fact]
+        public void ConcaveLens_RefusedRadius_IsNotInserted()
+        {
+            using (var dialog = new frmContentCenter("Concave"))
+            {
+                All(dialog.currentControl).OfType<TextBox>().Single(t => t.Name == "txtRadius1").Text = "0.5";
+                dialog.txtName.Text = "ConcaveRefused";
+                Insert(dialog);
+            }
+            Assert.Equal(3, Parameter(Last("Concave"), "radius1"), 6);
+        }
     }
 }
