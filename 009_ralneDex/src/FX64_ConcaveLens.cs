@@ -174,18 +174,27 @@ namespace ralneDex
         public List<FX64_Parameter> ControlParameters
         {
             // Copies the box values into the model first, so callers get what the boxes show,
-            // including values that validateNumbers rejected.
+            // unless validateNumbers rejected them and an error is shown.
             get 
             {
                 // ensure the parameters reflect the latest UI state
-                _modelDistance.Value = txtDistance.Value;
-                _modelDiameter.Value = txtDiameter.Value;
-                _modelRadius1.Value = txtRadius1.Value;
+                if (string.IsNullOrEmpty(lblErrors.Text))
+                {
+                    _modelDistance.Value = txtDistance.Value;
+                    _modelDiameter.Value = txtDiameter.Value;
+                    _modelRadius1.Value = txtRadius1.Value;
+                }
                 return _controlParameters; 
             }
-            // The model fields keep referring to the original parameter objects, so the getter
-            // updates those objects rather than the items of an assigned list.
-            set { _controlParameters = value; }
+            // The model fields are bound to the assigned list's parameters of the same names, so
+            // the getter and later edits update the items of that list.
+            set
+            {
+                _controlParameters = value;
+                _modelRadius1 = value.Find(p => p.Name == "radius1");
+                _modelDistance = value.Find(p => p.Name == "distance");
+                _modelDiameter = value.Find(p => p.Name == "diameter");
+            }
         }
 
         /* FX64_IPresentationStyle implementation */
