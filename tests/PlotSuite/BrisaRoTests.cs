@@ -139,5 +139,19 @@ namespace Tests.PlotSuite
             Assert.False(Field<CheckBox>(form, "chkCreatePDF").Checked);
             Assert.True(Field<RadioButton>(form, "radOverwrite").Checked);
         }
+
+        [Fact]
+        public void SaveIntoAMissingFolderReportsThatNothingWasSaved()
+        {
+            var form = new BrisaRo.frmMain(new string[0]);
+            form.GetType().GetField("_configFilePath", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(form, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "BrisaRo.xml"));
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+                timer.Start();
+                Assert.False(Save(form));
+            }
+        }
     }
 }

@@ -38,16 +38,11 @@ namespace RalmeNo
 		/// <param name="filePath"></param>
 		public static void writeXML<T>(T instance, string filePath)
 		{
-			// Failures are swallowed; the caller gets no sign that the file was not written.
-			try
-			{
-				XmlSerializer serializer = new XmlSerializer(typeof(T));
-				TextWriter tw = new StreamWriter(filePath);
-				serializer.Serialize(tw, instance);
-				tw.Close();
-			} catch (Exception)
-			{
-			}
+			// A failure, such as a missing folder or denied access, reaches the caller as an exception.
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
+			TextWriter tw = new StreamWriter(filePath);
+			serializer.Serialize(tw, instance);
+			tw.Close();
 		}
 	}
 }
