@@ -57,6 +57,16 @@ namespace Tests.CalteNix
             Assert.Equal(2, again.Entities.Count);
         }
 
+        [Fact]
+        public void SaveThatCannotWriteTheFileKeepsTheDatabaseDirty()
+        {
+            Trans trans = Database(new[] { "English", "German" }, new[] { "Screw", "Schraube" });
+            trans.DataEntities = dir;
+            trans.Dirty = true;
+            trans.Save();
+            Assert.True(trans.Dirty);
+        }
+
         [Theory]
         [InlineData("Screw", "English", "French", "Vis", Status.SuccessfulTranslation)]
         [InlineData("Schraube", "German", "English", "Screw", Status.SuccessfulTranslation)]

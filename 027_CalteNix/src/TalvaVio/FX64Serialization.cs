@@ -24,15 +24,10 @@ namespace TalvaVio
 
         public static void writeXML<T> (T instance, string filePath)
         {
-            try
-            {
-                System.Xml.Serialization.XmlSerializer writer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-                TextWriter textWriter = new StreamWriter(filePath);
-                writer.Serialize(textWriter, instance);
-                textWriter.Close();
-            }
-            catch (System.Exception)
-            { }
+            System.Xml.Serialization.XmlSerializer writer = new System.Xml.Serialization.XmlSerializer(typeof(T));
+            TextWriter textWriter = new StreamWriter(filePath);
+            writer.Serialize(textWriter, instance);
+            textWriter.Close();
         }
         #endregion
     }
