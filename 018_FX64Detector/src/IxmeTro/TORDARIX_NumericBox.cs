@@ -372,11 +372,11 @@ namespace IxmeTro
                 }
             }
 
-            // Focus and the saved selection are restored after every change, since writing Text
-            // here would otherwise move the caret.
+            // Focus (when the box holds it) and the saved selection are restored after every
+            // change, since writing Text here would otherwise move the caret.
             try
             {
-                Focus();
+                if (ContainsFocus) Focus();
                 Select(selStart, selLength);
             }
             catch { }
