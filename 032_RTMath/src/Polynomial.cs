@@ -136,7 +136,7 @@ namespace RTMath
 		/// </summary>
 		public double GetMaxCoeff() {
 			double max_coeff = double.NegativeInfinity;
-			for (int i = 0; i < deg; i++) {
+			for (int i = 0; i <= deg; i++) {
 				if (c[i] > max_coeff) {
 					max_coeff = c[i];
 				}
@@ -526,24 +526,24 @@ namespace RTMath
 			double max_coeff = 0.0;
 			int max_exp = 0;
 			GetMaxNegCoeff(ref max_coeff, ref max_exp);
-			bound = 1.0 + Math.Pow(max_coeff, deg - max_exp);
+			bound = 1.0 + Math.Pow(max_coeff, 1.0 / (deg - max_exp));
 			return bound;
 		}
 
 
 		public void GetMaxNegCoeff(ref double max_coeff, ref int max_exp) {
-			max_coeff = double.NegativeInfinity;
+			max_coeff = 0.0;
 			max_exp = 0;
 			bool first_negative = true;
 
 			for (int i = 0; i <= deg; i++) {
-				// Any coefficient below 1e-10 counts as negative here, which includes zero.
+				// Only coefficients below zero count; with none, max_coeff stays 0.
 				// max_exp is the exponent of the first such coefficient.
-				if (Math.Abs(c[i])>max_coeff && c[i]<1e-10) {
+				if (Math.Abs(c[i])>max_coeff && c[i]<0.0) {
 					max_coeff = Math.Abs(c[i]);
 				}
 				// get the highest exponent where coeff is negative
-				if (c[i]<1e-10 && first_negative) {
+				if (c[i]<0.0 && first_negative) {
 					max_exp = deg - i;
 					first_negative = false;
 				}
@@ -911,14 +911,11 @@ namespace RTMath
 			if (k > n)
 				throw new Exception("k>n: Binomial Coefficient can not be computed!");
 			else {
-				// Factorials are held in int, so this is valid only for n <= 12, because 13!
-				// exceeds int.MaxValue.
-				int num = Polynomial.Factorial(n);
-				int den1 = Polynomial.Factorial(k);
-				int den2 = Polynomial.Factorial(n - k);
-				// The integer division is exact because binomial coefficients are integers. For
-				// example, 5!/(2!*3!) = 120/12 = 10.
-				coeff = num / (den1 * den2);
+				// A running product in double, so no int factorial overflows from n = 13 on; each
+				// step is itself a binomial coefficient and stays exact. For example, 4/1*5/2 = 10.
+				coeff = 1.0;
+				for (int i = 1; i <= k; ++i)
+					coeff = coeff * (n - k + i) / i;
 			}
 			return coeff;
 		}

@@ -67,6 +67,31 @@ namespace Tests.RayMath
             Assert.Throws<OverflowException>(() => Polynomial.Factorial(13));
         }
 
+        [Fact]
+        public void BinomialCoeffPastTwelveIsExact()
+        {
+            Assert.Equal(1716, Polynomial.BinomialCoeff(13, 6));
+        }
+
+        [Fact]
+        public void MaxCoeffCountsTheConstantTerm()
+        {
+            Assert.Equal(5, new Polynomial(new double[] { 1, 2, 5 }).GetMaxCoeff());
+        }
+
+        [Fact]
+        public void LagrangeMaclaurinBoundTakesTheRootOfTheFirstNegative()
+        {
+            // x² - 4: the first negative coefficient is two places after the leading one, so 1 + 4^(1/2)
+            Assert.Equal(3, new Polynomial(new double[] { 1, 0, -4 }).ZeroBound_LagrangeMaclaurin(), 12);
+        }
+
+        [Fact]
+        public void LagrangeMaclaurinBoundWithoutNegativeCoefficientsIsOne()
+        {
+            Assert.Equal(1, new Polynomial(new double[] { 1, 2, 3, 4 }).ZeroBound_LagrangeMaclaurin());
+        }
+
         [Theory]
         [InlineData(1, -3, 2, new double[] { 1, 2 })]
         [InlineData(1, -2, 1, new double[] { 1 })]
