@@ -271,5 +271,25 @@ namespace Tests.RalneDexGpu
                 try { Directory.Delete(folder, true); } catch { }
             }
         }
+
+        // Show in control on a custom query without the ray columns: the warning ends the command.
+        [Fact]
+        public void RayData_RenderOfAQueryWithoutRayColumns_OnlyWarns()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sqlite");
+            string messages = "";
+            using (var closer = new Timer { Interval = 200 })
+            using (var rayData = new SysaTra.frmRayData(file))
+            {
+                closer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => { messages += f.Text + ";"; f.Close(); });
+                closer.Start();
+                T Field<T>(string name) => (T)typeof(SysaTra.frmRayData).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rayData);
+                Field<TabControl>("tabQuery").SelectedTab = Field<TabPage>("tabCustomSQL");
+                Field<System.Windows.Forms.TextBox>("txtSQL").Text = "SELECT 1 AS rayID";
+                typeof(SysaTra.frmRayData).GetMethod("cmdRenderModel_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rayData, new object[] { rayData, EventArgs.Empty });
+            }
+            File.Delete(file);
+            Assert.Equal("SysaTra;", messages);
+        }
     }
 }

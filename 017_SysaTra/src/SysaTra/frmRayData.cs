@@ -430,11 +430,11 @@ namespace SysaTra
             if (dt == null)
                 return;
 
-            // The warning does not stop execution. A result without these columns fails in the
-            // loop below.
-            if (!(dt.Columns.Contains("rayID")&& dt.Columns.Contains("pos_x") && dt.Columns.Contains("pos_y") && dt.Columns.Contains("pos_z") && dt.Columns.Contains("dir_x") && dt.Columns.Contains("dir_y") && dt.Columns.Contains("dir_z")))
+            // A result without these columns cannot be drawn: the warning ends the command.
+            if (!(dt.Columns.Contains("rayID")&& dt.Columns.Contains("pos_x") && dt.Columns.Contains("pos_y") && dt.Columns.Contains("pos_z") && dt.Columns.Contains("dir_x") && dt.Columns.Contains("dir_y") && dt.Columns.Contains("dir_z") && dt.Columns.Contains("stepID") && dt.Columns.Contains("waveID") && dt.Columns.Contains("status")))
             {
-                System.Windows.Forms.MessageBox.Show("To display the rays, the query result must contain the fields rayID, pos_x,pos_y,pos_z, dir_x,dir_y,dir_z!"+ Environment.NewLine + "At least one of the fields is missing in the current query result", "SysaTra");
+                System.Windows.Forms.MessageBox.Show("To display the rays, the query result must contain the fields rayID, stepID, pos_x,pos_y,pos_z, dir_x,dir_y,dir_z, waveID and status!"+ Environment.NewLine + "At least one of the fields is missing in the current query result", "SysaTra");
+                return;
             }
             
             lblQueryResults_Model.Text = "The query returned " + dt.Rows.Count + " results";
@@ -1115,9 +1115,10 @@ namespace SysaTra
             if (dt == null)
                 return;
 
-            if (!(dt.Columns.Contains("rayID") && dt.Columns.Contains("pos_x") && dt.Columns.Contains("pos_y") && dt.Columns.Contains("pos_z") && dt.Columns.Contains("dir_x") && dt.Columns.Contains("dir_y") && dt.Columns.Contains("dir_z") && dt.Columns.Contains("waveID")))
+            if (!(dt.Columns.Contains("rayID") && dt.Columns.Contains("pos_x") && dt.Columns.Contains("pos_y") && dt.Columns.Contains("pos_z") && dt.Columns.Contains("dir_x") && dt.Columns.Contains("dir_y") && dt.Columns.Contains("dir_z") && dt.Columns.Contains("waveID") && dt.Columns.Contains("stepID") && dt.Columns.Contains("status")))
             {
-                System.Windows.Forms.MessageBox.Show("To display the rays, the query result must contain the fields rayID, pos_x,pos_y,pos_z, dir_x,dir_y,dir_z and waveID!" + Environment.NewLine + "At least one of the fields is missing in the current query result", "SysaTra");
+                System.Windows.Forms.MessageBox.Show("To display the rays, the query result must contain the fields rayID, stepID, pos_x,pos_y,pos_z, dir_x,dir_y,dir_z, waveID and status!" + Environment.NewLine + "At least one of the fields is missing in the current query result", "SysaTra");
+                return;
             }
 
             lblQueryResults_Model.Text = "The query returned " + dt.Rows.Count + " results";
