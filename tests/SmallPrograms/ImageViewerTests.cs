@@ -55,6 +55,24 @@ namespace Tests.SmallPrograms
             finally { Directory.Delete(Path.GetDirectoryName(view), true); }
         }
 
+        [Fact]
+        public void DetectorViewsOnly_NextFrameIsShown()
+        {
+            string view = Path.Combine(Path.GetTempPath(), "frames-" + Path.GetRandomFileName(), "Detector1");
+            Directory.CreateDirectory(view);
+            for (int i = 0; i < 2; i++)
+                File.WriteAllBytes(Path.Combine(view, string.Format("{0:000000}.png", i)), Frame(i));
+            try
+            {
+                using (var viewer = new frmImageViewer(Path.GetDirectoryName(view)))
+                {
+                    Click(viewer, "lblPause_Click");
+                    Click(viewer, "lblNext_Click");
+                }
+            }
+            finally { Directory.Delete(Path.GetDirectoryName(view), true); }
+        }
+
         static void Click(frmImageViewer viewer, string handler)
         {
             typeof(frmImageViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });

@@ -369,9 +369,8 @@ namespace ImageViewer
 
                 // Aspect ratio comes from the first view whose name lacks "Detector", because
                 // detector thumbnails are drawn square and would give the wrong ratio. With no
-                // such view, ToArray()[0] throws and the empty catch below leaves the thumbnails
-                // unbuilt.
-                Image img = Image.FromFile(currentImages.Where(kvp => kvp.Key.Contains("Detector") == false).ToArray()[0].Value[0]);
+                // such view, every thumbnail is square and the first view's frame stands in.
+                Image img = Image.FromFile(currentImages.Where(kvp => kvp.Key.Contains("Detector") == false).Select(kvp => kvp.Value[0]).DefaultIfEmpty(currentImages[0].Value[0]).First());
                 aspectRatio = (double)(img.Width)/(double)(img.Height);
                 img.Dispose();
 
