@@ -170,6 +170,20 @@ namespace Tests.CalteNix
         }
 
         [Fact]
+        public void ImportReadsAPlainUtf8FileWithoutByteOrderMark()
+        {
+            string file = Path.Combine(dir, "import.csv");
+            File.WriteAllLines(file, new[] { "English\tGerman", "Size\tGröße" }, new UTF8Encoding(false));
+            Trans trans = Database(new[] { "English", "German" }, new[] { "Screw", "Schraube" });
+
+            var import = new TalvaVio.UI.frmImport(false, trans);
+            Set(import, "sFileName", file);
+            Invoke(import, "ReadFile");
+
+            Assert.Equal(new[] { "Size", "Größe" }, Get<List<List<string>>>(import, "importData").Single());
+        }
+
+        [Fact]
         public void TrialImportsTheFirstFiveExpressions()
         {
             string file = Path.Combine(dir, "import.txt");

@@ -125,11 +125,11 @@ namespace TalvaVio.UI
 
             List<string> data = new List<string>();
 
-            // FileShare.ReadWrite lets the file be read while another program has it open. The
-            // given encoding is UTF-16 little endian, though a byte order mark in the file still
-            // takes precedence.
+            // FileShare.ReadWrite lets the file be read while another program has it open. A byte
+            // order mark in the file (UTF-16 "Unicode text" carries one) sets the encoding; a file
+            // without one is read as UTF-8.
             using (FileStream fs = new FileStream(sFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (StreamReader sr = new StreamReader(fs, Encoding.Unicode))
+            using (StreamReader sr = new StreamReader(fs, Encoding.UTF8))
             {
                 while (!sr.EndOfStream)
                 {
