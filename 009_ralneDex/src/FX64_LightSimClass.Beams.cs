@@ -203,7 +203,7 @@ namespace ralneDex
                     // of all light sources together, and iCountRayObjects is not reset between
                     // sources, so progress runs across the whole simulation rather than per
                     // source.
-                    IterateRayCollection(currentBeam, currentBeamLength, lS, currentBeam.Rays, ref splitRays, ref bAbort, 0, ref iCountRayObjects, LightSources.Sum(ls => ls.LightBeam.Rays.Count));
+                    IterateRayCollection(currentBeam, currentBeamLength, lS, currentBeam.Rays, ref splitRays, ref bAbort, 0, ref iCountRayObjects, LightSources.Sum(ls => ls.LightBeam.Rays?.Count ?? 0));
                     if (bAbort)
                     {
                         _resultData = null;
