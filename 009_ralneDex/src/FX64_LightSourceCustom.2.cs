@@ -225,7 +225,7 @@ namespace ralneDex
             foreach (string s in splitInput)
             {
                 //Convert the string
-                result[Counter] = Convert.ToDouble(s);
+                result[Counter] = Convert.ToDouble(s.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 
                 //Increment Counter
                 Counter++;
@@ -240,9 +240,9 @@ namespace ralneDex
             StringBuilder sb = new StringBuilder();
             foreach (double d in input)
             {
-                // The values are written with the current culture, and DoubleArrayFromString reads
-                // them back the same way, so both ends must run under the same culture.
-                sb.Append(d.ToString());
+                // The values are written with the invariant culture, and DoubleArrayFromString reads
+                // them back under any culture, also those stored with a decimal comma.
+                sb.Append(d.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 sb.Append("||");
             }
 

@@ -116,5 +116,23 @@ namespace Tests.RalneDexSim
             }
             Assert.Equal(meanCos, sum / 20000, 2);
         }
+
+        // A stored vector (the sun vector) written under a culture with a decimal comma reads back
+        // the same under another culture, also as an older document stored it ("0,5||").
+        [Fact]
+        public void StoredVector_ReadsBackUnderAnotherCulture()
+        {
+            var thread = System.Threading.Thread.CurrentThread;
+            var saved = thread.CurrentCulture;
+            try
+            {
+                thread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                string stored = FX64_LightSourceCustom.StringFromDoubleArray(new[] { 0.5, -1.25, 0 });
+                thread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Assert.Equal(new[] { 0.5, -1.25, 0 }, FX64_LightSourceCustom.DoubleArrayFromString(stored));
+                Assert.Equal(new[] { 0.5, -1.25, 0 }, FX64_LightSourceCustom.DoubleArrayFromString("0,5||-1,25||0||"));
+            }
+            finally { thread.CurrentCulture = saved; }
+        }
     }
 }
