@@ -243,14 +243,14 @@ namespace ralneDex
 		public static double[] DoubleArrayFromString(string input)
 		{
 			// Empty entries are dropped so the trailing "||" written by StringFromDoubleArray adds
-			// no element. Example: "1.5||2||" gives [1.5, 2]. Both directions use the current
-			// culture, so text must be read under the culture it was written in.
+			// no element. Example: "1.5||2||" gives [1.5, 2]. Values are written with the invariant
+			// culture and read under any culture, also those stored with a decimal comma.
 			string[] arrayofstrings = input.Split(new string[] { "||" }, StringSplitOptions.RemoveEmptyEntries);
 			double[] doublearray = new double[arrayofstrings.Length];
 			int num = 0;
 			foreach (string s in arrayofstrings)
 			{
-				doublearray[num] = Convert.ToDouble(s);
+				doublearray[num] = Convert.ToDouble(s.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 				num++;
 			}
 			return doublearray;
@@ -266,7 +266,7 @@ namespace ralneDex
 			StringBuilder stringbuilder = new StringBuilder();
 			foreach (double d in input)
 			{
-				stringbuilder.Append(d.ToString());
+				stringbuilder.Append(d.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				stringbuilder.Append("||");
 			}
 			return stringbuilder.ToString();
