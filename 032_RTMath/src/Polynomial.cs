@@ -911,11 +911,8 @@ namespace RTMath
 			if (k > n)
 				throw new Exception("k>n: Binomial Coefficient can not be computed!");
 			else {
-				// A running product in double, so no int factorial overflows from n = 13 on; each
-				// step is itself a binomial coefficient and stays exact. For example, 4/1*5/2 = 10.
-				coeff = 1.0;
-				for (int i = 1; i <= k; ++i)
-					coeff = coeff * (n - k + i) / i;
+				// SimpleMath's running product in double, so no int factorial overflows from n = 13 on.
+				coeff = SimpleMath.BinomialCoeff(n, k);
 			}
 			return coeff;
 		}
