@@ -150,7 +150,7 @@ public class FX64_GroupBox : Panel, FX64_IPresentationStyle
         eBackColorStyle backStyle = FX64_Utility.BackColorStyle;
         ForeColor = FX64_Utility.ForeColor;
         _textBrush.Color = FX64_Utility.ForeColor;
-        if (backStyle == eBackColorStyle.Elegant)
+        if (backStyle == eBackColorStyle.DarkBackColor)
         {
             _pen = new Pen(Color.FromArgb(125, 125, 125), 1);
             _backgroundBrush = new SolidBrush(FX64_Utility.DarkBackground);
@@ -174,7 +174,7 @@ public class FX64_GroupBox : Panel, FX64_IPresentationStyle
         // FX64_Utility's dark or light colour.
         ForeColor = Fore;
         _textBrush.Color = Fore;
-        if (backStyle == eBackColorStyle.Elegant)
+        if (backStyle == eBackColorStyle.DarkBackColor)
         {
             _pen = new Pen(Color.FromArgb(125, 125, 125), 1);
             _backgroundBrush = new SolidBrush(FX64_Utility.DarkBackground);
