@@ -104,5 +104,24 @@ namespace Tests.RalneDex
                 application.GeneralSettings = general;
             }
         }
+
+        // The value dialog of the same folder: "1,5" in the fixed field (valid, the box reads it as 1.5), OK.
+        [Fact]
+        public void InsertValue_OkWithADecimalComma_ReturnsTheNumberAsTheBoxReadsIt()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try
+            {
+                using (var dialog = new frmInsertValue("2", "1,5", "Max", false))
+                {
+                    Invoke(dialog, "cmdOK_Click");
+                    Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                    Assert.Equal(1.5, dialog.NewValue);
+                    Assert.False(dialog.UseAutoValue);
+                }
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
     }
 }

@@ -67,7 +67,7 @@ namespace ralneDex.Controls.DetectorControls
             // message.
             if (txtNewValue.ValidNumber)
             {
-                NewValue = Convert.ToDouble(txtNewValue.Text);
+                NewValue = Convert.ToDouble(txtNewValue.Text.Trim().Replace(" ", "").Replace(",", "."), System.Globalization.NumberFormatInfo.InvariantInfo);
                 UseAutoValue = radAuto.Checked;
             }
             else
