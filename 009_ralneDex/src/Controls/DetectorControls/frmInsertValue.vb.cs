@@ -42,7 +42,7 @@ namespace ralneDex.Controls.DetectorControls
             {
                 return;
             }
-            NewValue = Convert.ToDouble(this.txtNewValue.Text);
+            NewValue = Convert.ToDouble(this.txtNewValue.Text.Trim().Replace(" ", "").Replace(",", "."), System.Globalization.NumberFormatInfo.InvariantInfo);
             // NewValue is set even in auto mode, so callers must check UseAutoValue first.
             UseAutoValue = this.radAuto.Checked;
             base.DialogResult = DialogResult.OK;
