@@ -228,5 +228,18 @@ namespace Tests.RalneDex
             double declination = 0.409526325277017 * Math.Sin(0.0169060504029192 * (172 - 80.0856919827619)) * 180 / Math.PI;
             Assert.InRange(48 - declination - inclination, 0, 0.03);
         }
+
+        // A ray tested against the triangles of a mesh in turn still finds the hit on the fifteenth.
+        [Fact]
+        public void Ray_FindsItsHitAfterTestingManyTriangles()
+        {
+            var ray = new LSCore.Ray(new LSCore.Vector3D(0, 0, -1), new LSCore.Vector3D(0, 0, 1));
+            var far = new LSCore.Triangle(new LSCore.Vector3D(50, 0, 0), new LSCore.Vector3D(51, 0, 0), new LSCore.Vector3D(50, 1, 0));
+            for (int i = 0; i < 14; i++) ray.CheckIntersectionWith(far);
+            ray.CheckIntersectionWith(new LSCore.Triangle(new LSCore.Vector3D(-1, -1, 0), new LSCore.Vector3D(1, -1, 0), new LSCore.Vector3D(0, 1, 0)));
+            Assert.NotNull(ray.end);
+            Assert.Equal(0, ray.end.z, 6);
+            Assert.Equal(1, ray.direction.z);
+        }
     }
 }

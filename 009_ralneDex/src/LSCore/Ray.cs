@@ -21,15 +21,13 @@ namespace LSCore
             Vector3D normal = new Vector3D();
             double originDistance = 0;
 
-            // Scales the stored direction in place, so direction keeps the 1000 times length after
-            // this call. Only hits within that distance of origin are found.
-            direction.x = direction.x * 1000;
-            direction.y = direction.y * 1000;
-            direction.z = direction.z * 1000;
+            // Scales a copy of the direction, so direction itself keeps its length across calls.
+            // Only hits within 1000 times that length of origin are found.
+            Vector3D scaled = new Vector3D(direction.x * 1000, direction.y * 1000, direction.z * 1000);
 
-            // The test segment runs from origin to origin + direction. The plane test needs its
+            // The test segment runs from origin to origin + scaled. The plane test needs its
             // two endpoints on opposite sides.
-            Vector3D[] Line = { origin, new Vector3D(origin.x + direction.x, origin.y + direction.y, origin.z + direction.z) };
+            Vector3D[] Line = { origin, new Vector3D(origin.x + scaled.x, origin.y + scaled.y, origin.z + scaled.z) };
 
              //get polygon's normal
             normal = vPoly.GetNormalVector();
