@@ -75,9 +75,10 @@ namespace ralneDex
                 {
                     if (i != 4) { angle = (oFace.EdgeLoops[1].Edges[i].Geometry as Inventor.LineSegment).Direction.AngleTo((oFace.EdgeLoops[1].Edges[i + 1].Geometry as Inventor.LineSegment).Direction); }
                     else { angle = (oFace.EdgeLoops[1].Edges[4].Geometry as Inventor.LineSegment).Direction.AngleTo((oFace.EdgeLoops[1].Edges[1].Geometry as Inventor.LineSegment).Direction); }
-                    // The angle is in radians, and the constant is pi/2. Only exact multiples of a
-                    // right angle pass, so any remainder rejects the face.
-                    if (angle % 1.5707963267948966 != 0) { return false; }
+                    // The angle is in radians, and the constant is pi/2. Only multiples of a right
+                    // angle pass, within a small tolerance for rounding.
+                    double remainder = angle % 1.5707963267948966;
+                    if (System.Math.Min(remainder, 1.5707963267948966 - remainder) > 1e-9) { return false; }
                 }
 
                 return true;
